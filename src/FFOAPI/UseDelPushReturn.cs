@@ -1,0 +1,25 @@
+namespace FFOAPI
+{
+	///<summary>
+	///起動条件下ろし UseDelPushReturn
+	///</summary>
+	public class UseDelPushReturn : IFFOSession
+	{
+		public UseDelPushReturn() {}
+	    public string sid { get; set; }
+	    public HashJsonHash hash_json_hash { get; set; }
+	    public bool is_success { get; set; }
+
+		/// <summary>
+		/// A false is_success prints as False, from bool's default ToString.
+		/// </summary>
+		public override string ToString()
+		{
+			string toString = "UseDelPushReturn:\r\n";
+			toString += "sid:" + sid + "\r\n";
+			toString += "hash_json_hash:" + hash_json_hash + "\r\n";
+			toString += "is_success:" + is_success + "\r\n";
+			return toString;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+internal interface ISingletonMonoBehaviour
+{
+	/// <summary>
+	/// Internal, so only types in this assembly can implement it.
+	/// </summary>
+	bool isSingletonObject { get; }
+}

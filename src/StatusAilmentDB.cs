@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+[System.Serializable]
+#region 定義部分
+public class StatusAilmentDB : ScriptableObject {
+	/// <summary>
+	/// Mirrors the CustomDataFormat.StatusAilmentDB row. The two must keep the same field names for
+	/// values to carry across.
+	/// </summary>
+	public List<Data> dataList = new List<Data>();
+
+	#region データクラス
+	[System.Serializable]
+	public class Data {
+		public int skill_id;
+		public string skill_label;
+		public int icon_id;
+		public string content;
+		public string name;
+		public int statusailment_type;
+		public int status_icon;
+		public int attack;
+		public int mp;
+		public int MightyStart;
+		public int MightyEnd;
+		public int job;
+		public string jobComment;
+		public int weapon;
+		public string weaponComment;
+		public bool is_passive;
+		public int asterisk;
+		public string skill_ontent;
+		public string motion;
+		public string effect;
+		public int Pattern;
+		/// <summary>
+		/// General1 to General8 are untyped integer slots, with meaning left to the reader of the
+		/// row.
+		/// </summary>
+		public int General1;
+		public int General2;
+		public int General3;
+		public int General4;
+		public int General5;
+		public int General6;
+		public int General7;
+		public int General8;
+		public string Codicil;
+		public string hardcoating;
+		public string text;
+
+		public Data () {
+		}
+
+		public Data Clone()
+		{
+			// Shallow copy of a row made only of value types and strings.
+			return (Data)MemberwiseClone();
+		}
+
+	}
+	#endregion
+
+}
+#endregion
