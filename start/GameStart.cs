@@ -1,0 +1,124 @@
+// The program's start: registers the scene table (scenes are not written: each scene is the list of
+// its root components), builds the first scene and runs the player loop. What a person would do on
+// the screen comes as commands (see Program.cs); this class carries them out.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class GameStart
+{
+	/// <summary>The first scene's name.</summary>
+	public const string FirstScene = "Title";
+
+	/// <summary>Each scene of the game and the components of its root objects.</summary>
+	public static void RegisterScenes()
+	{
+		EngineLoop.RegisterScene("Title", typeof(CommonSystem));
+	}
+
+	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
+	public static void Boot()
+	{
+		EngineLoop.Reset();
+		RegisterScenes();
+		EngineLoop.LoadSceneNow(FirstScene);
+		EngineLoop.RunUntilIdle();
+	}
+
+	/// <summary>Taps a button: calls the public handler Type.Method on the active component of that type.</summary>
+	public static string Tap(string target, string argument)
+	{
+		int dot = target.LastIndexOf('.');
+		if (dot < 0)
+		{
+			return "tap: give Type.Method";
+		}
+		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+		Component component = UnityEngine.Object.FindObjectsOfType(typeof(Component))
+			.Cast<Component>()
+			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
+		if (component == null)
+		{
+			return "tap: no active " + typeName;
+		}
+		MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1))
+			.FirstOrDefault();
+		if (method == null)
+		{
+			return "tap: " + typeName + " has no public " + methodName + (argument == null ? "()" : "(argument)");
+		}
+		object[] args = argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+		object result = method.Invoke(component, args);
+		if (result is System.Collections.IEnumerator routine && component is MonoBehaviour mb)
+		{
+			mb.StartCoroutine(routine);
+		}
+		return null;
+	}
+
+	static object Convert(string text, Type type)
+	{
+		if (type == typeof(string))
+		{
+			return text;
+		}
+		if (type.IsEnum)
+		{
+			return Enum.Parse(type, text, true);
+		}
+		if (type == typeof(bool))
+		{
+			return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
+		}
+		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The text of every active Text and InputField, each line "path: text", in hierarchy order.</summary>
+	public static string Screen()
+	{
+		var sb = new StringBuilder();
+		foreach (GameObject root in RootObjects())
+		{
+			Write(root, root.name, sb);
+		}
+		return sb.ToString();
+	}
+
+	static IEnumerable<GameObject> RootObjects()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
+			.Where(t => t.parent == null).Select(t => t.gameObject);
+	}
+
+	static void Write(GameObject go, string path, StringBuilder sb)
+	{
+		if (!go.activeInHierarchy)
+		{
+			return;
+		}
+		foreach (Text text in go.GetComponents<Text>())
+		{
+			if (text.enabled && text.text.Length > 0)
+			{
+				sb.Append(path).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
+			}
+		}
+		foreach (InputField field in go.GetComponents<InputField>())
+		{
+			if (field.enabled)
+			{
+				sb.Append(path).Append(" [input]: ").Append(field.text).Append('\n');
+			}
+		}
+		foreach (Transform child in go.transform)
+		{
+			Write(child.gameObject, path + "/" + child.name, sb);
+		}
+	}
+}

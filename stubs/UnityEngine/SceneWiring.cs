@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine: what a scene or prefab file would hold. Scenes are not written, so
+// when a script component is added, each of its empty serialized fields (public or [SerializeField])
+// whose type is a GameObject or a component gets a new child object holding that component, a
+// ScriptableObject field gets a new instance, an array or list an empty one, a string "" and a plain
+// [Serializable] class a new instance, to a small depth: as if the scene had been loaded.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	internal static class SceneWiring
+	{
+		const int MaxDepth = 3;
+		static int depth;
+		static List<GameObject> created;
+
+		internal static void Wire(Component c)
+		{
+			if (c.GetType().Assembly == typeof(Object).Assembly || depth >= MaxDepth)
+			{
+				return;
+			}
+			bool top = created == null;
+			if (top)
+			{
+				created = new List<GameObject>();
+			}
+			depth++;
+			try
+			{
+				Fill(c, c.transform);
+			}
+			finally
+			{
+				depth--;
+			}
+			if (top)
+			{
+				List<GameObject> made = created;
+				created = null;
+				// The new children wake as a loaded scene does: after all of them exist.
+				foreach (GameObject go in made)
+				{
+					if (go.activeInHierarchy)
+					{
+						go.Activated();
+					}
+				}
+			}
+		}
+
+		internal static bool Wiring
+		{
+			get { return created != null; }
+		}
+
+		static void Fill(object target, Transform parent)
+		{
+			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
+			{
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null)
+				{
+					continue;
+				}
+				object value = Make(f.FieldType, f.Name, parent);
+				if (value != null)
+				{
+					f.SetValue(target, value);
+				}
+			}
+		}
+
+		static object Make(Type type, string name, Transform parent)
+		{
+			if (type == typeof(string))
+			{
+				return "";
+			}
+			if (type.IsArray)
+			{
+				return Array.CreateInstance(type.GetElementType(), 0);
+			}
+			if (type.IsGenericType)
+			{
+				return Activator.CreateInstance(type);
+			}
+			if (type == typeof(GameObject))
+			{
+				return NewChild(name, parent);
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				if (type.IsAbstract || type.IsInterface)
+				{
+					return null;
+				}
+				GameObject go = NewChild(name, parent);
+				if (typeof(Transform).IsAssignableFrom(type))
+				{
+					return go.transform;
+				}
+				return go.AddComponent(type);
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				return type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
+			}
+			if (typeof(Object).IsAssignableFrom(type) || type.IsValueType || type.IsAbstract)
+			{
+				// Art (sprites, materials, clips) stays empty, as a scene with missing art would.
+				return null;
+			}
+			if (depth >= MaxDepth || type.GetConstructor(Type.EmptyTypes) == null)
+			{
+				return null;
+			}
+			object plain = Activator.CreateInstance(type);
+			depth++;
+			try
+			{
+				Fill(plain, parent);
+			}
+			finally
+			{
+				depth--;
+			}
+			return plain;
+		}
+
+		static GameObject NewChild(string name, Transform parent)
+		{
+			var go = new GameObject(name, parent.gameObject.isAsset);
+			// Not yet awake: Wire wakes every new child once all exist.
+			go.transform.SetParentQuiet(parent);
+			created.Add(go);
+			return go;
+		}
+	}
+}
