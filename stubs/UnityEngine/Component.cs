@@ -139,6 +139,14 @@ namespace UnityEngine
 			go.BroadcastMessage(methodName, parameter, options);
 		}
 
+		/// <summary>
+		/// Called when the component is added (not when cloned): a UI stand-in builds here the parts
+		/// the editor's menu makes with it (a Slider's Background, a ScrollRect's Viewport/Content).
+		/// </summary>
+		internal virtual void MadeWithParts()
+		{
+		}
+
 		internal override void DestroyNow()
 		{
 			if (destroyed)

@@ -210,6 +210,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			c.MadeWithParts();
 			SceneWiring.Wire(c);
 			if (activeInHierarchy && c is Behaviour b && !SceneWiring.Wiring)
 			{

@@ -21,7 +21,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Sprite : Object
+	public partial class Sprite : Object
 	{
 	}
 
@@ -48,7 +48,7 @@ namespace UnityEngine
 	{
 	}
 
-	public class Font : Object
+	public partial class Font : Object
 	{
 	}
 

@@ -1,0 +1,39 @@
+// Stand-in for the Unity engine's UI layout (UnityEngine.UI.CanvasScaler, LayoutElement,
+// VerticalLayoutGroup): they hold their settings; nothing is laid out.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class CanvasScaler : UIBehaviour
+	{
+		[SerializeField] Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
+
+		public Vector2 referenceResolution
+		{
+			get { return m_ReferenceResolution; }
+			set { m_ReferenceResolution = value; }
+		}
+	}
+
+	public class LayoutElement : UIBehaviour
+	{
+		[SerializeField] float m_MinHeight = -1f;
+
+		public virtual float minHeight
+		{
+			get { return m_MinHeight; }
+			set { m_MinHeight = value; }
+		}
+	}
+
+	public class VerticalLayoutGroup : UIBehaviour
+	{
+		[SerializeField] RectOffset m_Padding = new RectOffset();
+
+		public RectOffset padding
+		{
+			get { return m_Padding; }
+			set { m_Padding = value; }
+		}
+	}
+}
