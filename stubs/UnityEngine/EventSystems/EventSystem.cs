@@ -32,6 +32,22 @@ namespace UnityEngine.EventSystems
 	{
 		[SerializeField] int m_DragThreshold = 10;
 
+		/// <summary>The EventSystem enabled last; null when none is.</summary>
+		public static EventSystem current { get; set; }
+
+		protected override void OnEnable()
+		{
+			current = this;
+		}
+
+		protected override void OnDisable()
+		{
+			if (current == this)
+			{
+				current = null;
+			}
+		}
+
 		public int pixelDragThreshold
 		{
 			get { return m_DragThreshold; }
