@@ -255,6 +255,8 @@ namespace UnityEngine
 			int quiet = 0, frames = 0;
 			while (frames < maxFrames && quiet < quietFrames)
 			{
+				// Work in flight is waited for in real time, so game time does not race past its timeouts.
+				System.Threading.SpinWait.SpinUntil(() => Busy == 0, BusyWaitMilliseconds);
 				long before = activity;
 				RunFrame();
 				frames++;
@@ -265,6 +267,9 @@ namespace UnityEngine
 
 		/// <summary>Work in flight outside the loop (web requests); the loop is not idle while it is above 0.</summary>
 		public static int Busy;
+
+		/// <summary>How long RunUntilIdle waits, before each frame, for work in flight to end.</summary>
+		const int BusyWaitMilliseconds = 5000;
 
 		/// <summary>Notes that something changed, for RunUntilIdle.</summary>
 		public static void Activity()

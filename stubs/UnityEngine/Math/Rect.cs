@@ -23,6 +23,14 @@ namespace UnityEngine
 		{
 		}
 
+		public void Set(float x, float y, float width, float height)
+		{
+			m_XMin = x;
+			m_YMin = y;
+			m_Width = width;
+			m_Height = height;
+		}
+
 		public static Rect zero
 		{
 			get { return new Rect(0f, 0f, 0f, 0f); }

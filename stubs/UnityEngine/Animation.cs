@@ -1,0 +1,217 @@
+// Stand-in for the Unity engine's animation (UnityEngine.Animator, AnimatorStateInfo, AnimationCurve,
+// Keyframe). Nothing is animated: an Animator is a store of parameters whose current state is the one
+// that Play last named, and a state finishes at once (normalizedTime is 1), so code that
+// waits for an animation goes on. AnimationCurve evaluates real Hermite curves.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+	public struct AnimatorStateInfo
+	{
+		internal int fullHash;
+		internal int shortHash;
+		internal float time;
+
+		public int fullPathHash
+		{
+			get { return fullHash; }
+		}
+
+		public int shortNameHash
+		{
+			get { return shortHash; }
+		}
+
+		public float normalizedTime
+		{
+			get { return time; }
+		}
+
+		public bool IsName(string name)
+		{
+			int h = Animator.StringToHash(name);
+			return h == fullHash || h == shortHash;
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		const string BaseLayer = "Base Layer";
+
+		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+		AnimatorStateInfo current = new AnimatorStateInfo { time = 1f };
+
+		public float speed = 1f;
+		public Avatar avatar;
+		public RuntimeAnimatorController runtimeAnimatorController;
+
+		/// <summary>Unity's hash of a state or parameter name (CRC-32 of its UTF-8 bytes).</summary>
+		public static int StringToHash(string name)
+		{
+			uint crc = 0xFFFFFFFFu;
+			foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++)
+				{
+					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+				}
+			}
+			return (int)~crc;
+		}
+
+		// ---- Parameters ----
+
+		public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
+		public void SetBool(int id, bool value) { parameters[id] = value; }
+		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+		public bool GetBool(int id) { object v; return parameters.TryGetValue(id, out v) && v is bool b && b; }
+		public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
+		public void SetFloat(int id, float value) { parameters[id] = value; }
+		public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
+		public void SetInteger(int id, int value) { parameters[id] = value; }
+		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+		public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) && v is int i ? i : 0; }
+		public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
+		public void SetTrigger(int id) { parameters[id] = true; }
+
+		// ---- Layers ----
+
+		public int GetLayerIndex(string layerName)
+		{
+			return layerName == BaseLayer ? 0 : -1;
+		}
+
+		public void SetLayerWeight(int layerIndex, float weight)
+		{
+			layerWeights[layerIndex] = weight;
+		}
+
+		// ---- States ----
+
+		public void Play(string stateName)
+		{
+			Play(stateName, -1, 0f);
+		}
+
+		/// <summary>Names a state ("Idle" or "Base Layer.Idle"); it has finished at once.</summary>
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			string shortName = stateName.Substring(stateName.LastIndexOf('.') + 1);
+			string fullPath = stateName.Contains(".") ? stateName : BaseLayer + "." + stateName;
+			current = new AnimatorStateInfo { fullHash = StringToHash(fullPath), shortHash = StringToHash(shortName), time = 1f };
+		}
+
+		public void Play(int stateNameHash)
+		{
+			current = new AnimatorStateInfo { fullHash = stateNameHash, shortHash = stateNameHash, time = 1f };
+		}
+
+		public void PlayInFixedTime(string stateName)
+		{
+			Play(stateName, -1, 0f);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return current;
+		}
+
+		/// <summary>Back to the default state with the parameters at their defaults.</summary>
+		public void Rebind()
+		{
+			parameters.Clear();
+			current = new AnimatorStateInfo { time = 1f };
+		}
+
+		public void SetTime(double time)
+		{
+		}
+
+		public void Stop()
+		{
+		}
+	}
+
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public float inTangent;
+		public float outTangent;
+
+		public Keyframe(float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+			inTangent = 0f;
+			outTangent = 0f;
+		}
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time;
+			this.value = value;
+			this.inTangent = inTangent;
+			this.outTangent = outTangent;
+		}
+	}
+
+	[Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys = new Keyframe[0];
+
+		public AnimationCurve()
+		{
+		}
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = (Keyframe[])keys.Clone();
+			Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
+		}
+
+		/// <summary>The curve's value at a time: cubic Hermite between keys, held flat outside them.</summary>
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0)
+			{
+				return 0f;
+			}
+			if (time <= keys[0].time)
+			{
+				return keys[0].value;
+			}
+			Keyframe last = keys[keys.Length - 1];
+			if (time >= last.time)
+			{
+				return last.value;
+			}
+			int i = 1;
+			while (keys[i].time < time)
+			{
+				i++;
+			}
+			Keyframe k0 = keys[i - 1], k1 = keys[i];
+			float dt = k1.time - k0.time;
+			if (dt <= 0f)
+			{
+				return k1.value;
+			}
+			float t = (time - k0.time) / dt;
+			float t2 = t * t, t3 = t2 * t;
+			if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
+			{
+				// A stepped key holds its value until the next one.
+				return k0.value;
+			}
+			return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * dt * k0.outTangent
+				+ (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * dt * k1.inTangent;
+		}
+	}
+}
