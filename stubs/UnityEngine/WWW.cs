@@ -63,30 +63,30 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-			if (postData != null)
-			{
-				request.Content = new ByteArrayContent(postData);
-			}
-			if (headers != null)
-			{
-				foreach (var h in headers)
-				{
-					if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
-					{
-						request.Content.Headers.Remove(h.Key);
-						request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					}
-				}
-			}
 			Interlocked.Increment(ref EngineLoop.Busy);
-			Task.Run(() => Send(request));
+			Task.Run(() => Send(postData, headers));
 		}
 
-		async Task Send(HttpRequestMessage request)
+		async Task Send(byte[] postData, Dictionary<string, string> requestHeaders)
 		{
 			try
 			{
+				var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				if (postData != null)
+				{
+					request.Content = new ByteArrayContent(postData);
+				}
+				if (requestHeaders != null)
+				{
+					foreach (var h in requestHeaders)
+					{
+						if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
+						{
+							request.Content.Headers.Remove(h.Key);
+							request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+						}
+					}
+				}
 				using (HttpResponseMessage response = await client.SendAsync(request, cancel.Token))
 				{
 					var received = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -100,7 +100,7 @@ namespace UnityEngine
 					}
 					received["STATUS"] = "HTTP/" + response.Version.ToString(2) + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
 					body = await response.Content.ReadAsByteArrayAsync(cancel.Token);
-					headers = received;
+					this.headers = received;
 					if (!response.IsSuccessStatusCode)
 					{
 						err = (int)response.StatusCode + " " + response.ReasonPhrase;
