@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UI layout (UnityEngine.UI.CanvasScaler, LayoutElement,
-// VerticalLayoutGroup): they hold their settings; nothing is laid out.
+// VerticalLayoutGroup, RectOffset): they hold their settings; nothing is laid out.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -34,6 +34,21 @@ namespace UnityEngine.UI
 		{
 			get { return m_Padding; }
 			set { m_Padding = value; }
+		}
+	}
+}
+
+namespace UnityEngine
+{
+	[System.Serializable]
+	public class RectOffset
+	{
+		[SerializeField] int m_Top;
+
+		public int top
+		{
+			get { return m_Top; }
+			set { m_Top = value; }
 		}
 	}
 }
