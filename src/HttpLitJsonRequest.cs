@@ -38,6 +38,14 @@ public static partial class HttpLitJsonRequest
 	};
 
 	/// <summary>
+	/// LitJSON reads numbers past the int range as long; the times of the answers are ulong.
+	/// </summary>
+	static HttpLitJsonRequest()
+	{
+		JsonMapper.RegisterImporter<long, ulong>( ( long _input ) => { return Convert.ToUInt64( _input ); } );
+	}
+
+	/// <summary>
 	/// 通信エラー時の選択 (set by the error dialog)
 	/// </summary>
 	private class ErrorChoice
