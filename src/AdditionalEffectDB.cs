@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Additional effects of abilities: the effects and sounds each shows on a hit.
+/// </summary>
+[System.Serializable]
+public class AdditionalEffectDB : ScriptableObject {
+	public List<Data> dataList = new List<Data>();
+
+	[System.Serializable]
+	public class Data {
+		public int AdditionalId;
+		public string AdditionalLabel;
+		public string HitEffect;
+		public Vector3 HitEffectOffset;
+		public string HitSound;
+		public string AdditionalEffect;
+		public Vector3 AdditionalEffectOffset;
+		public string AdditionalSound;
+	}
+}
