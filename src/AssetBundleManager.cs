@@ -9,7 +9,7 @@ using NORVIRIX;
 /// <summary>
 /// Loads the game's assets by name. Every load runs as a coroutine and hands its result to the
 /// callback (null when there is none). The assets come through Resources: data tables from their
-/// data files, prefabs by name, art as it is found.
+/// data files, prefabs by name, art as Resources gives it.
 /// </summary>
 public partial class AssetBundleManager
 {
