@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using CustomDataFormat;
 
 [System.Serializable]
 #region 定義部分

@@ -173,7 +173,7 @@ public class PartyItemUnitView : MonoBehaviour {
 		}
 
 		if (JobIcon != null) {
-			JobIcon.sprite = NORVIRIX.MenuIconManager.GetJobIcon (unit.job_id);
+			JobIcon.sprite = MenuIconManager.GetJobIcon (unit.job_id);
 			JobIcon.gameObject.SetActive (true);
 		}
 

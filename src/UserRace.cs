@@ -1,0 +1,7 @@
+/// <summary>
+/// 種族
+/// </summary>
+public enum UserRace
+{
+	NORMAL,
+}
