@@ -239,7 +239,8 @@ public class PopUpBase : MonoBehaviour
 	{
 		MenuSoundManager.Play(MenuSoundManager.SoundType.WindowOpen);
 
-		// 読み込み待ち
+		// 読み込み待ち（その間は出さない）
+		Dialog.SetActive(false);
 		while (IsFadeWait && Result == CloseType.None)
 		{
 			yield return null;
