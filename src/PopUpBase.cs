@@ -96,7 +96,11 @@ public class PopUpBase : MonoBehaviour
 	// 一番手前か
 	private bool IsTop
 	{
-		get { return _ShowPopupList.Count > 0 && _ShowPopupList[_ShowPopupList.Count - 1] == this; }
+		get
+		{
+			List<PopUpBase> list = ShowPopupList;
+			return list.Count > 0 && list[list.Count - 1] == this;
+		}
 	}
 
 	/// <summary>
@@ -283,12 +287,13 @@ public class PopUpBase : MonoBehaviour
 
 		// 一覧から外し、時間とマスクを戻し、下のポップアップが一番手前になったら知らせる
 		bool isTop = IsTop;
-		_ShowPopupList.Remove(this);
+		List<PopUpBase> list = ShowPopupList;
+		list.Remove(this);
 		UpdateTimeScale();
 		UpdateMask();
-		if (isTop && _ShowPopupList.Count > 0)
+		if (isTop && list.Count > 0)
 		{
-			_ShowPopupList[_ShowPopupList.Count - 1].DialogRedisplay();
+			list[list.Count - 1].DialogRedisplay();
 		}
 
 		// 結果のコールバック（閉じ終わるまでの DispGenericDialog_* は差し替えだけ）
@@ -317,9 +322,14 @@ public class PopUpBase : MonoBehaviour
 		{
 			yield break;
 		}
+		// 次に出すときのため元に戻す
 		Dialog.SetActive(false);
 		Dialog.transform.position = basePos;
 		Dialog.transform.localScale = baseScale;
+		if (Style == ShowStyle.Fade)
+		{
+			Dialog.GetComponent<CanvasGroup>().alpha = 1f;
+		}
 		IsShow = false;
 
 		if (IsDestroy)
