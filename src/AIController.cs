@@ -109,6 +109,7 @@ public partial class AIController : ControllerBase
 		SOLOBACK,	// 後ろを向いてる
 		MOVE_END,	// 移動終了
 		ATTACK_TARGET,	// ターゲットへ攻撃
+		TARGET,
 	}
 
 	public enum ActState
@@ -144,6 +145,7 @@ public partial class AIController : ControllerBase
 		MOVE_VEC,
 		JUMP,
 		JUMP_UP,
+		STOP,
 	}
 
 	public enum WeaponTypes

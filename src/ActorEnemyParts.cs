@@ -20,7 +20,8 @@ public class ActorEnemyParts : ActorEnemyBase
 		/// パーツ別のダメージは処理するが.
 		/// パーツを破壊しても特殊な処理は発生しない.
 		/// </summary>
-		DAMAGE_ONLY
+		DAMAGE_ONLY,
+		NORMAL
 	}
 
 	/// <summary>

@@ -21,6 +21,10 @@ public class ControllerBase : MonoBehaviour {
         WorkSequenceCard,
         WorkFinalCard,
         EndWorkCard,
+        StartAttacking,
+        ActingBreak,
+        Appeal_Start,
+        Appeal_End,
     }
     public enum DoAct {
         Idle = 0,

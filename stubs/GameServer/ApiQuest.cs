@@ -158,7 +158,7 @@ namespace GameServerStandIn
 			}
 			user.StartedRoomKey = roomKey;
 			user.PartnerUid = args.Has("partner_uid") ? args.Int("partner_uid") : 0;
-			return new QuestStartReturn { header = Header(), enemies = new Enemy[0], treasures = new Treasure[0], items = new QuestStartReturn.Treasureitems[0] };
+			return QuestBattle(state.Rooms[roomKey]);
 		}
 
 		public QuestContinueReturn SendQuestContinueRequest()

@@ -1,10 +1,15 @@
 // Stand-in for the game's server: the master data it answers from (areas and quests, gachas, shop
-// items, login bonuses, missions, maps, sugoroku boards). Load is the one place that reads data/: it
-// is to read the master-data files there (FFO_LocalMaster) once they exist; until then the tables are
-// empty and the server answers from its per-user state alone. Tests fill the tables they need.
+// items, login bonuses, missions, maps, sugoroku boards). Load is the one place that reads data/: the
+// local master data (FFO_LocalMaster tables, data/Resources/LocalMaster/*.xml), and the areas with
+// their quests made from it; the other tables are empty until their data exists. Tests fill the
+// tables they need.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Serialization;
 using FFOAPI;
+using FFO_LocalMaster;
 
 namespace GameServerStandIn
 {
@@ -55,9 +60,46 @@ namespace GameServerStandIn
 		public readonly List<MapRow> Maps = new List<MapRow>();
 		public readonly List<int> Sugorokus = new List<int>();
 
+		/// <summary>The game's local master data (the same files the game reads).</summary>
+		public LocalMasterData Local = UnityEngine.ScriptableObject.CreateInstance<LocalMasterData>();
+
 		public static MasterData Load(string dataDir)
 		{
-			return new MasterData();
+			var master = new MasterData();
+			foreach (FieldInfo field in typeof(LocalMasterData).GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				string file = Path.Combine(dataDir, "Resources", "LocalMaster", field.FieldType.Name + ".xml");
+				if (File.Exists(file))
+				{
+					using (var reader = new StreamReader(file))
+					{
+						field.SetValue(master.Local, new XmlSerializer(field.FieldType).Deserialize(reader));
+					}
+				}
+			}
+			if (master.Local.Area != null && master.Local.QuestsLM != null)
+			{
+				// An area's quests in order; each opens once the one before it is cleared.
+				foreach (areasArea area in master.Local.Area.Items)
+				{
+					var row = new AreaRow { area_id = area.id };
+					foreach (questsQuest quest in master.Local.QuestsLM.Items.Where(q => q.area_name == area.name))
+					{
+						row.quests.Add(new Quest
+						{
+							id = quest.id,
+							quest_archetype_id = quest.id,
+							prev_quest_archetype_id = row.quests.Count > 0 ? row.quests[row.quests.Count - 1].id : 0,
+							difficulty = quest.difficulty,
+							rank = quest.rank,
+							missions = new QuestMission[0],
+							map_ids = (quest.map_ids ?? new string[0]).Select(int.Parse).ToArray(),
+						});
+					}
+					master.Areas.Add(row);
+				}
+			}
+			return master;
 		}
 
 		public Quest FindQuest(int questId)

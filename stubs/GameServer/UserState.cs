@@ -65,6 +65,8 @@ namespace GameServerStandIn
 		public readonly List<MapQuest> Maps = new List<MapQuest>();
 		public string CurrentRoomKey;
 		public string StartedRoomKey;
+		public QuestStartReturn StartedQuest;
+		public int StartedQuestId;
 		public int PartnerUid;
 
 		public int BirthYear;
