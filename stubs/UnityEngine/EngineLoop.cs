@@ -48,6 +48,9 @@ namespace UnityEngine
 		/// <summary>Called at the end of each frame (input state is cleared here).</summary>
 		public static event Action EndOfFrame;
 
+		/// <summary>Called by Reset: stand-ins that keep state of their own (network servers) clear it.</summary>
+		internal static event Action Resetting;
+
 		/// <summary>Exceptions that a script threw and the loop caught, as Unity logs them.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 
@@ -116,6 +119,7 @@ namespace UnityEngine
 			Errors.Clear();
 			Time.Reset();
 			SceneManager.Reset();
+			Resetting?.Invoke();
 		}
 
 		// ---- Scenes ----

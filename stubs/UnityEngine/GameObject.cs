@@ -14,6 +14,13 @@ namespace UnityEngine
 		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
 
 		internal readonly List<Component> components = new List<Component>();
+
+		/// <summary>
+		/// The network client that was current when this object was made: network stand-ins may run
+		/// several clients in one process (PhotonNetwork.UseClient), and each object belongs to one.
+		/// </summary>
+		internal int client = currentClient;
+		internal static int currentClient;
 		internal bool dontDestroyOnLoad;
 		internal bool isAsset;
 		bool active = true;
