@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AIController;
+using static AIController;
 
 [System.Serializable]
 public class AIMasterData : ScriptableObject

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using FFOAPI;
-using UI;
 
 /// <summary>
 /// コーオプパーティのレイアウト

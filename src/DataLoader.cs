@@ -1,5 +1,4 @@
 using UnityEngine;
-using AIController;
 
 /// <summary>
 /// データ変換ツールクラスの枠

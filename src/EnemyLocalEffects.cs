@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using UniLinq;
 
 /// <summary>
 /// Turns named local effects on and off for one enemy; anger effects are kept in a separate list.

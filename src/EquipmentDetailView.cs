@@ -1,5 +1,4 @@
 using FFOAPI;
-using FFOEnum;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using System;
 using NORVIRIX;
 using System.Collections;
-using UnityApplication;
 using FFO_LocalMaster;
-using PowerSaveMode;
 
 
 /// <summary>

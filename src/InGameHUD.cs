@@ -1,4 +1,3 @@
-using UIDefine;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

@@ -4,9 +4,7 @@ using System;
 using NORVIRIX;
 using System.Collections;
 using System.Collections.Generic;
-using UnityApplication;
 using FFO_LocalMaster;
-using PowerSaveMode;
 
 /// <summary>
 /// Before-and-after stat window with a rising limit gauge, rank-up effect and confirmation button.

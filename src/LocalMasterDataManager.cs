@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Cute;
-using P31RestKit;
 using NORVIRIX;
 
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UI;
 using FFOAPI;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.UI;
-using Network;
-using PartySelect;
 
 /// <summary>
 /// メニュー系ページの並び替えポップアップ

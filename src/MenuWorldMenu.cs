@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using NORVIRIX.Data;
 
 /// <summary>
 /// World menu banner that shows active item boosts with countdown timers.

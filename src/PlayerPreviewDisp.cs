@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 using NORVIRIX;
 using FFOAPI;
-using P31RestKit;
-using GX4Asset;
 using FFO_LocalMaster;
 
 /// <summary>

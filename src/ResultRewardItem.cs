@@ -1,4 +1,3 @@
-using Starlight.Maintenance;
 using UnityEngine;
 using System.Collections.Generic;
 using FFOAPI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FFOAPI;
-using Starlight.Maintenance;
 using UnityEngine.UI;
 
 /// <summary>

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using PN;
-using PN.Ability;
-using PN.Effect;
 using System.Linq;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObneRenFramework;
 using System.Collections.Generic;
 
 /// <summary>

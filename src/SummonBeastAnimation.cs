@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GameParameter;
 
 /// <summary>
 /// Plays the summon cutscene; online, teammates tap to spend support points and raise the summon

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using NORVIRIX;
-using PowerSaveMode;
 
 /// <summary>
 /// メニュー画面から起動するサブメニューの表示制御を行います。

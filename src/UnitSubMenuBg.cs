@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using BattleLayout;
 using System.Collections;
 
 

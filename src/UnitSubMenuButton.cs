@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityApplication;
 
 /// <summary>
 /// サブメニュー画面ボタンの情報を管理します。

@@ -1,6 +1,5 @@
 using System;
 using FFOAPI;
-using p31.rk.json;
 
 namespace FFOAPI {
 

@@ -1,4 +1,3 @@
-using SBJson;
 
 namespace FFOAPI
 {
