@@ -23,7 +23,7 @@ public static class PhotonNetwork
 	/// <summary>Makes client id current (a new id is a new, unconnected client).</summary>
 	public static void UseClient(int id)
 	{
-		GameObject.currentClient = id;
+		GameObject.currentClient = PhotonServer.Client(id).id;
 	}
 
 	static PhotonClient Current

@@ -199,7 +199,7 @@ internal static class PhotonServer
 		{
 			c.Deliver();
 		}
-		serializeWait -= Time.deltaTime;
+		serializeWait -= Time.unscaledDeltaTime;
 		if (serializeWait <= 0f)
 		{
 			serializeWait = 1f / Math.Max(1, PhotonNetwork.sendRateOnSerialize);
@@ -730,7 +730,7 @@ internal static class PhotonServer
 		{
 			Debug.LogWarning("RPCs can only be sent in rooms. Call of \"" + method + "\" gets executed locally only, if at all.");
 		}
-		double time = Time.time;
+		double time = Time.unscaledTime;
 		if (player != null)
 		{
 			if (player.ID == c.player.ID)
@@ -842,7 +842,7 @@ internal static class PhotonServer
 				continue;
 			}
 			var stream = new PhotonStream(true, new List<object>());
-			double time = Time.time;
+			double time = Time.unscaledTime;
 			As(c, () => v.Serialize(stream, new PhotonMessageInfo(time)));
 			if (stream.data.Count == 0 || (v.lastSent != null && v.lastSent.SequenceEqual(stream.data)))
 			{
