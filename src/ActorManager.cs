@@ -138,7 +138,7 @@ public class ActorManager : MonoBehaviour
 		{
 			if (EnemySpawn.HasNextSpawn)
 			{
-				if (!EnemySpawn.IsSpawning)
+				if (!EnemySpawn.IsAnySpawning)
 				{
 					EnemySpawn.SpawnNext();
 				}

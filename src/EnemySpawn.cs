@@ -119,7 +119,7 @@ public class EnemySpawn : MonoBehaviour
 		get { return NextSpawn != null; }
 	}
 
-	public static bool IsSpawning
+	public static bool IsAnySpawning
 	{
 		get { return spawnList.Exists(_s => _s.IsSpawning); }
 	}

@@ -1,7 +1,12 @@
-// Stand-in for the Unity engine's animation (UnityEngine.Animator, AnimatorStateInfo, AnimationCurve,
-// Keyframe). Nothing is animated: an Animator is a store of parameters whose current state is the one
-// that Play last named, and a state finishes at once (normalizedTime is 1), so code that
-// waits for an animation goes on. AnimationCurve evaluates real Hermite curves.
+// Stand-in for the Unity engine's animation (UnityEngine.Animator, AnimatorStateInfo,
+// StateMachineBehaviour, AnimationCurve, Keyframe). Nothing is animated: an Animator is a store of
+// parameters whose current state is the one that Play last named, and a state finishes at once
+// (normalizedTime is 1), so code that waits for an animation goes on. An Animator whose controller
+// lists its states (RuntimeAnimatorController.states, read from the controller's data file) runs them:
+// a bool or trigger parameter named after a state enters it (the parameter is used up), Play enters
+// one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
+// the first one, and the controller's StateMachineBehaviours hear each state begin and end.
+// AnimationCurve evaluates real Hermite curves.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -47,6 +52,13 @@ namespace UnityEngine
 		public float speed = 1f;
 		public Avatar avatar;
 		public RuntimeAnimatorController runtimeAnimatorController;
+
+		// the controller's states as they run
+		RuntimeAnimatorController.State state;
+		RuntimeAnimatorController.State requested;
+		float stateTime;
+		RuntimeAnimatorController behavioursOf;
+		readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 
 		/// <summary>Unity's hash of a state or parameter name (CRC-32 of its UTF-8 bytes).</summary>
 		public static int StringToHash(string name)
@@ -101,6 +113,12 @@ namespace UnityEngine
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			string shortName = stateName.Substring(stateName.LastIndexOf('.') + 1);
+			RuntimeAnimatorController.State known = FindState(shortName);
+			if (known != null)
+			{
+				requested = known;
+				return;
+			}
 			string fullPath = stateName.Contains(".") ? stateName : BaseLayer + "." + stateName;
 			current = new AnimatorStateInfo { fullHash = StringToHash(fullPath), shortHash = StringToHash(shortName), time = 1f };
 		}
@@ -125,6 +143,85 @@ namespace UnityEngine
 		{
 			parameters.Clear();
 			current = new AnimatorStateInfo { time = 1f };
+			state = null;
+			requested = null;
+		}
+
+		// ---- The controller's states ----
+
+		RuntimeAnimatorController.State FindState(string name)
+		{
+			if (runtimeAnimatorController == null || runtimeAnimatorController.states == null)
+			{
+				return null;
+			}
+			return runtimeAnimatorController.states.Find(s => s.name == name);
+		}
+
+		void Update()
+		{
+			if (runtimeAnimatorController == null || runtimeAnimatorController.states == null || runtimeAnimatorController.states.Count == 0)
+			{
+				return;
+			}
+			if (state == null)
+			{
+				Enter(requested ?? runtimeAnimatorController.states[0]);
+				requested = null;
+				return;
+			}
+			RuntimeAnimatorController.State next = requested;
+			requested = null;
+			if (next == null)
+			{
+				next = runtimeAnimatorController.states.Find(s => s != state && GetBool(s.name));
+			}
+			if (next == null)
+			{
+				stateTime += Time.deltaTime * speed;
+				if (state.length <= 0f || stateTime < state.length)
+				{
+					return;
+				}
+				next = FindState(state.next) ?? runtimeAnimatorController.states[0];
+			}
+			parameters.Remove(StringToHash(next.name));
+			Exit();
+			Enter(next);
+		}
+
+		void Enter(RuntimeAnimatorController.State s)
+		{
+			state = s;
+			stateTime = 0f;
+			current = new AnimatorStateInfo { fullHash = StringToHash(BaseLayer + "." + s.name), shortHash = StringToHash(s.name), time = 0f };
+			foreach (StateMachineBehaviour b in Behaviours())
+			{
+				b.OnStateEnter(this, current, 0);
+			}
+		}
+
+		void Exit()
+		{
+			current.time = 1f;
+			foreach (StateMachineBehaviour b in Behaviours())
+			{
+				b.OnStateExit(this, current, 0);
+			}
+		}
+
+		List<StateMachineBehaviour> Behaviours()
+		{
+			if (behavioursOf != runtimeAnimatorController)
+			{
+				behavioursOf = runtimeAnimatorController;
+				behaviours.Clear();
+				foreach (string name in runtimeAnimatorController.behaviours ?? new List<string>())
+				{
+					behaviours.Add((StateMachineBehaviour)ScriptableObject.CreateInstance(name));
+				}
+			}
+			return behaviours;
 		}
 
 		public void SetTime(double time)
@@ -132,6 +229,18 @@ namespace UnityEngine
 		}
 
 		public void Stop()
+		{
+		}
+	}
+
+	/// <summary>A script on the states of an animator controller.</summary>
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+		}
+
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 		{
 		}
 	}

@@ -32,6 +32,7 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
 		static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Action<GameObject>> prefabSetups = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -71,16 +72,41 @@ namespace UnityEngine
 			prefabs[name] = components;
 		}
 
+		/// <summary>
+		/// Registers a prefab whose file also holds references between its own objects: setup runs on
+		/// the built prefab and sets them, as the prefab file would.
+		/// </summary>
+		public static void RegisterPrefab(string name, Action<GameObject> setup, params Type[] components)
+		{
+			prefabs[name] = components;
+			prefabSetups[name] = setup;
+		}
+
 		/// <summary>The prefab registered under this path or its last part; null if none is.</summary>
 		public static GameObject LoadPrefab(string path)
 		{
 			Type[] types;
 			string shortName = path.Substring(path.LastIndexOf('/') + 1);
-			if (!prefabs.TryGetValue(path, out types) && !prefabs.TryGetValue(shortName, out types))
+			string key = prefabs.ContainsKey(path) ? path : shortName;
+			if (!prefabs.TryGetValue(key, out types))
 			{
 				return null;
 			}
-			return BuildAsset(shortName, types);
+			GameObject go = BuildAsset(shortName, types);
+			Action<GameObject> setup;
+			if (prefabSetups.TryGetValue(key, out setup))
+			{
+				buildingAsset++;
+				try
+				{
+					setup(go);
+				}
+				finally
+				{
+					buildingAsset--;
+				}
+			}
+			return go;
 		}
 
 		/// <summary>Builds an asset object (outside the scenes) holding these components.</summary>

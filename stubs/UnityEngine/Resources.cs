@@ -127,9 +127,13 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			// Art is a blank placeholder.
+			// Art is a blank placeholder; an asset with a data file (an animator controller) is read from it.
 			Object art = (Object)Activator.CreateInstance(type, true);
 			art.name = name;
+			if (file != null && file.EndsWith(".json"))
+			{
+				DataReader.Populate(art, File.ReadAllText(file));
+			}
 			return art;
 		}
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: art assets. Nothing is drawn, so each holds only what scripts set
 // and read; a missing asset is a blank placeholder of its kind.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -140,8 +141,20 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>An animator controller: its states (the first is the default) and its scripts, when its data file lists them.</summary>
 	public class RuntimeAnimatorController : Object
 	{
+		[Serializable]
+		public class State
+		{
+			public string name;
+			public float length;
+			public string next;
+		}
+
+		public List<State> states;
+		/// <summary>The StateMachineBehaviour types on its states, by class name.</summary>
+		public List<string> behaviours;
 	}
 
 	public enum CameraClearFlags
