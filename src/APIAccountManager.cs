@@ -30,6 +30,14 @@ public class APIAccountManager
 	}
 
 	/// <summary>
+	/// 保存したUUID（無ければ空）
+	/// </summary>
+	public static string LoadUUIDFromPrefs()
+	{
+		return PlayerPrefs.GetString( UUIDKey, string.Empty );
+	}
+
+	/// <summary>
 	/// UUIDを保存 (the account of this device from now on)
 	/// </summary>
 	public static void SaveUUIDToPrefs( Guid _uuid )

@@ -379,7 +379,7 @@ public class IngameCommonDialog : MonoBehaviour
             }
 
             // ゲーム戻った場合
-            if (FFO.GameState == FFO.State.InGame)
+            if (FFO.GameState == FFO.GameStates.Exit)
             {
                 GlobalDialog.NowDisplayingGenericDialog = false;
                 InGameHUD.Interactable = true;

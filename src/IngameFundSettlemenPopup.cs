@@ -131,7 +131,7 @@ public class IngameFundSettlemenPopup : MonoBehaviour
             }
 
             // ゲーム戻った場合
-            if (FFO.GameState == FFO.State.InGame)
+            if (FFO.GameState == FFO.GameStates.Exit)
             {
                 GlobalDialog.NowDisplayingGenericDialog = false;
                 InGameHUD.Interactable = true;

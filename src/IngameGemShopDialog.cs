@@ -241,7 +241,7 @@ public class IngameGemShopDialog : MonoBehaviour
             }
 
             // ゲーム戻った場合
-            if (FFO.GameState == FFO.State.InGame)
+            if (FFO.GameState == FFO.GameStates.Exit)
             {
                 GlobalDialog.NowDisplayingGenericDialog = false;
                 InGameHUD.Interactable = true;

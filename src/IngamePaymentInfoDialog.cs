@@ -177,7 +177,7 @@ public class IngamePaymentInfoDialog : MonoBehaviour
 			}
 			// On game exit the coroutine ends early: no fade out, the time scale is not restored
 			// and no callback runs.
-			if (FFO.GameState == FFO.EnumGameState.Exit)
+			if (FFO.GameState == FFO.GameStates.Exit)
 			{
 				GlobalDialog.NowDisplayingGenericDialog = false;
 				InGameHUD.Interactable = true;

@@ -65,7 +65,7 @@ public class IngamePaymentLimitOverDialog : MonoBehaviour
 				OnTapOK();
 			}
 			// On game exit it returns without the fade out, time restore or OK callback.
-			if (FFO.GameState == FFO.EnumGameState.Exit)
+			if (FFO.GameState == FFO.GameStates.Exit)
 			{
 				GlobalDialog.NowDisplayingGenericDialog = false;
 				InGameHUD.Interactable = true;

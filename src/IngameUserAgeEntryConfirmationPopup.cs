@@ -109,7 +109,7 @@ public class IngameUserAgeEntryConfirmationPopup : MonoBehaviour
 			{
 				OnTapClose();
 			}
-			if (FFO.GameState == FFO.EnumGameState.Exit)
+			if (FFO.GameState == FFO.GameStates.Exit)
 			{
 				GlobalDialog.NowDisplayingGenericDialog = false;
 				InGameHUD.Interactable = true;

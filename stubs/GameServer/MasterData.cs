@@ -1,10 +1,16 @@
 // Stand-in for the game's server: the master data it answers from (areas and quests, gachas, shop
-// items, login bonuses, missions, maps, sugoroku boards). Load is the one place that reads data/: it
-// is to read the master-data files there (FFO_LocalMaster) once they exist; until then the tables are
-// empty and the server answers from its per-user state alone. Tests fill the tables they need.
+// items, login bonuses, missions, maps, sugoroku boards). Load is the one place that reads data/: the
+// local master files (Resources/LocalMaster/<table>.xml, the FFO_LocalMaster tables) give the units
+// and equipment (Local) and the areas with their quests. The tables those files don't describe
+// (gachas, shop prices, bonuses, missions, maps) stay empty. Tests fill the tables they need.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Serialization;
 using FFOAPI;
+using FFO_LocalMaster;
+using UnityEngine;
 
 namespace GameServerStandIn
 {
@@ -55,9 +61,61 @@ namespace GameServerStandIn
 		public readonly List<MapRow> Maps = new List<MapRow>();
 		public readonly List<int> Sugorokus = new List<int>();
 
+		/// <summary>The local master tables (units, weapons, ...); null when none were read.</summary>
+		public LocalMasterData Local;
+
+		/// <summary>Reads the local master files of dataDir: every table there, then the areas and their quests.</summary>
 		public static MasterData Load(string dataDir)
 		{
-			return new MasterData();
+			var master = new MasterData();
+			string folder = Path.Combine(dataDir, "Resources", "LocalMaster");
+			if (!Directory.Exists(folder))
+			{
+				return master;
+			}
+			master.Local = ScriptableObject.CreateInstance<LocalMasterData>();
+			foreach (FieldInfo field in typeof(LocalMasterData).GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				string path = Path.Combine(folder, field.FieldType.Name + ".xml");
+				if (File.Exists(path))
+				{
+					using (var reader = new StreamReader(path))
+					{
+						field.SetValue(master.Local, new XmlSerializer(field.FieldType).Deserialize(reader));
+					}
+				}
+			}
+			master.AddAreas();
+			return master;
+		}
+
+		/// <summary>Each area with its quests (by area name) in id order, each opened by clearing the one before.</summary>
+		void AddAreas()
+		{
+			if (Local.Area == null || Local.QuestsLM == null)
+			{
+				return;
+			}
+			foreach (areasArea area in Local.Area.Items.OrderBy(a => a.id))
+			{
+				var row = new AreaRow { area_id = area.id };
+				int prev = 0;
+				foreach (questsQuest quest in Local.QuestsLM.Items.Where(q => q.area_name == area.name).OrderBy(q => q.id))
+				{
+					row.quests.Add(new Quest
+					{
+						id = quest.id,
+						quest_archetype_id = quest.id,
+						prev_quest_archetype_id = prev,
+						difficulty = quest.difficulty,
+						rank = quest.rank,
+						missions = new QuestMission[0],
+						map_ids = (quest.map_ids ?? new string[0]).Select(int.Parse).ToArray(),
+					});
+					prev = quest.id;
+				}
+				Areas.Add(row);
+			}
 		}
 
 		public Quest FindQuest(int questId)

@@ -37,6 +37,15 @@ namespace UnityEngine
 
 	public class Application
 	{
+		static Application()
+		{
+			EngineLoop.Resetting += () =>
+			{
+				QuitRequested = false;
+				absoluteURL = string.Empty;
+			};
+		}
+
 		/// <summary>Set by Quit; the start ends when it sees it.</summary>
 		public static bool QuitRequested { get; private set; }
 
@@ -102,6 +111,10 @@ namespace UnityEngine
 			get { return SystemLanguage.Japanese; }
 		}
 
+		/// <summary>The link (URI scheme) that last opened the app; the device parts (web view) set it.</summary>
+		public static string absoluteURL { get; set; } = string.Empty;
+
+		public static string identifier { get; set; } = "com.example.game";
 		public static string version { get; set; } = "1.0.0";
 		public static string productName { get; set; } = "Game";
 		public static int targetFrameRate { get; set; } = 30;

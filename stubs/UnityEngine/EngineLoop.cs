@@ -38,7 +38,9 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> timedDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		internal static int buildingAsset;
+		static readonly Dictionary<Type, Type[]> children = new Dictionary<Type, Type[]>();
 		static string pendingScene;
+		static bool pendingAdditive;
 		static AsyncOperation pendingSceneOp;
 		static long activity;
 
@@ -58,6 +60,12 @@ namespace UnityEngine
 		public static void RegisterScene(string name, params Type[] rootComponents)
 		{
 			scenes[name] = rootComponents;
+		}
+
+		/// <summary>Registers the children of a scene root holding this component: one child object per component type.</summary>
+		public static void RegisterChildren(Type rootComponent, params Type[] childComponents)
+		{
+			children[rootComponent] = childComponents;
 		}
 
 		public static bool HasScene(string name)
@@ -124,9 +132,10 @@ namespace UnityEngine
 
 		// ---- Scenes ----
 
-		internal static AsyncOperation RequestScene(string name)
+		internal static AsyncOperation RequestScene(string name, bool additive = false)
 		{
 			pendingScene = name;
+			pendingAdditive = additive;
 			pendingSceneOp = new AsyncOperation();
 			Activity();
 			return pendingSceneOp;
@@ -135,21 +144,41 @@ namespace UnityEngine
 		/// <summary>Loads a scene now: everything not kept across loads goes, the scene's roots come.</summary>
 		public static void LoadSceneNow(string name)
 		{
+			LoadSceneNow(name, false);
+		}
+
+		/// <summary>Loads a scene now; an additive load keeps what is there and the active scene.</summary>
+		public static void LoadSceneNow(string name, bool additive)
+		{
 			Type[] roots;
 			if (!scenes.TryGetValue(name, out roots))
 			{
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
-			foreach (GameObject go in GameObject.sceneObjects.Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToList())
+			if (!additive)
 			{
-				go.DestroyNow();
+				foreach (GameObject go in GameObject.sceneObjects.Where(g => g.transform.parent == null && !g.dontDestroyOnLoad).ToList())
+				{
+					go.DestroyNow();
+				}
+				coroutines.RemoveAll(c => c.owner == null);
+				SceneManager.SetActive(name);
 			}
-			coroutines.RemoveAll(c => c.owner == null);
-			SceneManager.SetActive(name);
 			foreach (Type t in roots)
 			{
-				new GameObject(t.Name).AddComponent(t);
+				var root = new GameObject(t.Name);
+				root.AddComponent(t);
+				Type[] kids;
+				if (children.TryGetValue(t, out kids))
+				{
+					foreach (Type k in kids)
+					{
+						var child = new GameObject(k.Name);
+						child.transform.SetParent(root.transform, false);
+						child.AddComponent(k);
+					}
+				}
 			}
 			SceneManager.RaiseLoaded(name);
 			Activity();
@@ -167,7 +196,7 @@ namespace UnityEngine
 				string name = pendingScene;
 				AsyncOperation op = pendingSceneOp;
 				pendingScene = null;
-				LoadSceneNow(name);
+				LoadSceneNow(name, pendingAdditive);
 				op.Complete();
 			}
 

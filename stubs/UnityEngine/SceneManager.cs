@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes come from the table that the
-// start registers with EngineLoop.RegisterScene; a load takes effect at the start of the next frame.
+// start registers with EngineLoop.RegisterScene; a load takes effect at the start of the next frame
+// (an additive one keeps the scenes already there).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -48,7 +49,7 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
-			EngineLoop.RequestScene(sceneName);
+			EngineLoop.RequestScene(sceneName, mode == LoadSceneMode.Additive);
 		}
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
@@ -58,7 +59,7 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
-			return EngineLoop.RequestScene(sceneName);
+			return EngineLoop.RequestScene(sceneName, mode == LoadSceneMode.Additive);
 		}
 
 		internal static void SetActive(string name)
