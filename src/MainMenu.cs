@@ -2255,7 +2255,7 @@ public class MainMenu : MonoBehaviour {
             return false;
         if (_instance._UseScene == null)
             return false;
-        if (_instance._UseScene.Status == MainSubMenuBase.STATUS.INIT)
+        if (_instance._UseScene.Status == MENUSTATUS.INIT)
             return false;
 
         return true; 

@@ -218,7 +218,7 @@ public class UnitDateilPopup : PopUpBase
         MainMenu.MenuParent.gameObject.SetActive(false);
         MainMenu.BackMenuParent.gameObject.SetActive(false);
 
-        if (UnitSubMenu.Bg.CurrentBackKind != MainMenuBgManager.BackKind.NONE) {
+        if (UnitSubMenu.Bg.CurrentBackKind != UnitSubMenuBg.BG_KIND.NONE) {
             UnitSubMenu.Bg.HiddenAllBgOnce();
         }
 
@@ -248,7 +248,7 @@ public class UnitDateilPopup : PopUpBase
         PlayerPreviewDisp.RotateReset();
         PlayerPreviewDisp.EndPreview();
 
-        if (UnitSubMenu.Bg.CurrentBackKind != MainMenuBgManager.BackKind.NONE) {
+        if (UnitSubMenu.Bg.CurrentBackKind != UnitSubMenuBg.BG_KIND.NONE) {
             UnitSubMenu.Bg.VisibleBg(UnitSubMenu.Bg.CurrentBackKind, true);
         }
 
