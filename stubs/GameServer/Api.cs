@@ -204,9 +204,9 @@ namespace GameServerStandIn
 				.ToArray();
 		}
 
-		Photon Photon()
+		FFOAPI.Photon Photon()
 		{
-			return new Photon { url = state.PhotonHost, port = state.PhotonPort, username = user.uid.ToString() };
+			return new FFOAPI.Photon { url = state.PhotonHost, port = state.PhotonPort, username = user.uid.ToString() };
 		}
 
 		IEnumerable<KeyValuePair<int, UserState.CoopRequest>> ReceivedCoopRequests()
