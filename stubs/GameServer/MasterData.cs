@@ -1,8 +1,8 @@
 // Stand-in for the game's server: the master data it answers from (areas and quests, gachas, shop
 // items, login bonuses, missions, maps, sugoroku boards). Load is the one place that reads data/: the
-// local master data (FFO_LocalMaster tables, data/Resources/LocalMaster/*.xml), and the areas with
-// their quests made from it; the other tables are empty until their data exists. Tests fill the
-// tables they need.
+// local master files (Resources/LocalMaster/<table>.xml, the FFO_LocalMaster tables) give the units
+// and equipment (Local) and the areas with their quests. The tables those files don't describe
+// (gachas, shop prices, bonuses, missions, maps) stay empty. Tests fill the tables they need.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Xml.Serialization;
 using FFOAPI;
 using FFO_LocalMaster;
+using UnityEngine;
 
 namespace GameServerStandIn
 {
@@ -60,46 +61,61 @@ namespace GameServerStandIn
 		public readonly List<MapRow> Maps = new List<MapRow>();
 		public readonly List<int> Sugorokus = new List<int>();
 
-		/// <summary>The game's local master data (the same files the game reads).</summary>
-		public LocalMasterData Local = UnityEngine.ScriptableObject.CreateInstance<LocalMasterData>();
+		/// <summary>The local master tables (units, weapons, ...); null when none were read.</summary>
+		public LocalMasterData Local;
 
+		/// <summary>Reads the local master files of dataDir: every table there, then the areas and their quests.</summary>
 		public static MasterData Load(string dataDir)
 		{
 			var master = new MasterData();
+			string folder = Path.Combine(dataDir, "Resources", "LocalMaster");
+			if (!Directory.Exists(folder))
+			{
+				return master;
+			}
+			master.Local = ScriptableObject.CreateInstance<LocalMasterData>();
 			foreach (FieldInfo field in typeof(LocalMasterData).GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				string file = Path.Combine(dataDir, "Resources", "LocalMaster", field.FieldType.Name + ".xml");
-				if (File.Exists(file))
+				string path = Path.Combine(folder, field.FieldType.Name + ".xml");
+				if (File.Exists(path))
 				{
-					using (var reader = new StreamReader(file))
+					using (var reader = new StreamReader(path))
 					{
 						field.SetValue(master.Local, new XmlSerializer(field.FieldType).Deserialize(reader));
 					}
 				}
 			}
-			if (master.Local.Area != null && master.Local.QuestsLM != null)
-			{
-				// An area's quests in order; each opens once the one before it is cleared.
-				foreach (areasArea area in master.Local.Area.Items)
-				{
-					var row = new AreaRow { area_id = area.id };
-					foreach (questsQuest quest in master.Local.QuestsLM.Items.Where(q => q.area_name == area.name))
-					{
-						row.quests.Add(new Quest
-						{
-							id = quest.id,
-							quest_archetype_id = quest.id,
-							prev_quest_archetype_id = row.quests.Count > 0 ? row.quests[row.quests.Count - 1].id : 0,
-							difficulty = quest.difficulty,
-							rank = quest.rank,
-							missions = new QuestMission[0],
-							map_ids = (quest.map_ids ?? new string[0]).Select(int.Parse).ToArray(),
-						});
-					}
-					master.Areas.Add(row);
-				}
-			}
+			master.AddAreas();
 			return master;
+		}
+
+		/// <summary>Each area with its quests (by area name) in id order, each opened by clearing the one before.</summary>
+		void AddAreas()
+		{
+			if (Local.Area == null || Local.QuestsLM == null)
+			{
+				return;
+			}
+			foreach (areasArea area in Local.Area.Items.OrderBy(a => a.id))
+			{
+				var row = new AreaRow { area_id = area.id };
+				int prev = 0;
+				foreach (questsQuest quest in Local.QuestsLM.Items.Where(q => q.area_name == area.name).OrderBy(q => q.id))
+				{
+					row.quests.Add(new Quest
+					{
+						id = quest.id,
+						quest_archetype_id = quest.id,
+						prev_quest_archetype_id = prev,
+						difficulty = quest.difficulty,
+						rank = quest.rank,
+						missions = new QuestMission[0],
+						map_ids = (quest.map_ids ?? new string[0]).Select(int.Parse).ToArray(),
+					});
+					prev = quest.id;
+				}
+				Areas.Add(row);
+			}
 		}
 
 		public Quest FindQuest(int questId)
