@@ -251,7 +251,7 @@ public class Skill_ManyBullet : SkillBase
 
 			Vector3 pos = state.SkillState.actSkill.Trans.rotation * _eff [i].Offset;
 			generatePos += pos;
-			EffectDelay (_state, generatePos,_state.SkillState.actSkill.Trans.rotation, _eff [i].Name, _eff [i].Timing,animSpd,null,-1);
+			EffectDelay (_state, generatePos,_state.SkillState.actSkill.Trans.rotation, _eff [i].Name, _eff [i].Timing,animSpd,(ActorPlayer)null,-1);
 		}
 	}
 

@@ -503,7 +503,7 @@ public class ActorCharPassiveAbirity
 					{
 					case ActorEnemyBase.UnitBaseType.BOSS:
 					case ActorEnemyBase.UnitBaseType.SMALL_BOSS:
-						if (this.StateHolder.GetActorEnemy.EnemyType == ActorEnemyBase.EnemyTypes.ENEMY)
+						if (this.StateHolder.GetActorEnemy.EnemyType == ActorEnemyBase.EnemyTypeProperty.Normal)
 						{
 							InGameHUD.BossStatusReleaseAilmentIcon(PassiveAbirityList[i].PassiveAbirityData.status_icon, PassiveAbirityList[i].PassiveAbirityData.statusailment_type);
 						}
@@ -784,7 +784,7 @@ public class ActorCharPassiveAbirity
 			// enemies show no icon.
 			case ActorEnemyBase.UnitBaseType.BOSS:	
 			case ActorEnemyBase.UnitBaseType.SMALL_BOSS:
-				if (this.StateHolder.GetActorEnemy.EnemyType == ActorEnemyBase.EnemyTypes.ENEMY)
+				if (this.StateHolder.GetActorEnemy.EnemyType == ActorEnemyBase.EnemyTypeProperty.Normal)
 				{
 					InGameHUD.BossStatusSetStateAilment(addData.PassiveAbirityData.status_icon, addData.PassiveAbirityData.statusailment_type);
 				}
@@ -1099,7 +1099,7 @@ public class ActorCharPassiveAbirity
 				{
 				case ActorEnemyBase.UnitBaseType.BOSS:	
 				case ActorEnemyBase.UnitBaseType.SMALL_BOSS:
-					if (this.StateHolder.GetActorEnemy.EnemyType == ActorEnemyBase.EnemyTypes.ENEMY)
+					if (this.StateHolder.GetActorEnemy.EnemyType == ActorEnemyBase.EnemyTypeProperty.Normal)
 					{
 						InGameHUD.BossStatusReleaseAilmentIcon(_data.PassiveAbirityData.status_icon, _data.PassiveAbirityData.statusailment_type);
 					}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using CustomDataFormat;
-using MakeDataDefine;
+using static MakeDataDefine;
 
 // Field names are the serialized keys. Keep them in step with the
 // CustomDataFormat.EnemyUnitBuildMaster row class so rows can be moved between the two.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using CustomDataFormat;
-using MakeDataDefine;
+using static MakeDataDefine;
 
 // Row fields mirror CustomDataFormat.EnemyWeaponData one for one, including the WeaopnName
 // spelling, which is the stored key.

@@ -908,15 +908,15 @@ public class InGameHUD : MonoBehaviour
         {
             if (FFOPhotonClient.IsOnlinePlaying)
             {
-                OptionDialog.Show(callbackIn:null, callbackOut:ExitGame);
+                OptionDialog.Show(null, ExitGame, false);
             }
             else
             {
                 float _TimeStopCounter = Time.unscaledTime; 
-                OptionDialog.Show(callbackIn:() => {
+                OptionDialog.Show(() => {
                     Interactable = true;
                     ActorManager.AddSuspendTime(Time.unscaledTime - _TimeStopCounter);
-                }, callbackOut:ExitGame, _isTimeStop:true);
+                }, ExitGame, true);
             }
         }
     }
@@ -1749,7 +1749,7 @@ public class InGameHUD : MonoBehaviour
     }
 
     //ログ入力
-    public static void LogEntry(LOG_STYLE _style, int _fromViewId, int _toViewId, bool _All)
+    public static void LogEntry(LOG_STYLE _style, int _fromViewId, int _toViewId = 0, bool _All = true)
     {
         Instance._LogObj.LogEntry(_style, _fromViewId, _toViewId, _All);
     }

@@ -82,7 +82,7 @@ public class InGameHUDSkillNamePrint : MonoBehaviour
 	/// _num indexes SkillPopup directly with no range check, so it must be below SkillPopup.Length.
 	/// A null or empty name is ignored and the banner keeps its current state.
 	/// </summary>
-	public static void SkillNamePrint(string _name, int _num)
+	public static void SkillNamePrint(string _name, int _num = 0)
 	{
 		if (string.IsNullOrEmpty (_name)) {
 			return;

@@ -611,7 +611,7 @@ public abstract class SkillBase : ScriptableObject
 
     }
 
-    public void EffectDelay(SkillStateBase _state, Vector3 _pos, Quaternion _rot, string _name, float _delay, float _animSpd, ActorEnemy _parent, int _num)
+    public void EffectDelay(SkillStateBase _state, Vector3 _pos, Quaternion _rot, string _name, float _delay, float _animSpd, ActorEnemy _parent, int _num = -1)
     {
         CoroutineManager.StartCR(StartSkillEnemyCR(_state , _pos, _rot, _name, _delay, _animSpd, _parent, _num));
     }

@@ -681,7 +681,7 @@ public class SkillDefine : ScriptableObject {
 
 
 	// hit diamage
-	public void HitSkill(SkillState _state, Collider _other, Collider _atkCol) {
+	public void HitSkill(SkillState _state, Collider _other, Collider _atkCol = null) {
 		// Rejects hits on non-players for skills that a player aims at allies, players or self.
 		if (!IsHitSkillValid(_state, _other, _atkCol)) return;
 

@@ -220,7 +220,7 @@ public class Skill_Attack_Continuation_Monk : SkillBase
         Vector3 EffectPosition, FireVec;
         for (int i = 0; i < _eff.Length; i++)
         {
-            if (_eff[i].ParentNumber == SkillEffectState.ParentNumberState.Skill)
+            if (_eff[i].ParentNumber == WeaponEffectPoint.ROOT)
             {
                 EffectPosition = State.SkillState.actSkill.Trans.position;  // 発生位置はスキルオブジェクトの位置
             }

@@ -285,7 +285,7 @@ public class Skill_Attack_Provocation : SkillBase
 								_eff[i].Name,
 								_eff[i].Timing,
 								animeSpeed,
-								null, -1);
+								(ActorPlayer)null, -1);
 		}
 	}
 	

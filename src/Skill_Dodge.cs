@@ -214,7 +214,7 @@ public class Skill_Dodge : SkillBase
         {
             state.SkillState.UsedCharActor.AnimationPlay(IsAvoidingFlagName, false, false);
         }
-        state.SkillState.UsedCharActor.ReleaseComboBuffer();
+        state.SkillState.UsedCharActor.ReleaseComboBuffer(UsedBuff);
         state.SkillState.UsedCharActor.EndSkill();
         state.SkillState.UsedCharActor.SkillActive(false);
         state.SkillState.UsedCharActor.ReleaseSkillID(state.SkillState.actSkill.ViewID);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using CustomDataFormat;
 using CustomDataFormatMaster;
-using MakeDataDefine;
+using static MakeDataDefine;
 
 
 namespace CustomDataFormat
