@@ -26,3 +26,42 @@ public abstract class GameTest : IDisposable
 		}
 	}
 }
+
+/// <summary>Test helper: the game server stand-in in the test process on a free loopback port, with one signed-in user.</summary>
+public abstract class ServerTest : GameTest
+{
+	protected readonly GameServerStandIn.GameServer server;
+	protected readonly GameServerStandIn.ServerState state;
+	protected readonly GameServerStandIn.UserState user;
+
+	protected ServerTest(GameServerStandIn.MasterData master)
+	{
+		state = new GameServerStandIn.ServerState(master);
+		server = new GameServerStandIn.GameServer(state);
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server.Start(port);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+		user = state.CreateUser(Guid.NewGuid().ToString(), "Tester");
+		HttpLitJsonRequest.SessionID = state.NewSession(user);
+	}
+
+	public override void Dispose()
+	{
+		server.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+		HttpLitJsonRequest.SessionID = null;
+		base.Dispose();
+	}
+
+	/// <summary>Sends a request and runs the loop until it has been answered; the callback's result (null when refused).</summary>
+	protected static T Call<T>(Func<Action<T>, Coroutine> request) where T : class
+	{
+		T result = null;
+		request(r => result = r);
+		EngineLoop.RunUntilIdle();
+		return result;
+	}
+}
