@@ -10,16 +10,20 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class GameStart
+public static partial class GameStart
 {
 	/// <summary>The first scene's name.</summary>
-	public const string FirstScene = "Title";
+	public const string FirstScene = "Boot";
 
 	/// <summary>Each scene of the game and the components of its root objects.</summary>
 	public static void RegisterScenes()
 	{
-		EngineLoop.RegisterScene("Title", typeof(CommonSystem));
+		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
+		RegisterAppScenes();
 	}
+
+	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
+	static partial void RegisterAppScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
