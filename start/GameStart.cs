@@ -20,10 +20,14 @@ public static partial class GameStart
 	{
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
+		RegisterBattleScenes();
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
 	static partial void RegisterAppScenes();
+
+	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
+	static partial void RegisterBattleScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
