@@ -14,7 +14,7 @@ public static partial class GameStart
 		foreach (string quest in new[] { "Quest_Plain_01", "Quest_Plain_02", "Quest_Cave_01", "Quest_Cave_02" })
 		{
 			EngineLoop.RegisterScene(quest, typeof(ActorManager), typeof(InGameHUD), typeof(FFOCamera), typeof(FFOVirtualPad),
-				typeof(IngameItemManager), typeof(PoolManager), typeof(DataSocket));
+				typeof(IngameItemManager), typeof(PoolManager), typeof(DataSocket), typeof(InGameQuestIntro));
 		}
 		EngineLoop.RegisterScene("Map_Plain", typeof(SceneSettings));
 		EngineLoop.RegisterScene("Map_Cave", typeof(SceneSettings));
