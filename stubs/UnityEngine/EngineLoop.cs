@@ -32,6 +32,7 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
 		static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Action<GameObject>> prefabLayouts = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -66,6 +67,17 @@ namespace UnityEngine
 		public static void RegisterPrefab(string name, params Type[] components)
 		{
 			prefabs[name] = components;
+			prefabLayouts.Remove(name);
+		}
+
+		/// <summary>
+		/// Registers a prefab whose file also holds objects below its root (found by name): after the
+		/// root's components are added, layout builds them under the root.
+		/// </summary>
+		public static void RegisterPrefab(string name, Action<GameObject> layout, params Type[] components)
+		{
+			prefabs[name] = components;
+			prefabLayouts[name] = layout;
 		}
 
 		/// <summary>The prefab registered under this path or its last part; null if none is.</summary>
@@ -73,15 +85,23 @@ namespace UnityEngine
 		{
 			Type[] types;
 			string shortName = path.Substring(path.LastIndexOf('/') + 1);
-			if (!prefabs.TryGetValue(path, out types) && !prefabs.TryGetValue(shortName, out types))
+			string key = prefabs.ContainsKey(path) ? path : shortName;
+			if (!prefabs.TryGetValue(key, out types))
 			{
 				return null;
 			}
-			return BuildAsset(shortName, types);
+			Action<GameObject> layout;
+			prefabLayouts.TryGetValue(key, out layout);
+			return BuildAsset(shortName, layout, types);
 		}
 
 		/// <summary>Builds an asset object (outside the scenes) holding these components.</summary>
 		public static GameObject BuildAsset(string name, params Type[] types)
+		{
+			return BuildAsset(name, null, types);
+		}
+
+		static GameObject BuildAsset(string name, Action<GameObject> layout, Type[] types)
 		{
 			buildingAsset++;
 			try
@@ -91,6 +111,7 @@ namespace UnityEngine
 				{
 					go.AddComponent(t);
 				}
+				layout?.Invoke(go);
 				return go;
 			}
 			finally

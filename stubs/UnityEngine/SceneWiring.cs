@@ -2,7 +2,9 @@
 // when a script component is added, each of its empty serialized fields (public or [SerializeField])
 // whose type is a GameObject or a component gets a new child object holding that component, a
 // ScriptableObject field gets a new instance, an array or list an empty one, a string "" and a plain
-// [Serializable] class a new instance, to a small depth: as if the scene had been loaded.
+// [Serializable] class a new instance, to a small depth: as if the scene had been loaded. A GameObject
+// field that the prefab table names as "Type.field" (the type declaring it) links that prefab instead,
+// as a scene's link to a prefab file would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,7 +67,8 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				object value = Make(f.FieldType, f.Name, parent);
+				object value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name) : null;
+				value = value ?? Make(f.FieldType, f.Name, parent);
 				if (value != null)
 				{
 					f.SetValue(target, value);
@@ -128,6 +131,24 @@ namespace UnityEngine
 				depth--;
 			}
 			return plain;
+		}
+
+		static GameObject LinkedPrefab(string name)
+		{
+			// A prefab is its own file: it is wired from its own root.
+			int outerDepth = depth;
+			List<GameObject> outerCreated = created;
+			depth = 0;
+			created = null;
+			try
+			{
+				return EngineLoop.LoadPrefab(name);
+			}
+			finally
+			{
+				depth = outerDepth;
+				created = outerCreated;
+			}
 		}
 
 		static GameObject NewChild(string name, Transform parent)
