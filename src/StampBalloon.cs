@@ -53,7 +53,7 @@ public class StampBalloon : BaseBalloon {
 			GameObject IconObj = this.gameObject.transform.FindChild("Image").gameObject;
             GameObject iconObj = null;
 			// NONE is turned into NOTE so a sprite is always looked up and CheckEnd can finish.
-			if (this.parameter.sicon == DramaParam.ICON_KIND.NONE)
+			if (this.parameter.sicon == DramaParam.ICON_KIND.NOTHING)
 			{
 				parameter.sicon = DramaParam.ICON_KIND.NOTE;
 			}
