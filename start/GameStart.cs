@@ -19,6 +19,9 @@ public static class GameStart
 	public static void RegisterScenes()
 	{
 		EngineLoop.RegisterScene("Title", typeof(CommonSystem));
+
+		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
+		DramaLayout.Register();
 	}
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
