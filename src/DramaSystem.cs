@@ -52,13 +52,19 @@ public class DramaSystem : MonoBehaviour
 	private int answerNo = 0;
 
 	/// <summary>
-	/// ドラマを読んで再生する. 終わるとドラマを消し、暗転したまま endCallback を呼ぶ
+	/// ドラマを読んで再生する. 明けて始め、終わると暗転したままドラマを消して endCallback を呼ぶ.
+	/// 空や "0" はドラマなし（すぐ endCallback）
 	/// </summary>
 	public static void LoadAndExecuteDrama( string id, Action endCallback )
 	{
-		DramaScript script = FileManager.LoadScript( id );
+		DramaScript script = null;
+		if ( !string.IsNullOrEmpty( id ) && id != "0" ) {
+			script = FileManager.LoadScript( id );
+			if ( script == null ) {
+				Debug.LogError( "ドラマがありません:" + id );
+			}
+		}
 		if ( script == null ) {
-			Debug.LogError( "ドラマがありません:" + id );
 			if ( endCallback != null ) {
 				endCallback();
 			}

@@ -110,10 +110,15 @@ public class DramaTests : GameTest
 	}
 
 	[Fact]
-	public void AutoModeReadsOnAndSkipEndsTheDramaAtOnce()
+	public void NoDramaCallsBackAtOnceAutoModeReadsOnAndSkipEndsTheDrama()
 	{
 		Boot();
 		bool ended = false;
+		// A quest without a drama names "0".
+		DramaSystem.LoadAndExecuteDrama("0", () => ended = true);
+		Assert.True(ended);
+
+		ended = false;
 		DramaSystem.LoadAndExecuteDrama("Drama_tutorial_1B", () => ended = true);
 		EngineLoop.RunUntilIdle();
 
