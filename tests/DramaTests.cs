@@ -17,6 +17,7 @@ public class DramaTests : GameTest
 		{
 			new GameObject("EventSystemUtil").AddComponent<EventSystemUtil>();
 		}
+		EngineLoop.Errors.Clear();
 	}
 
 	/// <summary>A tap on the talk screen: press and release.</summary>
