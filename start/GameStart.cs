@@ -21,6 +21,9 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
 		RegisterBattleScenes();
+
+		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
+		DramaLayout.Register();
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
