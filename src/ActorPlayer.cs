@@ -267,7 +267,7 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 
 		if (AutoButtleSearchDist <= 0f)
 		{
-			AutoButtleSearchDist = 30f;
+			AutoButtleSearchDist = 200f;
 		}
 		MoveState = MoveStates.None;
 		_IsAlive = true;
@@ -879,7 +879,10 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 	public void ReleaseSkillObj(int _id)
 	{
 		PlaySkillIDs.Remove(_id);
-		SetActorSkill(null);
+		if (PlaySkillIDs.Count == 0)
+		{
+			SetActorSkill(null);
+		}
 	}
 
 	/// <summary>

@@ -331,7 +331,7 @@ public class IngameCommonDialog : MonoBehaviour
         if (GlobalFade.IsFadeOuted)
         {
             // グローバルフェードをフェードインしておく
-            GlobalFade.FadeIn();
+            GlobalFade.FadeIn(0f);
             wasGlobalFadeouted = true;
         }
 
@@ -400,7 +400,7 @@ public class IngameCommonDialog : MonoBehaviour
         // don't overlap.
         if (wasGlobalFadeouted)
         {
-            GlobalFade.FadeOut();
+            GlobalFade.FadeOut(0f);
         }
 
 		//ステータス指定があったらステータスも適用する

@@ -18,7 +18,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Fill(object target, JsonElement obj)
+		internal static void Fill(object target, JsonElement obj)
 		{
 			if (obj.ValueKind != JsonValueKind.Object)
 			{
@@ -30,6 +30,11 @@ namespace UnityEngine
 				if (obj.TryGetProperty(f.Name, out value))
 				{
 					f.SetValue(target, Read(value, f.FieldType));
+				}
+				else if (f.GetValue(target) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray || typeof(IList).IsAssignableFrom(f.FieldType)))
+				{
+					// As Unity reads an asset: a serialized string, array or list is never null.
+					f.SetValue(target, f.FieldType == typeof(string) ? "" : f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
 				}
 			}
 		}
@@ -79,6 +84,17 @@ namespace UnityEngine
 			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
+				if (e.ValueKind == JsonValueKind.String && e.GetString().StartsWith("#"))
+				{
+					// An object of the prefab being read (PrefabData).
+					GameObject go = PrefabData.Resolve(e.GetString());
+					return go == null || type == typeof(GameObject) ? (object)go : go.GetComponent(type);
+				}
+				if (e.ValueKind == JsonValueKind.Object && typeof(ScriptableObject).IsAssignableFrom(type))
+				{
+					// An asset written in place (an abstract type names its class in m_Script).
+					return Resources.ReadAsset(e, type);
+				}
 				// A reference to another asset, by its path under Resources.
 				return e.ValueKind == JsonValueKind.String ? Resources.Load(e.GetString(), type) : null;
 			}

@@ -167,6 +167,13 @@ namespace UnityEngine
 			}
 			foreach (Type t in roots)
 			{
+				GameObject described = Resources.FindFile("Scenes/" + t.Name) != null ? Resources.Load<GameObject>("Scenes/" + t.Name) : null;
+				if (described != null && described.GetComponent(t) != null)
+				{
+					// A root that data describes (PrefabData): its objects and fields, as the scene file gives them.
+					Object.Instantiate(described).name = t.Name;
+					continue;
+				}
 				var root = new GameObject(t.Name);
 				root.AddComponent(t);
 				Type[] kids;

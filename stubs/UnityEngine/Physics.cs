@@ -270,6 +270,26 @@ namespace UnityEngine
 
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		// The layer pairs that never touch (the project's collision matrix, that the start sets).
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			var pair = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+			if (ignore)
+			{
+				ignoredLayers.Add(pair);
+			}
+			else
+			{
+				ignoredLayers.Remove(pair);
+			}
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return ignoredLayers.Contains(layer1 < layer2 ? (layer1, layer2) : (layer2, layer1));
+		}
 
 		static Physics()
 		{
@@ -353,7 +373,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject)
+					if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
 					{
 						continue;
 					}

@@ -87,6 +87,10 @@ namespace UnityEngine
 
 	public class Graphics
 	{
+		public static void Blit(Texture source, RenderTexture dest)
+		{
+		}
+
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
 		{
 		}

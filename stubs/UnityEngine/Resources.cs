@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -102,17 +103,26 @@ namespace UnityEngine
 				// A prefab: from the table, else an empty object (its art is missing).
 				return EngineLoop.LoadPrefab(path) ?? EngineLoop.BuildAsset(name);
 			}
+			if ((type == typeof(GameObject) || type == typeof(Object)) && PrefabData.IsPrefab(file))
+			{
+				// A prefab that data describes.
+				return PrefabData.Build(name, file);
+			}
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
 			{
 				if (file == null)
 				{
 					return null;
 				}
-				var so = (ScriptableObject)Activator.CreateInstance(type, true);
-				DataReader.Populate(so, File.ReadAllText(file));
-				so.name = name;
-				EngineLoop.CallAwake(so);
-				return so;
+				using (var doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+				{
+					ScriptableObject so = ReadAsset(doc.RootElement, type);
+					if (so != null)
+					{
+						so.name = name;
+					}
+					return so;
+				}
 			}
 			if (type == typeof(TextAsset) || type == typeof(Object))
 			{
@@ -120,7 +130,8 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject prefab = EngineLoop.LoadPrefab(path);
+				// The component of the same prefab asset that a GameObject load gives.
+				GameObject prefab = file == null ? EngineLoop.LoadPrefab(path) : Load(path, typeof(GameObject)) as GameObject;
 				return prefab == null ? null : prefab.GetComponent(type);
 			}
 			if (type.IsAbstract)
@@ -131,6 +142,30 @@ namespace UnityEngine
 			Object art = (Object)Activator.CreateInstance(type, true);
 			art.name = name;
 			return art;
+		}
+
+		/// <summary>
+		/// A ScriptableObject from its data; an asset of an abstract type names its class, as Unity's
+		/// asset files do (m_Script).
+		/// </summary>
+		internal static ScriptableObject ReadAsset(JsonElement data, Type type)
+		{
+			Type script = type;
+			JsonElement name;
+			if (type.IsAbstract)
+			{
+				script = data.TryGetProperty("m_Script", out name) ? AppDomain.CurrentDomain.GetAssemblies()
+					.SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+					.FirstOrDefault(t => type.IsAssignableFrom(t) && !t.IsAbstract && (t.Name == name.GetString() || t.FullName == name.GetString())) : null;
+				if (script == null)
+				{
+					return null;
+				}
+			}
+			var so = (ScriptableObject)Activator.CreateInstance(script, true);
+			DataReader.Fill(so, data);
+			EngineLoop.CallAwake(so);
+			return so;
 		}
 	}
 
