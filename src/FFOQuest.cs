@@ -13,7 +13,7 @@ public partial class FFO
 	// クエストの開始データ（インゲームが読む）
 	public static QuestStartReturn QuestStartData { get; private set; }
 	public static Party QuestParty { get; private set; }
-	public static Rental QuestPartner { get; private set; }
+	public static Rental QuestRental { get; private set; }
 	public static int QuestBGMId { get; private set; }
 
 	/// <summary>
@@ -23,7 +23,7 @@ public partial class FFO
 	{
 		QuestStartData = _start;
 		QuestParty = _party;
-		QuestPartner = _partner;
+		QuestRental = _partner;
 		QuestBGMId = _bgmId;
 		IsCoopPlay = _isCoop;
 		CoroutineManager.StartCR( GotoQuestCR( _questScene, _mapScene ) );
