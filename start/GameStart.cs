@@ -20,6 +20,9 @@ public static partial class GameStart
 	{
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
+
+		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
+		DramaLayout.Register();
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
