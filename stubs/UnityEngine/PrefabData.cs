@@ -53,7 +53,7 @@ namespace UnityEngine
 					}
 					foreach (var pair in filled)
 					{
-						SceneWiring.Wire(pair.Key);
+						SceneWiring.WireDescribed(pair.Key);
 					}
 					return go;
 				}

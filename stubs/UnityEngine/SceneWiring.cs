@@ -54,6 +54,23 @@ namespace UnityEngine
 			}
 		}
 
+		// Set while a data-described prefab is wired: its plain objects that data gave are wired too.
+		static bool described;
+
+		/// <summary>Wires a component of a prefab that data describes (PrefabData).</summary>
+		internal static void WireDescribed(Component c)
+		{
+			described = true;
+			try
+			{
+				Wire(c);
+			}
+			finally
+			{
+				described = false;
+			}
+		}
+
 		internal static bool Wiring
 		{
 			get { return created != null; }
@@ -63,7 +80,12 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
 			{
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null)
+				object given = f.GetValue(target);
+				if (described && given != null && !(given is Object) && given.GetType().IsClass && !(given is string) && !(given is IEnumerable))
+				{
+					Fill(given, parent);
+				}
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || given != null)
 				{
 					continue;
 				}
