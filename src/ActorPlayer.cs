@@ -477,7 +477,7 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 
 	void StopAutoMove()
 	{
-		if (NmAgent != null && NmAgent.enabled)
+		if (NmAgent != null && NmAgent.isActiveAndEnabled)
 		{
 			NmAgent.SetDestination(Trans.position);
 			NmAgent.isStopped = true;

@@ -24,6 +24,9 @@ public static partial class GameStart
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
+
+		// Player side (battle1): the physics layers that never touch (the collision matrix)
+		PhysicsLayers.Register();
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
