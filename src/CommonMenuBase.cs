@@ -359,7 +359,7 @@ public class CommonMenuBase : MonoBehaviour, IMenuSortEntryBase
     protected virtual void SetFavorite(bool _enable)
     {
     }
-    public void SetSize(IconSize _size, int _rarity)
+    public void SetSize(IconSize _size, int _rarity = 0)
     {
         switch (_size)
         {

@@ -169,6 +169,11 @@ public class MenuPopupManager : MonoBehaviour
 		_instance.EquipmentDetailPopup.ShowWeapon(_weaponId, _closeCallBack);
 	}
 
+	public static void ShowWeaponDetailPopup(CommonMenuWeapon _weapon, Action _closeCallBack = null)
+	{
+		_instance.EquipmentDetailPopup.ShowWeapon(_weapon, _closeCallBack);
+	}
+
 	public static void ShowWeaponDetailPopup(Weapon _weapon, Action _closeCallBack = null)
 	{
 		_instance.EquipmentDetailPopup.ShowWeapon(_weapon, _closeCallBack);
