@@ -110,7 +110,7 @@ public class PartyListScrollItem : MonoBehaviour
 
 	public static PartyListScrollItem Create(Transform _parent,GameObject _prefab,FFOAPI.Party _party,int _partyNumber,System.Action<FFOAPI.Unit,int> _longPressCbk,System.Action<FFOAPI.Unit,int> _cbk )
 	{
-		var go = DRARENOR.Instantiate(_prefab, Vector3.zero, Quaternion.identity) as GameObject;
+		var go = Instantiate(_prefab, Vector3.zero, Quaternion.identity) as GameObject;
 		var item = go.GetComponent<PartyListScrollItem >();
 		item.Init(_parent,_party,_partyNumber,_longPressCbk,_cbk);
 		go.SetActive(true);
