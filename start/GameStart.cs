@@ -20,10 +20,14 @@ public static partial class GameStart
 	{
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
+		RegisterMenuScenes();
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
 	static partial void RegisterAppScenes();
+
+	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
+	static partial void RegisterMenuScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()

@@ -61,11 +61,21 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
 			{
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null)
+				object value;
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly)
 				{
 					continue;
 				}
-				object value = Make(f.FieldType, f.Name, parent);
+				if (SceneData.TryMake(f, target, parent, out value))
+				{
+					f.SetValue(target, value);
+					continue;
+				}
+				if (f.GetValue(target) != null)
+				{
+					continue;
+				}
+				value = Make(f.FieldType, f.Name, parent);
 				if (value != null)
 				{
 					f.SetValue(target, value);
@@ -73,7 +83,7 @@ namespace UnityEngine
 			}
 		}
 
-		static object Make(Type type, string name, Transform parent)
+		internal static object Make(Type type, string name, Transform parent)
 		{
 			if (type == typeof(string))
 			{
