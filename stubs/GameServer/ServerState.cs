@@ -47,6 +47,7 @@ namespace GameServerStandIn
 				dataDir = Path.Combine(AppContext.BaseDirectory, "data");
 			}
 			var state = new ServerState(MasterData.Load(dataDir));
+			HomeContent.Read(dataDir, state);
 			int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_ENVIRONMENT"), out state.EnvironmentCode);
 			state.PhotonHost = Environment.GetEnvironmentVariable("GAME_PHOTON_HOST") ?? state.PhotonHost;
 			int port;
