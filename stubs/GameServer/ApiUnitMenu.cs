@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the unit menu's requests. Power-up raises one stat level of a unit
+// Stand-in for the game's server: the unit menu's requests (the accessory list, power-up, equipment sale). Power-up raises one stat level of a unit
 // by spending the mana and souls of the unit's growth table (the local master's unit_grows).
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +9,7 @@ namespace GameServerStandIn
 {
 	public partial class Api
 	{
+		public const int SellGilPerRarity = 100;
 		static readonly string[] Stats = { "hp", "mp", "str", "def", "mstr", "mdef" };
 
 		/// <summary>Raises the stat by "lv" levels (up to the unit's maximum), for the growth table's costs.</summary>
@@ -48,6 +49,33 @@ namespace GameServerStandIn
 			}
 			SetStatLevel(unit, stat, level + up);
 			return new UnitPowerupReturn { header = Header(), unit = unit, souls = SoulList().souls, achievement_notices = new AchievementNotice[0] };
+		}
+
+		public EQListAccessoryReturn EquipAccessoryList()
+		{
+			return new EQListAccessoryReturn { equipments = Page(user.Accessories, args.Int("page")) };
+		}
+
+		/// <summary>Sells equipment no unit wears, each for its rarity x SellGilPerRarity gil.</summary>
+		public EquipmentSaleReturn EquipmentSale()
+		{
+			int[] weaponIds = args.Ints("user_weapon_ids"), armorIds = args.Ints("user_armor_ids"), accessoryIds = args.Ints("user_accessory_ids");
+			List<Weapon> weapons = weaponIds.Select(id => user.Weapons.FirstOrDefault(w => w.user_weapon_id == id && w.user_unit_id == 0)).ToList();
+			List<Armor> armors = armorIds.Select(id => user.Armors.FirstOrDefault(a => a.user_armor_id == id && a.user_unit_id == 0)).ToList();
+			List<Accessory> accessories = accessoryIds.Select(id => user.Accessories.FirstOrDefault(a => a.user_accessory_id == id && a.user_unit_id == 0)).ToList();
+			if (weapons.Count + armors.Count + accessories.Count == 0 || weapons.Contains(null) || armors.Contains(null) || accessories.Contains(null)
+				|| weaponIds.Distinct().Count() != weaponIds.Length || armorIds.Distinct().Count() != armorIds.Length || accessoryIds.Distinct().Count() != accessoryIds.Length)
+			{
+				throw ApiError.Refused("cannot sell");
+			}
+			int gil = SellGilPerRarity * (weapons.Sum(w => Master.Local.WeaponsLM.Items.First(m => m.id == w.id).rarity)
+				+ armors.Sum(a => Master.Local.ArmorsLM.Items.First(m => m.id == a.id).rarity)
+				+ accessories.Sum(a => Master.Local.AccessoriesLM.Items.First(m => m.id == a.id).rarity));
+			weapons.ForEach(w => user.Weapons.Remove(w));
+			armors.ForEach(a => user.Armors.Remove(a));
+			accessories.ForEach(a => user.Accessories.Remove(a));
+			user.gil += gil;
+			return new EquipmentSaleReturn { header = Header(), gil = gil, weapons = user.Weapons.ToArray(), armors = user.Armors.ToArray(), accessories = user.Accessories.ToArray() };
 		}
 
 		static int StatLevel(Unit unit, int stat)
