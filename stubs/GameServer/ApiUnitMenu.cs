@@ -1,5 +1,6 @@
-// Stand-in for the game's server: the unit menu's requests (the accessory list, power-up, equipment sale). Power-up raises one stat level of a unit
+// Stand-in for the game's server: the unit menu's requests (the accessory list, power-up, limit-over, ability inheritance, equipment sale). Power-up raises one stat level of a unit
 // by spending the mana and souls of the unit's growth table (the local master's unit_grows).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using FFOAPI;
@@ -76,6 +77,54 @@ namespace GameServerStandIn
 			accessories.ForEach(a => user.Accessories.Remove(a));
 			user.gil += gil;
 			return new EquipmentSaleReturn { header = Header(), gil = gil, weapons = user.Weapons.ToArray(), armors = user.Armors.ToArray(), accessories = user.Accessories.ToArray() };
+		}
+
+		/// <summary>Limit-over: each material (the same unit, in no party) gives a point, up to the master's last.</summary>
+		public UnitLimitoverReturn UnitLimitover()
+		{
+			Unit unit = user.FindUnit(args.Int("user_unit_id"));
+			int[] ids = args.Ints("material_ids");
+			List<Unit> materials = ids.Select(user.FindUnit).ToList();
+			if (unit == null || ids.Length == 0 || ids.Distinct().Count() != ids.Length
+				|| materials.Any(m => m == null || m == unit || m.id != unit.id || user.Parties.Any(p => p.Contains(m.user_unit_id))))
+			{
+				throw ApiError.Refused("cannot limit over");
+			}
+			int max = Master.Local.LimitoverParametersLM.Items.Max(p => p.point);
+			int added = Math.Min(unit.limitover + ids.Length, max) - unit.limitover;
+			unit.limitover += added;
+			materials.ForEach(LetGo);
+			return new UnitLimitoverReturn { header = Header(), units = user.Units.ToArray(), add_point = added, achievement_notices = new AchievementNotice[0] };
+		}
+
+		/// <summary>Sets an ability another unit has on the unit, for the ability's mana; that unit (in no party) goes.</summary>
+		public AsteriskSetReturn AsteriskSet()
+		{
+			Unit unit = user.FindUnit(args.Int("user_unit_id")), used = user.FindUnit(args.Int("used_user_unit_id"));
+			int abilityId = args.Int("ability_id");
+			abilitiesAbility ability = Master.Local.AbilitiesLM.Items.FirstOrDefault(a => a.id == abilityId);
+			if (unit == null || used == null || unit == used || ability == null || user.Parties.Any(p => p.Contains(used.user_unit_id))
+				|| !Master.Local.UnitAbilitiesLM.Items.Any(a => a.unit_id == used.id && a.ability_id == abilityId))
+			{
+				throw ApiError.Refused("cannot set the ability");
+			}
+			if (user.mana < ability.mana)
+			{
+				throw ApiError.Refused("not enough mana");
+			}
+			user.mana -= ability.mana;
+			unit.ability_id = abilityId;
+			LetGo(used);
+			return new AsteriskSetReturn { header = Header(), units = user.Units.ToArray(), achievement_notices = new AchievementNotice[0] };
+		}
+
+		/// <summary>The unit leaves; what it had equipped goes back to the box.</summary>
+		void LetGo(Unit unit)
+		{
+			user.Units.Remove(unit);
+			user.Weapons.Where(w => w.user_unit_id == unit.user_unit_id).ToList().ForEach(w => w.user_unit_id = 0);
+			user.Armors.Where(a => a.user_unit_id == unit.user_unit_id).ToList().ForEach(a => a.user_unit_id = 0);
+			user.Accessories.Where(a => a.user_unit_id == unit.user_unit_id).ToList().ForEach(a => a.user_unit_id = 0);
 		}
 
 		static int StatLevel(Unit unit, int stat)
