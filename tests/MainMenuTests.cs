@@ -1,0 +1,86 @@
+// The main menu's jobs through MainMenu and the real screens, as a player reaches them from the home
+// screen, against the game server stand-in (with the master data and the home content of data/).
+using System;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests : ServerTest
+{
+	static readonly string DataDir = Path.Combine(AppContext.BaseDirectory, "data");
+
+	public MainMenuTests() : base(MasterData.Load(DataDir))
+	{
+		HomeContent.Read(DataDir, state);
+	}
+
+	/// <summary>The account this device logs in with (made at its first login).</summary>
+	UserState Player
+	{
+		get { return state.Users.Last(); }
+	}
+
+	/// <summary>Boots, logs a new account in and runs until the home screen waits.</summary>
+	void LoginToHome()
+	{
+		GameStart.Boot();
+		HttpLitJsonRequest.SessionID = null;
+		APIAccountManager.SaveUUIDToPrefs(Guid.NewGuid());
+		FFO.LoginAndGotoMainMenu();
+		EngineLoop.RunUntilIdle();
+	}
+
+	static void Tap(string target)
+	{
+		Assert.Null(GameStart.Tap(target, null));
+		EngineLoop.RunUntilIdle();
+	}
+
+	[Fact]
+	public void HomeShowsTheHeaderAndLeaderThenAfterADayChangeTheLoginBonusAndTheNews()
+	{
+		LoginToHome();
+
+		Assert.Equal(MenuEnums.SUB_MENUID.HOME, MainMenu.GetNowMenuID);
+		string screen = GameStart.Screen();
+		Assert.Contains("Home(Clone)/UnitDetailView/Name: アレス", screen);
+		Assert.Contains("MainMenuHead/Rank: 1", screen);
+		Assert.Contains("LoginBonusPopup/Day: Login bonus: day 1", screen);
+		Assert.Single(Player.Mails, m => m.category == "present");
+
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Assert.Contains("NewsPopup/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
+
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_MENU, MainMenu.GetNowMenuID);
+		Assert.Contains("UnitMenu(Clone)/PartyTitle: Party 1", GameStart.Screen());
+	}
+
+	[Fact]
+	public void PowerUpSpendsManaAndSoulsAtTheServerAndRaisesTheStat()
+	{
+		LoginToHome();
+		Player.mana = 500;
+		Player.Souls[1] = 5;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapPowerUP");
+		Assert.Equal(MenuEnums.SUB_MENUID.POWERUP_UNIT, MainMenu.GetNowMenuID);
+
+		// HP: level 0 to 1 costs 100 mana and 2 of soul 1 (unit 1001's growth table).
+		Tap("PowerUpUnitStatus.OnTapStatus");
+		Tap("SoulViewDialog.OnTapGenericDialogYesButton");
+
+		Assert.Equal(1, Player.Units.First(u => u.id == 1001).lv_hp);
+		Assert.Equal(400, Player.mana);
+		Assert.Equal(3, Player.Souls[1]);
+		string screen = GameStart.Screen();
+		Assert.Contains("ResultDialog/NextStatus: 920", screen);
+		Assert.Contains("MainMenuHead/ManaText: 400", screen);
+		Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("PowerUpUnitManager"));
+	}
+}
