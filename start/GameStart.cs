@@ -21,6 +21,7 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
 		RegisterMenuScenes();
+		RegisterBattleScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -31,6 +32,8 @@ public static partial class GameStart
 
 	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
 	static partial void RegisterMenuScenes();
+	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
+	static partial void RegisterBattleScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
