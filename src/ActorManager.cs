@@ -80,6 +80,12 @@ public class ActorManager : MonoBehaviour
 		QuestStart = FFO.QuestStartData;
 		Quaternion startRot = Quaternion.Euler(_StartRotation);
 
+		// マップ(シーン設定)が読み込まれるまで待つ
+		while (SceneSettings.CurrentInstance == null)
+		{
+			yield return null;
+		}
+
 		//プレイヤー
 		MyPlayerController = CreatePlayerController();
 		MyPlayerController.SpawnPlayers(_StartPosition, startRot, null, FFO.QuestParty);
@@ -108,7 +114,7 @@ public class ActorManager : MonoBehaviour
 		}
 
 		//ミニマップ
-		while (SceneSettings.CurrentInstance == null || !InGameHUD.IsInitialized)
+		while (!InGameHUD.IsInitialized)
 		{
 			yield return null;
 		}
