@@ -316,6 +316,7 @@ public class EnemySpawn : MonoBehaviour
 			}
 		}
 
+		enemy.IsAlive = true;
 		enemy.SetParentEnemySpawn(SpawnID);
 		ActorManager.AddEnemy(enemy);
 		return enemy;
