@@ -60,6 +60,8 @@ public class ActorManager : MonoBehaviour
 		CurrentBossEnemy = null;
 		PlayerControllers = new List<PlayerController>();
 		Enemies = new Dictionary<int, ActorEnemy>();
+		// このクエストで使うエフェクト(キャラ・スキルの読み込みで登録される)
+		ActorEffectManager.EffectPrefabDict = new Dictionary<int, ActorEffect>();
 		SuspendTime = 0.0f;
 		MaxChain = 0;
 		PartsBreakCount = 0;
