@@ -27,6 +27,18 @@ public static partial class GameStart
 		EngineLoop.RegisterPrefab("Enemy_Slime", EnemyPrefab(0.6f, 0), EnemyComponents);
 		EngineLoop.RegisterPrefab("Enemy_Behemoth", EnemyPrefab(2.0f, 2), EnemyComponents);
 		EngineLoop.RegisterPrefab("Enemy_IceDragon", EnemyPrefab(2.5f, 2), EnemyComponents);
+
+		// The project's layer collision matrix: an attack touches only the other side.
+		Ignore("EnemyAttack", "Enemy", "EnemyAttack", "EnemyHeal", "PlayerAttack");
+		Ignore("PlayerAttack", "Player", "Ally", "PlayerAttack", "PlayerHeal");
+	}
+
+	static void Ignore(string _layer, params string[] _others)
+	{
+		foreach (string other in _others)
+		{
+			Physics.IgnoreLayerCollision(LayerMask.NameToLayer(_layer), LayerMask.NameToLayer(other));
+		}
 	}
 
 	/// <summary>
@@ -39,6 +51,7 @@ public static partial class GameStart
 		return go =>
 		{
 			ActorEnemy enemy = go.GetComponent<ActorEnemy>();
+			go.layer = LayerMask.NameToLayer("Enemy");
 			CapsuleCollider body = go.GetComponent<CapsuleCollider>();
 			body.radius = _radius;
 			body.height = _radius * 2.0f + 1.0f;
@@ -62,6 +75,7 @@ public static partial class GameStart
 			enemy.attackController.topHatePlayer = null;
 
 			GameObject weapon = Child(go, "Weapon", new Vector3(0f, 1f, _radius + 0.6f));
+			weapon.layer = LayerMask.NameToLayer("EnemyAttack");
 			SphereCollider weaponCol = weapon.AddComponent<SphereCollider>();
 			weaponCol.radius = 1.0f;
 			weaponCol.isTrigger = true;
@@ -72,6 +86,7 @@ public static partial class GameStart
 			for (int i = 0; i < _parts; i++)
 			{
 				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, _radius * 1.5f, (i == 0) ? _radius : -_radius));
+				partObj.layer = go.layer;
 				partObj.AddComponent<SphereCollider>().radius = _radius * 0.5f;
 				ActorEnemyParts part = partObj.AddComponent<ActorEnemyParts>();
 				Unlink(part.NmAgent);
