@@ -66,6 +66,11 @@ public class ActorManager : MonoBehaviour
 		MaxChain = 0;
 		PartsBreakCount = 0;
 		EnemySpawn.Clear();
+		// ひとりで遊ぶときはオフラインで(自分のキャラ・敵は自分のもの)
+		if (!FFO.IsCoopPlay)
+		{
+			PhotonNetwork.offlineMode = true;
+		}
 	}
 
 	void OnDestroy()
@@ -74,6 +79,10 @@ public class ActorManager : MonoBehaviour
 		{
 			_instance = null;
 			IsInitialized = false;
+			if (!FFO.IsCoopPlay)
+			{
+				PhotonNetwork.offlineMode = false;
+			}
 		}
 	}
 
