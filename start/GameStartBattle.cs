@@ -85,7 +85,7 @@ public static partial class GameStart
 
 			for (int i = 0; i < _parts; i++)
 			{
-				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, _radius * 1.5f, (i == 0) ? _radius : -_radius));
+				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius : -_radius));
 				partObj.layer = go.layer;
 				partObj.AddComponent<SphereCollider>().radius = _radius * 0.5f;
 				ActorEnemyParts part = partObj.AddComponent<ActorEnemyParts>();
