@@ -464,7 +464,7 @@ public class MainMenuHeader : MonoBehaviour
         MenuPopupManager.ShowGemShopPopup((_ret, _item, _retGem) =>
         {
             // Only a completed purchase updates the cached paid gem count on the gacha list.
-            if (_ret != FFOPurchaseUtility.PurchaseEndState.Completion)
+            if (_ret != FFOPurchaseUtility.PurchaseEndState.SUCCESS)
             {
                 return;
             }

@@ -1027,7 +1027,7 @@ public class MenuGachaDetailView : MainSubMenuBase {
 	public void OnTapGemShop() {
 		MenuPopupManager.ShowGemShopPopup((FFOPurchaseUtility.PurchaseEndState _ret, MenuGemShopScrollItem _item, FFOAPI.UserGemsReturn _retGem) => {
 			// エラー終了か
-			if( _ret != FFOPurchaseUtility.PurchaseEndState.OK ) {
+			if( _ret != FFOPurchaseUtility.PurchaseEndState.SUCCESS ) {
 				return;
 			}
 

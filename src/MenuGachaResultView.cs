@@ -909,7 +909,7 @@ public class MenuGachaResultView : MainSubMenuBase {
 	{
 		MenuPopupManager.ShowGemShopPopup((_ret, _item, _retGem) =>
 		{
-			if (_ret != FFOPurchaseUtility.PurchaseEndState.Success)
+			if (_ret != FFOPurchaseUtility.PurchaseEndState.SUCCESS)
 			{
 				return;
 			}

@@ -104,7 +104,7 @@ public class MenuGemShopPopup : PopUpBase
     private void OnTapGemItem(FFOPurchaseUtility.PurchaseEndState _purchaseState, MenuGemShopScrollItem _item, FFOAPI.UserGemsReturn _ret)
     {
         //購入に成功したら最終処理をして終了
-        if( _purchaseState == FFOPurchaseUtility.PurchaseEndState.SUCCES)
+        if( _purchaseState == FFOPurchaseUtility.PurchaseEndState.SUCCESS)
         {
             // The callback fires only once per shown dialog and is cleared after success.
             if (PurchaseEndCallBack != null) PurchaseEndCallBack(_purchaseState, _item, _ret);
