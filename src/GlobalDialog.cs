@@ -229,7 +229,7 @@ public class GlobalDialog : MonoBehaviour {
 
 
 
-	public static Coroutine DispGenericDialog_OK(string _titleText, string _messageText, bool _stopTime, Action _callback = null) {
+	public static Coroutine DispGenericDialog_OK(string _titleText, string _messageText, bool _stopTime = false, Action _callback = null) {
 		_instance.Initialize();
 		return _instance.StartCoroutine(DispGenericDialog_OKCR(_titleText, _messageText,_stopTime, _callback));
 	}

@@ -278,7 +278,7 @@ public class IngameCommonDialog : MonoBehaviour
     /// <summary>
     /// ダイアログを表示して結果([OKボタン])を取得する
     /// </summary>
-    public Coroutine DispGenericDialog_OK(string _title, string _message, bool _stopTime, System.Action _OkCallBack = null)
+    public Coroutine DispGenericDialog_OK(string _title, string _message, bool _stopTime = false, System.Action _OkCallBack = null)
     {
         this.GenericDialogNoButton.SetActive(false);
         this.GenericDialogYesButton.SetActive(false);

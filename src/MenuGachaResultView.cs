@@ -657,7 +657,8 @@ public class MenuGachaResultView : MainSubMenuBase {
 		{
 			var unitData = new UnitData();
 			unitData.Unit = unit;
-			var builder = CharacterBuilder.Instantiate(unit.id);
+			CharacterBuilder builder = null;
+			yield return CharacterBuilder.BuildCharacter(LocalMasterDataManager.GetUnit(unit.id), CharacterBuilder.CharacterBuildModes.Gacha, (_b) => builder = _b);
 			unitData.Chara = builder;
 			// The model is kept far off screen until its weapon has loaded and the callback puts
 			// it under the unit position.

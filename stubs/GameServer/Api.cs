@@ -40,6 +40,7 @@ namespace GameServerStandIn
 		Header Header()
 		{
 			RecoverCastPoints();
+			DeliverPresents();
 			var counts = new Header.InsideMissionCounts
 			{
 				normal = MissionsToReceive("normal"),

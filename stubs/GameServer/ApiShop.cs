@@ -199,6 +199,20 @@ namespace GameServerStandIn
 			return new ItemUseDieReturn { header = Header() };
 		}
 
+		/// <summary>The operator's presents this user has not yet found go into the box.</summary>
+		void DeliverPresents()
+		{
+			foreach (MasterData.PresentRow present in Master.Presents.Where(p => !user.DeliveredPresents.Contains(p.id)))
+			{
+				user.DeliveredPresents.Add(present.id);
+				user.Mails.Add(new UserState.StoredMail
+				{
+					category = present.category,
+					mail = new Mail { id = state.NextId(), title = present.title, message = present.message, kind = present.kind, item_id = present.item_id, count = present.count, created_at = state.UnixNow },
+				});
+			}
+		}
+
 		MailboxCountReturn.MailCategory MailCategories()
 		{
 			return new MailboxCountReturn.MailCategory { present = user.MailCount("present"), vault = user.MailCount("vault"), unnei = user.MailCount("unnei") };
@@ -247,9 +261,26 @@ namespace GameServerStandIn
 			};
 		}
 
-		InsideMissionListReturn.InsideMission MissionOf(InsideMissionListReturn.InsideMission master)
+		/// <summary>A mission's count: what its condition counts in the user's state, else what was counted for it.</summary>
+		int Progress(MasterData.MissionRow row)
 		{
-			int progress = Count(user.MissionProgress, master.mission_id);
+			switch (row.condition)
+			{
+			case "UNIT":
+				return user.Units.Count;
+			case "QUEST_CLEAR":
+				return user.ClearedQuests.Count;
+			case "LOGIN":
+				return user.LoginDays;
+			default:
+				return Count(user.MissionProgress, row.mission.mission_id);
+			}
+		}
+
+		InsideMissionListReturn.InsideMission MissionOf(MasterData.MissionRow row)
+		{
+			InsideMissionListReturn.InsideMission master = row.mission;
+			int progress = Progress(row);
 			return new InsideMissionListReturn.InsideMission
 			{
 				mission_id = master.mission_id,
@@ -265,7 +296,7 @@ namespace GameServerStandIn
 
 		IEnumerable<InsideMissionListReturn.InsideMission> Missions(string type)
 		{
-			return Master.Missions.Where(m => m.type == type).Select(m => MissionOf(m.mission));
+			return Master.Missions.Where(m => m.type == type).Select(MissionOf);
 		}
 
 		int MissionsToReceive(string type)

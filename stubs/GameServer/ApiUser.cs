@@ -129,9 +129,7 @@ namespace GameServerStandIn
 		/// <summary>Under 20 the monthly spending is limited.</summary>
 		public PaymentInfoThisMonthReturn PaymentInfoThisMonth()
 		{
-			DateTime now = state.Now();
-			int age = (now.Year * 12 + now.Month - (user.BirthYear * 12 + user.BirthMonth)) / 12;
-			return new PaymentInfoThisMonthReturn { birth = Birth(), is_age_limited = user.BirthYear == 0 || age < 20, charge_this_month = user.ChargeThisMonth };
+			return new PaymentInfoThisMonthReturn { birth = Birth(), is_age_limited = MonthlyCap() < int.MaxValue, charge_this_month = ChargeThisMonth() };
 		}
 
 		string Birth()

@@ -2,7 +2,8 @@
 // items, login bonuses, missions, maps, sugoroku boards). Load is the one place that reads data/: the
 // local master files (Resources/LocalMaster/<table>.xml, the FFO_LocalMaster tables) give the units
 // and equipment (Local) and the areas with their quests. The tables those files don't describe
-// (gachas, shop prices, bonuses, missions, maps) stay empty. Tests fill the tables they need.
+// (gachas, shop prices, bonuses, missions, maps) come from data/Server where it has them
+// (MasterDataServer.cs), or stay empty. Tests fill the tables they need.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,7 +15,7 @@ using UnityEngine;
 
 namespace GameServerStandIn
 {
-	public class MasterData
+	public partial class MasterData
 	{
 		public class AreaRow
 		{
@@ -39,9 +40,11 @@ namespace GameServerStandIn
 			public int sec;
 		}
 
+		/// <summary>A mission of a type (normal, daily, event); condition names what it counts (UNIT, QUEST_CLEAR, LOGIN).</summary>
 		public class MissionRow
 		{
 			public string type;
+			public string condition;
 			public InsideMissionListReturn.InsideMission mission;
 		}
 
@@ -86,6 +89,7 @@ namespace GameServerStandIn
 				}
 			}
 			master.AddAreas();
+			master.LoadServerTables(dataDir);
 			return master;
 		}
 

@@ -15,6 +15,16 @@ namespace GameServerStandIn
 			public Mail mail;
 		}
 
+		/// <summary>A gem purchase: made before the store is paid, paid once the store's receipt comes.</summary>
+		public class Payment
+		{
+			public int id;
+			public string product_id;
+			public int money;
+			public bool is_paid;
+			public DateTime paid_at;
+		}
+
 		public class CoopRequest
 		{
 			public int type;
@@ -54,6 +64,7 @@ namespace GameServerStandIn
 		public readonly HashSet<int> ReceivedMissions = new HashSet<int>();
 		public readonly HashSet<int> SentNotices = new HashSet<int>();
 		public readonly HashSet<int> ReadInformations = new HashSet<int>();
+		public readonly HashSet<int> DeliveredPresents = new HashSet<int>();
 
 		public readonly HashSet<int> Friends = new HashSet<int>();
 		public readonly HashSet<int> SentFriendRequests = new HashSet<int>();
@@ -69,7 +80,7 @@ namespace GameServerStandIn
 
 		public int BirthYear;
 		public int BirthMonth;
-		public int ChargeThisMonth;
+		public readonly List<Payment> Payments = new List<Payment>();
 		public DateTime LoginBonusDate;
 		public int LoginDays;
 		public ulong LastLogin;
