@@ -46,6 +46,9 @@ public partial class FFO
 		MainMenu.Header = _login.header;
 		MainMenu.Partys = null;
 
+		// 課金：魔石の商品一覧と生年月の有無、ストアの初期化
+		yield return FFOPurchaseUtility.Initialize();
+
 		// ログイン時のお知らせ（ログイン停止なら閉じるとタイトルへ）
 		if( _login.login_message != null && !string.IsNullOrEmpty( _login.login_message.message ) )
 		{
