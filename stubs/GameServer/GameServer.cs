@@ -129,8 +129,9 @@ namespace GameServerStandIn
 				{
 					throw e.InnerException;
 				}
+				// The answer carries the request's session, unless it made one of its own (a login).
 				var session = answer as FFOAPI.IFFOSession;
-				if (session != null && user != null)
+				if (session != null && user != null && session.sid == null)
 				{
 					session.sid = sid;
 				}
