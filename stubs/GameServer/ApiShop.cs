@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FFOAPI;
+using LitJson;
 
 namespace GameServerStandIn
 {
@@ -14,9 +15,26 @@ namespace GameServerStandIn
 			return gacha.start_at <= state.UnixNow && (gacha.close_at == 0 || state.UnixNow < gacha.close_at);
 		}
 
+		/// <summary>The gacha as this user sees it: the tickets it holds, no free draw once today's is used.</summary>
+		Gacha ForUser(Gacha master)
+		{
+			Gacha gacha = JsonMapper.ToObject<Gacha>(JsonMapper.ToJson(master));
+			GachaConsumes consumes = gacha.consumes ?? new GachaConsumes();
+			foreach (GachaConsumes.GachaConsumeItem ticket in consumes.ITEM ?? new GachaConsumes.GachaConsumeItem[0])
+			{
+				ticket.usable_amount = Count(user.Tickets, ticket.item_id);
+			}
+			DateTime last;
+			if (user.FreeGachaDates.TryGetValue(gacha.id, out last) && last == state.Now().Date)
+			{
+				consumes.DAILY_FREE = null;
+			}
+			return gacha;
+		}
+
 		public GachaListReturn GachaList()
 		{
-			var open = Master.Gachas.Where(g => !g.is_tutorial && IsOpen(g.gacha)).Select(g => g.gacha).ToList();
+			var open = Master.Gachas.Where(g => !g.is_tutorial && IsOpen(g.gacha)).Select(g => ForUser(g.gacha)).ToList();
 			return new GachaListReturn
 			{
 				header = Header(),
@@ -84,7 +102,7 @@ namespace GameServerStandIn
 				header = Header(),
 				is_failed = units.Count == 0,
 				acquisitions = units.ToArray(),
-				consumes = row != null ? row.gacha.consumes : null,
+				consumes = row != null ? ForUser(row.gacha).consumes : null,
 				achievement_notices = new AchievementNotice[0],
 				paid_gem = user.paid_gem,
 				units = user.Units.ToArray(),
