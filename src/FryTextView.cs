@@ -1,45 +1,55 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 一言だけ浮かび上がって消える文字（編成でできない操作を知らせる）
+/// 浮かんで消える一言（「リーダーをはずすことはできません。」など）
 /// </summary>
+[RequireComponent(typeof(Text), typeof(TweenPos), typeof(TweenColor))]
 public class FryTextView : MonoBehaviour
 {
-	/// <summary> 出ている時間（秒） </summary>
-	private const float SHOW_TIME = 1.5f;
+	private const float FRY_TIME = 1.5f;		//	消えるまでの秒
+	private const float FRY_HEIGHT = 40f;		//	浮かぶ高さ
 
-	[SerializeField]
-	private Text Message;
+	private Vector3 basePos = Vector3.zero;
 
-	private Coroutine ShowCoroutine;
+	void Awake()
+	{
+		basePos = transform.localPosition;
+		GetComponent<TweenPos>().OnFinished.AddListener(Reset);
+	}
 
 	/// <summary>
-	/// 文字を出し、しばらくしたら消す（出ている間にまた呼ばれたら出し直す）
+	/// 文を出して、浮かびながら消す
 	/// </summary>
-	public void SetActive(string _message)
+	public void SetActive(string _text)
 	{
-		Reset();
-		Message.text = _message;
+		Text text = GetComponent<Text>();
+		text.text = _text;
 		gameObject.SetActive(true);
-		ShowCoroutine = StartCoroutine(HideCR());
+
+		TweenPos pos = GetComponent<TweenPos>();
+		pos.from = basePos;
+		pos.to = basePos + new Vector3(0f, FRY_HEIGHT, 0f);
+		pos.duration = FRY_TIME;
+		pos.ResetToBeginning();
+		pos.PlayForward();
+
+		TweenColor color = GetComponent<TweenColor>();
+		color.from = new Color(text.color.r, text.color.g, text.color.b, 1f);
+		color.to = new Color(text.color.r, text.color.g, text.color.b, 0f);
+		color.duration = FRY_TIME;
+		color.ResetToBeginning();
+		color.PlayForward();
 	}
 
+	/// <summary>
+	/// 止めて隠す
+	/// </summary>
 	public void Reset()
 	{
-		if (ShowCoroutine != null)
-		{
-			StopCoroutine(ShowCoroutine);
-			ShowCoroutine = null;
-		}
-		gameObject.SetActive(false);
-	}
-
-	private IEnumerator HideCR()
-	{
-		yield return new WaitForSecondsRealtime(SHOW_TIME);
-		ShowCoroutine = null;
+		GetComponent<TweenPos>().enabled = false;
+		GetComponent<TweenColor>().enabled = false;
+		transform.localPosition = basePos;
 		gameObject.SetActive(false);
 	}
 }
