@@ -4,8 +4,7 @@
 // ScriptableObject field gets a new instance, an array or list an empty one, a string "" and a plain
 // [Serializable] class a new instance, to a small depth: as if the scene had been loaded. A GameObject
 // field that the prefab table names as "Type.field" (the type declaring it) links that prefab instead,
-// as a scene's link to a prefab file would; a component field so named gets its own copy of that
-// prefab below the component, as a prefab placed in a scene or in another prefab.
+// as a scene's link to a prefab file would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,8 +67,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				object value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name)
-					: typeof(Component).IsAssignableFrom(f.FieldType) ? PlacedPrefab(f.DeclaringType.Name + "." + f.Name, f.FieldType, parent) : null;
+				object value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name) : null;
 				value = value ?? Make(f.FieldType, f.Name, parent);
 				if (value != null)
 				{
@@ -151,18 +149,6 @@ namespace UnityEngine
 				depth = outerDepth;
 				created = outerCreated;
 			}
-		}
-
-		static Component PlacedPrefab(string name, Type type, Transform parent)
-		{
-			GameObject prefab = LinkedPrefab(name);
-			if (prefab == null || prefab.GetComponent(type) == null)
-			{
-				return null;
-			}
-			var go = (GameObject)Object.Instantiate(prefab, parent, false);
-			go.name = name.Substring(name.IndexOf('.') + 1);
-			return go.GetComponent(type);
 		}
 
 		static GameObject NewChild(string name, Transform parent)
