@@ -208,7 +208,7 @@ public class MenuCoopRoomView : MainSubMenuBase
 					text = string.Format("{0}\nを消費しました。", mapName);
 				}
 
-				RoomPopup.Show(text);
+				RoomPopup.Show(text, null);
 			}
 			else
 			{
@@ -829,7 +829,7 @@ public class MenuCoopRoomView : MainSubMenuBase
 			if (createRet == null || createRet.photon.url != PhotonNetwork.PhotonServerSettings.ServerAddress)
 			{
 				LoadingAnimetion.End();
-				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。");
+				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。", true);
 				FFO.LoginAndGotoMainMenu();
 				yield break;
 			}
@@ -867,7 +867,7 @@ public class MenuCoopRoomView : MainSubMenuBase
 			if (createRet == null || createRet.photon.url != PhotonNetwork.PhotonServerSettings.ServerAddress)
 			{
 				LoadingAnimetion.End();
-				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。");
+				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。", true);
 				FFO.LoginAndGotoMainMenu();
 				yield break;
 			}

@@ -152,7 +152,7 @@ public class SugorokuEventFacilityTableView : PopUpBase
 		// Any state other than IDLE shows the warning, moves the upgrade block down 30 and
 		// disables the confirm button, even if no message matched.
 		MenuSugorokuConst.FacilityUpgradeState state = MenuSugorokuConst.CheckUpGrade(FacilityData, NowParameter, NextParameter);
-		if (state == MenuSugorokuConst.FacilityUpgradeState.IDLE)
+		if (state == MenuSugorokuConst.FacilityUpgradeState.POSSIBLE)
 		{
 			WarningText.gameObject.SetActive(value: false);
 			Reinforce.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);

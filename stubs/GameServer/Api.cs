@@ -11,8 +11,9 @@ namespace GameServerStandIn
 {
 	public partial class Api
 	{
-		public const int CastPointMax = 5;
-		public const int CastRecoverySec = 3600;
+		// Up to 3 throws in stock, one back every 3 hours (as SugorokuDiceTableView counts them).
+		public const int CastPointMax = 3;
+		public const int CastRecoverySec = 10800;
 		public const int CastGem = 50;
 		public const int ContinueGem = 100;
 		public const int PowerUpGil = 100;

@@ -35,7 +35,7 @@ namespace GameServerStandIn
 					normals = account.OpenAreas.OrderBy(id => id).ToArray(),
 					events = Master.Areas.Where(a => a.is_event).Select(a => a.area_id).ToArray(),
 				},
-				capacities = new Capacity { unit = UnitCapacity, weapon = EquipmentCapacity, armor = EquipmentCapacity, accessory = EquipmentCapacity, friend = FriendCapacity },
+				capacities = api.Capacities(),
 				enhances = new Enhance[0],
 				room_id = account.room_id,
 			};

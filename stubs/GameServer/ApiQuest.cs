@@ -123,7 +123,7 @@ namespace GameServerStandIn
 
 		static readonly Dictionary<string, int> CoopTypes = new Dictionary<string, int> { { "solo", 1 }, { "open", 2 }, { "friend", 3 } };
 
-		/// <summary>A room for the quest; its key is quest id:coop type:room number:time, as the co-op rooms read it.</summary>
+		/// <summary>A room for the quest; its key is quest id:coop type:room number:time, as the co-op rooms read it. The room number is the user's room pass, so friends join by it.</summary>
 		public QuestCreateReturn QuestCreate()
 		{
 			int questId = args.Int("quest_id");
@@ -132,7 +132,7 @@ namespace GameServerStandIn
 			{
 				throw ApiError.Refused("cannot create quest " + questId);
 			}
-			string roomKey = questId + ":" + coopType + ":" + state.NextId().ToString("D9") + ":" + state.UnixNow;
+			string roomKey = questId + ":" + coopType + ":" + uint.Parse(user.room_id).ToString("D9") + ":" + state.UnixNow;
 			state.Rooms[roomKey] = questId;
 			user.CurrentRoomKey = roomKey;
 			return new QuestCreateReturn { header = Header(), room_key = roomKey, photon = Photon() };

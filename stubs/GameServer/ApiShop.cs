@@ -324,6 +324,7 @@ namespace GameServerStandIn
 				stay_position = user.SugorokuPosition,
 				start_at = user.SugorokuStart,
 				stay_counts = user.SugorokuStayCounts,
+				is_facility_levelup = user.SugorokuFacilityLevelUp,
 				friends = state.Users.Where(u => user.Friends.Contains(u.uid) && u.SugorokuId == user.SugorokuId && u.SugorokuId != 0)
 					.Select(u => new Sugoroku.SugorokuFriend { uid = u.uid, name = u.name, rank = u.rank, last_login = u.LastLogin, unit = u.Leader, sttay_position = u.SugorokuPosition })
 					.ToArray(),
@@ -335,7 +336,7 @@ namespace GameServerStandIn
 			user.SugorokuId = sugorokuId;
 			user.SugorokuLap = 0;
 			user.SugorokuPosition = 0;
-			user.SugorokuStayCounts = new int[0];
+			user.SugorokuStayCounts = new int[Squares(sugorokuId).Length];
 			user.SugorokuStart = state.UnixNow;
 		}
 

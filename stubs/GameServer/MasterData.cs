@@ -86,6 +86,10 @@ namespace GameServerStandIn
 				}
 			}
 			master.AddAreas();
+			if (master.Local.SugorokusLM != null)
+			{
+				master.Sugorokus.AddRange(master.Local.SugorokusLM.Items.Select(s => s.sugoroku_id));
+			}
 			return master;
 		}
 

@@ -82,6 +82,8 @@ namespace GameServerStandIn
 		public bool SugorokuShifted;
 		public int CastPoint = Api.CastPointMax;
 		public ulong CastRecoveredTime;
+		public readonly Dictionary<int, int> FacilityLevels = new Dictionary<int, int>();
+		public bool SugorokuFacilityLevelUp;
 
 		public Unit FindUnit(int userUnitId)
 		{
