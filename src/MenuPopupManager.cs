@@ -308,9 +308,15 @@ public class MenuPopupManager : MonoBehaviour
 		_instance.CoopRoomSearchPopup.Show(_coopRoomId);
 	}
 
+	/// <summary>
+	/// フレンド全員に協力依頼（1: 通常の依頼）を送って、送ったことを知らせる
+	/// </summary>
 	public static void ShowCoopFriendInvitationPopup(Action _callBack)
 	{
-		_instance.CoopFriendInvitationPopup.Show(_callBack);
+		HttpLitJsonRequest.QuestCoopRequest(1, (_ret) =>
+		{
+			_instance.CoopFriendInvitationPopup.Show(_callBack);
+		});
 	}
 
 	/// <summary>
