@@ -41,6 +41,7 @@ namespace GameServerStandIn
 		Header Header()
 		{
 			RecoverCastPoints();
+			DeliverPresents();
 			var counts = new Header.InsideMissionCounts
 			{
 				normal = MissionsToReceive("normal"),
