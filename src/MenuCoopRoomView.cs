@@ -829,7 +829,7 @@ public class MenuCoopRoomView : MainSubMenuBase
 			if (createRet == null || createRet.photon.url != PhotonNetwork.PhotonServerSettings.ServerAddress)
 			{
 				LoadingAnimetion.End();
-				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。", true);
+				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。");
 				FFO.LoginAndGotoMainMenu();
 				yield break;
 			}
@@ -867,7 +867,7 @@ public class MenuCoopRoomView : MainSubMenuBase
 			if (createRet == null || createRet.photon.url != PhotonNetwork.PhotonServerSettings.ServerAddress)
 			{
 				LoadingAnimetion.End();
-				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。", true);
+				yield return GlobalDialog.DispGenericDialog_OK("部屋解散", "エラーが発生したため、部屋が解散されました。");
 				FFO.LoginAndGotoMainMenu();
 				yield break;
 			}
