@@ -11,7 +11,7 @@ public static partial class GameStart
 		EngineLoop.RegisterChildren(typeof(CommonSystem),
 			typeof(FFO), typeof(FFOAudio), typeof(LocalMasterDataManager), typeof(DataStack), typeof(MenuTextLoader),
 			typeof(EventSystemUtil), typeof(GlobalFade), typeof(GlobalDialog), typeof(GlobalLoadingAnimation),
-			typeof(LoginMessagePopup), typeof(WebViewManager), typeof(PhaseController), typeof(AchievementManager));
+			typeof(LoginMessagePopup), typeof(WebViewManager), typeof(PhaseController), typeof(AchievementManager), typeof(FFOPhotonClient));
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem), typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.TitleScene, typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.MainMenuScene, typeof(MainMenu), typeof(MainMenuCommonManager), typeof(MenuScreenIDManager),

@@ -193,8 +193,8 @@ namespace UnityEngine
 			}
 			foreach (Type t in roots)
 			{
-				GameObject described = Resources.FindFile("Scenes/" + t.Name) != null ? Resources.Load<GameObject>("Scenes/" + t.Name) : null;
-				if (described != null && described.GetComponent(t) != null)
+				GameObject described = Described(t);
+				if (described != null)
 				{
 					// A root that data describes (PrefabData): its objects and fields, as the scene file gives them.
 					Object.Instantiate(described).name = t.Name;
@@ -207,14 +207,27 @@ namespace UnityEngine
 				{
 					foreach (Type k in kids)
 					{
-						var child = new GameObject(k.Name);
+						// A child that data describes, as a root may be.
+						GameObject describedChild = Described(k);
+						GameObject child = describedChild != null ? Object.Instantiate(describedChild) : new GameObject(k.Name);
+						child.name = k.Name;
 						child.transform.SetParent(root.transform, false);
-						child.AddComponent(k);
+						if (describedChild == null)
+						{
+							child.AddComponent(k);
+						}
 					}
 				}
 			}
 			SceneManager.RaiseLoaded(name);
 			Activity();
+		}
+
+		/// <summary>The scene object that data describes at Scenes/&lt;component type&gt; (PrefabData); null if none.</summary>
+		static GameObject Described(Type t)
+		{
+			GameObject described = Resources.FindFile("Scenes/" + t.Name) != null ? Resources.Load<GameObject>("Scenes/" + t.Name) : null;
+			return described != null && described.GetComponent(t) != null ? described : null;
 		}
 
 		// ---- Frames ----
