@@ -55,9 +55,6 @@ public class MenuSugoroku : MainSubMenuBase
 	// サイコロを振ってから止まったマスの処理が終わるまで
 	private bool IsThrowing = false;
 
-	// 盤が回っている間
-	private bool IsMoving = false;
-
 	// 振った結果（止まるまで持つ）
 	private SugorokuCastReturn CastData;
 
@@ -115,19 +112,6 @@ public class MenuSugoroku : MainSubMenuBase
 
 		_Status = MENUSTATUS.FADE;
 		isInitialized = true;
-	}
-
-	private void Update()
-	{
-		if (!isInitialized)
-		{
-			return;
-		}
-		// 盤が回っている間は進んだマスを数える
-		if (IsMoving)
-		{
-			CommonUIView.SetCounter(MapView.MoveSquareNumber);
-		}
 	}
 
 	protected override void Fade()
@@ -238,7 +222,6 @@ public class MenuSugoroku : MainSubMenuBase
 		data.header = CastData.header;
 
 		CommonUIView.SetActiveMoveCounter(cast.forward_count, isRound);
-		IsMoving = true;
 		MapView.StartScroll(CastData.result.current_position);
 	}
 
@@ -247,7 +230,6 @@ public class MenuSugoroku : MainSubMenuBase
 	/// </summary>
 	private void OnMoveEnd(bool _isSkip)
 	{
-		IsMoving = false;
 		CommonUIView.MoveCounterTerminate(0);
 		DiceView.FinichMove();
 
