@@ -56,6 +56,18 @@ public abstract class ServerTest : GameTest
 		base.Dispose();
 	}
 
+	/// <summary>A new account of this device, logged in from the title into the main menu: the server's user of it.</summary>
+	protected GameServerStandIn.UserState GotoMainMenu()
+	{
+		Guid uuid = Guid.NewGuid();
+		APIAccountManager.SaveUUIDToPrefs(uuid);
+		HttpLitJsonRequest.SessionID = null;
+		GameStart.Boot();
+		GameStart.Tap("TitleManager.OnClickedGameStartBtn", null);
+		EngineLoop.RunUntilIdle();
+		return state.UserByUuid(uuid.ToString());
+	}
+
 	/// <summary>Sends a request and runs the loop until it has been answered; the callback's result (null when refused).</summary>
 	protected static T Call<T>(Func<Action<T>, Coroutine> request) where T : class
 	{
