@@ -12,9 +12,6 @@ using UnityEngine;
 public class MenuSugoroku : MainSubMenuBase
 {
 	[SerializeField]
-	private MenuSugorokuConst SugorokuConst;
-
-	[SerializeField]
 	private SugorokuMapView MapView;
 
 	/// <summary>盤を回すオブジェクト（子に SugorokuMap）</summary>
