@@ -20,6 +20,7 @@ public static partial class GameStart
 	{
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
+		RegisterMenuScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -27,6 +28,9 @@ public static partial class GameStart
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
 	static partial void RegisterAppScenes();
+
+	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
+	static partial void RegisterMenuScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()

@@ -63,11 +63,21 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
 			{
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null)
+				object value;
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly)
 				{
 					continue;
 				}
-				object value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name) : null;
+				if (SceneData.TryMake(f, target, parent, out value))
+				{
+					f.SetValue(target, value);
+					continue;
+				}
+				if (f.GetValue(target) != null)
+				{
+					continue;
+				}
+				value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name) : null;
 				value = value ?? Make(f.FieldType, f.Name, parent);
 				if (value != null)
 				{
@@ -76,7 +86,7 @@ namespace UnityEngine
 			}
 		}
 
-		static object Make(Type type, string name, Transform parent)
+		internal static object Make(Type type, string name, Transform parent)
 		{
 			if (type == typeof(string))
 			{
