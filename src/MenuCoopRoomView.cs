@@ -208,7 +208,7 @@ public class MenuCoopRoomView : MainSubMenuBase
 					text = string.Format("{0}\nを消費しました。", mapName);
 				}
 
-				RoomPopup.Show(text);
+				RoomPopup.Show(text, null);
 			}
 			else
 			{
