@@ -46,7 +46,7 @@ public class MenuMapQuestDetail : MainSubMenuBase
         var data = LocalMasterDataManager.GetQuest(MainMenu.QuestData.Quest.id);
         QuestName.text = data.name;
 
-        QuestDetail.SetQuestDetail(MainMenu.QuestData.Quest);
+        QuestDetail.SetQuestDetail(MainMenu.QuestData.Quest, MainMenu.QuestData.Quest, null, null);
 
         isInitialized = true;
 

@@ -30,7 +30,7 @@ public class DramaTests : GameTest
 
 	static string[] Lines()
 	{
-		return GameStart.Screen().Split('\n').Where(l => l.Contains(": ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+		return GameStart.Screen().Split('\n').Where(l => l.StartsWith("DramaSystem") && l.Contains(": ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
 	}
 
 	[Fact]

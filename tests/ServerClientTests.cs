@@ -23,6 +23,8 @@ public class ServerClientTests : GameTest
 		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+		// The app is there as in the game: a refused request shows its dialog.
+		GameStart.Boot();
 		user = state.CreateUser(Guid.NewGuid().ToString(), "Tester");
 		sid = state.NewSession(user);
 		HttpLitJsonRequest.SessionID = sid;
@@ -125,6 +127,9 @@ public class ServerClientTests : GameTest
 
 		var after = new GameObject("caller").AddComponent<Waiter>();
 		after.StartCoroutine(after.WaitFor(() => HttpLitJsonRequest.DateCheck(r => answered = true)));
+		EngineLoop.RunUntilIdle();
+		// The player gives up retrying.
+		GameStart.Tap("GlobalDialog.OnTapGenericDialogNoButton", null);
 		EngineLoop.RunUntilIdle();
 		Assert.True(after.Done);
 		Assert.False(answered);

@@ -1,0 +1,330 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+using FFOAPI;
+
+/// <summary>
+/// メインメニュー：クエスト選択（エリアのクエストマップ、エリアマップ、クエスト詳細）
+/// </summary>
+public class MenuQuestSelect : MainSubMenuBase
+{
+	[SerializeField]
+	AreaMapManager AreaMap;
+
+	[SerializeField]
+	AreaListView AreaList;
+
+	[SerializeField]
+	QuestDetail QuestDetail;
+
+	[SerializeField]
+	MenuWorldMenu WorldMenu;
+
+	[SerializeField]
+	Text AreaName;
+
+	[SerializeField]
+	Text QuestName;
+
+	/// <summary>ポイントを出してから印が落ちてくるまでの秒</summary>
+	[SerializeField]
+	float ShowPointTime = 0.5f;
+
+	/// <summary>前に見せたエリアと、そこで遊べたクエスト（新しく遊べるクエストへの道を描くため）</summary>
+	static int PrevAreaId;
+	static QuestListReturn.QuestArchetypes[] PrevQuestArchetypes;
+
+	MenuQuestMap QuestMap;
+	MenuQuestMapController Controller;
+	MenuQuestMapPoint SelectPoint;
+	float LineAnimeTime;
+
+	void Awake()
+	{
+		Initialized();
+	}
+
+	IEnumerator Start()
+	{
+		isInitialized = false;
+
+		Debug.Log("メインメニュー初期化");
+		_Status = MENUSTATUS.INIT;
+
+		isInitialized = true;
+		yield break;
+	}
+
+	void Update()
+	{
+		if (!isInitialized)
+			return;
+
+		WorldMenu.LestTimeCalculation();
+	}
+
+	protected override void Init()
+	{
+		LoadingAnimetion.Start(string.Empty, false);
+		StartCoroutine(InitCR());
+	}
+
+	IEnumerator InitCR()
+	{
+		// クエストマップはメニュー共通（クエスト選択の間だけ出す）
+		QuestMap = MainMenuCommonManager.QuestMap;
+		Controller = MainMenuCommonManager.QuestMapController;
+		QuestMap.IsActive = true;
+
+		if (MainMenu.QuestLocalData == null)
+		{
+			yield return AssetBundleManager.LoadQuestMap((_ret) => { MainMenu.QuestLocalData = _ret; });
+		}
+
+		QuestAreaReturn areas = null;
+		yield return HttpLitJsonRequest.AreaList(0, (_ret) => { areas = _ret; });
+
+		// 前のエリアが開いていなければ、最後に開いたエリア
+		if (!Array.Exists(areas.areas, _r => _r.area_id == UserData.QuestData.AreaId))
+		{
+			UserData.QuestData.AreaId = areas.areas[areas.areas.Length - 1].area_id;
+		}
+
+		// 新しいエリアが開いたときは、エリアマップで開く演出を見せてからそのエリアへ
+		MainMenu.IsAreaAnime = MainMenu.NextAreaId != 0 && Array.Exists(areas.areas, _r => _r.area_id == MainMenu.NextAreaId);
+		AreaMap.gameObject.SetActive(MainMenu.IsAreaAnime);
+		AreaMap.Init(areas, null);
+		AreaList.SetAreaList(areas, OnSelectArea);
+
+		if (MainMenu.Header.item_boost != null && MainMenu.Header.item_boost.sec > 0)
+		{
+			WorldMenu.SetEffect(MainMenu.Header.item_boost);
+		}
+
+		yield return StartCoroutine(CreateMap(UserData.QuestData.AreaId));
+
+		_Status = MENUSTATUS.FADE;
+	}
+
+	/// <summary>
+	/// エリアのクエストを取り、遊べるクエストをマップに置く
+	/// </summary>
+	IEnumerator CreateMap(int _areaId)
+	{
+		QuestListReturn list = null;
+		yield return HttpLitJsonRequest.QuestList(_areaId, (_ret) => { list = _ret; });
+
+		MainMenu.QuestArchetypes = list.quest_archetypes;
+		MainMenu.Partys = list.parties;
+		MainMenu.Rentals = list.rentals;
+		MainMenu.PassPhrase = list.pass_phrase;
+		MainMenuCommonManager.AceessHeader(list.header);
+
+		QuestListReturn.QuestArchetypes[] playable = Array.FindAll(list.quest_archetypes,
+			_r => Array.Exists(_r.quests, _q => _q.is_playable));
+
+		AreaName.text = LocalMasterDataManager.GetAreas(_areaId).name;
+
+		QuestMap.Clear();
+		yield return QuestMap.LoadBackImage(_areaId);
+
+		MenuQuestMapLocalMaster.AreaData master = MainMenu.QuestLocalData.AreaList.Find(_r => _r.AreaID == _areaId);
+		foreach (MenuQuestMapLocalMaster.PointData data in master.QuestList)
+		{
+			QuestListReturn.QuestArchetypes archetype = Array.Find(playable, _r => _r.quest_archetype_id == data.QuestID);
+			if (archetype == null)
+			{
+				continue;
+			}
+			MenuQuestMapPoint point = QuestMap.CreatePoint(data.Position);
+			point.ID = data.QuestID;
+			point.SetQuest(archetype);
+			point.Callback = OnTapPoint;
+		}
+
+		// 道でつながるクエスト同士を隣にする
+		foreach (MenuQuestMapLocalMaster.PointData data in master.QuestList)
+		{
+			MenuQuestMapPoint point = QuestMap.PointList.Find(_r => _r.ID == data.QuestID);
+			foreach (int next in data.NextIDList)
+			{
+				MenuQuestMapPoint nextPoint = QuestMap.PointList.Find(_r => _r.ID == next);
+				if (point != null && nextPoint != null)
+				{
+					point.SetAdjacent(nextPoint);
+					nextPoint.SetAdjacent(point);
+				}
+			}
+		}
+
+		// 同じエリアで遊べるクエストが増えていれば、増えたクエストへの道を描いて見せる
+		MainMenu.IsQuestAnime = PrevAreaId == _areaId && PrevQuestArchetypes != null && PrevQuestArchetypes.Length < playable.Length;
+		LineAnimeTime = QuestMap.CreateLine(MainMenu.IsQuestAnime ? PrevQuestArchetypes : null);
+		if (PrevAreaId != _areaId)
+		{
+			QuestMap.IsAnime = false;
+		}
+		PrevAreaId = _areaId;
+		PrevQuestArchetypes = playable;
+
+		// 最後に選んだクエスト（なければ一番先のクエスト）に印を置く
+		MenuQuestMapPoint select = QuestMap.PointList.Find(_r => IsQuestPoint(_r, UserData.QuestData.QuestId));
+		if (select == null && QuestMap.PointList.Count > 0)
+		{
+			select = QuestMap.PointList[QuestMap.PointList.Count - 1];
+		}
+		if (select != null)
+		{
+			Controller.SetPosition(select);
+			SetSelectPoint(select);
+		}
+	}
+
+	static bool IsQuestPoint(MenuQuestMapPoint _point, int _questId)
+	{
+		return (_point.Normal != null && _point.Normal.id == _questId)
+			|| (_point.Hard != null && _point.Hard.id == _questId)
+			|| (_point.Extra != null && _point.Extra.id == _questId);
+	}
+
+	/// <summary>
+	/// 選んでいる難易度のクエスト（ないときは null）
+	/// </summary>
+	Quest SelectQuest
+	{
+		get
+		{
+			if (SelectPoint == null)
+			{
+				return null;
+			}
+			switch (MainMenu.QuestData.Defficulty)
+			{
+			case MenuEnums.QUEST_DIFFICULTY.HARD:	return SelectPoint.Hard;
+			case MenuEnums.QUEST_DIFFICULTY.EXTRA:	return SelectPoint.Extra;
+			default:								return SelectPoint.Normal;
+			}
+		}
+	}
+
+	void SetSelectPoint(MenuQuestMapPoint _point)
+	{
+		SelectPoint = _point;
+		Quest quest = SelectQuest;
+
+		// この難易度のクエストがなければ詳細は出さない
+		QuestDetail.gameObject.SetActive(quest != null);
+		if (quest == null)
+		{
+			QuestName.text = string.Empty;
+			return;
+		}
+		QuestName.text = LocalMasterDataManager.GetQuest(quest.id).name;
+		QuestDetail.SetQuestDetail(quest, _point.Normal, _point.Hard, _point.Extra);
+	}
+
+	protected override void Fade()
+	{
+		LoadingAnimetion.End();
+
+		QuestMap.StartMap(ShowPointTime + LineAnimeTime, null);
+
+		OutgameTutorialManager.StartScreen(MainMenu.IsAreaAnime ? OutgameTutorialManager.ScreenView.Area : OutgameTutorialManager.ScreenView.Difficulty);
+
+		_Status = MENUSTATUS.EXEC;
+	}
+
+	protected override void Exec()
+	{
+		// エリアを開く演出は一度だけ
+		MainMenu.IsAreaAnime = false;
+		MainMenu.NextAreaId = 0;
+		QuestMap.IsActive = false;
+
+		MenuClose();
+	}
+
+	#region EVENT MESSAGES
+
+	void OnTapPoint(MenuQuestMapPoint _point)
+	{
+		Controller.OnTapMove(_point.gameObject);
+		SetSelectPoint(_point);
+	}
+
+	/// <summary>
+	/// エリアの一覧で選ばれた：そのエリアのクエスト選択へ
+	/// </summary>
+	void OnSelectArea(int _areaId)
+	{
+		if (_areaId == UserData.QuestData.AreaId)
+		{
+			return;
+		}
+		UserData.QuestData.AreaId = _areaId;
+		MainMenu.AccessQuestSelect();
+	}
+
+	/// <summary>
+	/// 難易度の切り替え（0:NORMAL 1:HARD 2:EXTRA）
+	/// </summary>
+	public void OnTapDifficulty(int _difficulty)
+	{
+		MainMenu.QuestData.Defficulty = (MenuEnums.QUEST_DIFFICULTY)_difficulty;
+		QuestMap.ChangeDifficult(MainMenu.QuestData.Defficulty);
+		if (SelectPoint != null)
+		{
+			SetSelectPoint(SelectPoint);
+		}
+	}
+
+	public void OnTapAreaMap()
+	{
+		AreaMap.gameObject.SetActive(true);
+		AreaMap.CenteringAreaIcon(UserData.QuestData.AreaId);
+		OutgameTutorialManager.StartScreen(OutgameTutorialManager.ScreenView.Area);
+	}
+
+	public void OnTapCloseAreaMap()
+	{
+		AreaMap.gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// ひとりで出撃：パートナー選択へ
+	/// </summary>
+	public void OnTapSingle()
+	{
+		if (SetQuestData())
+		{
+			MainMenu.AccessPartnersSelect();
+		}
+	}
+
+	/// <summary>
+	/// みんなで出撃：協力プレイの出撃準備へ
+	/// </summary>
+	public void OnTapCoop()
+	{
+		if (SetQuestData())
+		{
+			MainMenu.AccessCoopQuestReady();
+		}
+	}
+
+	bool SetQuestData()
+	{
+		Quest quest = SelectQuest;
+		if (quest == null || QuestDetail.IsRock)
+		{
+			return false;
+		}
+		MainMenu.QuestData.Quest = quest;
+		MainMenu.QuestData.UserMapId = 0;
+		UserData.QuestData.QuestId = quest.id;
+		return true;
+	}
+
+	#endregion
+}
