@@ -63,21 +63,11 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
 			{
-				object value;
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly)
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null)
 				{
 					continue;
 				}
-				if (SceneData.TryMake(f, target, parent, out value))
-				{
-					f.SetValue(target, value);
-					continue;
-				}
-				if (f.GetValue(target) != null)
-				{
-					continue;
-				}
-				value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name) : null;
+				object value = f.FieldType == typeof(GameObject) ? LinkedPrefab(f.DeclaringType.Name + "." + f.Name) : null;
 				value = value ?? Make(f.FieldType, f.Name, parent);
 				if (value != null)
 				{
@@ -86,7 +76,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static object Make(Type type, string name, Transform parent)
+		static object Make(Type type, string name, Transform parent)
 		{
 			if (type == typeof(string))
 			{
