@@ -2,53 +2,63 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// クエスト出撃準備のパーティ一枚（左右のスワイプで切り替える）
+/// クエスト準備のパーティ一枚：三人のユニット（空きの枠も）とパーティの番号
 /// </summary>
 public class PartyScrollItem : MonoBehaviour
 {
 	[SerializeField]
-	SinglePartyLayout Layout;
+	private PartyItemUnitView[] Units;
 
-	int PartyNumber;
-	FFOAPI.Party PartyData;
-
-	public int GetPartyNumber { get { return PartyNumber; } }
-	public FFOAPI.Party GetPartyData { get { return PartyData; } }
-
-	bool isInitialized;
-
-	IEnumerator Start()
+	private FFOAPI.Party _PartyData;
+	public FFOAPI.Party GetPartyData
 	{
-		isInitialized = false;
-		isInitialized = true;
-		yield break;
+		get { return _PartyData; }
 	}
 
-	void Update()
+	private int _PartyNumber;
+	public int GetPartyNumber
 	{
-		if (!isInitialized)
-			return;
+		get { return _PartyNumber; }
 	}
 
 	/// <summary>
-	/// 初期化：_parent の下に置き、_number 番のパーティのユニットを並べる
+	/// パーティを枠に入れる（空のユニットは詰める）。ユニットのタップで _tapCallBack
 	/// </summary>
-	public void Init(Transform _parent, int _number, FFOAPI.Party _party, System.Action<FFOAPI.Unit, int> _unitTapCallBack)
+	public void Init(Transform _parent, int _partyNumber, FFOAPI.Party _party, System.Action<FFOAPI.Unit, int> _tapCallBack)
 	{
 		transform.SetParent(_parent, false);
-		PartyNumber = _number;
-		PartyData = _party;
-		Layout.SetPartyInformation(_party, _unitTapCallBack);
+		_PartyNumber = _partyNumber;
+		_PartyData = _party;
+
+		int count = 0;
+		foreach (var unit in _party.units)
+		{
+			if (unit != null && count < Units.Length)
+			{
+				Units[count].SetUnit(unit, count, _tapCallBack);
+				count++;
+			}
+		}
+		for (; count < Units.Length; count++)
+		{
+			Units[count].SetUnit(null, count, _tapCallBack);
+		}
 	}
 
 	public void IsTapSound(bool _isSound)
 	{
-		Layout.IsTapSound = _isSound;
+		foreach (var unit in Units)
+		{
+			unit.IsTapButtonSound = _isSound;
+		}
 	}
 
 	public void PartyShowLevel(bool _isShow)
 	{
-		Layout.ShowLevel(_isShow);
+		foreach (var unit in Units)
+		{
+			unit.ShowLevel = _isShow;
+		}
 	}
 
 	public void DestroyItem()
