@@ -89,7 +89,7 @@ public class ActorManager : MonoBehaviour
 		}
 
 		//お供(助っ人)
-		Rental rental = FFO.QuestPartner;
+		Rental rental = FFO.QuestRental;
 		if (rental != null && rental.unit != null)
 		{
 			PlayerController ally = CreatePlayerController();

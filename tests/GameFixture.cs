@@ -42,6 +42,11 @@ public abstract class GameTest : IDisposable
 			server.Stop();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		}
+		// A request still on its way ends first (the next test's requests would wait for it).
+		for (int i = 0; i < 600 && HttpLitJsonRequest.ConnectWaiting; i++)
+		{
+			EngineLoop.RunFrame();
+		}
 		EngineLoop.Reset();
 		if (Directory.Exists(UserFolder))
 		{
