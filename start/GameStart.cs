@@ -32,6 +32,7 @@ public static partial class GameStart
 
 	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
 	static partial void RegisterMenuScenes();
+
 	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
 	static partial void RegisterBattleScenes();
 
