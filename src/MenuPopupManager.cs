@@ -169,6 +169,11 @@ public class MenuPopupManager : MonoBehaviour
 		_instance.EquipmentDetailPopup.ShowWeapon(_weaponId, _closeCallBack);
 	}
 
+	public static void ShowWeaponDetailPopup(CommonMenuWeapon _weapon, Action _closeCallBack = null)
+	{
+		_instance.EquipmentDetailPopup.ShowWeapon(_weapon, _closeCallBack);
+	}
+
 	public static void ShowWeaponDetailPopup(Weapon _weapon, Action _closeCallBack = null)
 	{
 		_instance.EquipmentDetailPopup.ShowWeapon(_weapon, _closeCallBack);
@@ -308,9 +313,15 @@ public class MenuPopupManager : MonoBehaviour
 		_instance.CoopRoomSearchPopup.Show(_coopRoomId);
 	}
 
+	/// <summary>
+	/// フレンド全員に協力依頼（1: 通常の依頼）を送って、送ったことを知らせる
+	/// </summary>
 	public static void ShowCoopFriendInvitationPopup(Action _callBack)
 	{
-		_instance.CoopFriendInvitationPopup.Show(_callBack);
+		HttpLitJsonRequest.QuestCoopRequest(1, (_ret) =>
+		{
+			_instance.CoopFriendInvitationPopup.Show(_callBack);
+		});
 	}
 
 	/// <summary>

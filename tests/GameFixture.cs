@@ -42,6 +42,11 @@ public abstract class GameTest : IDisposable
 			server.Stop();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		}
+		// A request still on its way ends first (the next test's requests would wait for it).
+		for (int i = 0; i < 600 && HttpLitJsonRequest.ConnectWaiting; i++)
+		{
+			EngineLoop.RunFrame();
+		}
 		EngineLoop.Reset();
 		if (Directory.Exists(UserFolder))
 		{
@@ -77,6 +82,18 @@ public abstract class ServerTest : GameTest
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
 		HttpLitJsonRequest.SessionID = null;
 		base.Dispose();
+	}
+
+	/// <summary>A new account of this device, logged in from the title into the main menu: the server's user of it.</summary>
+	protected GameServerStandIn.UserState GotoMainMenu()
+	{
+		Guid uuid = Guid.NewGuid();
+		APIAccountManager.SaveUUIDToPrefs(uuid);
+		HttpLitJsonRequest.SessionID = null;
+		GameStart.Boot();
+		GameStart.Tap("TitleManager.OnClickedGameStartBtn", null);
+		EngineLoop.RunUntilIdle();
+		return state.UserByUuid(uuid.ToString());
 	}
 
 	/// <summary>Sends a request and runs the loop until it has been answered; the callback's result (null when refused).</summary>

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FFOAPI;
+using LitJson;
 
 namespace GameServerStandIn
 {
@@ -14,9 +15,26 @@ namespace GameServerStandIn
 			return gacha.start_at <= state.UnixNow && (gacha.close_at == 0 || state.UnixNow < gacha.close_at);
 		}
 
+		/// <summary>The gacha as this user sees it: the tickets it holds, no free draw once today's is used.</summary>
+		Gacha ForUser(Gacha master)
+		{
+			Gacha gacha = JsonMapper.ToObject<Gacha>(JsonMapper.ToJson(master));
+			GachaConsumes consumes = gacha.consumes ?? new GachaConsumes();
+			foreach (GachaConsumes.GachaConsumeItem ticket in consumes.ITEM ?? new GachaConsumes.GachaConsumeItem[0])
+			{
+				ticket.usable_amount = Count(user.Tickets, ticket.item_id);
+			}
+			DateTime last;
+			if (user.FreeGachaDates.TryGetValue(gacha.id, out last) && last == state.Now().Date)
+			{
+				consumes.DAILY_FREE = null;
+			}
+			return gacha;
+		}
+
 		public GachaListReturn GachaList()
 		{
-			var open = Master.Gachas.Where(g => !g.is_tutorial && IsOpen(g.gacha)).Select(g => g.gacha).ToList();
+			var open = Master.Gachas.Where(g => !g.is_tutorial && IsOpen(g.gacha)).Select(g => ForUser(g.gacha)).ToList();
 			return new GachaListReturn
 			{
 				header = Header(),
@@ -84,7 +102,7 @@ namespace GameServerStandIn
 				header = Header(),
 				is_failed = units.Count == 0,
 				acquisitions = units.ToArray(),
-				consumes = row != null ? row.gacha.consumes : null,
+				consumes = row != null ? ForUser(row.gacha).consumes : null,
 				achievement_notices = new AchievementNotice[0],
 				paid_gem = user.paid_gem,
 				units = user.Units.ToArray(),
@@ -199,6 +217,20 @@ namespace GameServerStandIn
 			return new ItemUseDieReturn { header = Header() };
 		}
 
+		/// <summary>The operator's presents this user has not yet found go into the box.</summary>
+		void DeliverPresents()
+		{
+			foreach (MasterData.PresentRow present in Master.Presents.Where(p => !user.DeliveredPresents.Contains(p.id)))
+			{
+				user.DeliveredPresents.Add(present.id);
+				user.Mails.Add(new UserState.StoredMail
+				{
+					category = present.category,
+					mail = new Mail { id = state.NextId(), title = present.title, message = present.message, kind = present.kind, item_id = present.item_id, count = present.count, created_at = state.UnixNow },
+				});
+			}
+		}
+
 		MailboxCountReturn.MailCategory MailCategories()
 		{
 			return new MailboxCountReturn.MailCategory { present = user.MailCount("present"), vault = user.MailCount("vault"), unnei = user.MailCount("unnei") };
@@ -247,9 +279,26 @@ namespace GameServerStandIn
 			};
 		}
 
-		InsideMissionListReturn.InsideMission MissionOf(InsideMissionListReturn.InsideMission master)
+		/// <summary>A mission's count: what its condition counts in the user's state, else what was counted for it.</summary>
+		int Progress(MasterData.MissionRow row)
 		{
-			int progress = Count(user.MissionProgress, master.mission_id);
+			switch (row.condition)
+			{
+			case "UNIT":
+				return user.Units.Count;
+			case "QUEST_CLEAR":
+				return user.ClearedQuests.Count;
+			case "LOGIN":
+				return user.LoginDays;
+			default:
+				return Count(user.MissionProgress, row.mission.mission_id);
+			}
+		}
+
+		InsideMissionListReturn.InsideMission MissionOf(MasterData.MissionRow row)
+		{
+			InsideMissionListReturn.InsideMission master = row.mission;
+			int progress = Progress(row);
 			return new InsideMissionListReturn.InsideMission
 			{
 				mission_id = master.mission_id,
@@ -265,7 +314,7 @@ namespace GameServerStandIn
 
 		IEnumerable<InsideMissionListReturn.InsideMission> Missions(string type)
 		{
-			return Master.Missions.Where(m => m.type == type).Select(m => MissionOf(m.mission));
+			return Master.Missions.Where(m => m.type == type).Select(MissionOf);
 		}
 
 		int MissionsToReceive(string type)
@@ -324,6 +373,7 @@ namespace GameServerStandIn
 				stay_position = user.SugorokuPosition,
 				start_at = user.SugorokuStart,
 				stay_counts = user.SugorokuStayCounts,
+				is_facility_levelup = user.SugorokuFacilityLevelUp,
 				friends = state.Users.Where(u => user.Friends.Contains(u.uid) && u.SugorokuId == user.SugorokuId && u.SugorokuId != 0)
 					.Select(u => new Sugoroku.SugorokuFriend { uid = u.uid, name = u.name, rank = u.rank, last_login = u.LastLogin, unit = u.Leader, sttay_position = u.SugorokuPosition })
 					.ToArray(),
@@ -335,7 +385,7 @@ namespace GameServerStandIn
 			user.SugorokuId = sugorokuId;
 			user.SugorokuLap = 0;
 			user.SugorokuPosition = 0;
-			user.SugorokuStayCounts = new int[0];
+			user.SugorokuStayCounts = new int[Squares(sugorokuId).Length];
 			user.SugorokuStart = state.UnixNow;
 		}
 
