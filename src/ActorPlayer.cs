@@ -1070,6 +1070,10 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 			{
 				IsGuardBreak = false;
 				CurrentGuardPoint = max;
+				if (IsHUDTarget() && HUDGuardBreakGauge.Instance != null)
+				{
+					HUDGuardBreakGauge.GuardBreakMotionEnd();
+				}
 			}
 			return;
 		}
@@ -1219,6 +1223,20 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 	/// <summary>
 	/// 自分の操作パーティで、HUD に表示するキャラか
 	/// </summary>
+	/// <summary>
+	/// ガードゲージの表示（HUD の対象のときだけ）
+	/// </summary>
+	void UpdateGuardGauge()
+	{
+		if (!IsHUDTarget() || HUDGuardBreakGauge.Instance == null)
+		{
+			return;
+		}
+		HUDGuardBreakGauge.Instance.IsSetStatus = true;
+		float max = PlayerStatus.ActorStates.MaxGuardBreak;
+		HUDGuardBreakGauge.GuardBreakGaugeUpdate(max > 0f ? CurrentGuardPoint / max : 0f, Trans);
+	}
+
 	bool IsHUDTarget()
 	{
 		return PlayerCtrler != null && PlayerCtrler == ActorManager.MyPlayerController && !ThisAlly && InGameHUD.IsInitialized;
@@ -1276,7 +1294,13 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 				ActorEffectManager.SpawnEffect(Trans.position, Trans.rotation, "eff_just_guard");
 				return true;
 			}
-			float guard = damage * (1f - PlayerPassiveAbiritySave.GuardgaugeReductionAbirity() / 100f);
+			// The gauge pays the hit's share of the maximum HP in percent (less the passive's
+			// reduction); a break attack empties it at once.
+			float guard = damage * 100f / Mathf.Max(1f, MaxHitPoint) * (1f - PlayerPassiveAbiritySave.GuardgaugeReductionAbirity() / 100f);
+			if (_skill.actSkill.PlaySkillDef.SkillGuardBreakCheck())
+			{
+				guard = CurrentGuardPoint;
+			}
 			CurrentGuardPoint -= guard;
 			damage *= GUARD_DAMAGE_MAGNI;
 			if (CurrentGuardPoint <= 0f)
@@ -1287,6 +1311,7 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 				IsGuard = false;
 				AnimationPlay("IsGuardBreak", true, true);
 			}
+			UpdateGuardGauge();
 		}
 
 		float blow = 0f;
@@ -1384,9 +1409,9 @@ public class ActorPlayer : Photon.MonoBehaviour, IActor
 			return 0f;
 		}
 
-		// 相性
-		float percentage = PlayerPassiveAbiritySave.SkillTypeAbirityIsPlayer(_skill.PlaySkillDef.GetSkillType(_skill), GetStates().ActorStates.CharDefenceType, _skill.UseChar);
-		result = result * percentage / 100f;
+		// 属性の耐性（軽減する割合）
+		float regist = PlayerPassiveAbiritySave.SkillTypeAbirityIsPlayer(_skill.PlaySkillDef.GetSkillType(_skill), GetStates().ActorStates.CharDefenceType, _skill.UseChar);
+		result -= result * regist / 100f;
 
 		// 防御
 		ActorCharStatus up = PlayerPassiveAbiritySave.StatusUpAbirity();

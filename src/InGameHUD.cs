@@ -465,6 +465,8 @@ public class InGameHUD : MonoBehaviour
         SkillButtonPushInit();
 
         isInitialized = true;
+        // The HUD (pad, skill buttons, dialogs) comes up once the party is there.
+        Enabled = true;
 
         yield break;
     }
