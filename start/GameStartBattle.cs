@@ -52,10 +52,11 @@ public static partial class GameStart
 		{
 			ActorEnemy enemy = go.GetComponent<ActorEnemy>();
 			go.layer = LayerMask.NameToLayer("Enemy");
+			// A boss's body is a core between its head and tail parts, which take the hits first.
 			CapsuleCollider body = go.GetComponent<CapsuleCollider>();
-			body.radius = _radius;
-			body.height = _radius * 2.0f + 1.0f;
-			body.center = new Vector3(0f, body.height * 0.5f, 0f);
+			body.radius = (_parts > 0) ? _radius * 0.4f : _radius;
+			body.height = body.radius * 2.0f;
+			body.center = new Vector3(0f, 1f, 0f);
 
 			// Only the prefab's own objects are referenced: the agent, body and controllers are the
 			// enemy's, and nothing outside it (a target player, another enemy) is.
@@ -85,9 +86,9 @@ public static partial class GameStart
 
 			for (int i = 0; i < _parts; i++)
 			{
-				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius : -_radius));
+				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius * 0.6f : -_radius * 0.6f));
 				partObj.layer = go.layer;
-				partObj.AddComponent<SphereCollider>().radius = _radius * 0.5f;
+				partObj.AddComponent<SphereCollider>().radius = _radius * 0.6f;
 				ActorEnemyParts part = partObj.AddComponent<ActorEnemyParts>();
 				Unlink(part.NmAgent);
 				part.NmAgent = null;
