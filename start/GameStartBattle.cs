@@ -44,7 +44,7 @@ public static partial class GameStart
 	/// <summary>
 	/// An enemy: on its root the enemy with its view, agent, body and collider; under it its
 	/// controllers, model (animator), effects and shadow, each pointing back at the enemy; a weapon
-	/// in front; a boss's breakable parts (head and tail).
+	/// in front; a boss's breakable parts (a head that comes back, a tail that stays broken).
 	/// </summary>
 	static Action<GameObject> EnemyPrefab(float _radius, int _parts)
 	{
@@ -52,11 +52,12 @@ public static partial class GameStart
 		{
 			ActorEnemy enemy = go.GetComponent<ActorEnemy>();
 			go.layer = LayerMask.NameToLayer("Enemy");
-			// A boss's body is a core between its head and tail parts, which take the hits first.
+			// A boss's body is a core behind its head, so hits from the front land on the head (a
+			// part that comes back after it breaks) and reach the body through it.
 			CapsuleCollider body = go.GetComponent<CapsuleCollider>();
-			body.radius = (_parts > 0) ? _radius * 0.4f : _radius;
+			body.radius = (_parts > 0) ? _radius * 0.3f : _radius;
 			body.height = body.radius * 2.0f;
-			body.center = new Vector3(0f, 1f, 0f);
+			body.center = new Vector3(0f, 1f, (_parts > 0) ? -_radius * 0.5f : 0f);
 
 			// Only the prefab's own objects are referenced: the agent, body and controllers are the
 			// enemy's, and nothing outside it (a target player, another enemy) is.
@@ -86,7 +87,7 @@ public static partial class GameStart
 
 			for (int i = 0; i < _parts; i++)
 			{
-				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius * 0.6f : -_radius * 0.6f));
+				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius * 0.4f : -_radius));
 				partObj.layer = go.layer;
 				partObj.AddComponent<SphereCollider>().radius = _radius * 0.6f;
 				ActorEnemyParts part = partObj.AddComponent<ActorEnemyParts>();
@@ -96,7 +97,7 @@ public static partial class GameStart
 				part.CurTargetActor = null;
 				Unlink(part.ParentEnemy);
 				part.ParentEnemy = enemy;
-				part.PartsType = ActorEnemyParts.PartsTypes.NORMAL;
+				part.PartsType = (i == 0) ? ActorEnemyParts.PartsTypes.BREAK_REBORN : ActorEnemyParts.PartsTypes.NORMAL;
 				LocalEffectController effect = Child(partObj, "BreakEffect", Vector3.zero).AddComponent<LocalEffectController>();
 				Unlink(effect.actorEnemy);
 				effect.actorEnemy = enemy;
