@@ -1,0 +1,160 @@
+// The battle as a player plays it: a quest started as the quest-ready screen starts it (create,
+// start, FFO.GotoQuest) and fought in auto battle to its result; a defeat with the continue refused,
+// to the game over; and the rules the battle rests on (the enemies' hate, the continue's cost).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FFOAPI;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class QuestPlayTests : ServerTest
+{
+	public QuestPlayTests() : base(MasterData.Load(Resources.DataDirectory))
+	{
+	}
+
+	/// <summary>Boots the game, signs in a new account and starts the quest with its first party, until the battle is on.</summary>
+	void EnterQuest(int _questId, Rental _partner = null, int _gem = 0)
+	{
+		GameStart.Boot();
+		Call<LoginReturn>(cb => HttpLitJsonRequest.Login(Guid.NewGuid().ToString(), cb));
+		Account.gem = _gem;
+		Party party = Call<PartyListReturn>(cb => HttpLitJsonRequest.PartyList(cb)).parties[0];
+		QuestCreateReturn room = Call<QuestCreateReturn>(cb => HttpLitJsonRequest.QuestCreate(_questId, "solo", cb));
+		QuestStartReturn start = Call<QuestStartReturn>(cb => HttpLitJsonRequest.QuestStart(0, room.room_key, 0, cb, null));
+		MainMenu.Header = start.header;
+		UserData.QuestData.QuestId = _questId;
+		FFO_LocalMaster.questsQuest quest = LocalMasterDataManager.GetQuest(_questId);
+		FFO.GotoQuest(quest.quest_scene_name, quest.map_scene_name, quest.map_bgm_id, start, party, _partner, false);
+		RunUntil(() => ActorManager.IsInitialized && ActorManager.Enemies.Count > 0, 10);
+	}
+
+	/// <summary>Runs frames until the condition holds (at most the given game seconds).</summary>
+	static void RunUntil(Func<bool> _done, float _seconds)
+	{
+		for (int i = 0; i < _seconds / EngineLoop.FrameStep && !_done(); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Assert.True(_done());
+	}
+
+	UserState Account
+	{
+		get { return state.Users.Last(); }
+	}
+
+	[Fact]
+	public void AQuestIsFoughtInAutoBattleToItsResult()
+	{
+		// Quest 102: three goblins, then the behemoth, whose head is a part that breaks.
+		EnterQuest(102);
+		Assert.Equal(new[] { "Goblin", "Goblin", "Goblin" }, ActorManager.Enemies.Values.Select(e => e.name));
+		Assert.Null(GameStart.Tap("InGameHUD.OnClickAutoBattleButton", null));
+
+		var bossStates = new HashSet<AIController.ActState>();
+		RunUntil(() =>
+		{
+			if (ActorManager.CurrentBossEnemy != null)
+			{
+				bossStates.Add(ActorManager.CurrentBossEnemy.aIController.actState);
+			}
+			return SceneManager.GetActiveScene().name == ActorManager.ResultSceneName;
+		}, 120);
+
+		// The boss broke at its head and grew angry below half its hit points.
+		Assert.Contains(AIController.ActState.Break, bossStates);
+		Assert.Contains(AIController.ActState.Anger, bossStates);
+		// The result pays for the four enemies at rank 2, their drops and the broken head.
+		QuestResultReturn result = ResultMenu.QuestResultReturn;
+		Assert.Equal(Api.EnemyGil * 2 * 3 + Api.EnemyGil * 2 * Api.BossRate, result.gil);
+		Assert.Equal(3, result.items.souls.Single().soul_id);
+		Assert.Equal(1, result.items.armors.Single().id);
+		Assert.NotEmpty(result.parts.accessories);
+		Assert.Contains(102, Account.ClearedQuests);
+		Assert.Equal(result.gil, Account.gil);
+	}
+
+	/// <summary>The whole party falls at once.</summary>
+	static void DefeatTheParty()
+	{
+		PlayerController party = ActorManager.MyPlayerController;
+		foreach (ActorPlayer player in party.Players.Where(p => p != party.CurrentActivePlayer))
+		{
+			player.DebugDeath();
+		}
+		party.CurrentActivePlayer.DebugDeath();
+		RunUntil(() => InGameHUD.CommonDialog.IsOpen, 5);
+		EngineLoop.RunUntilIdle();
+	}
+
+	[Fact]
+	public void ADefeatWithTheContinueRefusedEndsInAGameOver()
+	{
+		EnterQuest(101);
+		int gem = Account.gem;
+		DefeatTheParty();
+
+		// No continue; then yes, retire: the quest ends as an annihilation.
+		Assert.Null(GameStart.Tap("IngameCommonDialog.OnTapGenericDialogNoButton", null));
+		EngineLoop.RunUntilIdle();
+		Assert.Null(GameStart.Tap("IngameCommonDialog.OnTapGenericDialogYesButton", null));
+		RunUntil(() => InGameHUD.MissionFailedObj.activeSelf, 5);
+		Assert.Null(Account.StartedQuest);
+
+		Assert.Null(GameStart.Tap("InGameHUD.OnTapMisstionFaild", null));
+		RunUntil(() => SceneManager.GetActiveScene().name == FFO.MainMenuScene, 10);
+		EngineLoop.RunUntilIdle();
+		Assert.Equal(gem, Account.gem);
+		Assert.Empty(Account.ClearedQuests);
+	}
+
+	[Fact]
+	public void AContinueCostsItsGemsAndRaisesTheLeader()
+	{
+		EnterQuest(101, null, Api.ContinueGem + 20);
+		DefeatTheParty();
+
+		Assert.Null(GameStart.Tap("IngameCommonDialog.OnTapGenericDialogYesButton", null));
+		RunUntil(() => !ActorManager.MyPlayerController.CurrentActivePlayer.CheckDeath(), 5);
+		Assert.Equal(20, Account.gem);
+		Assert.NotNull(Account.StartedQuest);
+	}
+
+	[Fact]
+	public void AnEnemyTargetsTheTopOfItsHateList()
+	{
+		// A partner comes along as a second controller (the last one).
+		UserState partner = state.CreateUser(Guid.NewGuid().ToString(), "Partner");
+		Unit unit = new Unit { id = LocalMasterData().UnitsLM.Items[0].id, user_unit_id = state.NextId() };
+		EnterQuest(101, new Rental { uid = partner.uid, name = partner.name, unit = unit });
+		PlayerController mine = ActorManager.MyPlayerController, ally = ActorManager.PlayerControllers.Last();
+		Assert.NotSame(mine, ally);
+		ActorEnemy enemy = ActorManager.Enemies.Values.First();
+		EnemyHateList hate = enemy.aIController.HateList;
+
+		// The most hate wins; a static priority beats any amount, a low one loses to any.
+		enemy.aIController.ForceAddHate(mine, 10f);
+		enemy.EneState.ForceAddHate(ally, 30f);
+		Assert.Same(ally, hate.TopHatePlayer);
+		enemy.aIController.SetHatePriority(mine, EnemyHateList.SpecificTypes.StaticHighest);
+		Assert.Same(mine, hate.TopHatePlayer);
+		enemy.aIController.SetHatePriority(mine, EnemyHateList.SpecificTypes.StaticLowest);
+		Assert.Same(ally, hate.TopHatePlayer);
+
+		// What is sent to the other players reads back the same; a fallen player is passed over.
+		var copy = new EnemyHateList();
+		copy.DeserializeAndApply(hate.Serialize());
+		Assert.Same(ally, copy.TopHatePlayer);
+		ally.CurrentActivePlayer.DebugDeath();
+		Assert.Same(mine, hate.TopHatePlayer);
+	}
+
+	static LocalMasterData LocalMasterData()
+	{
+		return MasterData.Load(Resources.DataDirectory).Local;
+	}
+}
