@@ -657,7 +657,8 @@ public class MenuGachaResultView : MainSubMenuBase {
 		{
 			var unitData = new UnitData();
 			unitData.Unit = unit;
-			var builder = CharacterBuilder.Instantiate(unit.id);
+			CharacterBuilder builder = null;
+			yield return CharacterBuilder.BuildCharacter(LocalMasterDataManager.GetUnit(unit.id), CharacterBuilder.CharacterBuildModes.Gacha, (_b) => builder = _b);
 			unitData.Chara = builder;
 			// The model is kept far off screen until its weapon has loaded and the callback puts
 			// it under the unit position.
@@ -909,7 +910,7 @@ public class MenuGachaResultView : MainSubMenuBase {
 	{
 		MenuPopupManager.ShowGemShopPopup((_ret, _item, _retGem) =>
 		{
-			if (_ret != FFOPurchaseUtility.PurchaseEndState.Success)
+			if (_ret != FFOPurchaseUtility.PurchaseEndState.SUCCESS)
 			{
 				return;
 			}
