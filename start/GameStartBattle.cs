@@ -14,9 +14,7 @@ public static partial class GameStart
 		foreach (string quest in new[] { "Quest_Plain_01", "Quest_Plain_02", "Quest_Cave_01", "Quest_Cave_02" })
 		{
 			EngineLoop.RegisterScene(quest, typeof(ActorManager), typeof(InGameHUD), typeof(FFOCamera), typeof(FFOVirtualPad),
-				typeof(IngameItemManager), typeof(PoolManager), typeof(DataSocket), typeof(InGameQuestIntro), typeof(ActorEffectManager),
-				typeof(SkillIconManager), typeof(HUDComboCount), typeof(HUDGuardBreakGauge), typeof(HUDCoopMember),
-				typeof(InGameHUDSkillNamePrint), typeof(IngameDialogSystem));
+				typeof(IngameItemManager), typeof(PoolManager), typeof(DataSocket), typeof(InGameQuestIntro), typeof(ActorEffectManager));
 		}
 		EngineLoop.RegisterScene("Map_Plain", typeof(SceneSettings));
 		EngineLoop.RegisterScene("Map_Cave", typeof(SceneSettings));
