@@ -1,6 +1,7 @@
 // The battle as a player plays it: a quest started as the quest-ready screen starts it (create,
-// start, FFO.GotoQuest) and fought in auto battle to its result; a defeat with the continue refused,
-// to the game over; and the rules the battle rests on (the enemies' hate, the continue's cost).
+// start, FFO.GotoQuest), fought in auto battle to its result and back to the main menu; a defeat with
+// the continue refused, to the game over; and the rules the battle rests on (the enemies' hate, the
+// continue's cost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -76,6 +77,15 @@ public class QuestPlayTests : ServerTest
 		Assert.NotEmpty(result.parts.accessories);
 		Assert.Contains(102, Account.ClearedQuests);
 		Assert.Equal(result.gil, Account.gil);
+
+		// The result's pages are tapped through, back to the main menu.
+		EngineLoop.RunUntilIdle();
+		for (int i = 0; i < 10 && SceneManager.GetActiveScene().name == ActorManager.ResultSceneName; i++)
+		{
+			Assert.Null(GameStart.Tap("ResultMenu.OnTapNext", null));
+			EngineLoop.RunUntilIdle();
+		}
+		Assert.Equal(FFO.MainMenuScene, SceneManager.GetActiveScene().name);
 	}
 
 	/// <summary>The whole party falls at once.</summary>
