@@ -36,8 +36,8 @@ public class ActorManager : MonoBehaviour
 	public static bool EnemyAIPause { get; set; }
 
 	/// <summary>クエストの開始データ(FFO.GotoQuestから).</summary>
-	public static QuestStartReturn QuestStart { get; private set; }
-	public static bool IsGameEnd { get; private set; }
+	static QuestStartReturn QuestStart;
+	static bool IsGameEnd;
 
 	// リザルト用
 	static float StartTime;

@@ -30,11 +30,11 @@ public class EnemySpawn : MonoBehaviour
 	/// </summary>
 	public static bool IsBossCutSceneSkipped { get; set; }
 
-	public int SpawnID { get; private set; }
-	public SpawnTypes SpawnType { get; private set; }
-	public Enemy EnemyData { get; private set; }
-	public bool IsSpawning { get; private set; }
-	public bool IsSpawned { get; private set; }
+	int SpawnID { get; set; }
+	SpawnTypes SpawnType { get; set; }
+	Enemy EnemyData { get; set; }
+	bool IsSpawning { get; set; }
+	bool IsSpawned { get; set; }
 
 	List<ActorEnemy> childEnemies = new List<ActorEnemy>();
 	int deadCount;
@@ -44,7 +44,7 @@ public class EnemySpawn : MonoBehaviour
 	/// <summary>
 	/// 出ている敵が全部倒れたか.
 	/// </summary>
-	public bool IsCleared
+	bool IsCleared
 	{
 		get { return IsSpawned && deadCount >= childEnemies.Count; }
 	}

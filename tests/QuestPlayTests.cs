@@ -57,16 +57,20 @@ public class QuestPlayTests : ServerTest
 		Assert.Null(GameStart.Tap("InGameHUD.OnClickAutoBattleButton", null));
 
 		var bossStates = new HashSet<AIController.ActState>();
+		string bossScreen = null;
 		RunUntil(() =>
 		{
 			if (ActorManager.CurrentBossEnemy != null)
 			{
 				bossStates.Add(ActorManager.CurrentBossEnemy.aIController.actState);
+				bossScreen = bossScreen ?? GameStart.Screen();
 			}
 			return SceneManager.GetActiveScene().name == ActorManager.ResultSceneName;
 		}, 120);
 
-		// The boss broke at its head and grew angry below half its hit points.
+		// The boss's name showed over its gauge; it broke at its head and grew angry below half its
+		// hit points.
+		Assert.Contains("BossStatusObj/_BossName: ベヒーモス", bossScreen);
 		Assert.Contains(AIController.ActState.Break, bossStates);
 		Assert.Contains(AIController.ActState.Anger, bossStates);
 		// The result pays for the four enemies at rank 2, their drops and the broken head.
