@@ -11,7 +11,7 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem), typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.TitleScene, typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.MainMenuScene, typeof(MainMenu), typeof(MainMenuCommonManager), typeof(MenuScreenIDManager),
-			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuIconManager), typeof(FavoriteManager));
+			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuIconManager), typeof(FavoriteManager), typeof(PlayerPreviewDisp));
 		EngineLoop.RegisterPrefab("Home", typeof(MenuHome));
 	}
 }
