@@ -129,8 +129,9 @@ namespace GameServerStandIn
 				{
 					throw e.InnerException;
 				}
+				// The answer carries the session it was asked in, unless it made a new one (login).
 				var session = answer as FFOAPI.IFFOSession;
-				if (session != null && user != null)
+				if (session != null && user != null && string.IsNullOrEmpty(session.sid))
 				{
 					session.sid = sid;
 				}
