@@ -278,7 +278,7 @@ public class IngameCommonDialog : MonoBehaviour
     /// <summary>
     /// ダイアログを表示して結果([OKボタン])を取得する
     /// </summary>
-    public Coroutine DispGenericDialog_OK(string _title, string _message, bool _stopTime, System.Action _OkCallBack = null)
+    public Coroutine DispGenericDialog_OK(string _title, string _message, bool _stopTime = false, System.Action _OkCallBack = null)
     {
         this.GenericDialogNoButton.SetActive(false);
         this.GenericDialogYesButton.SetActive(false);
@@ -331,7 +331,7 @@ public class IngameCommonDialog : MonoBehaviour
         if (GlobalFade.IsFadeOuted)
         {
             // グローバルフェードをフェードインしておく
-            GlobalFade.FadeIn();
+            GlobalFade.FadeIn(0f);
             wasGlobalFadeouted = true;
         }
 
@@ -400,7 +400,7 @@ public class IngameCommonDialog : MonoBehaviour
         // don't overlap.
         if (wasGlobalFadeouted)
         {
-            GlobalFade.FadeOut();
+            GlobalFade.FadeOut(0f);
         }
 
 		//ステータス指定があったらステータスも適用する

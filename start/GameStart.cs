@@ -20,6 +20,8 @@ public static partial class GameStart
 	{
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
+		RegisterMenuScenes();
+		RegisterBattleScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -27,6 +29,12 @@ public static partial class GameStart
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
 	static partial void RegisterAppScenes();
+
+	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
+	static partial void RegisterMenuScenes();
+
+	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
+	static partial void RegisterBattleScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()

@@ -129,9 +129,9 @@ namespace GameServerStandIn
 				{
 					throw e.InnerException;
 				}
-				// The answer carries the session it was asked in, unless it made a new one (login).
+				// The answer carries the request's session, unless it made one of its own (a login).
 				var session = answer as FFOAPI.IFFOSession;
-				if (session != null && user != null && string.IsNullOrEmpty(session.sid))
+				if (session != null && user != null && session.sid == null)
 				{
 					session.sid = sid;
 				}
