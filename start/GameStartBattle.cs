@@ -26,17 +26,7 @@ public static partial class GameStart
 		EngineLoop.RegisterPrefab("Enemy_Behemoth", EnemyPrefab(2.0f, 2), EnemyComponents);
 		EngineLoop.RegisterPrefab("Enemy_IceDragon", EnemyPrefab(2.5f, 2), EnemyComponents);
 
-		// The project's layer collision matrix: an attack touches only the other side.
-		Ignore("EnemyAttack", "Enemy", "EnemyAttack", "EnemyHeal", "PlayerAttack");
-		Ignore("PlayerAttack", "Player", "Ally", "PlayerAttack", "PlayerHeal");
-	}
-
-	static void Ignore(string _layer, params string[] _others)
-	{
-		foreach (string other in _others)
-		{
-			Physics.IgnoreLayerCollision(LayerMask.NameToLayer(_layer), LayerMask.NameToLayer(other));
-		}
+		// The layer collision matrix is the player side's (start/PhysicsLayers.cs).
 	}
 
 	/// <summary>
