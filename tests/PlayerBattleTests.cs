@@ -1,10 +1,12 @@
-// The player's side of a quest's battle: the finger moves and attacks, a skill button casts, a
-// defeat offers the continue; and the rules it rests on: a skill's power, the damage a player takes,
-// status ailments, the normal attack's combo, a skill's cost and recast.
+// The player's side of a quest's battle: the finger moves and attacks, a skill button casts; and the
+// rules it rests on: a skill's power, the damage a player takes (defence, element, guard and its
+// break), status ailments, the normal attack's combo, a skill's cost and recast. (A defeat with the
+// continue refused: QuestPlayTests.)
 using System.Linq;
 using FFOAPI;
 using GameServerStandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PlayerBattleTests : ServerTest
@@ -27,12 +29,15 @@ public class PlayerBattleTests : ServerTest
 		{
 			units = new[] { 1001, 1002, 1003 }.Select(id => new Unit { id = id, user_unit_id = id, weapon = new Weapon { id = LocalMasterDataManager.GetUnit(id).default_weapon_id, labels = new string[0] } }).ToArray(),
 		};
+		// A dialog flag an earlier test's quest left up (the process's static) would hold the pad.
+		GlobalDialog.NowDisplayingGenericDialog = false;
 		FFO.GotoQuest("Quest_Plain_01", "Map_Plain", 0, start, party, null, false);
-		for (int i = 0; i < 600 && !(ActorManager.IsInitialized && InGameHUD.Enabled); i++)
+		for (int i = 0; i < 600 && (SceneManager.GetActiveScene().name != "Quest_Plain_01" || !(ActorManager.IsInitialized && InGameHUD.IsInitialized && InGameHUD.Enabled)); i++)
 		{
 			EngineLoop.RunFrame();
 		}
 		Assert.True(ActorManager.IsInitialized);
+		Assert.True(InGameHUD.Enabled);
 		return ActorManager.MyPlayerController.CurrentActivePlayer;
 	}
 
@@ -112,32 +117,6 @@ public class PlayerBattleTests : ServerTest
 	}
 
 	[Fact]
-	public void ADefeatWithTheContinueRefusedEndsTheQuest()
-	{
-		EnterQuest();
-		PlayerController ctrl = ActorManager.MyPlayerController;
-		foreach (ActorPlayer member in ctrl.Players.Where(p => p != ctrl.CurrentActivePlayer).ToArray())
-		{
-			member.DebugDeath();
-		}
-		ctrl.CurrentActivePlayer.DebugDeath();
-		Frames(60);
-
-		// The continue is offered at its gem cost; refused, the retire is asked, and confirmed the
-		// quest ends as an annihilation.
-		string screen = GameStart.Screen();
-		Assert.Contains("Spend 100 gems to revive", screen);
-		InGameHUD.CommonDialog.OnTapGenericDialogNoButton();
-		Frames(60);
-		Assert.Contains("Give up the quest?", GameStart.Screen());
-		InGameHUD.CommonDialog.OnTapGenericDialogYesButton();
-		Frames(60);
-		Assert.True(ActorManager.IsGameEnd);
-		Assert.Null(user.StartedQuest);
-		Assert.True(InGameHUD.MissionFailedObj.activeSelf);
-	}
-
-	[Fact]
 	public void ASkillsPowerComesFromItsStatTheTableAndTheMagnitudeAndAHealIsNegative()
 	{
 		ActorPlayer player = EnterQuest();
@@ -187,8 +166,6 @@ public class PlayerBattleTests : ServerTest
 		Assert.InRange(taken, 359f, 441f);
 
 		// A weak hit does at least a tenth of its power.
-		hp = player.CurrentHitPoint;
-		player.OnDamaged(EnemyHit(goblin, 300f, SkillOffensiveType.PHYSICS));
 		Frames(30);
 		hp = player.CurrentHitPoint;
 		player.OnDamaged(EnemyHit(goblin, 50f, SkillOffensiveType.PHYSICS));
@@ -199,6 +176,7 @@ public class PlayerBattleTests : ServerTest
 		SkillState fire = EnemyHit(goblin, 500f, SkillOffensiveType.PHYSICS);
 		fire.actSkill.PlaySkillDef.SetSkillType(fire.actSkill, UserType.FIRE);
 		Frames(30);
+		player.CurrentHitPoint = player.MaxHitPoint;
 		hp = player.CurrentHitPoint;
 		player.OnDamaged(fire);
 		Assert.InRange(hp - player.CurrentHitPoint, 247f, 303f);
