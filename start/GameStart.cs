@@ -94,6 +94,11 @@ public static partial class GameStart
 		{
 			return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
 		}
+		object sceneObject;
+		if (SceneObjectArgument(text, type, out sceneObject))
+		{
+			return sceneObject;
+		}
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 

@@ -2,6 +2,8 @@
 // person would do on the screen, and runs frames until the game waits again:
 //   tap Type.Method [argument]   call that public handler on the active component of that type
 //   key KeyCode                  press a key (key Escape)
+//   touch X Y                    a quick tap of a finger at that screen point (the in-game pad)
+//   drag X Y X2 Y2 [N [H]]       a finger put down, moved over N frames (10), held H (1), lifted
 //   wait N                       run N frames
 //   screen                       print the text of every active Text / InputField by object path
 //   quit                         end
@@ -39,6 +41,23 @@ public static class Program
 					}
 					Input.PressKey(key);
 					EngineLoop.RunUntilIdle();
+					break;
+				case "touch":
+				case "drag":
+					float[] at = parts.Length > 1 ? Array.ConvertAll(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..], s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)) : new float[0];
+					if (parts[0] == "touch" && at.Length == 2)
+					{
+						GameStart.Touch(new Vector2(at[0], at[1]));
+					}
+					else if (parts[0] == "drag" && at.Length >= 4)
+					{
+						GameStart.Drag(new Vector2(at[0], at[1]), new Vector2(at[2], at[3]), at.Length > 4 ? (int)at[4] : 10, at.Length > 5 ? (int)at[5] : 1);
+					}
+					else
+					{
+						error = parts[0] + ": give x y" + (parts[0] == "drag" ? " x2 y2 [frames [held frames]]" : "");
+						break;
+					}
 					break;
 				case "wait":
 					int frames;

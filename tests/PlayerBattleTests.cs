@@ -55,12 +55,6 @@ public class PlayerBattleTests : ServerTest
 		EngineLoop.RunFrames(_n);
 	}
 
-	static void Touch(Vector2 _pos, TouchPhase _phase)
-	{
-		Input.AddTouch(new Touch { fingerId = 1, position = _pos, phase = _phase });
-		EngineLoop.RunFrame();
-	}
-
 	/// <summary>A skill of the enemy's attack pool, as the enemy's own, with a given fixed power.</summary>
 	static SkillState EnemyHit(ActorEnemy _enemy, float _power, SkillOffensiveType _type)
 	{
@@ -81,37 +75,28 @@ public class PlayerBattleTests : ServerTest
 		ActorEnemy goblin = ActorManager.Enemies.Values.OrderBy(e => (e.Trans.position - player.Trans.position).sqrMagnitude).First();
 
 		// A finger put down and dragged walks the player toward the enemy, then a quick tap attacks.
-		Vector2 down = new Vector2(540, 600);
-		Touch(down, TouchPhase.Began);
-		for (int i = 1; i <= 20; i++)
-		{
-			Touch(down + new Vector2(0, -Mathf.Min(i * 20, 150)), TouchPhase.Moved);
-		}
-		Touch(down + new Vector2(0, -150), TouchPhase.Ended);
+		GameStart.Drag(new Vector2(540, 600), new Vector2(540, 450), 5, 15);
 		Assert.True(player.Trans.position.z > 4f);
 		float hp = goblin.CurrentHitPoint;
-		Frames(1);
-		Touch(down, TouchPhase.Began);
-		Touch(down, TouchPhase.Ended);
+		GameStart.Touch(new Vector2(540, 600));
 		Frames(10);
 		Assert.True(goblin.CurrentHitPoint < hp);
 
 		// The first skill button casts the unit's skill: its MP is spent and its recast starts; a
 		// second tap during the recast casts nothing.
-		InGameHUD hud = Object.FindObjectOfType<InGameHUD>();
 		Frames(30);
 		float mp = player.CurrentMagicPoint;
 		float enemiesHp = ActorManager.Enemies.Values.Sum(e => e.CurrentHitPoint);
-		hud.OnClickSkilButton(hud.transform.Find("Skills/skill_01/Button").gameObject);
+		Assert.Null(GameStart.Tap("InGameHUD.OnClickSkilButton", "InGameHUD/Skills/skill_01/Button"));
 		Frames(1);
 		Assert.Equal(mp - 10f, player.CurrentMagicPoint, 0);
 		Frames(30);
 		// Its hits land on the goblins ahead, and each landed hit or defeat gives a little MP back.
 		Assert.True(ActorManager.Enemies.Values.Sum(e => e.CurrentHitPoint) < enemiesHp);
 		Assert.True(player.CurrentMagicPoint > mp - 10f);
-		Assert.True(hud.transform.Find("Skills/skill_01/Recast/Gauge").GetComponent<UnityEngine.UI.Image>().fillAmount > 0f);
+		Assert.True(GameObject.Find("InGameHUD/Skills/skill_01/Recast/Gauge").GetComponent<UnityEngine.UI.Image>().fillAmount > 0f);
 		mp = player.CurrentMagicPoint;
-		hud.OnClickSkilButton(hud.transform.Find("Skills/skill_01/Button").gameObject);
+		Assert.Null(GameStart.Tap("InGameHUD.OnClickSkilButton", "InGameHUD/Skills/skill_01/Button"));
 		Frames(30);
 		Assert.Equal(mp, player.CurrentMagicPoint);
 	}
