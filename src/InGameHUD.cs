@@ -465,8 +465,10 @@ public class InGameHUD : MonoBehaviour
         SkillButtonPushInit();
 
         isInitialized = true;
-        // The HUD (pad, skill buttons, dialogs) comes up once the party is there.
+        // The HUD (pad, skill buttons, dialogs) and the camera following the player come up once
+        // the party is there.
         Enabled = true;
+        FFOCamera.InitCamera();
 
         yield break;
     }

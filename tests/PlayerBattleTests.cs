@@ -74,7 +74,8 @@ public class PlayerBattleTests : ServerTest
 		ActorPlayer player = EnterQuest();
 		ActorEnemy goblin = ActorManager.Enemies.Values.OrderBy(e => (e.Trans.position - player.Trans.position).sqrMagnitude).First();
 
-		// A finger put down and dragged walks the player toward the enemy, then a quick tap attacks.
+		// A finger dragged down the screen walks the player down it (toward the camera, where the goblins
+		// stand), then a quick tap attacks.
 		GameStart.Drag(new Vector2(540, 600), new Vector2(540, 450), 5, 15);
 		Assert.True(player.Trans.position.z > 4f);
 		float hp = goblin.CurrentHitPoint;
