@@ -114,6 +114,14 @@ public class IngameItemManager : MonoBehaviour {
 
 
 	/// <summary>
+	/// The drops' pools are built when the quest's scene starts.
+	/// </summary>
+	void Start () {
+		InitDropItems ();
+	}
+
+
+	/// <summary>
 	/// Clears the static pools so a later scene cannot spawn from pools whose parents were
 	/// destroyed with this scene.
 	/// </summary>

@@ -1,7 +1,7 @@
 // The player's side of a quest's battle: the finger moves and attacks, a skill button casts; and the
 // rules it rests on: a skill's power, the damage a player takes (defence, element, guard and its
-// break), status ailments, the normal attack's combo, a skill's cost and recast. (A defeat with the
-// continue refused: QuestPlayTests.)
+// break), status ailments, the normal attack's combo, a skill's cost and recast, a drop's pickup.
+// (A defeat with the continue refused: QuestPlayTests.)
 using System.Linq;
 using FFOAPI;
 using GameServerStandIn;
@@ -250,5 +250,23 @@ public class PlayerBattleTests : ServerTest
 		Assert.False(player.DoSkillPlay(101, 1));
 		Frames(150);
 		Assert.True(player.DoSkillPlay(101, 1));
+	}
+
+	[Fact]
+	public void ADropFliesToThePlayerAndIsPickedUpASoulIsLoggedACrystalHealsATenth()
+	{
+		ActorPlayer player = EnterQuest();
+		Calm();
+		Vector3 at = player.Trans.position + new Vector3(3f, 0f, 0f);
+
+		IngameItemManager.ActivateDropItem(at, new Treasureitem { kind = "SOUL", item_id = 1, count = 1 });
+		player.CurrentHitPoint = 100f;
+		ActorDropItem crystal = IngameItemManager.ActivateDropItem(at, new Treasureitem { kind = "STATUS", item_id = 1, count = 1 });
+		Frames(10);
+		Assert.True(crystal.gameObject.activeSelf);
+		Frames(30);
+		Assert.False(crystal.gameObject.activeSelf);
+		Assert.Equal(100f + player.MaxHitPoint * 0.1f, player.CurrentHitPoint, 0);
+		Assert.Contains("Got the soul " + LocalMasterDataManager.GetSoul(1).name, GameStart.Screen());
 	}
 }
