@@ -15,7 +15,7 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem), typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.TitleScene, typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.MainMenuScene, typeof(MainMenu), typeof(MainMenuCommonManager), typeof(MenuScreenIDManager),
-			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuIconManager), typeof(FavoriteManager));
+			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuAnimatorManager), typeof(MenuIconManager), typeof(FavoriteManager));
 		EngineLoop.RegisterPrefab("Home", typeof(MenuHome));
 	}
 }
