@@ -21,6 +21,7 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
 		RegisterMenuScenes();
+		RegisterShopScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -31,6 +32,9 @@ public static partial class GameStart
 
 	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
 	static partial void RegisterMenuScenes();
+
+	// The shop part's scene objects: the title's options (GameStartShop.cs).
+	static partial void RegisterShopScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
@@ -82,6 +86,11 @@ public static partial class GameStart
 		if (type.IsEnum)
 		{
 			return Enum.Parse(type, text, true);
+		}
+		if (type == typeof(GameObject))
+		{
+			// A button that passes an object: the object by its name or path (as screen prints it).
+			return GameObject.Find(text);
 		}
 		if (type == typeof(bool))
 		{
