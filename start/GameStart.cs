@@ -21,6 +21,7 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem));
 		RegisterAppScenes();
 		RegisterMenuScenes();
+		RegisterBattleScenes();
 		RegisterShopScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
@@ -32,6 +33,9 @@ public static partial class GameStart
 
 	// The main menu's screens and what their prefabs hold (GameStartMenu.cs).
 	static partial void RegisterMenuScenes();
+
+	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
+	static partial void RegisterBattleScenes();
 
 	// The shop part's scene objects: the title's options (GameStartShop.cs).
 	static partial void RegisterShopScenes();

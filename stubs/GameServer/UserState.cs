@@ -76,6 +76,8 @@ namespace GameServerStandIn
 		public readonly List<MapQuest> Maps = new List<MapQuest>();
 		public string CurrentRoomKey;
 		public string StartedRoomKey;
+		public QuestStartReturn StartedQuest;
+		public int StartedQuestId;
 		public int PartnerUid;
 
 		public int BirthYear;
@@ -93,6 +95,8 @@ namespace GameServerStandIn
 		public bool SugorokuShifted;
 		public int CastPoint = Api.CastPointMax;
 		public ulong CastRecoveredTime;
+		public readonly Dictionary<int, int> FacilityLevels = new Dictionary<int, int>();
+		public bool SugorokuFacilityLevelUp;
 
 		public Unit FindUnit(int userUnitId)
 		{
