@@ -1,0 +1,259 @@
+// The shop part's jobs through their screens: items, the present box, missions, the gem shop with its
+// age entry, the profile, the options and the gacha; then the rules they rest on.
+using System;
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests : GameTest
+{
+	readonly ServerState state;
+	UserState user;
+
+	public ShopTests()
+	{
+		state = StartServer();
+	}
+
+	public override void Dispose()
+	{
+		UnityPurchasing.AnswerPaid = false;
+		base.Dispose();
+	}
+
+	/// <summary>Starts with a stored account (made by its first login) and reaches the main menu.</summary>
+	void Login()
+	{
+		var uuid = Guid.NewGuid();
+		APIAccountManager.SaveUUIDToPrefs(uuid);
+		GameStart.Boot();
+		Tap("TitleManager.OnClickedGameStartBtn");
+		user = state.UserByUuid(uuid.ToString());
+	}
+
+	static void Tap(string handler, string argument = null)
+	{
+		Assert.Null(GameStart.Tap(handler, argument));
+		EngineLoop.RunUntilIdle();
+	}
+
+	static void Run(Action action)
+	{
+		action();
+		EngineLoop.RunUntilIdle();
+	}
+
+	static T Active<T>(Func<T, bool> which = null) where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().First(c => which == null || which(c));
+	}
+
+	static bool OnScreen(string text)
+	{
+		return GameStart.Screen().Contains(text);
+	}
+
+	[Fact]
+	public void ASupplementIsBoughtWithGemsAndUsedAtOnce()
+	{
+		Login();
+		user.gem = 120;
+		Run(() => MainMenu.AccessBanner("ITEM", null));
+
+		Run(() => Active<MenuItemScrollItem>().OnTapBuy());
+		Tap("MenuItemBuyConfirmationPopup.OnTapYes");
+		Assert.Equal(70, user.gem);
+		Assert.Equal(1, user.Supplements[1]);
+
+		Tap("MenuItemBuyResultPopup.OnTapYes");
+		Assert.Equal(0, user.Supplements[1]);
+		Assert.Equal(1, user.ItemBoost.supplement_id);
+		Assert.Equal(1, MainMenu.Header.item_boost.supplement_id);
+	}
+
+	[Fact]
+	public void PresentsAreReceivedOneByOneAndAllAtOnce()
+	{
+		Login();
+		int units = user.Units.Count;
+		Tap("MainMenuHeader.OnTapPresent");
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<MenuPresentItem>().Length);
+
+		Run(() => Active<MenuPresentItem>(i => i.MailData.kind == "PARAMETER").OnTapOpen());
+		Assert.Equal(300, user.gem);
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuPresentReceivePopup);
+		Tap("MenuPresentReceivePopup.OnTapGenericDialogOKButton");
+		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<MenuPresentItem>().Length);
+
+		Tap("MenuPresentPopup.OnTapAllOpen");
+		Tap("MenuPresentCollectReceivePopup.OnTapGenericDialogYesButton");
+		Assert.Equal(1, user.Tickets[1]);
+		Assert.Equal(units + 1, user.Units.Count);
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuPresentCollectReceiveConfirmPopup);
+		Assert.Equal(0, user.MailCount("present"));
+	}
+
+	[Fact]
+	public void ClearedMissionsGiveTheirRewardsOnce()
+	{
+		Login();
+		Run(() => MenuPopupManager.ShowMissionPopup(MenuMissionPopup.MissionType.NORMAL, true, null));
+		Assert.True(OnScreen("Have 3 units"));
+
+		Tap("MenuMissionPopup.OnTapAllOpen");
+		Assert.Equal(100, user.gem);
+		Assert.Contains(1, user.ReceivedMissions);
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuPresentReceivePopup);
+	}
+
+	[Fact]
+	public void TheGemShopAsksTheAgeFirstAndAPurchaseGivesGemsOnlyWhenTheStorePays()
+	{
+		Login();
+		Tap("MainMenuHeader.OnTapCrystalPlusButton");
+		Tap("MenuUserAgeEntryPopup.EndEditYear", "2000");
+		Tap("MenuUserAgeEntryPopup.EndEditMonth", "4");
+		Tap("MenuUserAgeEntryPopup.OnTapEntry");
+		Assert.True(OnScreen("2000 年  4 月 生まれ"));
+		Tap("MenuUserAgeEntryConfirmationPopup.OnTapEntry");
+		Assert.Equal(2000, user.BirthYear);
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<MenuGemShopScrollItem>().Length);
+
+		MenuGemShopScrollItem gems = Active<MenuGemShopScrollItem>(i => i.PaymentData.product_id == "gem_100");
+		Run(gems.OnTapBuy);
+		Assert.True(OnScreen("の購入に失敗しました。"));
+		Assert.Equal(0, user.paid_gem);
+		Tap("GlobalDialog.OnTapGenericDialogOKButton");
+
+		UnityPurchasing.AnswerPaid = true;
+		Run(gems.OnTapBuy);
+		Assert.True(OnScreen("を購入しました。"));
+		Assert.Equal(100, user.paid_gem);
+		Assert.Equal(100, MainMenu.Header.gem);
+	}
+
+	[Fact]
+	public void AMonthsPurchasesAreCappedByAgeAndNoneWithoutABirth()
+	{
+		Login();
+		UnityPurchasing.AnswerPaid = true;
+		FFOPurchaseUtility.PurchaseEndState result = FFOPurchaseUtility.PurchaseEndState.SUCCESS;
+		Action<string> buy = (_product) => Run(() => FFOPurchaseUtility.Purchase(_product, (_r, _gems) => result = _r));
+
+		buy("gem_100");
+		Assert.Equal(FFOPurchaseUtility.PurchaseEndState.FAILED, result);
+
+		DateTime now = state.Now();
+		user.BirthYear = now.Year - 15;
+		user.BirthMonth = now.Month;
+		buy("gem_5000");
+		Assert.Equal(FFOPurchaseUtility.PurchaseEndState.LIMITOVER, result);
+		buy("gem_1000");
+		Assert.Equal(FFOPurchaseUtility.PurchaseEndState.SUCCESS, result);
+
+		user.BirthYear = now.Year - 16;
+		buy("gem_5000");
+		Assert.Equal(FFOPurchaseUtility.PurchaseEndState.SUCCESS, result);
+		buy("gem_5000");
+		Assert.Equal(FFOPurchaseUtility.PurchaseEndState.LIMITOVER, result);
+
+		user.BirthYear = now.Year - 20;
+		buy("gem_5000");
+		Assert.Equal(FFOPurchaseUtility.PurchaseEndState.SUCCESS, result);
+		Assert.Equal(1000 + 100 + 5000 * 2 + 800 * 2, user.paid_gem + user.gem);
+	}
+
+	[Fact]
+	public void TheProfileChangesTheNameAndTheRoomPass()
+	{
+		Login();
+		string room = user.room_id;
+		user.name = "Tester";
+		Tap("MainMenuFooter.OnTapMenu");
+		Tap("MenuTopMenu.OnTapProfile");
+		InputField input = Active<InputField>(f => f.GetComponentInParent<MenuProfilePopup>() != null);
+		Assert.Equal(user.name, input.text);
+
+		input.text = "Renamed";
+		Tap("MenuProfilePopup.ChangeName", "Renamed");
+		Tap("MenuProfilePopup.OnTapChangeName");
+		Assert.Equal("Renamed", user.name);
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is NameChangeCompletion);
+
+		Tap("MenuProfilePopup.OnTapUpdatePassword");
+		Tap("RoomIdConfirmationPopup.OnTapGenericDialogYesButton");
+		Assert.NotEqual(room, user.room_id);
+		Assert.Equal(user.room_id, APIAccountManager.CurrentRoomPass);
+		Assert.True(OnScreen(user.room_id));
+	}
+
+	[Fact]
+	public void ANewNameMustDifferFromTheOldBeGivenAndFitEightLetters()
+	{
+		Login();
+		user.name = "Tester";
+		Tap("MainMenuFooter.OnTapMenu");
+		Tap("MenuTopMenu.OnTapProfile");
+		InputField input = Active<InputField>(f => f.GetComponentInParent<MenuProfilePopup>() != null);
+		Action<string, string> rename = (_name, _error) =>
+		{
+			input.text = _name;
+			Tap("MenuProfilePopup.OnTapChangeName");
+			Assert.True(OnScreen("ErrorMessage: " + _error));
+			Tap("NameChangeErrorPopup.OnTapGenericDialogOKButton");
+		};
+
+		rename("Tester", TextManager.GetOutGameTextByLabel("txt_w_UserNameNoChange"));
+		rename("", TextManager.GetOutGameTextByLabel("txt_w_UserNameNoInput"));
+		rename("NineLetter", "名前は1～8文字で入力してください。");
+		Assert.Equal("Tester", user.name);
+	}
+
+	[Fact]
+	public void TheGachaListLeadsToADetailWhoseDrawsSpendGemsAndAddUnitsOfTheMaster()
+	{
+		Login();
+		user.gem = 600;
+		int units = user.Units.Count;
+		Tap("MainMenuFooter.OnTapGacha");
+		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<MenuGachaScrollItem>().Length);
+
+		// Today's free draw comes first; then gems pay.
+		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
+		Tap("MenuGachaDetailView.OnTapGachaFree");
+		Assert.Equal(units + 1, user.Units.Count);
+		Assert.True(Active<MenuGachaResultView>() != null);
+
+		Tap("MainMenuFooter.OnTapGacha");
+		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
+		Tap("MenuGachaDetailView.OnTapGachaSequential");
+		Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
+		Assert.Equal(100, user.gem);
+		Assert.Equal(units + 11, user.Units.Count);
+
+		// The result holds each unit drawn, the user's new units; one is chosen by its icon.
+		CommonMenuUnit[] icons = Active<MenuGachaResultView>().GetComponentsInChildren<CommonMenuUnit>(true);
+		Assert.Equal(10, icons.Length);
+		Assert.All(icons, i => Assert.Contains(i.UnitData.user_unit_id, user.Units.Select(u => u.user_unit_id)));
+		Run(icons[3].OnTapIcon);
+		Assert.Equal(icons[3].UnitData, MainMenu.UnitData);
+		Assert.True(OnScreen("GachaResultView(Clone)/UserGemText: 100"));
+	}
+
+	[Fact]
+	public void TheTitlesOptionsKeepTheVolumesAcrossStarts()
+	{
+		GameStart.Boot();
+		Tap("MenuOptionPopup.Show");
+		Tap("MenuOptionPopup.SetBGMVolume", "0.25");
+		Tap("MenuOptionPopup.SetPlaySE", "false");
+		Tap("MenuOptionPopup.OnTapReturn");
+
+		GameStart.Boot();
+		Assert.Equal(0.25f, UserData.SaveOptionData.VolumeBGM);
+		Assert.False(UserData.SaveOptionData.IsSE);
+	}
+}
