@@ -107,6 +107,11 @@ public class ShopTests : GameTest
 		Assert.Equal(100, user.gem);
 		Assert.Contains(1, user.ReceivedMissions);
 		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuPresentReceivePopup);
+		Tap("MenuPresentReceivePopup.OnTapGenericDialogOKButton");
+
+		// A received mission's row can't give its reward again.
+		Run(() => Active<MenuMissionPopup>().OnTapOpen(Active<MenuMissionItem>(i => i.MissionData.mission_id == 1).gameObject));
+		Assert.Equal(100, user.gem);
 	}
 
 	[Fact]
@@ -255,5 +260,53 @@ public class ShopTests : GameTest
 		GameStart.Boot();
 		Assert.Equal(0.25f, UserData.SaveOptionData.VolumeBGM);
 		Assert.False(UserData.SaveOptionData.IsSE);
+	}
+
+	[Fact]
+	public void WithTooFewGemsNothingIsBoughtOrDrawnAndTheGemShopIsOffered()
+	{
+		Login();
+		user.gem = 10;
+		Run(() => MainMenu.AccessBanner("ITEM", null));
+		Run(() => Active<MenuItemScrollItem>().OnTapBuy());
+		Tap("MenuItemBuyConfirmationPopup.OnTapYes");
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuItemGemShortagePopup);
+		Assert.Equal(10, user.gem);
+		Assert.Empty(user.Supplements);
+		Tap("MenuItemGemShortagePopup.OnTapGenericDialogYesButton");
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuUserAgeEntryPopup);
+		Tap("MenuUserAgeEntryPopup.OnTapGenericDialogCloseButton");
+		Tap("MenuItemPopup.OnTapGenericDialogCloseButton");
+
+		user.FreeGachaDates[1] = state.Now().Date;
+		int units = user.Units.Count;
+		Tap("MainMenuFooter.OnTapGacha");
+		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
+		Tap("MenuGachaDetailView.OnTapGachaSingle");
+		Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
+		Assert.Equal(units, user.Units.Count);
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuUserAgeEntryPopup);
+	}
+
+	[Fact]
+	public void APresentAlreadyReceivedElsewhereIsNotGivenAgain()
+	{
+		Login();
+		Tap("MainMenuHeader.OnTapPresent");
+		MenuPresentItem gems = Active<MenuPresentItem>(i => i.MailData.kind == "PARAMETER");
+		user.Mails.First(m => m.mail.id == gems.MailData.id).mail.is_opened = true;
+
+		Run(gems.OnTapOpen);
+		Assert.Contains(PopUpBase.ShowPopupList, p => p is MenuPresentNoReceivePopup);
+		Assert.Equal(0, user.gem);
+		Tap("MenuPresentNoReceivePopup.OnTapGenericDialogOKButton");
+
+		// Received all at once, the others come and it is said that one was not.
+		user.Mails.First(m => m.mail.kind == "ITEM").mail.is_opened = true;
+		Tap("MenuPresentPopup.OnTapAllOpen");
+		Tap("MenuPresentCollectReceivePopup.OnTapGenericDialogYesButton");
+		Assert.Empty(user.Tickets);
+		Assert.True(OnScreen("CollectReceiveConfirm/Dialog/Scroll/Content/PresentReceiveItem(Clone)/Name: Welcome gift"));
+		Assert.True(Active<MenuPresentCollectReceiveConfirmPopup>().GetComponentsInChildren<Transform>().Any(t => t.name == "OverTimeText" && t.gameObject.activeSelf));
 	}
 }
