@@ -226,11 +226,13 @@ public class ShopTests : GameTest
 		Tap("MainMenuFooter.OnTapGacha");
 		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<MenuGachaScrollItem>().Length);
 
-		// Today's free draw comes first; then gems pay.
+		// Today's free draw comes first, then gems pay.
 		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
 		Tap("MenuGachaDetailView.OnTapGachaFree");
 		Assert.Equal(units + 1, user.Units.Count);
-		Assert.True(Active<MenuGachaResultView>() != null);
+		Tap("MenuGachaResultView.OnTapSkip");
+		Run(Active<MenuGachaResultView>().GetComponentInChildren<CommonMenuUnit>().OnTapIcon);
+		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
 
 		Tap("MainMenuFooter.OnTapGacha");
 		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
@@ -239,12 +241,13 @@ public class ShopTests : GameTest
 		Assert.Equal(100, user.gem);
 		Assert.Equal(units + 11, user.Units.Count);
 
-		// The result holds each unit drawn, the user's new units; one is chosen by its icon.
+		// Past the show, the result lists the units drawn (the user's new ones); a tapped one is shown.
 		CommonMenuUnit[] icons = Active<MenuGachaResultView>().GetComponentsInChildren<CommonMenuUnit>(true);
 		Assert.Equal(10, icons.Length);
 		Assert.All(icons, i => Assert.Contains(i.UnitData.user_unit_id, user.Units.Select(u => u.user_unit_id)));
+		Tap("MenuGachaResultView.OnTapSkip");
 		Run(icons[3].OnTapIcon);
-		Assert.Equal(icons[3].UnitData, MainMenu.UnitData);
+		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(icons[3].UnitData.id).name));
 		Assert.True(OnScreen("GachaResultView(Clone)/UserGemText: 100"));
 	}
 

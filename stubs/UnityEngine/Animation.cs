@@ -3,8 +3,8 @@
 // parameters whose current state is the one that Play last named, and a state finishes at once
 // (normalizedTime is 1), so code that waits for an animation goes on. An Animator whose controller
 // lists its states (RuntimeAnimatorController.states, read from the controller's data file) runs them:
-// a bool or trigger parameter named after a state enters it (the parameter is used up), Play enters
-// one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
+// a bool or trigger parameter named after a state enters it (the parameter is used up), so do the
+// parameter conditions a state lists (its "when", all holding), Play enters one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
 // the first one, and the controller's StateMachineBehaviours hear each state begin and end.
 // AnimationCurve evaluates real Hermite curves.
 using System;
@@ -174,7 +174,7 @@ namespace UnityEngine
 			requested = null;
 			if (next == null)
 			{
-				next = runtimeAnimatorController.states.Find(s => s != state && GetBool(s.name));
+				next = runtimeAnimatorController.states.Find(s => s != state && (GetBool(s.name) || Holds(s.when)));
 			}
 			if (next == null)
 			{
@@ -188,6 +188,26 @@ namespace UnityEngine
 			parameters.Remove(StringToHash(next.name));
 			Exit();
 			Enter(next);
+		}
+
+		/// <summary>A state's conditions: "p" a bool that is set, "!p" one that isn't, "p=3" an int of that value.</summary>
+		bool Holds(List<string> conditions)
+		{
+			if (conditions == null || conditions.Count == 0)
+			{
+				return false;
+			}
+			foreach (string c in conditions)
+			{
+				int eq = c.IndexOf('=');
+				bool holds = eq > 0 ? GetInteger(c.Substring(0, eq)).ToString() == c.Substring(eq + 1)
+					: c.StartsWith("!") ? !GetBool(c.Substring(1)) : GetBool(c);
+				if (!holds)
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		void Enter(RuntimeAnimatorController.State s)

@@ -150,6 +150,8 @@ namespace UnityEngine
 			public string name;
 			public float length;
 			public string next;
+			/// <summary>Parameter conditions that enter the state when all hold (Animator.Holds).</summary>
+			public List<string> when;
 		}
 
 		public List<State> states;
