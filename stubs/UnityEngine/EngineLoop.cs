@@ -32,7 +32,7 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>();
 		static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
-		static readonly Dictionary<string, Action<GameObject>> prefabSetups = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Action<GameObject>> prefabLayouts = new Dictionary<string, Action<GameObject>>(StringComparer.OrdinalIgnoreCase);
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -78,16 +78,17 @@ namespace UnityEngine
 		public static void RegisterPrefab(string name, params Type[] components)
 		{
 			prefabs[name] = components;
+			prefabLayouts.Remove(name);
 		}
 
 		/// <summary>
-		/// Registers a prefab whose file also holds references between its own objects: setup runs on
-		/// the built prefab and sets them, as the prefab file would.
+		/// Registers a prefab whose file also holds objects below its root (found by name): after the
+		/// root's components are added, layout builds them under the root.
 		/// </summary>
-		public static void RegisterPrefab(string name, Action<GameObject> setup, params Type[] components)
+		public static void RegisterPrefab(string name, Action<GameObject> layout, params Type[] components)
 		{
 			prefabs[name] = components;
-			prefabSetups[name] = setup;
+			prefabLayouts[name] = layout;
 		}
 
 		/// <summary>The prefab registered under this path or its last part; null if none is.</summary>
@@ -100,25 +101,18 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			GameObject go = BuildAsset(shortName, types);
-			Action<GameObject> setup;
-			if (prefabSetups.TryGetValue(key, out setup))
-			{
-				buildingAsset++;
-				try
-				{
-					setup(go);
-				}
-				finally
-				{
-					buildingAsset--;
-				}
-			}
-			return go;
+			Action<GameObject> layout;
+			prefabLayouts.TryGetValue(key, out layout);
+			return BuildAsset(shortName, layout, types);
 		}
 
 		/// <summary>Builds an asset object (outside the scenes) holding these components.</summary>
 		public static GameObject BuildAsset(string name, params Type[] types)
+		{
+			return BuildAsset(name, null, types);
+		}
+
+		static GameObject BuildAsset(string name, Action<GameObject> layout, Type[] types)
 		{
 			buildingAsset++;
 			try
@@ -128,6 +122,7 @@ namespace UnityEngine
 				{
 					go.AddComponent(t);
 				}
+				layout?.Invoke(go);
 				return go;
 			}
 			finally
