@@ -1,6 +1,6 @@
-// Co-op: two clients in one room start a quest together (the game makes the room and hosts it; the
-// second client is the test's own, on PhotonNetwork), and the rules of the room's name, pass phrase
-// and key.
+// Co-op: two clients in one room start a quest together (the test's own client, on PhotonNetwork,
+// makes and hosts the room; the game finds it, joins and starts with it), and the rules of the room's
+// name, pass phrase and key.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -15,30 +15,28 @@ public class CoopTests : ServerTest
 	{
 	}
 
-	/// <summary>The second client's object: the views of the co-op client's RPCs (1) and of the room's stamps (2).</summary>
-	class Guest : MonoBehaviour
+	/// <summary>The test's own client: the host's view of the co-op client's RPCs (view 1).</summary>
+	class Host : MonoBehaviour
 	{
-		public bool IsOrdered;
-
 		[PunRPC]
 		void PingRPC(int _pingID)
 		{
 		}
-
-		[PunRPC]
-		void ___00GotoQuestOrderRPC()
-		{
-			IsOrdered = true;
-		}
 	}
 
-	/// <summary>Runs Photon calls as the second client; what the server sends arrives in the frames after.</summary>
-	static void AsGuest(Action _action)
+	/// <summary>Runs Photon calls as the test's client; what the server sends arrives in the frames after.</summary>
+	static void AsHost(Action _action)
 	{
 		PhotonNetwork.UseClient(1);
 		_action();
 		PhotonNetwork.UseClient(0);
 		EngineLoop.RunFrames(2);
+	}
+
+	static void Tap(string _target)
+	{
+		Assert.Null(GameStart.Tap(_target, null));
+		EngineLoop.RunUntilIdle();
 	}
 
 	[Fact]
@@ -47,46 +45,42 @@ public class CoopTests : ServerTest
 		// An earlier test's co-op client, destroyed at its end, cleared these (the game has one for its whole run).
 		FFOPhotonClient.PlayerInfos = new Dictionary<int, CoopRoomPlayerInfo>();
 		FFOPhotonClient.RoomPhotonPlayers = new SortedList<int, PhotonPlayer>();
-		UserState host = GotoMainMenu();
+		UserState me = GotoMainMenu();
 
-		// The game makes a room for quest 101 (with a pass, for friends).
-		MainMenu.QuestData.Quest = state.Master.FindQuest(101);
-		MainMenu.AccessCoopQuestReady();
-		EngineLoop.RunUntilIdle();
-		Assert.Null(GameStart.Tap("QuestReadyManager.OnTapPasswordButton", null));
-		Assert.Null(GameStart.Tap("QuestReadyManager.OnTapCoopCreate", null));
-		EngineLoop.RunUntilIdle();
-		Assert.True(PhotonNetwork.inRoom);
-
-		// The second client joins by the host's room pass and is ready.
-		Guest guest = null;
-		AsGuest(() =>
+		// The other player makes an open room for quest 101, as the co-op client makes one.
+		string roomKey = new Api(state, user, new Args(LitJson.JsonMapper.ToObject("{\"quest_id\":101,\"coop_type\":\"open\"}"))).QuestCreate().room_key;
+		string[] key = roomKey.Split(':');
+		PhotonView hostView = null;
+		AsHost(() =>
 		{
-			var obj = new GameObject("Guest");
-			obj.AddComponent<PhotonView>().viewID = 1;
-			guest = obj.AddComponent<Guest>();
+			var obj = new GameObject("Host");
+			hostView = obj.AddComponent<PhotonView>();
+			hostView.viewID = 1;
+			obj.AddComponent<Host>();
 			PhotonNetwork.ConnectUsingSettings(FFOPhotonClient.ClientVersion);
 		});
-		AsGuest(() => PhotonNetwork.JoinLobby(new TypedLobby("SamRis" + FFOPhotonClient.ClientVersion, LobbyType.Default)));
-		AsGuest(() => PhotonNetwork.JoinRandomRoom(new Hashtable { { "r", int.Parse(host.room_id) } }, 4));
-		AsGuest(() => PhotonNetwork.SetPlayerCustomProperties(new Hashtable
+		AsHost(() => PhotonNetwork.JoinLobby(new TypedLobby("SamRis" + FFOPhotonClient.ClientVersion, LobbyType.Default)));
+		AsHost(() => PhotonNetwork.CreateRoom(uint.Parse(key[2]).ToString("X8") + uint.Parse(key[3]).ToString("X8"), new RoomOptions
 		{
-			{ FFOPhotonClient.PlayerPropKey_CoopAppState, (byte)FFOPhotonClient.CoopAppStates.RoomComplete },
-			{ FFOPhotonClient.PlayerPropKey_PlayerInfo, Ionic.Zlib.GZipStream.CompressString(LitJson.JsonMapper.ToJson(
-				new CoopRoomPlayerInfo { Party = host.Party(0), PlayerName = user.name, PlayerRank = user.rank })) },
-		}));
-		EngineLoop.RunUntilIdle();
-		Assert.Contains("Player2/Name: Tester", GameStart.Screen());
+			maxPlayers = 4,
+			customRoomProperties = new Hashtable { { "q", 101 }, { "c", 2 }, { "r", int.Parse(key[2]) }, { "h_name", user.name }, { "h_rank", 1 }, { "h_id", user.uid },
+				{ "h_u_id", 1001 }, { "h_u_lv", 1 }, { "req", 0 }, { "a", roomKey }, { "TotalLossFlg", "No" } },
+			customRoomPropertiesForLobby = new[] { "q", "c", "r", "h_name", "h_rank", "h_id", "h_u_id", "h_u_lv", "req" },
+		}, null));
 
-		// The host is ready and starts: the order goes to the guest, and both start at the server.
-		Assert.Null(GameStart.Tap("MenuCoopRoomView.OnTapReady", null));
+		// The game finds it in the room search, joins and is ready.
+		Tap("MainMenuHeader.OnTapCoop");
+		Assert.Contains("RoomNone/Scroll/Content/CoopRoomSearchScrollItem(Clone)/UserName: Tester", GameStart.Screen());
+		Tap("CoopRoomSearchScrollItem.OnTapJoin");
+		Assert.Equal(MenuEnums.SUB_MENUID.COOP_ROOM, MainMenu.GetNowMenuID);
+		Tap("MenuCoopRoomView.OnTapReady");
+		Assert.Equal(FFOPhotonClient.CoopAppStates.RoomComplete, FFOPhotonClient.MyCoopAppState);
+
+		// The host orders the start: the game starts the room's quest at the server and goes to it.
+		AsHost(() => hostView.RPC("___00GotoQuestOrderRPC", PhotonTargets.Others));
 		EngineLoop.RunUntilIdle();
-		Assert.Null(GameStart.Tap("MenuCoopRoomView.OnTapStart", null));
-		EngineLoop.RunUntilIdle();
-		Assert.True(guest.IsOrdered);
-		Assert.Equal(host.CurrentRoomKey, host.StartedRoomKey);
-		Assert.Null(GameStart.Tap("GoToQuestConfirmationPopup.OnTapGenericDialogCloseButton", null));
-		EngineLoop.RunUntilIdle();
+		Tap("GoToQuestConfirmationPopup.OnTapGenericDialogCloseButton");
+		Assert.Equal(roomKey, me.StartedRoomKey);
 		Assert.True(FFO.IsCoopPlay);
 		Assert.NotNull(FFO.QuestStartData);
 	}

@@ -84,15 +84,21 @@ public abstract class ServerTest : GameTest
 		base.Dispose();
 	}
 
-	/// <summary>A new account of this device, logged in from the title into the main menu: the server's user of it.</summary>
+	/// <summary>
+	/// A new account of this device, logged in from the title into the main menu, its first login bonus
+	/// and the news seen: the server's user of it.
+	/// </summary>
 	protected GameServerStandIn.UserState GotoMainMenu()
 	{
 		Guid uuid = Guid.NewGuid();
 		APIAccountManager.SaveUUIDToPrefs(uuid);
 		HttpLitJsonRequest.SessionID = null;
 		GameStart.Boot();
-		GameStart.Tap("TitleManager.OnClickedGameStartBtn", null);
-		EngineLoop.RunUntilIdle();
+		foreach (string tap in new[] { "TitleManager.OnClickedGameStartBtn", "MenuLoginBonusPopup.OnTapGenericDialogOKButton", "MenuNewsPopup.OnTapGenericDialogCloseButton" })
+		{
+			GameStart.Tap(tap, null);
+			EngineLoop.RunUntilIdle();
+		}
 		return state.UserByUuid(uuid.ToString());
 	}
 
