@@ -1,6 +1,7 @@
 // The scene table's app part: the first scene (the common system object, which holds the app root and
-// the global singletons and stays across loads, with the title), the title, and the main menu with the
-// screens it loads by name.
+// the global singletons and stays across loads, with the title), the title, and the main menu. What
+// data describes is in data/Resources/Scenes/<component>.json and, for the main menu's first screen,
+// data/Resources/MainMenuUI/Home.json.
 using UnityEngine;
 
 public static partial class GameStart
@@ -16,6 +17,5 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FFO.TitleScene, typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.MainMenuScene, typeof(MainMenu), typeof(MainMenuCommonManager), typeof(MenuScreenIDManager),
 			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuAnimatorManager), typeof(MenuIconManager), typeof(FavoriteManager));
-		EngineLoop.RegisterPrefab("Home", typeof(MenuHome));
 	}
 }
