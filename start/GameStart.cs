@@ -22,7 +22,6 @@ public static partial class GameStart
 		RegisterAppScenes();
 		RegisterMenuScenes();
 		RegisterBattleScenes();
-		RegisterShopScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -39,9 +38,6 @@ public static partial class GameStart
 
 	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
 	static partial void RegisterBattleScenes();
-
-	// The shop part's scene objects: the title's options (GameStartShop.cs).
-	static partial void RegisterShopScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
