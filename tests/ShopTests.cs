@@ -34,6 +34,20 @@ public class ShopTests : GameTest
 		user = state.UserByUuid(uuid.ToString());
 	}
 
+	/// <summary>Starts a quest as the quest-ready screen does (create, start, FFO.GotoQuest) until the battle is on.</summary>
+	void EnterQuest(int _questId)
+	{
+		Login();
+		FFOAPI.QuestCreateReturn room = null;
+		FFOAPI.QuestStartReturn start = null;
+		Run(() => HttpLitJsonRequest.QuestCreate(_questId, "solo", _r => room = _r));
+		Run(() => HttpLitJsonRequest.QuestStart(0, room.room_key, 0, _r => start = _r, null));
+		UserData.QuestData.QuestId = _questId;
+		FFO_LocalMaster.questsQuest quest = LocalMasterDataManager.GetQuest(_questId);
+		Run(() => FFO.GotoQuest(quest.quest_scene_name, quest.map_scene_name, quest.map_bgm_id, start, MainMenu.Partys[0], null, false));
+		Assert.True(ActorManager.IsInitialized);
+	}
+
 	static void Tap(string handler, string argument = null)
 	{
 		Assert.Null(GameStart.Tap(handler, argument));
@@ -311,5 +325,21 @@ public class ShopTests : GameTest
 		Assert.Empty(user.Tickets);
 		Assert.True(OnScreen("CollectReceiveConfirm/Dialog/Scroll/Content/PresentReceiveItem(Clone)/Name: Welcome gift"));
 		Assert.True(Active<MenuPresentCollectReceiveConfirmPopup>().GetComponentsInChildren<Transform>().Any(t => t.name == "OverTimeText" && t.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void TheInGameOptionsKeepTheVolumesAndSwitches()
+	{
+		EnterQuest(101);
+		Tap("InGameHUD.OnClickPauseButton");
+		Tap("IngameOptionDialog.OnTapOption");
+		Tap("IngameOptionDialog.SetVolumeBGM", "0.4");
+		Tap("IngameOptionDialog.SetLogView", "false");
+		Tap("IngameOptionDialog.OnTapReturn");
+		Tap("IngameOptionDialog.OnTapClose");
+
+		UserData.Load();
+		Assert.Equal(0.4f, UserData.SaveOptionData.VolumeBGM);
+		Assert.False(UserData.SaveOptionData.IsLog);
 	}
 }
