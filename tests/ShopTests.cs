@@ -342,4 +342,22 @@ public class ShopTests : GameTest
 		Assert.Equal(0.4f, UserData.SaveOptionData.VolumeBGM);
 		Assert.False(UserData.SaveOptionData.IsLog);
 	}
+
+	[Fact]
+	public void InAQuestTheGemShopSellsGemsAndGoesBackToTheContinue()
+	{
+		EnterQuest(101);
+		user.BirthYear = 1990;
+		user.BirthMonth = 1;
+		FFOPurchaseUtility.NotHaveBirthdayData = false; // the age was entered before
+		UnityPurchasing.AnswerPaid = true;
+		bool bought = false;
+		Run(() => InGameHUD.ShowGemShop(() => bought = true, null, true));
+
+		Run(Active<MenuGemShopScrollItem>(i => i.PaymentData.product_id == "gem_1000").OnTapBuy);
+		Assert.Equal(1000, user.paid_gem);
+		Tap("IngameCommonDialog.OnTapGenericDialogOKButton");
+		Assert.True(bought);
+		Assert.Equal(1100, MainMenu.Header.gem);
+	}
 }
