@@ -48,7 +48,10 @@ public static partial class GameStart
 		EngineLoop.RunUntilIdle();
 	}
 
-	/// <summary>Taps a button: calls the public handler Type.Method on the active component of that type.</summary>
+	/// <summary>
+	/// Taps a button: calls the public handler Type.Method on the active component of that type, or
+	/// on the one of the object at a path (path/Type.Method, the path as screen prints it).
+	/// </summary>
 	public static string Tap(string target, string argument)
 	{
 		int dot = target.LastIndexOf('.');
@@ -57,7 +60,10 @@ public static partial class GameStart
 			return "tap: give Type.Method";
 		}
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-		Component component = UnityEngine.Object.FindObjectsOfType(typeof(Component))
+		int slash = typeName.LastIndexOf('/');
+		GameObject owner = slash < 0 ? null : GameObject.Find(typeName.Substring(0, slash));
+		typeName = typeName.Substring(slash + 1);
+		Component component = (slash < 0 ? UnityEngine.Object.FindObjectsOfType(typeof(Component)) : owner != null ? owner.GetComponents<Component>() : new Component[0])
 			.Cast<Component>()
 			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
