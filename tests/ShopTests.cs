@@ -360,4 +360,21 @@ public class ShopTests : GameTest
 		Assert.True(bought);
 		Assert.Equal(1100, MainMenu.Header.gem);
 	}
+
+	[Fact]
+	public void TheTutorialsGachaIsItsOwnAndFree()
+	{
+		GameStart.Boot();
+		UserData.UnitCapacityCount = Api.UnitCapacity;
+		Run(FFO.GoToTutorialMainMenu);
+		Run(MainMenu.AccessGachaView);
+		Assert.Equal("Tutorial Gacha", Active<MenuGachaScrollItem>().Gacha.name);
+
+		Run(Active<MenuGachaScrollItem>().OnTapGacha);
+		Tap("MenuGachaDetailView.OnTapGachaSingle");
+		Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
+		Assert.Single(MainMenu.UnitList);
+		Assert.Equal(1001, MainMenu.UnitList[0].id);
+		Assert.True(Active<MenuGachaResultView>() != null);
+	}
 }
