@@ -7,7 +7,7 @@ using UnityEngine;
 /// ポップアップの基底。DispGenericDialog_* で Dialog を出し（拡大かフェード、背面に PopUpMaskFade）、
 /// ボタン（OnTapGenericDialog*）が押されたら結果のコールバックを呼んで閉じる。
 /// 表示中のものは ShowPopupList に積まれ、一番上だけが戻るキー（Escape）を受ける。
-/// 時間停止つきで出したものが一つでも出ている間は Time.timeScale を止める
+/// _active で出したものが一つでも出ている間は背面マスクで後ろのタッチを止める
 /// </summary>
 public class PopUpBase : MonoBehaviour
 {
@@ -36,7 +36,6 @@ public class PopUpBase : MonoBehaviour
 	private const float ANIME_TIME = 0.2f;
 
 	private static readonly List<PopUpBase> _ShowPopupList = new List<PopUpBase>();
-	private static bool IsTimeStop = false;
 
 	/// <summary>
 	/// 拡大を始める位置（スクリーン座標）：タップした位置
@@ -53,7 +52,7 @@ public class PopUpBase : MonoBehaviour
 			// シーン切り替えなどで破棄されたものを外す
 			if (_ShowPopupList.RemoveAll(_p => _p == null) > 0)
 			{
-				UpdateTimeScale();
+				UpdateMask();
 			}
 			return _ShowPopupList;
 		}
@@ -81,7 +80,7 @@ public class PopUpBase : MonoBehaviour
 	protected bool IsFadeWait;
 
 	private bool IsShow = false;		// 出ている（閉じる演出中も含む）
-	private bool IsStopTime = false;
+	private bool IsModal = false;		// 背面マスクつき
 	private ShowStyle Style;
 	private CloseType BackKeyType;
 	private CloseType Result = CloseType.None;
@@ -114,7 +113,7 @@ public class PopUpBase : MonoBehaviour
 	/// <summary>
 	/// はい・いいえ（戻るキーはいいえ）
 	/// </summary>
-	/// <param name="_active">出している間、時間を止めるか</param>
+	/// <param name="_active">出している間、背面マスクで後ろのタッチを止めるか</param>
 	public void DispGenericDialog_YesNo(bool _active = true, ShowStyle _style = ShowStyle.Scale, Action _yesCallBack = null, Action _noCallBack = null)
 	{
 		SetCallBack(_yesCallBack, _noCallBack, null);
@@ -225,14 +224,13 @@ public class PopUpBase : MonoBehaviour
 		}
 
 		IsShow = true;
-		IsStopTime = _active;
+		IsModal = _active;
 		Style = _style;
 		Result = CloseType.None;
 		IsDestroy = false;
 		HideTime = ANIME_TIME;
 
 		ShowPopupList.Add(this);
-		UpdateTimeScale();
 		UpdateMask();
 
 		// 自身が非アクティブにされても閉じ終えられるよう共通のコルーチンで回す
@@ -285,11 +283,10 @@ public class PopUpBase : MonoBehaviour
 			}
 		}
 
-		// 一覧から外し、時間とマスクを戻し、下のポップアップが一番手前になったら知らせる
+		// 一覧から外し、マスクを戻し、下のポップアップが一番手前になったら知らせる
 		bool isTop = IsTop;
 		List<PopUpBase> list = ShowPopupList;
 		list.Remove(this);
-		UpdateTimeScale();
 		UpdateMask();
 		if (isTop && list.Count > 0)
 		{
@@ -375,24 +372,7 @@ public class PopUpBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 時間停止つきのものが出ている間は止め（0 にはしない）、無くなったら 1 に戻す
-	/// </summary>
-	private static void UpdateTimeScale()
-	{
-		bool isStop = _ShowPopupList.Exists(_p => _p.IsStopTime);
-		if (isStop)
-		{
-			Time.timeScale = float.Epsilon;
-		}
-		else if (IsTimeStop)
-		{
-			Time.timeScale = 1.0f;
-		}
-		IsTimeStop = isStop;
-	}
-
-	/// <summary>
-	/// 背面マスク：ポップアップがあれば一番手前のすぐ下に出し、無くなったら消す
+	/// 背面マスク：マスクつきのポップアップがあれば一番手前のすぐ下に出し、無くなったら消す
 	/// </summary>
 	private static void UpdateMask()
 	{
@@ -400,7 +380,7 @@ public class PopUpBase : MonoBehaviour
 		{
 			return;
 		}
-		if (_ShowPopupList.Count == 0)
+		if (!_ShowPopupList.Exists(_p => _p.IsModal))
 		{
 			PopUpMaskFade.FadeIn(ANIME_TIME);
 			return;
