@@ -22,6 +22,7 @@ public static partial class GameStart
 		RegisterAppScenes();
 		RegisterMenuScenes();
 		RegisterBattleScenes();
+		RegisterQuestScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -35,6 +36,9 @@ public static partial class GameStart
 
 	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
 	static partial void RegisterBattleScenes();
+
+	// The quest screens' prefabs (GameStartQuest.cs).
+	static partial void RegisterQuestScenes();
 
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()

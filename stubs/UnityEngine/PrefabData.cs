@@ -2,9 +2,9 @@
 // data/Resources/<path>.json, as {"components": {"TypeName": {fields}}, "children": {"name": {...}},
 // "position": [x, y, z], "active": false, "layer": "Player"}. Fields are read as DataReader reads an
 // asset; a string "#path" names an object of the same prefab ("#" its root, "#Model/Armor" a
-// descendant), other strings an asset by its Resources path. The components' other empty fields
-// are then wired as a scene would. A scene root whose data is at Scenes/<root component type>.json
-// is built from it (EngineLoop).
+// descendant), other strings an asset by its Resources path, null a reference the file leaves
+// None. The components' other empty fields are then wired as a scene would. A scene root whose
+// data is at Scenes/<root component type>.json is built from it (EngineLoop).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,8 @@ namespace UnityEngine
 					}
 					foreach (var pair in filled)
 					{
-						SceneWiring.Wire(pair.Key);
+						// A field the data gives as null is None in the file: it stays empty.
+						SceneWiring.Wire(pair.Key, pair.Value.EnumerateObject().Where(p => p.Value.ValueKind == JsonValueKind.Null).Select(p => p.Name));
 					}
 					return go;
 				}
@@ -129,7 +130,9 @@ namespace UnityEngine
 			{
 				type = AppDomain.CurrentDomain.GetAssemblies()
 					.SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-					.FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (t.FullName == name || t.Name == name));
+					.Where(t => typeof(Component).IsAssignableFrom(t) && (t.FullName == name || t.Name == name))
+					.OrderBy(t => t.FullName == name ? 0 : 1)
+					.FirstOrDefault();
 				types[name] = type;
 			}
 			return type;

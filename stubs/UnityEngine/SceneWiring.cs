@@ -19,6 +19,25 @@ namespace UnityEngine
 		static int depth;
 		static List<GameObject> created;
 
+		/// <summary>Wires a component whose named fields are None (they stay empty).</summary>
+		internal static void Wire(Component c, IEnumerable<string> none)
+		{
+			noneOf = c;
+			noneFields = new HashSet<string>(none);
+			try
+			{
+				Wire(c);
+			}
+			finally
+			{
+				noneOf = null;
+				noneFields = null;
+			}
+		}
+
+		static Component noneOf;
+		static HashSet<string> noneFields;
+
 		internal static void Wire(Component c)
 		{
 			if (c.GetType().Assembly == typeof(Object).Assembly || depth >= MaxDepth)
@@ -63,7 +82,7 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
 			{
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null)
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null || (target == noneOf && noneFields.Contains(f.Name)))
 				{
 					continue;
 				}

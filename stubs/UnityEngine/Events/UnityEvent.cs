@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's events (UnityEngine.Events): UnityEvent keeps the listeners that
 // scripts add at run time and calls them on Invoke. Runtime listeners are not serialized, so a clone
-// made by Instantiate starts with none, as in Unity.
+// made by Instantiate starts with none, as in Unity; the persistent calls a scene or prefab file
+// sets (an object and a method name, sent as a message) are.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +16,31 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
+		[Serializable]
+		public class PersistentCall
+		{
+			public GameObject m_Target;
+			public string m_MethodName;
+		}
+
+		[SerializeField] List<PersistentCall> m_PersistentCalls;
+
 		public abstract void RemoveAllListeners();
+
+		protected void InvokePersistent()
+		{
+			if (m_PersistentCalls == null)
+			{
+				return;
+			}
+			foreach (PersistentCall call in m_PersistentCalls)
+			{
+				if (call.m_Target != null)
+				{
+					call.m_Target.SendMessage(call.m_MethodName);
+				}
+			}
+		}
 	}
 
 	[Serializable]
@@ -45,6 +70,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
+			InvokePersistent();
 			foreach (UnityAction call in Calls.ToArray())
 			{
 				call();
