@@ -21,6 +21,7 @@ namespace GameServerStandIn
 		public const int MapSellGil = 100;
 		public const int PerPage = 10;
 		public const int RentalCount = 10;
+		public const string GuestName = "Guest";
 
 		readonly ServerState state;
 		readonly UserState user;
@@ -196,14 +197,24 @@ namespace GameServerStandIn
 			return Enumerable.Range(0, user.Parties.Length).Select(user.Party).ToArray();
 		}
 
-		/// <summary>Partners to take along: friends first, then other players.</summary>
+		/// <summary>
+		/// Partners to take along: friends first, then other players; while there are fewer players
+		/// than the list holds, guests (no player: uid 0) bring the master's units, one a job.
+		/// </summary>
 		Rental[] Rentals()
 		{
-			return state.Users.Where(u => u != user && u.Leader != null)
+			var rentals = state.Users.Where(u => u != user && u.Leader != null)
 				.OrderByDescending(u => user.Friends.Contains(u.uid))
 				.Take(RentalCount)
 				.Select(u => new Rental { uid = u.uid, name = u.name, rank = u.rank, unit = u.Leader, friend = user.Friends.Contains(u.uid) })
-				.ToArray();
+				.ToList();
+			if (Master.Local != null && Master.Local.UnitsLM != null)
+			{
+				rentals.AddRange(Master.Local.UnitsLM.Items.GroupBy(u => u.job_id).Select(g => g.OrderBy(u => u.id).First())
+					.Take(RentalCount - rentals.Count)
+					.Select(u => new Rental { name = GuestName, rank = user.rank, unit = new Unit { id = u.id, create_ts = (int)state.UnixNow } }));
+			}
+			return rentals.ToArray();
 		}
 
 		FFOAPI.Photon Photon()
