@@ -36,8 +36,8 @@ public class ActorManager : MonoBehaviour
 	public static bool EnemyAIPause { get; set; }
 
 	/// <summary>クエストの開始データ(FFO.GotoQuestから).</summary>
-	public static QuestStartReturn QuestStart { get; private set; }
-	public static bool IsGameEnd { get; private set; }
+	static QuestStartReturn QuestStart;
+	static bool IsGameEnd;
 
 	// リザルト用
 	static float StartTime;
@@ -60,10 +60,17 @@ public class ActorManager : MonoBehaviour
 		CurrentBossEnemy = null;
 		PlayerControllers = new List<PlayerController>();
 		Enemies = new Dictionary<int, ActorEnemy>();
+		// このクエストで使うエフェクト(キャラ・スキルの読み込みで登録される)
+		ActorEffectManager.EffectPrefabDict = new Dictionary<int, ActorEffect>();
 		SuspendTime = 0.0f;
 		MaxChain = 0;
 		PartsBreakCount = 0;
 		EnemySpawn.Clear();
+		// ひとりで遊ぶときはオフラインで(自分のキャラ・敵は自分のもの)
+		if (!FFO.IsCoopPlay)
+		{
+			PhotonNetwork.offlineMode = true;
+		}
 	}
 
 	void OnDestroy()
@@ -72,6 +79,10 @@ public class ActorManager : MonoBehaviour
 		{
 			_instance = null;
 			IsInitialized = false;
+			if (!FFO.IsCoopPlay)
+			{
+				PhotonNetwork.offlineMode = false;
+			}
 		}
 	}
 
@@ -79,6 +90,12 @@ public class ActorManager : MonoBehaviour
 	{
 		QuestStart = FFO.QuestStartData;
 		Quaternion startRot = Quaternion.Euler(_StartRotation);
+
+		// マップ(シーン設定)が読み込まれるまで待つ
+		while (SceneSettings.CurrentInstance == null)
+		{
+			yield return null;
+		}
 
 		//プレイヤー
 		MyPlayerController = CreatePlayerController();
@@ -108,7 +125,7 @@ public class ActorManager : MonoBehaviour
 		}
 
 		//ミニマップ
-		while (SceneSettings.CurrentInstance == null || !InGameHUD.IsInitialized)
+		while (!InGameHUD.IsInitialized)
 		{
 			yield return null;
 		}

@@ -54,7 +54,7 @@ namespace UnityEngine
 					foreach (var pair in filled)
 					{
 						// A field the data gives as null is None in the file: it stays empty.
-						SceneWiring.Wire(pair.Key, pair.Value.EnumerateObject().Where(p => p.Value.ValueKind == JsonValueKind.Null).Select(p => p.Name));
+						SceneWiring.WireDescribed(pair.Key, pair.Value.EnumerateObject().Where(p => p.Value.ValueKind == JsonValueKind.Null).Select(p => p.Name));
 					}
 					return go;
 				}

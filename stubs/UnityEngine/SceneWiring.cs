@@ -19,22 +19,6 @@ namespace UnityEngine
 		static int depth;
 		static List<GameObject> created;
 
-		/// <summary>Wires a component whose named fields are None (they stay empty).</summary>
-		internal static void Wire(Component c, IEnumerable<string> none)
-		{
-			noneOf = c;
-			noneFields = new HashSet<string>(none);
-			try
-			{
-				Wire(c);
-			}
-			finally
-			{
-				noneOf = null;
-				noneFields = null;
-			}
-		}
-
 		static Component noneOf;
 		static HashSet<string> noneFields;
 
@@ -73,6 +57,27 @@ namespace UnityEngine
 			}
 		}
 
+		// Set while a data-described prefab is wired: its plain objects that data gave are wired too.
+		static bool described;
+
+		/// <summary>Wires a component of a prefab that data describes (PrefabData); its named fields are None (they stay empty).</summary>
+		internal static void WireDescribed(Component c, IEnumerable<string> none)
+		{
+			described = true;
+			noneOf = c;
+			noneFields = new HashSet<string>(none);
+			try
+			{
+				Wire(c);
+			}
+			finally
+			{
+				described = false;
+				noneOf = null;
+				noneFields = null;
+			}
+		}
+
 		internal static bool Wiring
 		{
 			get { return created != null; }
@@ -82,7 +87,12 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Object.SerializedFields(target.GetType()))
 			{
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null || (target == noneOf && noneFields.Contains(f.Name)))
+				object given = f.GetValue(target);
+				if (described && given != null && !(given is Object) && given.GetType().IsClass && !(given is string) && !(given is IEnumerable))
+				{
+					Fill(given, parent);
+				}
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || given != null || (target == noneOf && noneFields.Contains(f.Name)))
 				{
 					continue;
 				}
