@@ -5,21 +5,15 @@ using UnityEngine.UI;
 using FFOAPI;
 
 /// <summary>
-/// メインメニュー：クエスト選択（エリアのクエストマップ、エリアマップ、クエスト詳細）
+/// メインメニュー：クエスト選択（エリアのクエストマップ、エリアの一覧、クエスト詳細）
 /// </summary>
 public class MenuQuestSelect : MainSubMenuBase
 {
-	[SerializeField]
-	AreaMapManager AreaMap;
-
 	[SerializeField]
 	AreaListView AreaList;
 
 	[SerializeField]
 	QuestDetail QuestDetail;
-
-	[SerializeField]
-	MenuWorldMenu WorldMenu;
 
 	[SerializeField]
 	Text AreaName;
@@ -60,8 +54,6 @@ public class MenuQuestSelect : MainSubMenuBase
 	{
 		if (!isInitialized)
 			return;
-
-		WorldMenu.LestTimeCalculation();
 	}
 
 	protected override void Init()
@@ -91,16 +83,7 @@ public class MenuQuestSelect : MainSubMenuBase
 			UserData.QuestData.AreaId = areas.areas[areas.areas.Length - 1].area_id;
 		}
 
-		// 新しいエリアが開いたときは、エリアマップで開く演出を見せてからそのエリアへ
-		MainMenu.IsAreaAnime = MainMenu.NextAreaId != 0 && Array.Exists(areas.areas, _r => _r.area_id == MainMenu.NextAreaId);
-		AreaMap.gameObject.SetActive(MainMenu.IsAreaAnime);
-		AreaMap.Init(areas, null);
 		AreaList.SetAreaList(areas, OnSelectArea);
-
-		if (MainMenu.Header.item_boost != null && MainMenu.Header.item_boost.sec > 0)
-		{
-			WorldMenu.SetEffect(MainMenu.Header.item_boost);
-		}
 
 		yield return StartCoroutine(CreateMap(UserData.QuestData.AreaId));
 
@@ -230,16 +213,13 @@ public class MenuQuestSelect : MainSubMenuBase
 
 		QuestMap.StartMap(ShowPointTime + LineAnimeTime, null);
 
-		OutgameTutorialManager.StartScreen(MainMenu.IsAreaAnime ? OutgameTutorialManager.ScreenView.Area : OutgameTutorialManager.ScreenView.Difficulty);
+		OutgameTutorialManager.StartScreen(OutgameTutorialManager.ScreenView.Difficulty);
 
 		_Status = MENUSTATUS.EXEC;
 	}
 
 	protected override void Exec()
 	{
-		// エリアを開く演出は一度だけ
-		MainMenu.IsAreaAnime = false;
-		MainMenu.NextAreaId = 0;
 		QuestMap.IsActive = false;
 
 		MenuClose();
@@ -254,7 +234,7 @@ public class MenuQuestSelect : MainSubMenuBase
 	}
 
 	/// <summary>
-	/// エリアの一覧で選ばれた：そのエリアのクエスト選択へ
+	/// エリアの一覧で選ばれた：そのエリアのクエストマップに替える
 	/// </summary>
 	void OnSelectArea(int _areaId)
 	{
@@ -263,7 +243,18 @@ public class MenuQuestSelect : MainSubMenuBase
 			return;
 		}
 		UserData.QuestData.AreaId = _areaId;
-		MainMenu.AccessQuestSelect();
+		StartCoroutine(ChangeAreaCR(_areaId));
+	}
+
+	IEnumerator ChangeAreaCR(int _areaId)
+	{
+		yield return GlobalFade.FadeOut(0.2f);
+		LoadingAnimetion.Start(string.Empty, false);
+		yield return StartCoroutine(CreateMap(_areaId));
+		LoadingAnimetion.End();
+		// 印が落ちてくる演出は明けるときに
+		QuestMap.StartMap(ShowPointTime + LineAnimeTime, null);
+		GlobalFade.FadeIn(0.2f);
 	}
 
 	/// <summary>
@@ -279,16 +270,12 @@ public class MenuQuestSelect : MainSubMenuBase
 		}
 	}
 
+	/// <summary>
+	/// エリアマップ（ワールド選択）へ
+	/// </summary>
 	public void OnTapAreaMap()
 	{
-		AreaMap.gameObject.SetActive(true);
-		AreaMap.CenteringAreaIcon(UserData.QuestData.AreaId);
-		OutgameTutorialManager.StartScreen(OutgameTutorialManager.ScreenView.Area);
-	}
-
-	public void OnTapCloseAreaMap()
-	{
-		AreaMap.gameObject.SetActive(false);
+		MainMenu.AccessWorldSelect();
 	}
 
 	/// <summary>

@@ -8,10 +8,9 @@ public static partial class GameStart
 {
 	static partial void RegisterQuestScenes()
 	{
-		// quest: the quest select's list rows and map lines, the quest missions' rows
+		// quest: the quest select's list rows and map lines
 		EngineLoop.RegisterPrefab("AreaScrollItem", typeof(Image), typeof(AreaScrollItem));
 		EngineLoop.RegisterPrefab("QuestMapLine");
 		EngineLoop.RegisterPrefab("QuestMapLinePoint", typeof(TweenScale));
-		EngineLoop.RegisterPrefab("QuestMissionItem", typeof(MenuQuestMissionItem));
 	}
 }
