@@ -3,7 +3,8 @@
 // local master files (Resources/LocalMaster/<table>.xml, the FFO_LocalMaster tables) give the units
 // and equipment (Local) and the areas with their quests. The tables those files don't describe
 // (gachas, shop prices, bonuses, missions, maps) come from data/Server where it has them
-// (MasterDataServer.cs), or stay empty. Tests fill the tables they need.
+// (MasterDataServer.cs), or stay empty; the maps are the local master's, each lasting MapSec. Tests
+// fill the tables they need.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -123,6 +124,23 @@ namespace GameServerStandIn
 					prev = quest.id;
 				}
 				Areas.Add(row);
+			}
+		}
+
+		/// <summary>How long a map found lasts before it is sold (the local master doesn't say).</summary>
+		public const int MapSec = 3 * 24 * 60 * 60;
+
+		/// <summary>Each map of the local master with the quests that name it.</summary>
+		void AddMaps()
+		{
+			if (Local.MapLM == null || Local.QuestsLM == null)
+			{
+				return;
+			}
+			foreach (mapsMap map in Local.MapLM.Items)
+			{
+				int[] quests = Local.QuestsLM.Items.Where(q => (q.map_ids ?? new string[0]).Contains(map.id.ToString())).Select(q => q.id).ToArray();
+				Maps.Add(new MapRow { id = map.id, sec = MapSec, quest_ids = quests });
 			}
 		}
 
