@@ -124,7 +124,7 @@ namespace GameServerStandIn
 
 		Unit NewUnit(int unitId)
 		{
-			var unit = new Unit { id = unitId, user_id = user.uid, user_unit_id = state.NextId(), create_ts = (int)state.UnixNow };
+			var unit = new Unit { id = unitId, user_id = user.uid, user_unit_id = state.NextId(), create_ts = (int)state.UnixNow, accessories = new Accessoryset() };
 			user.Units.Add(unit);
 			return unit;
 		}
