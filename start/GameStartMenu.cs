@@ -7,7 +7,7 @@ public static partial class GameStart
 	static partial void RegisterMenuScenes()
 	{
 		// menucore: the main menu's screens and icons
-		EngineLoop.RegisterChildren(typeof(MainMenuCommonManager), typeof(PartyPreviewDisp), typeof(PlayerPreviewDisp), typeof(UnitSubMenu), typeof(SkillIconManager));
+		EngineLoop.RegisterChildren(typeof(MainMenuCommonManager), typeof(PartyPreviewDisp), typeof(UnitSubMenu), typeof(SkillIconManager));
 		EngineLoop.RegisterPrefab("MenuTopMenu", typeof(MenuTopMenu));
 		EngineLoop.RegisterPrefab("UnitMenu", typeof(MenuUnitMenu));
 		EngineLoop.RegisterPrefab("PartyList", typeof(MenuPartyList));
