@@ -48,8 +48,8 @@ public class MainMenuTests : ServerTest
 		Assert.Contains("Home(Clone)/UnitDetailView/Name: アレス", screen);
 		Assert.Contains("MainMenuHead/Rank: 1", screen);
 		Assert.Contains("LoginBonusPopup/Day: Login bonus: day 1", screen);
-		// The day's bonus (1000 gil) waits in the present box.
-		Assert.Contains(Player.Mails, m => m.category == "present" && m.mail.kind == "PARAMETER" && m.mail.item_id == MainMenuConst.ParameterGil && m.mail.count == 1000);
+		// The day's bonus (10 of soul 1) waits in the present box.
+		Assert.Contains(Player.Mails, m => m.category == "present" && m.mail.kind == "SOUL" && m.mail.item_id == 1 && m.mail.count == 10);
 
 		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
 		Assert.Contains("NewsPopup/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());

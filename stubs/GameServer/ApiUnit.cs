@@ -37,7 +37,7 @@ namespace GameServerStandIn
 			return new UnitinfoReturn { header = Header(), unit = user.FindUnit(args.Int("user_unit_id")) };
 		}
 
-		/// <summary>Lets units go (not those in a party); what they had equipped goes back to the box.</summary>
+		/// <summary>Lets units go (not those in a party) for mana; what they had equipped goes back to the box.</summary>
 		public UnitReleaseReturn UnitRelease()
 		{
 			int[] ids = args.Ints("user_unit_ids");
@@ -45,6 +45,7 @@ namespace GameServerStandIn
 			{
 				throw ApiError.Refused("cannot release");
 			}
+			user.mana += ids.Sum(id => ReleaseMana(user.FindUnit(id)));
 			foreach (int id in ids)
 			{
 				user.Units.Remove(user.FindUnit(id));

@@ -118,6 +118,19 @@ namespace GameServerStandIn
 			return new AsteriskSetReturn { header = Header(), units = user.Units.ToArray(), achievement_notices = new AchievementNotice[0] };
 		}
 
+		/// <summary>A released unit's mana: its release base x the rate of its level (per cent), as the release screen shows it.</summary>
+		int ReleaseMana(Unit unit)
+		{
+			if (Master.Local == null || Master.Local.UnitsLM == null || Master.Local.UnitReleasePointRates == null)
+			{
+				return 0;
+			}
+			unitsUnit local = Master.Local.UnitsLM.Items.First(u => u.id == unit.id);
+			int level = 1 + unit.lv_hp + unit.lv_mp + unit.lv_str + unit.lv_def + unit.lv_mstr + unit.lv_mdef;
+			unit_release_point_ratesUnit_release_point_rate rate = Master.Local.UnitReleasePointRates.Items.Where(r => r.lv <= level).OrderBy(r => r.lv).LastOrDefault();
+			return rate == null ? 0 : local.release_point_base * rate.rate / 100;
+		}
+
 		/// <summary>The unit leaves; what it had equipped goes back to the box.</summary>
 		void LetGo(Unit unit)
 		{
