@@ -14,9 +14,7 @@ public static partial class GameStart
 		foreach (string quest in new[] { "Quest_Plain_01", "Quest_Plain_02", "Quest_Cave_01", "Quest_Cave_02" })
 		{
 			EngineLoop.RegisterScene(quest, typeof(ActorManager), typeof(InGameHUD), typeof(FFOCamera), typeof(FFOVirtualPad),
-				typeof(IngameItemManager), typeof(PoolManager), typeof(DataSocket), typeof(InGameQuestIntro), typeof(ActorEffectManager),
-				typeof(SkillIconManager), typeof(HUDComboCount), typeof(HUDGuardBreakGauge), typeof(HUDCoopMember),
-				typeof(InGameHUDSkillNamePrint), typeof(IngameDialogSystem));
+				typeof(IngameItemManager), typeof(PoolManager), typeof(DataSocket), typeof(InGameQuestIntro), typeof(ActorEffectManager));
 		}
 		EngineLoop.RegisterScene("Map_Plain", typeof(SceneSettings));
 		EngineLoop.RegisterScene("Map_Cave", typeof(SceneSettings));
@@ -28,23 +26,13 @@ public static partial class GameStart
 		EngineLoop.RegisterPrefab("Enemy_Behemoth", EnemyPrefab(2.0f, 2), EnemyComponents);
 		EngineLoop.RegisterPrefab("Enemy_IceDragon", EnemyPrefab(2.5f, 2), EnemyComponents);
 
-		// The project's layer collision matrix: an attack touches only the other side.
-		Ignore("EnemyAttack", "Enemy", "EnemyAttack", "EnemyHeal", "PlayerAttack");
-		Ignore("PlayerAttack", "Player", "Ally", "PlayerAttack", "PlayerHeal");
-	}
-
-	static void Ignore(string _layer, params string[] _others)
-	{
-		foreach (string other in _others)
-		{
-			Physics.IgnoreLayerCollision(LayerMask.NameToLayer(_layer), LayerMask.NameToLayer(other));
-		}
+		// The layer collision matrix is the player side's (start/PhysicsLayers.cs).
 	}
 
 	/// <summary>
 	/// An enemy: on its root the enemy with its view, agent, body and collider; under it its
 	/// controllers, model (animator), effects and shadow, each pointing back at the enemy; a weapon
-	/// in front; a boss's breakable parts (head and tail).
+	/// in front; a boss's breakable parts (a head that comes back, a tail that stays broken).
 	/// </summary>
 	static Action<GameObject> EnemyPrefab(float _radius, int _parts)
 	{
@@ -52,10 +40,12 @@ public static partial class GameStart
 		{
 			ActorEnemy enemy = go.GetComponent<ActorEnemy>();
 			go.layer = LayerMask.NameToLayer("Enemy");
+			// A boss's body is a core behind its head, so hits from the front land on the head (a
+			// part that comes back after it breaks) and reach the body through it.
 			CapsuleCollider body = go.GetComponent<CapsuleCollider>();
-			body.radius = _radius;
-			body.height = _radius * 2.0f + 1.0f;
-			body.center = new Vector3(0f, body.height * 0.5f, 0f);
+			body.radius = (_parts > 0) ? _radius * 0.3f : _radius;
+			body.height = body.radius * 2.0f;
+			body.center = new Vector3(0f, 1f, (_parts > 0) ? -_radius * 0.5f : 0f);
 
 			// Only the prefab's own objects are referenced: the agent, body and controllers are the
 			// enemy's, and nothing outside it (a target player, another enemy) is.
@@ -85,9 +75,9 @@ public static partial class GameStart
 
 			for (int i = 0; i < _parts; i++)
 			{
-				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius : -_radius));
+				GameObject partObj = Child(go, "Parts" + i, new Vector3(0f, 1f, (i == 0) ? _radius * 0.4f : -_radius));
 				partObj.layer = go.layer;
-				partObj.AddComponent<SphereCollider>().radius = _radius * 0.5f;
+				partObj.AddComponent<SphereCollider>().radius = _radius * 0.6f;
 				ActorEnemyParts part = partObj.AddComponent<ActorEnemyParts>();
 				Unlink(part.NmAgent);
 				part.NmAgent = null;
@@ -95,7 +85,7 @@ public static partial class GameStart
 				part.CurTargetActor = null;
 				Unlink(part.ParentEnemy);
 				part.ParentEnemy = enemy;
-				part.PartsType = ActorEnemyParts.PartsTypes.NORMAL;
+				part.PartsType = (i == 0) ? ActorEnemyParts.PartsTypes.BREAK_REBORN : ActorEnemyParts.PartsTypes.NORMAL;
 				LocalEffectController effect = Child(partObj, "BreakEffect", Vector3.zero).AddComponent<LocalEffectController>();
 				Unlink(effect.actorEnemy);
 				effect.actorEnemy = enemy;
