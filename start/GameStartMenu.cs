@@ -1,5 +1,7 @@
 // The scene table's main-menu part: the screens MainMenu loads by prefab name (mainMenuPrefabInfos)
 // whose host class is in src, and the icon prefabs MenuIconManager links and the menus instantiate.
+// The main menu's scene roots are data (data/Resources/Scenes: MainMenuCommonManager, MenuIconManager,
+// MenuPopupManager, MenuScreenIDManager); screens with more than wiring gives, data/Resources/MainMenuUI.
 using UnityEngine;
 
 public static partial class GameStart
@@ -7,7 +9,6 @@ public static partial class GameStart
 	static partial void RegisterMenuScenes()
 	{
 		// menucore: the main menu's screens and icons
-		EngineLoop.RegisterChildren(typeof(MainMenuCommonManager), typeof(PartyPreviewDisp), typeof(UnitSubMenu), typeof(SkillIconManager));
 		EngineLoop.RegisterPrefab("MenuTopMenu", typeof(MenuTopMenu));
 		EngineLoop.RegisterPrefab("UnitMenu", typeof(MenuUnitMenu));
 		EngineLoop.RegisterPrefab("PartyList", typeof(MenuPartyList));
