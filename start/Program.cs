@@ -2,6 +2,8 @@
 // person would do on the screen, and runs frames until the game waits again:
 //   tap Type.Method [argument]   call that public handler on the active component of that type
 //   key KeyCode                  press a key (key Escape)
+//   drag FROM TO                 hold the object at path FROM (as screen prints it; name[n] = n-th of
+//                                that name) until its long press, move the finger to TO and lift it
 //   wait N                       run N frames
 //   screen                       print the text of every active Text / InputField by object path
 //   quit                         end
@@ -28,6 +30,11 @@ public static class Program
 			{
 				case "tap":
 					error = parts.Length < 2 ? "tap: give Type.Method" : GameStart.Tap(parts[1], parts.Length > 2 ? parts[2] : null);
+					EngineLoop.RunUntilIdle();
+					break;
+				case "drag":
+					string[] ends = parts.Length > 2 ? new[] { parts[1], parts[2] } : null;
+					error = ends == null ? "drag: give FROM TO" : GameStart.Drag(ends[0], ends[1]);
 					EngineLoop.RunUntilIdle();
 					break;
 				case "key":

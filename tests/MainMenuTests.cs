@@ -47,12 +47,12 @@ public class MainMenuTests : ServerTest
 		string screen = GameStart.Screen();
 		Assert.Contains("Home(Clone)/UnitDetailView/Name: アレス", screen);
 		Assert.Contains("MainMenuHead/Rank: 1", screen);
-		Assert.Contains("LoginBonusPopup/Day: Login bonus: day 1", screen);
+		Assert.Contains("LoginBonusPopup/Dialog/Day: Login bonus: day 1", screen);
 		// The day's bonus (10 of soul 1) waits in the present box.
 		Assert.Contains(Player.Mails, m => m.category == "present" && m.mail.kind == "SOUL" && m.mail.item_id == 1 && m.mail.count == 10);
 
 		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
-		Assert.Contains("NewsPopup/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
+		Assert.Contains("NewsPopup/Dialog/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
 
 		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
 		Tap("MainMenuFooter.OnTapUnit");
@@ -83,5 +83,27 @@ public class MainMenuTests : ServerTest
 		Assert.Contains("ResultDialog/NextStatus: 920", screen);
 		Assert.Contains("MainMenuHead/ManaText: 400", screen);
 		Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("PowerUpUnitManager"));
+	}
+
+	[Fact]
+	public void PartyEditSwapsTheLeaderByDragAndTheServerKeepsTheNewOrder()
+	{
+		LoginToHome();
+		int[] before = Player.Parties[0].ToArray();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapPartyEdit");
+		Assert.Equal(MenuEnums.SUB_MENUID.PARTY_LIST, MainMenu.GetNowMenuID);
+
+		// The second member's icon is held and dropped on the leader's slot: the two change places.
+		const string party = "MainMenu/_MenuParent/PartyList(Clone)/ItemParent/PartyListScrollItem(Clone)/";
+		Assert.Null(GameStart.Drag(party + "Icon1/MenuIconManager.CommonMenuUnitIcon(Clone)", party + "Unit0"));
+		EngineLoop.RunUntilIdle();
+		Tap("MenuPartyList.OnTapOK");
+
+		Assert.Equal(new[] { before[1], before[0], before[2] }, Player.Parties[0]);
+		Tap("MainMenuFooter.OnTapHome");
+		Assert.Contains("Home(Clone)/UnitDetailView/Name: ミラ", GameStart.Screen());
 	}
 }

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's physics (UnityEngine.Physics, colliders, rigidbodies, rays):
 // plain. Every collider is approximated by its bounding sphere. Each fixed step (EngineLoop.FixedStep)
 // calls OnTriggerEnter / OnTriggerStay / OnTriggerExit, by reflection, between overlapping enabled
-// colliders of which one is a trigger; Raycast tests the same spheres. Rigidbodies hold their values.
+// colliders of which one is a trigger, and OnCollisionEnter / OnCollisionStay / OnCollisionExit
+// (with a Collision) between overlapping solid colliders of which one has a non-kinematic rigidbody;
+// Raycast tests the same spheres. Rigidbodies hold their values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -270,6 +272,7 @@ namespace UnityEngine
 
 		internal static readonly List<Collider> colliders = new List<Collider>();
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static readonly HashSet<(Collider, Collider)> colliding = new HashSet<(Collider, Collider)>();
 		// The layer pairs that never touch (the project's collision matrix, that the start sets).
 		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
@@ -368,22 +371,37 @@ namespace UnityEngine
 			colliders.RemoveAll(c => c == null);
 			var live = colliders.Where(c => c.Live).ToList();
 			var now = new HashSet<(Collider, Collider)>();
+			var nowSolid = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < live.Count; i++)
 			{
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
+					bool solid = !a.isTrigger && !b.isTrigger;
+					if ((solid && !Moving(a) && !Moving(b)) || a.gameObject == b.gameObject || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer))
 					{
 						continue;
 					}
 					float r = a.WorldRadius + b.WorldRadius;
 					if ((a.WorldCenter - b.WorldCenter).sqrMagnitude <= r * r)
 					{
-						now.Add(a.instanceId < b.instanceId ? (a, b) : (b, a));
+						(solid ? nowSolid : now).Add(a.instanceId < b.instanceId ? (a, b) : (b, a));
 					}
 				}
 			}
+			foreach (var pair in nowSolid)
+			{
+				Send(pair, colliding.Contains(pair) ? "OnCollisionStay" : "OnCollisionEnter");
+			}
+			foreach (var pair in colliding.ToList())
+			{
+				if (!nowSolid.Contains(pair) && pair.Item1 && pair.Item2)
+				{
+					Send(pair, "OnCollisionExit");
+				}
+			}
+			colliding.Clear();
+			colliding.UnionWith(nowSolid);
 			foreach (var pair in now)
 			{
 				Send(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
@@ -397,6 +415,13 @@ namespace UnityEngine
 			}
 			touching.Clear();
 			touching.UnionWith(now);
+		}
+
+		/// <summary>A collider on a non-kinematic rigidbody: solid contacts with it send collision messages.</summary>
+		static bool Moving(Collider c)
+		{
+			Rigidbody body = c.attachedRigidbody;
+			return body != null && !body.isKinematic;
 		}
 
 		static void Send((Collider, Collider) pair, string message)
@@ -418,11 +443,12 @@ namespace UnityEngine
 			{
 				targets.Add(body.gameObject);
 			}
+			object arg = message.StartsWith("OnCollision") ? new Collision { collider = other } : (object)other;
 			foreach (GameObject go in targets)
 			{
 				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 				{
-					EngineLoop.CallMessage(mb, message, other);
+					EngineLoop.CallMessage(mb, message, arg);
 				}
 			}
 		}
