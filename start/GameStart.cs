@@ -90,6 +90,11 @@ public static partial class GameStart
 		{
 			return Enum.Parse(type, text, true);
 		}
+		if (type == typeof(GameObject))
+		{
+			// A button that hands its own object to the handler: the object by its path (see Find).
+			return Find(text);
+		}
 		if (type == typeof(bool))
 		{
 			return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);

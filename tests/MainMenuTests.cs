@@ -106,4 +106,34 @@ public class MainMenuTests : ServerTest
 		Tap("MainMenuFooter.OnTapHome");
 		Assert.Contains("Home(Clone)/UnitDetailView/Name: ミラ", GameStart.Screen());
 	}
+
+	[Fact]
+	public void TheUnitListSortsByTheChosenKeyAndShowsOnlyTheFilteredJob()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapPartyEdit");
+		const string popup = "MenuPopupManager/SortPopup/Dialog/View/";
+		const string list = "PartyList(Clone)/UnitListManager/Lists/PartyEditUnitList(Clone)/MenuIconManager.CommonMenuUnitIcon(Clone)/SortResultText: ";
+
+		// Sort by HP (the fourth key): the icons show their HP, highest first.
+		Tap("PartyEditUnitListManager.OnTapSort");
+		Assert.Null(GameStart.Tap("MenuSortPopup.OnTapSort", popup + "SortView/List/Viewport/Content/SortButton(Clone)[3]"));
+		Tap("MenuSortPopup.OnTapSort");
+		int[] hp = GameStart.Screen().Split('\n').Where(l => l.Contains(list)).Select(l => int.Parse(l.Substring(l.IndexOf(list) + list.Length))).ToArray();
+		Assert.Equal(3, hp.Length);
+		Assert.Equal(hp.OrderByDescending(v => v), hp);
+		Assert.Equal(MenuSortPopup.SortName.HP, UserData.SortData.PartyEditUnit.SortNo);
+
+		// Filter by the first job (Bushi): its unit comes first, the others are blacked out behind it.
+		Tap("PartyEditUnitListManager.OnTapSort");
+		Assert.Null(GameStart.Tap("MenuSortPopup.OnTapFilter", popup + "FilterView/SortFilterArea(Clone)[1]/Area/Viewport/Content/SortFilterButton(Clone)[0]"));
+		Tap("MenuSortPopup.OnTapSort");
+		var page = (PartyEditUnitList)UnityEngine.Object.FindObjectsOfType(typeof(PartyEditUnitList)).Single();
+		CommonMenuUnit[] icons = page.GetComponentsInChildren<CommonMenuUnit>();
+		Assert.Equal(new[] { false, true, true }, icons.Select(i => i.GetFilter()));
+		Assert.Equal(1, LocalMasterDataManager.GetUnit(icons[0].UnitData.id).job_id);
+	}
 }
