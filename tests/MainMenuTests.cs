@@ -47,11 +47,12 @@ public class MainMenuTests : ServerTest
 		string screen = GameStart.Screen();
 		Assert.Contains("Home(Clone)/UnitDetailView/Name: アレス", screen);
 		Assert.Contains("MainMenuHead/Rank: 1", screen);
-		Assert.Contains("LoginBonusPopup/Day: Login bonus: day 1", screen);
-		Assert.Single(Player.Mails, m => m.category == "present");
+		Assert.Contains("LoginBonusPopup/Dialog/Day: Login bonus: day 1", screen);
+		// The day's bonus (10 of soul 1) waits in the present box.
+		Assert.Contains(Player.Mails, m => m.category == "present" && m.mail.kind == "SOUL" && m.mail.item_id == 1 && m.mail.count == 10);
 
 		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
-		Assert.Contains("NewsPopup/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
+		Assert.Contains("NewsPopup/Dialog/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
 
 		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
 		Tap("MainMenuFooter.OnTapUnit");
@@ -82,5 +83,57 @@ public class MainMenuTests : ServerTest
 		Assert.Contains("ResultDialog/NextStatus: 920", screen);
 		Assert.Contains("MainMenuHead/ManaText: 400", screen);
 		Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("PowerUpUnitManager"));
+	}
+
+	[Fact]
+	public void PartyEditSwapsTheLeaderByDragAndTheServerKeepsTheNewOrder()
+	{
+		LoginToHome();
+		int[] before = Player.Parties[0].ToArray();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapPartyEdit");
+		Assert.Equal(MenuEnums.SUB_MENUID.PARTY_LIST, MainMenu.GetNowMenuID);
+
+		// The second member's icon is held and dropped on the leader's slot: the two change places.
+		const string party = "MainMenu/_MenuParent/PartyList(Clone)/ItemParent/PartyListScrollItem(Clone)/";
+		Assert.Null(GameStart.Drag(party + "Icon1/MenuIconManager.CommonMenuUnitIcon(Clone)", party + "Unit0"));
+		EngineLoop.RunUntilIdle();
+		Tap("MenuPartyList.OnTapOK");
+
+		Assert.Equal(new[] { before[1], before[0], before[2] }, Player.Parties[0]);
+		Tap("MainMenuFooter.OnTapHome");
+		Assert.Contains("Home(Clone)/UnitDetailView/Name: ミラ", GameStart.Screen());
+	}
+
+	[Fact]
+	public void TheUnitListSortsByTheChosenKeyAndShowsOnlyTheFilteredJob()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapPartyEdit");
+		const string popup = "MenuPopupManager/SortPopup/Dialog/View/";
+		const string list = "PartyList(Clone)/UnitListManager/Lists/PartyEditUnitList(Clone)/MenuIconManager.CommonMenuUnitIcon(Clone)/SortResultText: ";
+
+		// Sort by HP (the fourth key): the icons show their HP, highest first.
+		Tap("PartyEditUnitListManager.OnTapSort");
+		Assert.Null(GameStart.Tap("MenuSortPopup.OnTapSort", popup + "SortView/List/Viewport/Content/SortButton(Clone)[3]"));
+		Tap("MenuSortPopup.OnTapSort");
+		int[] hp = GameStart.Screen().Split('\n').Where(l => l.Contains(list)).Select(l => int.Parse(l.Substring(l.IndexOf(list) + list.Length))).ToArray();
+		Assert.Equal(3, hp.Length);
+		Assert.Equal(hp.OrderByDescending(v => v), hp);
+		Assert.Equal(MenuSortPopup.SortName.HP, UserData.SortData.PartyEditUnit.SortNo);
+
+		// Filter by the first job (Bushi): its unit comes first, the others are blacked out behind it.
+		Tap("PartyEditUnitListManager.OnTapSort");
+		Assert.Null(GameStart.Tap("MenuSortPopup.OnTapFilter", popup + "FilterView/SortFilterArea(Clone)[1]/Area/Viewport/Content/SortFilterButton(Clone)[0]"));
+		Tap("MenuSortPopup.OnTapSort");
+		var page = (PartyEditUnitList)UnityEngine.Object.FindObjectsOfType(typeof(PartyEditUnitList)).Single();
+		CommonMenuUnit[] icons = page.GetComponentsInChildren<CommonMenuUnit>();
+		Assert.Equal(new[] { false, true, true }, icons.Select(i => i.GetFilter()));
+		Assert.Equal(1, LocalMasterDataManager.GetUnit(icons[0].UnitData.id).job_id);
 	}
 }
