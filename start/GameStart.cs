@@ -22,6 +22,7 @@ public static partial class GameStart
 		RegisterAppScenes();
 		RegisterMenuScenes();
 		RegisterBattleScenes();
+		RegisterQuestScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -39,6 +40,9 @@ public static partial class GameStart
 	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
 	static partial void RegisterBattleScenes();
 
+	// The quest screens' prefabs (GameStartQuest.cs).
+	static partial void RegisterQuestScenes();
+
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
 	{
@@ -48,7 +52,10 @@ public static partial class GameStart
 		EngineLoop.RunUntilIdle();
 	}
 
-	/// <summary>Taps a button: calls the public handler Type.Method on the active component of that type.</summary>
+	/// <summary>
+	/// Taps a button: calls the public handler Type.Method on the active component of that type, or
+	/// on the one of the object at a path (path/Type.Method, the path as screen prints it).
+	/// </summary>
 	public static string Tap(string target, string argument)
 	{
 		int dot = target.LastIndexOf('.');
@@ -57,7 +64,10 @@ public static partial class GameStart
 			return "tap: give Type.Method";
 		}
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-		Component component = UnityEngine.Object.FindObjectsOfType(typeof(Component))
+		int slash = typeName.LastIndexOf('/');
+		GameObject owner = slash < 0 ? null : GameObject.Find(typeName.Substring(0, slash));
+		typeName = typeName.Substring(slash + 1);
+		Component component = (slash < 0 ? UnityEngine.Object.FindObjectsOfType(typeof(Component)) : owner != null ? owner.GetComponents<Component>() : new Component[0])
 			.Cast<Component>()
 			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
@@ -89,6 +99,12 @@ public static partial class GameStart
 		if (type.IsEnum)
 		{
 			return Enum.Parse(type, text, true);
+		}
+		if (type == typeof(GameObject))
+		{
+			// A button that passes an object: the object by its path as screen prints it (see Find;
+			// name[n] is the n-th of that name), or by its name.
+			return Find(text) ?? GameObject.Find(text);
 		}
 		if (type == typeof(bool))
 		{

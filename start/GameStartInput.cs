@@ -1,5 +1,5 @@
-// battle1: what a finger does on the screen (the in-game pad reads touches), and handler arguments
-// that name a scene object by its path (a skill button, a member's icon).
+// battle1: what a finger does at screen points (the in-game pad reads touches), and handler
+// arguments that name a component by its object's path (a member's icon).
 using System;
 using UnityEngine;
 
@@ -8,12 +8,12 @@ public static partial class GameStart
 	/// <summary>A quick tap at a screen point: the finger down one frame, up the next.</summary>
 	public static void Touch(Vector2 _at)
 	{
-		Drag(_at, _at, 0);
+		Swipe(_at, _at, 0);
 	}
 
 	/// <summary>A finger put down at one point, moved to another over the given frames, held there for
 	/// more frames (at least one) and lifted.</summary>
-	public static void Drag(Vector2 _from, Vector2 _to, int _frames, int _hold = 1)
+	public static void Swipe(Vector2 _from, Vector2 _to, int _frames, int _hold = 1)
 	{
 		Finger(_from, TouchPhase.Began);
 		for (int i = 1; i <= _frames; i++)
@@ -35,16 +35,16 @@ public static partial class GameStart
 		EngineLoop.RunFrame();
 	}
 
-	/// <summary>A handler's GameObject or component argument: the active scene object at that path.</summary>
+	/// <summary>A handler's component argument (a member's icon): that component of the active object at the path.</summary>
 	static bool SceneObjectArgument(string _path, Type _type, out object _value)
 	{
 		_value = null;
-		if (_type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(_type))
+		if (!typeof(Component).IsAssignableFrom(_type))
 		{
 			return false;
 		}
-		GameObject obj = GameObject.Find(_path);
-		_value = obj == null || _type == typeof(GameObject) ? (object)obj : obj.GetComponent(_type);
+		GameObject obj = Find(_path);
+		_value = obj == null ? null : obj.GetComponent(_type);
 		return true;
 	}
 }

@@ -2,8 +2,10 @@
 // person would do on the screen, and runs frames until the game waits again:
 //   tap Type.Method [argument]   call that public handler on the active component of that type
 //   key KeyCode                  press a key (key Escape)
+//   drag FROM TO                 hold the object at path FROM (as screen prints it; name[n] = n-th of
+//                                that name) until its long press, move the finger to TO and lift it
 //   touch X Y                    a quick tap of a finger at that screen point (the in-game pad)
-//   drag X Y X2 Y2 [N [H]]       a finger put down, moved over N frames (10), held H (1), lifted
+//   swipe X Y X2 Y2 [N [H]]      a finger put down at a screen point, moved over N frames (10), held H (1), lifted
 //   wait N                       run N frames
 //   screen                       print the text of every active Text / InputField by object path
 //   quit                         end
@@ -32,6 +34,11 @@ public static class Program
 					error = parts.Length < 2 ? "tap: give Type.Method" : GameStart.Tap(parts[1], parts.Length > 2 ? parts[2] : null);
 					EngineLoop.RunUntilIdle();
 					break;
+				case "drag":
+					string[] ends = parts.Length > 2 ? new[] { parts[1], parts[2] } : null;
+					error = ends == null ? "drag: give FROM TO" : GameStart.Drag(ends[0], ends[1]);
+					EngineLoop.RunUntilIdle();
+					break;
 				case "key":
 					KeyCode key;
 					if (parts.Length < 2 || !Enum.TryParse(parts[1], true, out key))
@@ -43,19 +50,19 @@ public static class Program
 					EngineLoop.RunUntilIdle();
 					break;
 				case "touch":
-				case "drag":
+				case "swipe":
 					float[] at = parts.Length > 1 ? Array.ConvertAll(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..], s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)) : new float[0];
 					if (parts[0] == "touch" && at.Length == 2)
 					{
 						GameStart.Touch(new Vector2(at[0], at[1]));
 					}
-					else if (parts[0] == "drag" && at.Length >= 4)
+					else if (parts[0] == "swipe" && at.Length >= 4)
 					{
-						GameStart.Drag(new Vector2(at[0], at[1]), new Vector2(at[2], at[3]), at.Length > 4 ? (int)at[4] : 10, at.Length > 5 ? (int)at[5] : 1);
+						GameStart.Swipe(new Vector2(at[0], at[1]), new Vector2(at[2], at[3]), at.Length > 4 ? (int)at[4] : 10, at.Length > 5 ? (int)at[5] : 1);
 					}
 					else
 					{
-						error = parts[0] + ": give x y" + (parts[0] == "drag" ? " x2 y2 [frames [held frames]]" : "");
+						error = parts[0] + ": give x y" + (parts[0] == "swipe" ? " x2 y2 [frames [held frames]]" : "");
 						break;
 					}
 					break;

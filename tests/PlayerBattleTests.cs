@@ -76,7 +76,7 @@ public class PlayerBattleTests : ServerTest
 
 		// A finger dragged down the screen walks the player down it (toward the camera, where the goblins
 		// stand), then a quick tap attacks.
-		GameStart.Drag(new Vector2(540, 600), new Vector2(540, 450), 5, 15);
+		GameStart.Swipe(new Vector2(540, 600), new Vector2(540, 450), 5, 15);
 		Assert.True(player.Trans.position.z > 4f);
 		float hp = goblin.CurrentHitPoint;
 		GameStart.Touch(new Vector2(540, 600));
