@@ -108,6 +108,17 @@ namespace UnityEngine
 						continue;
 					}
 					Component c = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.GetComponent(type) ?? go.AddComponentRaw(type);
+					// The components it requires are in the file too, as the editor adds them.
+					foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+					{
+						foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+						{
+							if (t != null && go.GetComponent(t) == null)
+							{
+								go.AddComponentRaw(t).MadeWithParts();
+							}
+						}
+					}
 					c.MadeWithParts();
 					filled.Add(new KeyValuePair<Component, JsonElement>(c, p.Value));
 				}
