@@ -5,6 +5,29 @@ using UnityEngine;
 
 public static partial class GameStart
 {
+	/// <summary>
+	/// Runs frames until the game waits again: until nothing changes for a while, or, in a quest's
+	/// battle (which never rests: its enemies act on), for about two seconds.
+	/// </summary>
+	public static void Settle()
+	{
+		const int Chunk = 61;
+		for (int total = 0; total < 6000; total += Chunk)
+		{
+			// Sixty quiet frames within a chunk of sixty-one end it early: the game waits.
+			if (EngineLoop.RunUntilIdle(60, Chunk) < Chunk || InBattle)
+			{
+				return;
+			}
+		}
+	}
+
+	/// <summary>Whether a quest's battle is on (its actor manager is up).</summary>
+	public static bool InBattle
+	{
+		get { return ActorManager.IsInitialized && UnityEngine.Object.FindObjectOfType<ActorManager>() != null; }
+	}
+
 	/// <summary>A quick tap at a screen point: the finger down one frame, up the next.</summary>
 	public static void Touch(Vector2 _at)
 	{

@@ -1,5 +1,6 @@
 // The program's entry: boots the game, then reads one command a line from standard input for what a
-// person would do on the screen, and runs frames until the game waits again:
+// person would do on the screen, and runs frames until the game waits again (in a battle, which never
+// rests, about two seconds):
 //   tap Type.Method [argument]   call that public handler on the active component of that type
 //   key KeyCode                  press a key (key Escape)
 //   drag FROM TO                 hold the object at path FROM (as screen prints it; name[n] = n-th of
@@ -32,7 +33,7 @@ public static class Program
 			{
 				case "tap":
 					error = parts.Length < 2 ? "tap: give Type.Method" : GameStart.Tap(parts[1], parts.Length > 2 ? parts[2] : null);
-					EngineLoop.RunUntilIdle();
+					GameStart.Settle();
 					break;
 				case "drag":
 					string[] ends = parts.Length > 2 ? new[] { parts[1], parts[2] } : null;
@@ -47,7 +48,7 @@ public static class Program
 						break;
 					}
 					Input.PressKey(key);
-					EngineLoop.RunUntilIdle();
+					GameStart.Settle();
 					break;
 				case "touch":
 				case "swipe":
