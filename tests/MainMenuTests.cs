@@ -136,4 +136,32 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(new[] { false, true, true }, icons.Select(i => i.GetFilter()));
 		Assert.Equal(1, LocalMasterDataManager.GetUnit(icons[0].UnitData.id).job_id);
 	}
+
+	[Fact]
+	public void UnitDetailShowsTheChosenMembersStatusThenItsEquipmentThenItsAbilities()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Assert.Null(GameStart.Tap("MenuUnitMenu.OnTapUnit", "1"));
+		EngineLoop.RunUntilIdle();
+		Tap("UnitDetailMenu.OnTapUnitDetail");
+
+		// The second member (ミラ): her statuses as the parameter calculation gives them.
+		FFOAPI.Unit mira = MainMenu.Partys[0].units[1];
+		var param = UnitParameterCalculation.CalculateUnitALLParameterByInGame(mira);
+		string screen = GameStart.Screen();
+		Assert.Contains("UnitDetailPopup/Dialog/UnitHeader/UnitName: ミラ", screen);
+		Assert.Contains("UnitDetailPopup/Dialog/Status/Hp: HP " + param.HP, screen);
+		Assert.Contains("UnitDetailPopup/Dialog/Status/Mstr: 魔攻 " + param.MSTR, screen);
+
+		Tap("UnitDateilPopup.OnTapRight");
+		Assert.Contains("UnitDetailPopup/Dialog/Equipment/WeaponPosition/MenuIconManager.CommonMenuWeaponIcon(Clone)", GameStart.Screen());
+		Tap("UnitDateilPopup.OnTapRight");
+		Assert.Contains("UnitDetailPopup/Dialog/Abilities/AbilityParent/MenuIconManager.CommonMenuAbilityIcon(Clone)/Name: ファイア", GameStart.Screen());
+
+		Tap("UnitDateilPopup.OnTapGenericDialogCloseButton");
+		Assert.DoesNotContain("UnitDetailPopup/Dialog", GameStart.Screen());
+	}
 }
