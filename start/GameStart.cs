@@ -57,8 +57,18 @@ public static partial class GameStart
 			return "tap: give Type.Method";
 		}
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-		Component component = UnityEngine.Object.FindObjectsOfType(typeof(Component))
-			.Cast<Component>()
+		// PATH/Type.Method: the component on the object at that path (as screen prints it).
+		int slash = typeName.LastIndexOf('/');
+		GameObject on = slash < 0 ? null : Find(typeName.Substring(0, slash));
+		if (slash >= 0)
+		{
+			if (on == null)
+			{
+				return "tap: no active " + typeName.Substring(0, slash);
+			}
+			typeName = typeName.Substring(slash + 1);
+		}
+		Component component = (on != null ? on.GetComponents<Component>() : UnityEngine.Object.FindObjectsOfType(typeof(Component)).Cast<Component>())
 			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
 		{

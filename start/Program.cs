@@ -1,6 +1,7 @@
 // The program's entry: boots the game, then reads one command a line from standard input for what a
 // person would do on the screen, and runs frames until the game waits again:
 //   tap Type.Method [argument]   call that public handler on the active component of that type
+//                                (PATH/Type.Method: on the object at that path)
 //   key KeyCode                  press a key (key Escape)
 //   drag FROM TO                 hold the object at path FROM (as screen prints it; name[n] = n-th of
 //                                that name) until its long press, move the finger to TO and lift it

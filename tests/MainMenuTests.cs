@@ -164,4 +164,28 @@ public class MainMenuTests : ServerTest
 		Tap("UnitDateilPopup.OnTapGenericDialogCloseButton");
 		Assert.DoesNotContain("UnitDetailPopup/Dialog", GameStart.Screen());
 	}
+
+	[Fact]
+	public void EquipmentChangePutsTheChosenWeaponOnTheLeaderAtTheServer()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var spare = new FFOAPI.Weapon { id = leader.weapon.id, user_id = Player.uid, user_weapon_id = state.NextId(), labels = new string[0] };
+		Player.Weapons.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapEquipment");
+		Tap("EquipmentChangeUnitManager.OnTapWeapon");
+		Assert.Equal(MenuEnums.SUB_MENUID.EQUIPMENT_SELECT, MainMenu.GetNowMenuID);
+
+		// The list holds the spare weapon only (the one worn shows as the current one); choose it and confirm.
+		Tap("MainMenu/_MenuParent/EquipmentSelect(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		Tap("MenuEquipmentSelect.OnTapChange");
+		Tap("EquipmentConfirmationPopup.OnTapGenericDialogYesButton");
+
+		Assert.Equal(spare.user_weapon_id, leader.weapon.user_weapon_id);
+		Assert.Equal(leader.user_unit_id, spare.user_unit_id);
+		Assert.Equal(MenuEnums.SUB_MENUID.EQUIPMENT_CHANGE_UNIT, MainMenu.GetNowMenuID);
+	}
 }
