@@ -188,4 +188,32 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(leader.user_unit_id, spare.user_unit_id);
 		Assert.Equal(MenuEnums.SUB_MENUID.EQUIPMENT_CHANGE_UNIT, MainMenu.GetNowMenuID);
 	}
+
+	[Fact]
+	public void EquipmentPowerUpMergesTheMaterialIntoTheWeaponForGil()
+	{
+		LoginToHome();
+		FFOAPI.Weapon target = Player.FindUnit(Player.Parties[0][0]).weapon;
+		var material = new FFOAPI.Weapon { id = target.id, user_id = Player.uid, user_weapon_id = state.NextId(), labels = new string[0] };
+		Player.Weapons.Add(material);
+		Player.gil = 5000;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapEquipmentPowerUp");
+		Assert.Equal(MenuEnums.SUB_MENUID.POWERUP_EQUIPMENT_SELECT, MainMenu.GetNowMenuID);
+		Tap("MainMenu/_MenuParent/PowerUPEquipmentSelect(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)[0]/CommonMenuWeapon.OnTapIcon");
+		Assert.Equal(MenuEnums.SUB_MENUID.POWERUP_EQUIPMENT, MainMenu.GetNowMenuID);
+		Tap("MenuTutorialView.OnTapNext");
+
+		// The list holds what may be merged (the spare); choose it, power up and confirm.
+		Tap("MainMenu/_MenuParent/PowerUPEquipment(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		Tap("MenuPowerUPEquipment.OnTapPowerUP");
+		Tap("PowerUpEquipConfirmationDialog.OnTapGenericDialogYesButton");
+
+		Assert.DoesNotContain(material, Player.Weapons);
+		Assert.True(target.exp > 0);
+		Assert.True(Player.gil < 5000);
+		Assert.Contains("PowerUPEquipment(Clone)/HaveGillNumeText: " + Player.gil, GameStart.Screen());
+	}
 }
