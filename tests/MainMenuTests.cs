@@ -216,4 +216,27 @@ public class MainMenuTests : ServerTest
 		Assert.True(Player.gil < 5000);
 		Assert.Contains("PowerUPEquipment(Clone)/HaveGillNumeText: " + Player.gil, GameStart.Screen());
 	}
+
+	[Fact]
+	public void EquipmentSellTakesTheSpareWeaponForGilByItsRarity()
+	{
+		LoginToHome();
+		FFOAPI.Weapon worn = Player.FindUnit(Player.Parties[0][0]).weapon;
+		var spare = new FFOAPI.Weapon { id = worn.id, user_id = Player.uid, user_weapon_id = state.NextId(), labels = new string[0] };
+		Player.Weapons.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapEquipmentSell");
+
+		// Only what no unit wears is listed: the spare. Choose it, sell, confirm.
+		Tap("MainMenu/_MenuParent/EquipmentSell(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		Tap("MenuEquipmentSell.OnTapSell");
+		Tap("EquipSellConfirmationDialog.OnTapGenericDialogYesButton");
+
+		int price = Api.SellGilPerRarity * LocalMasterDataManager.GetWeapon(spare.id).rarity;
+		Assert.DoesNotContain(spare, Player.Weapons);
+		Assert.Equal(price, Player.gil);
+		Assert.Contains("MainMenuHead/GilText: " + price, GameStart.Screen());
+	}
 }
