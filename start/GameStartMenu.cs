@@ -33,7 +33,6 @@ public static partial class GameStart
 		EngineLoop.RegisterPrefab("GachaResultView", typeof(MenuGachaResultView));
 		EngineLoop.RegisterPrefab("ProfilePopup", typeof(MenuProfilePopup));
 
-		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuUnitIcon", typeof(CommonMenuUnit), typeof(OnTouchLongPress));
 		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuWeaponIcon", typeof(CommonMenuWeapon));
 		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuArmorIcon", typeof(CommonMenuArmor));
 		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuAccessoryIcon", typeof(CommonMenuAccessory));

@@ -239,4 +239,30 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(price, Player.gil);
 		Assert.Contains("MainMenuHead/GilText: " + price, GameStart.Screen());
 	}
+
+	[Fact]
+	public void LimitOverUsesACopyOfTheUnitForAPoint()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var copy = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(copy);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapLimitBreak");
+		Assert.Equal(MenuEnums.SUB_MENUID.LIMIT_OVER_UNIT, MainMenu.GetNowMenuID);
+
+		// The material list holds the copy only; choose it, then limit over and confirm.
+		Tap("MenuLimitOverUnit.OnTapSelectUnit");
+		Tap("MenuTutorialView.OnTapNext");
+		Tap("MainMenu/_MenuParent/LimitOverUnit(Clone)/SelectPopup/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuUnitIcon(Clone)/CommonMenuUnit.OnTapIcon");
+		Tap("MenuLimitOverUnitPopup.OnTapGenericDialogYesButton");
+		Tap("MenuLimitOverUnit.OnTapLimitOver");
+		Tap("MenuLimitOverUnitConfirmationPopup.OnTapGenericDialogYesButton");
+
+		Assert.Equal(1, leader.limitover);
+		Assert.DoesNotContain(copy, Player.Units);
+		Assert.Equal(1, MainMenu.UnitData.limitover);
+	}
 }
