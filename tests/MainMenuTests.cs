@@ -265,4 +265,30 @@ public class MainMenuTests : ServerTest
 		Assert.DoesNotContain(copy, Player.Units);
 		Assert.Equal(1, MainMenu.UnitData.limitover);
 	}
+
+	[Fact]
+	public void UnitReleaseLetsAUnitOutOfPartyGoForMana()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var spare = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapUnitRelease");
+		Tap("MenuTutorialView.OnTapNext");
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_RELEASE, MainMenu.GetNowMenuID);
+
+		// The list holds every unit (party members cannot be chosen); the spare is the last.
+		Tap("MainMenu/_MenuParent/UnitRelease(Clone)/UnitScroll/Viewport/Content/MenuIconManager.CommonMenuUnitIcon(Clone)[3]/CommonMenuUnit.OnTapIcon");
+		Tap("MenuUnitRelease.OnTapRelease");
+		Tap("UnitReleaseConfirmationDialog.OnTapGenericDialogYesButton");
+
+		int mana = LocalMasterDataManager.GetUnit(spare.id).release_point_base * LocalMasterDataManager.GetUnitReleasePointRate(1).rate / 100;
+		Assert.DoesNotContain(spare, Player.Units);
+		Assert.Equal(3, Player.Units.Count);
+		Assert.Equal(mana, Player.mana);
+		Assert.Contains("MainMenuHead/ManaText: " + mana, GameStart.Screen());
+	}
 }
