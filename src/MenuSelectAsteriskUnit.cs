@@ -25,8 +25,15 @@ public class MenuSelectAsteriskUnit : MainSubMenuBase
 		yield break;
 	}
 
+	void OnDestroy()
+	{
+		UnitSubMenu.Bg.HiddenAllBg();
+	}
+
 	protected override void Init()
 	{
+		// 継承の演出はアビリティの背景で
+		UnitSubMenu.Bg.VisibleBg(UnitSubMenuBg.BG_KIND.ABILITY, true);
 		int abilityId = MainMenu.AbilityData.AbilityID;
 		IEnumerable<Unit> units = (MainMenu.UnitList ?? new List<Unit>()).Where(_u => _u.user_unit_id != MainMenu.UnitData.user_unit_id
 			&& LocalMasterDataManager.GetUnitAbilityList(_u.id).Exists(_a => _a.ability_id == abilityId));

@@ -291,4 +291,34 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(mana, Player.mana);
 		Assert.Contains("MainMenuHead/ManaText: " + mana, GameStart.Screen());
 	}
+
+	[Fact]
+	public void AsteriskSetGivesTheLeaderAnAbilityOfAnotherUnitForMana()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]), mage = Player.FindUnit(Player.Parties[0][1]);
+		var spare = new FFOAPI.Unit { id = mage.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(spare);
+		Player.mana = 5000;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapAsterisk");
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_ABILITY_TOP, MainMenu.GetNowMenuID);
+		Tap("MenuUnitAbilityTop.OnTapAsterisk");
+		Assert.Equal(MenuEnums.SUB_MENUID.SELECT_ASTERISK_ABILITY, MainMenu.GetNowMenuID);
+		// The abilities of the other units that the leader lacks; the first is the mage's Fire.
+		Tap("MainMenu/_MenuParent/SelectAsteriskAbility(Clone)/ScrollRect/Viewport/Content/AsteriskAbilityScrollItem(Clone)[0]/AsteriskAbilityScrollItem.OnTapSelf");
+		Assert.Equal(MenuEnums.SUB_MENUID.SELECT_ASTERISK_UNIT, MainMenu.GetNowMenuID);
+		int fire = MainMenu.AbilityData.AbilityID;
+
+		// The units that have it: the mage in the party (not choosable), then the spare.
+		Tap("MainMenu/_MenuParent/SelectAsteriskUnit(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuUnitIcon(Clone)[1]/CommonMenuUnit.OnTapIcon");
+		Tap("AsteriskConfimationDailog.OnTapGenericDialogYesButton");
+
+		Assert.Equal(fire, leader.ability_id);
+		Assert.Equal(5000 - LocalMasterDataManager.GetAbilityById(fire).mana, Player.mana);
+		Assert.DoesNotContain(spare, Player.Units);
+		Assert.Contains("UnitSubMenu/EventAbility/D2/SkillName: ファイア", GameStart.Screen());
+	}
 }
