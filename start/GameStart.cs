@@ -54,7 +54,8 @@ public static partial class GameStart
 
 	/// <summary>
 	/// Taps a button: calls the public handler Type.Method on the active component of that type, or
-	/// on the one of the object at a path (path/Type.Method, the path as screen prints it).
+	/// on the one of the object at a path (path/Type.Method, the path as screen prints it; name[n] is the
+	/// n-th active child of that name).
 	/// </summary>
 	public static string Tap(string target, string argument)
 	{
@@ -65,7 +66,7 @@ public static partial class GameStart
 		}
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
 		int slash = typeName.LastIndexOf('/');
-		GameObject owner = slash < 0 ? null : GameObject.Find(typeName.Substring(0, slash));
+		GameObject owner = slash < 0 ? null : Find(typeName.Substring(0, slash));
 		typeName = typeName.Substring(slash + 1);
 		Component component = (slash < 0 ? UnityEngine.Object.FindObjectsOfType(typeof(Component)) : owner != null ? owner.GetComponents<Component>() : new Component[0])
 			.Cast<Component>()

@@ -136,4 +136,189 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(new[] { false, true, true }, icons.Select(i => i.GetFilter()));
 		Assert.Equal(1, LocalMasterDataManager.GetUnit(icons[0].UnitData.id).job_id);
 	}
+
+	[Fact]
+	public void UnitDetailShowsTheChosenMembersStatusThenItsEquipmentThenItsAbilities()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Assert.Null(GameStart.Tap("MenuUnitMenu.OnTapUnit", "1"));
+		EngineLoop.RunUntilIdle();
+		Tap("UnitDetailMenu.OnTapUnitDetail");
+
+		// The second member (ミラ): her statuses as the parameter calculation gives them.
+		FFOAPI.Unit mira = MainMenu.Partys[0].units[1];
+		var param = UnitParameterCalculation.CalculateUnitALLParameterByInGame(mira);
+		string screen = GameStart.Screen();
+		Assert.Contains("UnitDetailPopup/Dialog/UnitHeader/UnitName: ミラ", screen);
+		Assert.Contains("UnitDetailPopup/Dialog/Status/Hp: HP " + param.HP, screen);
+		Assert.Contains("UnitDetailPopup/Dialog/Status/Mstr: 魔攻 " + param.MSTR, screen);
+
+		Tap("UnitDateilPopup.OnTapRight");
+		Assert.Contains("UnitDetailPopup/Dialog/Equipment/WeaponPosition/MenuIconManager.CommonMenuWeaponIcon(Clone)", GameStart.Screen());
+		Tap("UnitDateilPopup.OnTapRight");
+		Assert.Contains("UnitDetailPopup/Dialog/Abilities/AbilityParent/MenuIconManager.CommonMenuAbilityIcon(Clone)/Name: ファイア", GameStart.Screen());
+
+		Tap("UnitDateilPopup.OnTapGenericDialogCloseButton");
+		Assert.DoesNotContain("UnitDetailPopup/Dialog", GameStart.Screen());
+	}
+
+	[Fact]
+	public void EquipmentChangePutsTheChosenWeaponOnTheLeaderAtTheServer()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var spare = new FFOAPI.Weapon { id = leader.weapon.id, user_id = Player.uid, user_weapon_id = state.NextId(), labels = new string[0] };
+		Player.Weapons.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapEquipment");
+		Tap("EquipmentChangeUnitManager.OnTapWeapon");
+		Assert.Equal(MenuEnums.SUB_MENUID.EQUIPMENT_SELECT, MainMenu.GetNowMenuID);
+
+		// The list holds the spare weapon only (the one worn shows as the current one); choose it and confirm.
+		Tap("MainMenu/_MenuParent/EquipmentSelect(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		Tap("MenuEquipmentSelect.OnTapChange");
+		Tap("EquipmentConfirmationPopup.OnTapGenericDialogYesButton");
+
+		Assert.Equal(spare.user_weapon_id, leader.weapon.user_weapon_id);
+		Assert.Equal(leader.user_unit_id, spare.user_unit_id);
+		Assert.Equal(MenuEnums.SUB_MENUID.EQUIPMENT_CHANGE_UNIT, MainMenu.GetNowMenuID);
+	}
+
+	[Fact]
+	public void EquipmentPowerUpMergesTheMaterialIntoTheWeaponForGil()
+	{
+		LoginToHome();
+		FFOAPI.Weapon target = Player.FindUnit(Player.Parties[0][0]).weapon;
+		var material = new FFOAPI.Weapon { id = target.id, user_id = Player.uid, user_weapon_id = state.NextId(), labels = new string[0] };
+		Player.Weapons.Add(material);
+		Player.gil = 5000;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapEquipmentPowerUp");
+		Assert.Equal(MenuEnums.SUB_MENUID.POWERUP_EQUIPMENT_SELECT, MainMenu.GetNowMenuID);
+		Tap("MainMenu/_MenuParent/PowerUPEquipmentSelect(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)[0]/CommonMenuWeapon.OnTapIcon");
+		Assert.Equal(MenuEnums.SUB_MENUID.POWERUP_EQUIPMENT, MainMenu.GetNowMenuID);
+		Tap("MenuTutorialView.OnTapNext");
+
+		// The list holds what may be merged (the spare); choose it, power up and confirm.
+		Tap("MainMenu/_MenuParent/PowerUPEquipment(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		Tap("MenuPowerUPEquipment.OnTapPowerUP");
+		Tap("PowerUpEquipConfirmationDialog.OnTapGenericDialogYesButton");
+
+		Assert.DoesNotContain(material, Player.Weapons);
+		Assert.True(target.exp > 0);
+		Assert.True(Player.gil < 5000);
+		Assert.Contains("PowerUPEquipment(Clone)/HaveGillNumeText: " + Player.gil, GameStart.Screen());
+	}
+
+	[Fact]
+	public void EquipmentSellTakesTheSpareWeaponForGilByItsRarity()
+	{
+		LoginToHome();
+		FFOAPI.Weapon worn = Player.FindUnit(Player.Parties[0][0]).weapon;
+		var spare = new FFOAPI.Weapon { id = worn.id, user_id = Player.uid, user_weapon_id = state.NextId(), labels = new string[0] };
+		Player.Weapons.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapEquipmentSell");
+
+		// Only what no unit wears is listed: the spare. Choose it, sell, confirm.
+		Tap("MainMenu/_MenuParent/EquipmentSell(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		Tap("MenuEquipmentSell.OnTapSell");
+		Tap("EquipSellConfirmationDialog.OnTapGenericDialogYesButton");
+
+		int price = Api.SellGilPerRarity * LocalMasterDataManager.GetWeapon(spare.id).rarity;
+		Assert.DoesNotContain(spare, Player.Weapons);
+		Assert.Equal(price, Player.gil);
+		Assert.Contains("MainMenuHead/GilText: " + price, GameStart.Screen());
+	}
+
+	[Fact]
+	public void LimitOverUsesACopyOfTheUnitForAPoint()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var copy = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(copy);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapLimitBreak");
+		Assert.Equal(MenuEnums.SUB_MENUID.LIMIT_OVER_UNIT, MainMenu.GetNowMenuID);
+
+		// The material list holds the copy only; choose it, then limit over and confirm.
+		Tap("MenuLimitOverUnit.OnTapSelectUnit");
+		Tap("MenuTutorialView.OnTapNext");
+		Tap("MainMenu/_MenuParent/LimitOverUnit(Clone)/SelectPopup/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuUnitIcon(Clone)/CommonMenuUnit.OnTapIcon");
+		Tap("MenuLimitOverUnitPopup.OnTapGenericDialogYesButton");
+		Tap("MenuLimitOverUnit.OnTapLimitOver");
+		Tap("MenuLimitOverUnitConfirmationPopup.OnTapGenericDialogYesButton");
+
+		Assert.Equal(1, leader.limitover);
+		Assert.DoesNotContain(copy, Player.Units);
+		Assert.Equal(1, MainMenu.UnitData.limitover);
+	}
+
+	[Fact]
+	public void UnitReleaseLetsAUnitOutOfPartyGoForMana()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var spare = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapUnitRelease");
+		Tap("MenuTutorialView.OnTapNext");
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_RELEASE, MainMenu.GetNowMenuID);
+
+		// The list holds every unit (party members cannot be chosen); the spare is the last.
+		Tap("MainMenu/_MenuParent/UnitRelease(Clone)/UnitScroll/Viewport/Content/MenuIconManager.CommonMenuUnitIcon(Clone)[3]/CommonMenuUnit.OnTapIcon");
+		Tap("MenuUnitRelease.OnTapRelease");
+		Tap("UnitReleaseConfirmationDialog.OnTapGenericDialogYesButton");
+
+		int mana = LocalMasterDataManager.GetUnit(spare.id).release_point_base * LocalMasterDataManager.GetUnitReleasePointRate(1).rate / 100;
+		Assert.DoesNotContain(spare, Player.Units);
+		Assert.Equal(3, Player.Units.Count);
+		Assert.Equal(mana, Player.mana);
+		Assert.Contains("MainMenuHead/ManaText: " + mana, GameStart.Screen());
+	}
+
+	[Fact]
+	public void AsteriskSetGivesTheLeaderAnAbilityOfAnotherUnitForMana()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]), mage = Player.FindUnit(Player.Parties[0][1]);
+		var spare = new FFOAPI.Unit { id = mage.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(spare);
+		Player.mana = 5000;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapAsterisk");
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_ABILITY_TOP, MainMenu.GetNowMenuID);
+		Tap("MenuUnitAbilityTop.OnTapAsterisk");
+		Assert.Equal(MenuEnums.SUB_MENUID.SELECT_ASTERISK_ABILITY, MainMenu.GetNowMenuID);
+		// The abilities of the other units that the leader lacks; the first is the mage's Fire.
+		Tap("MainMenu/_MenuParent/SelectAsteriskAbility(Clone)/ScrollRect/Viewport/Content/AsteriskAbilityScrollItem(Clone)[0]/AsteriskAbilityScrollItem.OnTapSelf");
+		Assert.Equal(MenuEnums.SUB_MENUID.SELECT_ASTERISK_UNIT, MainMenu.GetNowMenuID);
+		int fire = MainMenu.AbilityData.AbilityID;
+
+		// The units that have it: the mage in the party (not choosable), then the spare.
+		Tap("MainMenu/_MenuParent/SelectAsteriskUnit(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuUnitIcon(Clone)[1]/CommonMenuUnit.OnTapIcon");
+		Tap("AsteriskConfimationDailog.OnTapGenericDialogYesButton");
+
+		Assert.Equal(fire, leader.ability_id);
+		Assert.Equal(5000 - LocalMasterDataManager.GetAbilityById(fire).mana, Player.mana);
+		Assert.DoesNotContain(spare, Player.Units);
+		Assert.Contains("UnitSubMenu/EventAbility/D2/SkillName: ファイア", GameStart.Screen());
+	}
 }
