@@ -517,6 +517,12 @@ public class ActorManager : MonoBehaviour
 		MainMenu.Header = result.header;
 		ResultMenu.QuestResultReturn = result;
 		ResultMenu.IsCoop = FFO.IsCoopPlay;
+		if (TutorialSequence.IsTutorial)
+		{
+			// チュートリアルはドラマの後で結果へ
+			TutorialSequence.QuestClear();
+			yield break;
+		}
 		SceneManager.LoadScene(ResultSceneName);
 	}
 

@@ -38,10 +38,6 @@ public partial class TutorialSequence
 		TutorialEnd,
 	}
 
-	// パーティの数と人数
-	private const int PartyCount = 5;
-	private const int PartyMemberMax = 3;
-
 	/// <summary>
 	/// 必須チュートリアル中
 	/// </summary>
@@ -71,6 +67,12 @@ public partial class TutorialSequence
 		UserData.Tutorial.MustState = _state;
 		UserData.TutorialSave();
 
+		// 仮作成したアカウントにも保存（返事は待たない）
+		if( !string.IsNullOrEmpty( UserData.Tutorial.HashedId ) )
+		{
+			HttpLitJsonRequest.UserTutorial( UserData.Tutorial.HashedId, _state, ( _r ) => {} );
+		}
+
 		if( _state == MustTutorialStates.NotStarted )
 		{
 			AdvanceMustTutorial( MustTutorialStates.ShowTermsofService );
@@ -79,46 +81,32 @@ public partial class TutorialSequence
 		StartStep( _state );
 	}
 
-	// 段階ごとの処理（TutorialSequenceTitle.cs: the steps on the title）
+	// 段階ごとの処理（TutorialSequenceTitle.cs）
 	static partial void StartStep( MustTutorialStates _state );
 
 	/// <summary>
-	/// チュートリアル中のヘッダー：アカウントがまだ無い
+	/// チュートリアル中のヘッダー（仮作成したアカウントのもの）
 	/// </summary>
 	public static FFOAPI.Header GetHeader()
 	{
-		return new FFOAPI.Header
-		{
-			title = string.Empty,
-			name = string.Empty,
-			rank = 1,
-			inside_mission_counts = new FFOAPI.Header.InsideMissionCounts(),
-		};
+		return _Header;
 	}
 
 	/// <summary>
-	/// チュートリアル中のパーティ：職業ごとに最初のユニット（アカウント作成で貰うものと同じ）を
-	/// 最初のパーティに。_isEdited (after the party edit step) gives the same party: the step edits it
-	/// in place.
+	/// チュートリアル中のパーティ：仮作成したアカウントのもの。_isEdited (the party lesson's
+	/// result) adds to the first party the first unit that is not in it yet, as the lesson shows.
 	/// </summary>
 	public static FFOAPI.Party[] GetParty( bool _isEdited )
 	{
-		FFOAPI.Unit[] _units = LocalMasterDataManager.MasterUnits.Items
-			.GroupBy( _u => _u.job_id )
-			.Select( _g => _g.OrderBy( _u => _u.id ).First() )
-			.Take( PartyMemberMax )
-			.Select( ( _u, _i ) => new FFOAPI.Unit
-			{
-				id = _u.id,
-				user_unit_id = _i + 1,
-				weapon = new FFOAPI.Weapon { id = _u.default_weapon_id, user_weapon_id = _i + 1, user_unit_id = _i + 1, labels = new string[0] },
-			} )
-			.ToArray();
-
-		FFOAPI.Party[] _parties = new FFOAPI.Party[ PartyCount ];
-		for( int i = 0; i < PartyCount; i++ )
+		if( !_isEdited )
 		{
-			_parties[ i ] = new FFOAPI.Party { units = i == 0 ? _units : new FFOAPI.Unit[ 0 ] };
+			return _Parties;
+		}
+		FFOAPI.Party[] _parties = _Parties.Select( ( _p ) => new FFOAPI.Party { units = _p.units, summon = _p.summon } ).ToArray();
+		FFOAPI.Unit _add = _Units.FirstOrDefault( ( _u ) => !_parties[ 0 ].units.Any( ( _p ) => _p.user_unit_id == _u.user_unit_id ) );
+		if( _add != null && _parties[ 0 ].units.Length < PartyMemberMax )
+		{
+			_parties[ 0 ].units = _parties[ 0 ].units.Concat( new[] { _add } ).ToArray();
 		}
 		return _parties;
 	}

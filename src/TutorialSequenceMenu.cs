@@ -1,29 +1,146 @@
+using System;
+using System.Collections;
 using System.Linq;
+using UnityEngine;
 
 /// <summary>
-/// チュートリアル中のユニットメニューのデータ（サーバーに聞かず決まったもの）
+/// 必須チュートリアル：メニューでの段階とチュートリアルのデータ
+/// A menu step shows its views (MenuTutorialScriptable) in the tutorial's main menu; each screen
+/// leaves only the button its view points at (NextTutorialView). The buttons of the screens that
+/// have no tutorial of their own (the footer, the quest map and detail, the quest start) are pointed
+/// at here. The tutorial's data is the pre-created account's, read when a step needs it.
 /// </summary>
 public partial class TutorialSequence
 {
-	/// <summary> 強化のステップで使う魂の数（種類ごと） </summary>
-	private const int TutorialSoulCount = 10;
+	// パーティの人数
+	private const int PartyMemberMax = 3;
+
+	// 仮作成したアカウントのデータ
+	private static FFOAPI.Header _Header;
+	private static FFOAPI.Party[] _Parties;
+	private static FFOAPI.Unit[] _Units;
+	private static FFOAPI.SoulListReturn _Souls;
 
 	/// <summary>
-	/// 所持ユニット：最初のパーティのユニット
+	/// 所持ユニット
 	/// </summary>
 	public static FFOAPI.Unit[] GetUnitList()
 	{
-		return GetParty( false )[ 0 ].units;
+		return _Units;
 	}
 
 	/// <summary>
-	/// 所持している魂：どの魂も同じ数
+	/// 所持している魂
 	/// </summary>
 	public static FFOAPI.SoulListReturn GetSouls()
 	{
-		return new FFOAPI.SoulListReturn
+		return _Souls;
+	}
+
+	/// <summary>
+	/// 仮作成したアカウントでログインし、ヘッダー、パーティ、ユニット、魂を読む
+	/// </summary>
+	private static IEnumerator LoadCR()
+	{
+		_Parties = null;
+		yield return PrecreateCR();
+		FFOAPI.LoginReturn _login = null;
+		yield return HttpLitJsonRequest.Login( UserData.Tutorial.UUID, ( _r ) =>
 		{
-			souls = LocalMasterDataManager.GetSouls().Select( _s => new FFOAPI.Soul { soul_id = _s.id, count = TutorialSoulCount } ).ToArray(),
-		};
+			_login = _r;
+		} );
+		if( _login == null )
+		{
+			yield break;
+		}
+		UserData.UnitCapacityCount = _login.capacities.unit;
+		_Header = _login.header;
+		yield return HttpLitJsonRequest.UnitList( ( _r ) =>
+		{
+			_Units = _r.units;
+		} );
+		yield return HttpLitJsonRequest.SoulList( ( _r ) =>
+		{
+			_Souls = _r;
+		} );
+		yield return HttpLitJsonRequest.PartyList( ( _r ) =>
+		{
+			_Parties = _r.parties;
+		} );
+	}
+
+	/// <summary>
+	/// メニューでの段階：チュートリアルのメニューで見せ終えたら次へ
+	/// </summary>
+	private static IEnumerator MenuStepCR( MustTutorialStates _state )
+	{
+		yield return LoadCR();
+		if( _Parties == null )
+		{
+			yield break;
+		}
+
+		bool _isEnd = false;
+		NORVIRIX.CoroutineManager.StartCR( GuideCR( () => _isEnd ) );
+		yield return MainMenu.AccessTutorial( _state );
+		_isEnd = true;
+
+		// 部隊編成の結果を保存
+		if( _state == MustTutorialStates.ModifyParty )
+		{
+			yield return HttpLitJsonRequest.PartyMemberReplaseALL( MainMenu.Partys.Select( ( _p ) => _p.units.Select( ( _u ) => _u.user_unit_id ).ToArray() ).ToArray(), ( _r ) => {} );
+		}
+		AdvanceNext( _state );
+	}
+
+	/// <summary>
+	/// 画面がチュートリアルを持たないボタンを指す：見せている段階が変わるたび
+	/// </summary>
+	private static IEnumerator GuideCR( Func<bool> _isEnd )
+	{
+		MenuTutorialScriptable.ViewInfo _pointed = null;
+		while( !_isEnd() )
+		{
+			MenuTutorialScriptable.ViewInfo _view = OutgameTutorialManager.GetView();
+			if( _view != null && _view != _pointed && MainMenu.IsInitEnd() )
+			{
+				CommonButton _button = GetGuideButton( _view.Action );
+				if( _button != null )
+				{
+					_pointed = _view;
+					OutgameTutorialManager.SetOnlyButton( _button, () =>
+					{
+						OutgameTutorialManager.NextView();
+					} );
+				}
+			}
+			yield return null;
+		}
+	}
+
+	/// <summary>
+	/// その段階が指すボタン（まだ無ければ null）
+	/// </summary>
+	private static CommonButton GetGuideButton( string _action )
+	{
+		switch( _action )
+		{
+		case "FOOTER_QUEST":
+			return MainMenuCommonManager.GetFooter.QuestButton;
+		case "FOOTER_UNIT":
+			return MainMenuCommonManager.GetFooter.UnitButton;
+		case "FOOTER_GACHA":
+			return MainMenuCommonManager.GetFooter.GachaButton;
+		case "QUEST_POINT":
+			MenuQuestMapPoint _point = UnityEngine.Object.FindObjectsOfType<MenuQuestMapPoint>().FirstOrDefault( ( _p ) => _p.Normal != null && _p.Normal.id == Quest2Id );
+			return _point != null ? _point.PointButton : null;
+		case "QUEST_SINGLE":
+			QuestDetail _detail = UnityEngine.Object.FindObjectOfType<QuestDetail>();
+			return _detail != null ? _detail.SingleButton : null;
+		case "QUEST_START":
+			QuestReadyManager _ready = UnityEngine.Object.FindObjectOfType<QuestReadyManager>();
+			return _ready != null ? _ready.GotoQuestButton : null;
+		}
+		return null;
 	}
 }

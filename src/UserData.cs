@@ -107,6 +107,10 @@ public partial class UserData
 		// 必須チュートリアルの今の段階
 		public TutorialSequence.MustTutorialStates MustState = TutorialSequence.MustTutorialStates.NotStarted;
 
+		// 仮作成したアカウント（名前入力で作成するまで）
+		public string UUID = string.Empty;
+		public string HashedId = string.Empty;
+
 		public TutorialSequence.MustTutorialStates GetCurrentTutorialSequence()
 		{
 			return MustState;

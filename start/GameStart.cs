@@ -28,6 +28,9 @@ public static partial class GameStart
 
 		// Player side (battle1): the physics layers that never touch (the collision matrix)
 		PhysicsLayers.Register();
+
+		// Tutorial (tutorial part): the result scene's tutorial guide (the first quests' results)
+		EngineLoop.RegisterChildren(typeof(ResultMenu), typeof(OutgameTutorialManager));
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).
@@ -48,7 +51,11 @@ public static partial class GameStart
 		EngineLoop.RunUntilIdle();
 	}
 
-	/// <summary>Taps a button: calls the public handler Type.Method on the active component of that type.</summary>
+	/// <summary>
+	/// Taps a button: calls the public handler Type.Method on the active component of that type.
+	/// While a tutorial leaves only one button (CommonButton.OnlyButton), a tap reaches only that
+	/// button: the handler is one on it or above it, and the button is pressed after it.
+	/// </summary>
 	public static string Tap(string target, string argument)
 	{
 		int dot = target.LastIndexOf('.');
@@ -57,12 +64,14 @@ public static partial class GameStart
 			return "tap: give Type.Method";
 		}
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-		Component component = UnityEngine.Object.FindObjectsOfType(typeof(Component))
-			.Cast<Component>()
-			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
+		CommonButton only = CommonButton.OnlyButton;
+		IEnumerable<Component> candidates = only == null
+			? UnityEngine.Object.FindObjectsOfType(typeof(Component)).Cast<Component>()
+			: only.GetComponentsInParent<Component>();
+		Component component = candidates.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
 		{
-			return "tap: no active " + typeName;
+			return only == null ? "tap: no active " + typeName : "tap: only " + only.name + " can be tapped";
 		}
 		MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1))
@@ -76,6 +85,10 @@ public static partial class GameStart
 		if (result is System.Collections.IEnumerator routine && component is MonoBehaviour mb)
 		{
 			mb.StartCoroutine(routine);
+		}
+		if (only != null && CommonButton.OnlyButton == only)
+		{
+			only.Button.onClick.Invoke();
 		}
 		return null;
 	}
