@@ -12,14 +12,16 @@ using UnityEngine;
 /// </summary>
 public partial class TutorialSequence
 {
-	// パーティの人数
+	// パーティの数と人数
+	private const int PartyCount = 5;
 	private const int PartyMemberMax = 3;
 
-	// 仮作成したアカウントのデータ
-	private static FFOAPI.Header _Header;
-	private static FFOAPI.Party[] _Parties;
-	private static FFOAPI.Unit[] _Units;
-	private static FFOAPI.SoulListReturn _Souls;
+	// 仮作成したアカウントのデータ（読むまでは空）
+	private static FFOAPI.Header _Header = new FFOAPI.Header { title = string.Empty, name = string.Empty, rank = 1, inside_mission_counts = new FFOAPI.Header.InsideMissionCounts() };
+	private static FFOAPI.Party[] _Parties = Enumerable.Range( 0, PartyCount ).Select( ( _i ) => new FFOAPI.Party { units = new FFOAPI.Unit[ 0 ] } ).ToArray();
+	private static FFOAPI.Unit[] _Units = new FFOAPI.Unit[ 0 ];
+	private static FFOAPI.SoulListReturn _Souls = new FFOAPI.SoulListReturn { souls = new FFOAPI.Soul[ 0 ] };
+	private static bool _IsLoaded;
 
 	/// <summary>
 	/// 所持ユニット
@@ -42,7 +44,7 @@ public partial class TutorialSequence
 	/// </summary>
 	private static IEnumerator LoadCR()
 	{
-		_Parties = null;
+		_IsLoaded = false;
 		yield return PrecreateCR();
 		FFOAPI.LoginReturn _login = null;
 		yield return HttpLitJsonRequest.Login( UserData.Tutorial.UUID, ( _r ) =>
@@ -66,6 +68,7 @@ public partial class TutorialSequence
 		yield return HttpLitJsonRequest.PartyList( ( _r ) =>
 		{
 			_Parties = _r.parties;
+			_IsLoaded = true;
 		} );
 	}
 
@@ -74,15 +77,29 @@ public partial class TutorialSequence
 	/// </summary>
 	private static IEnumerator MenuStepCR( MustTutorialStates _state )
 	{
+		// 再開でメニューを開き直すなら、その画面へ行く段階から
+		if( !MainMenu.IsInitEnd() && ( _state == MustTutorialStates.ModifyEquipWeapon || _state == MustTutorialStates.GuestUnitSelect ) )
+		{
+			AdvanceMustTutorial( _state - 1 );
+			yield break;
+		}
+
 		yield return LoadCR();
-		if( _Parties == null )
+		if( !_IsLoaded )
 		{
 			yield break;
 		}
 
 		bool _isEnd = false;
 		NORVIRIX.CoroutineManager.StartCR( GuideCR( () => _isEnd ) );
-		yield return MainMenu.AccessTutorial( _state );
+		// 画面が出ている（前の段階の続き）なら、最初の段階はその画面に渡す（出るときは画面が渡す）
+		bool _isShown = MainMenu.IsInitEnd();
+		Coroutine _access = MainMenu.AccessTutorial( _state );
+		if( _isShown )
+		{
+			MainMenu.UseScene.NextTutorialView( OutgameTutorialManager.GetView() );
+		}
+		yield return _access;
 		_isEnd = true;
 
 		// 部隊編成の結果を保存
@@ -108,6 +125,7 @@ public partial class TutorialSequence
 				if( _button != null )
 				{
 					_pointed = _view;
+					OutgameTutorialManager.Show();
 					OutgameTutorialManager.SetOnlyButton( _button, () =>
 					{
 						OutgameTutorialManager.NextView();
@@ -126,13 +144,14 @@ public partial class TutorialSequence
 		switch( _action )
 		{
 		case "FOOTER_QUEST":
+		case "SCENE_QUEST_SELECT":
 			return MainMenuCommonManager.GetFooter.QuestButton;
 		case "FOOTER_UNIT":
 			return MainMenuCommonManager.GetFooter.UnitButton;
 		case "FOOTER_GACHA":
 			return MainMenuCommonManager.GetFooter.GachaButton;
 		case "QUEST_POINT":
-			MenuQuestMapPoint _point = UnityEngine.Object.FindObjectsOfType<MenuQuestMapPoint>().FirstOrDefault( ( _p ) => _p.Normal != null && _p.Normal.id == Quest2Id );
+			MenuQuestMapPoint _point = UnityEngine.Object.FindObjectsOfType<MenuQuestMapPoint>().FirstOrDefault( ( _p ) => _p.Normal != null && _p.Normal.id == QuestId );
 			return _point != null ? _point.PointButton : null;
 		case "QUEST_SINGLE":
 			QuestDetail _detail = UnityEngine.Object.FindObjectOfType<QuestDetail>();

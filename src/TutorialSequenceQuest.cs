@@ -5,14 +5,14 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// 必須チュートリアル：クエスト（ドラマ A、クエスト、クリアでドラマ B、結果）
-/// The tutorial's quests are quests of the master data, started and ended at the server as any solo
-/// quest is, with the tutorial's party (and, the second time, the guest chosen in its lesson).
+/// The tutorial's quest is the first quest of the master data (the one a new player's rank opens),
+/// played twice: first with the starting party, then with the party lesson's party and the guest
+/// chosen in its lesson. It is started and ended at the server as any solo quest is.
 /// </summary>
 public partial class TutorialSequence
 {
 	// チュートリアルのクエスト
-	public const int Quest1Id = 101;
-	public const int Quest2Id = 102;
+	public const int QuestId = 101;
 
 	// ドラマ
 	private const string Drama1A = "Drama_tutorial_1A";
@@ -41,18 +41,16 @@ public partial class TutorialSequence
 	private static IEnumerator QuestStartCR( MustTutorialStates _state )
 	{
 		yield return LoadCR();
-		if( _Parties == null )
+		if( !_IsLoaded )
 		{
 			yield break;
 		}
 
-		bool _isFirst = _state == MustTutorialStates.Ingame1Start;
-		int _questId = _isFirst ? Quest1Id : Quest2Id;
-		Rental _partner = _isFirst ? null : MainMenu.PartnerData;
+		Rental _partner = _state == MustTutorialStates.Ingame1Start ? null : MainMenu.PartnerData;
 
 		LoadingAnimetion.Start( string.Empty, false );
 		QuestCreateReturn _create = null;
-		yield return HttpLitJsonRequest.QuestCreate( _questId, "solo", ( _r ) =>
+		yield return HttpLitJsonRequest.QuestCreate( QuestId, "solo", ( _r ) =>
 		{
 			_create = _r;
 		} );
@@ -70,9 +68,9 @@ public partial class TutorialSequence
 			yield break;
 		}
 
-		var _quest = LocalMasterDataManager.GetQuest( _questId );
-		UserData.QuestData.QuestId = _questId;
-		UserData.QuestData.ResultQuestId = _questId;
+		var _quest = LocalMasterDataManager.GetQuest( QuestId );
+		UserData.QuestData.QuestId = QuestId;
+		UserData.QuestData.ResultQuestId = QuestId;
 		UserData.SaveQuestData();
 		InGameQuestIntro.SetWorldNameAndQuestName( _quest.area_name, _quest.name );
 

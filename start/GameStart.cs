@@ -28,9 +28,6 @@ public static partial class GameStart
 
 		// Player side (battle1): the physics layers that never touch (the collision matrix)
 		PhysicsLayers.Register();
-
-		// Tutorial (tutorial part): the result scene's tutorial guide (the first quests' results)
-		EngineLoop.RegisterChildren(typeof(ResultMenu), typeof(OutgameTutorialManager));
 	}
 
 	// The app's scenes: the first scene, the title, the main menu (GameStartApp.cs).

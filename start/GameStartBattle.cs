@@ -18,7 +18,7 @@ public static partial class GameStart
 		}
 		EngineLoop.RegisterScene("Map_Plain", typeof(SceneSettings));
 		EngineLoop.RegisterScene("Map_Cave", typeof(SceneSettings));
-		EngineLoop.RegisterScene(ActorManager.ResultSceneName, typeof(ResultMenu));
+		EngineLoop.RegisterScene(ActorManager.ResultSceneName, typeof(ResultMenu), typeof(OutgameTutorialManager));
 		EngineLoop.RegisterPrefab("PlayerController", typeof(PhotonView), typeof(PlayerController));
 		EngineLoop.RegisterPrefab("PrecognitionProjector", typeof(PrecognitionProjector));
 		EngineLoop.RegisterPrefab("Enemy_Goblin", EnemyPrefab(0.6f, 0), EnemyComponents);

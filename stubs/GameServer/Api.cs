@@ -199,7 +199,7 @@ namespace GameServerStandIn
 		/// <summary>Partners to take along: friends first, then other players.</summary>
 		Rental[] Rentals()
 		{
-			return state.Users.Where(u => u != user && u.Leader != null)
+			return state.Users.Where(u => u != user && u.Leader != null && !u.precreated)
 				.OrderByDescending(u => user.Friends.Contains(u.uid))
 				.Take(RentalCount)
 				.Select(u => new Rental { uid = u.uid, name = u.name, rank = u.rank, unit = u.Leader, friend = user.Friends.Contains(u.uid) })

@@ -1,9 +1,9 @@
 // Stand-in for the game's server: the account a new player's tutorial makes. The tutorial first
 // pre-creates the account of the device's UUID (it logs in with it to play the tutorial's quests and
 // lessons), saves each step it reaches, and names the account at its name entry, which makes it a
-// player's account. A pre-created account starts as a login's new account does, with only its first
-// unit in the party (the tutorial's party lesson adds the next one), and with the souls and mana of
-// the tutorial's power-up lesson.
+// player's account (until then it is no one's partner). A pre-created account starts as a login's
+// new account does, with only its first unit in the party (the tutorial's party lesson adds the next
+// one), and with the souls and mana of the tutorial's power-up lesson.
 using System.Linq;
 using FFOAPI;
 
@@ -27,6 +27,7 @@ namespace GameServerStandIn
 			if (account == null)
 			{
 				account = NewAccount(uuid);
+				account.precreated = true;
 				var api = new Api(state, account, args);
 				account.Parties[0] = new[] { account.Parties[0][0], 0, 0 };
 				account.mana = TutorialMana;
@@ -55,7 +56,7 @@ namespace GameServerStandIn
 		public CreateReturn UserCreate()
 		{
 			UserState account = ByHashedId();
-			if (account.is_created)
+			if (!account.precreated)
 			{
 				throw ApiError.Refused("the account is already made");
 			}
@@ -65,7 +66,7 @@ namespace GameServerStandIn
 				return new CreateReturn { success_flg = false, name_change_error = "名前は1～8文字で入力してください。" };
 			}
 			account.name = name;
-			account.is_created = true;
+			account.precreated = false;
 			return new CreateReturn { success_flg = true };
 		}
 

@@ -45,9 +45,9 @@ namespace GameServerStandIn
 		public int paid_gem;
 		public string user_code;
 		public string room_id;
-		/// <summary>The tutorial step last saved (TutorialSequence.MustTutorialStates); named at its end (is_created).</summary>
+		/// <summary>The tutorial step last saved (TutorialSequence.MustTutorialStates); pre-created until named at its end.</summary>
 		public int tutorial;
-		public bool is_created;
+		public bool precreated;
 
 		public readonly List<Unit> Units = new List<Unit>();
 		public readonly List<Weapon> Weapons = new List<Weapon>();
