@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// 必須チュートリアルの進行
 /// A player without an account on this device starts here. The step reached is saved in
-/// UserData.Tutorial, so a closed app resumes there; AdvanceMustTutorial saves a step and starts it.
-/// Until the account is made (NameEntry) the menu shows the tutorial's own data (GetHeader, GetParty).
+/// UserData.Tutorial (and at the server), so a closed app resumes there; AdvanceMustTutorial saves a
+/// step and starts it. The tutorial plays on an account it pre-creates, which becomes the device's
+/// account at the name entry; until then the menu shows its data (GetHeader, GetParty, ...).
 /// </summary>
 public partial class TutorialSequence
 {
