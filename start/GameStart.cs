@@ -22,6 +22,7 @@ public static partial class GameStart
 		RegisterAppScenes();
 		RegisterMenuScenes();
 		RegisterBattleScenes();
+		RegisterQuestScenes();
 
 		// Drama (drama part): the drama DramaSystem plays in and the prefabs its DramaCtrl links
 		DramaLayout.Register();
@@ -39,6 +40,9 @@ public static partial class GameStart
 	// The battle's scenes: the quests, their maps, the result, the enemies (GameStartBattle.cs).
 	static partial void RegisterBattleScenes();
 
+	// The quest screens' prefabs (GameStartQuest.cs).
+	static partial void RegisterQuestScenes();
+
 	/// <summary>Starts the program from nothing: the scene table, the first scene, its first frames.</summary>
 	public static void Boot()
 	{
@@ -49,9 +53,10 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// Taps a button: calls the public handler Type.Method on the active component of that type.
-	/// While a tutorial leaves only one button (CommonButton.OnlyButton), a tap reaches only that
-	/// button: the handler is one on it or above it, and the button is pressed after it.
+	/// Taps a button: calls the public handler Type.Method on the active component of that type, or
+	/// on the one of the object at a path (path/Type.Method, the path as screen prints it). While a
+	/// tutorial leaves only one button (CommonButton.OnlyButton), a tap reaches only that button: the
+	/// handler is one on it or above it, and the button is pressed after it.
 	/// </summary>
 	public static string Tap(string target, string argument)
 	{
@@ -61,11 +66,16 @@ public static partial class GameStart
 			return "tap: give Type.Method";
 		}
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+		int slash = typeName.LastIndexOf('/');
+		GameObject owner = slash < 0 ? null : GameObject.Find(typeName.Substring(0, slash));
+		typeName = typeName.Substring(slash + 1);
 		CommonButton only = CommonButton.OnlyButton;
-		IEnumerable<Component> candidates = only == null
-			? UnityEngine.Object.FindObjectsOfType(typeof(Component)).Cast<Component>()
-			: only.GetComponentsInParent<Component>();
-		Component component = candidates.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
+		IEnumerable<Component> candidates = slash >= 0 ? (owner != null ? owner.GetComponents<Component>() : new Component[0])
+			: only != null ? only.GetComponentsInParent<Component>()
+			: UnityEngine.Object.FindObjectsOfType(typeof(Component)).Cast<Component>();
+		Component component = candidates
+			.Where(c => only == null || only.transform == c.transform || only.transform.IsChildOf(c.transform))
+			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
 		{
 			return only == null ? "tap: no active " + typeName : "tap: only " + only.name + " can be tapped";
@@ -99,6 +109,13 @@ public static partial class GameStart
 		if (type.IsEnum)
 		{
 			return Enum.Parse(type, text, true);
+		}
+		if (type == typeof(GameObject))
+		{
+			// A button that passes an object: the object by its name or path (as screen prints it).
+			return GameObject.Find(text);
+			// A button that hands its own object to the handler: the object by its path (see Find).
+			return Find(text);
 		}
 		if (type == typeof(bool))
 		{

@@ -19,6 +19,9 @@ namespace UnityEngine
 		static int depth;
 		static List<GameObject> created;
 
+		static Component noneOf;
+		static HashSet<string> noneFields;
+
 		internal static void Wire(Component c)
 		{
 			if (c.GetType().Assembly == typeof(Object).Assembly || depth >= MaxDepth)
@@ -57,10 +60,12 @@ namespace UnityEngine
 		// Set while a data-described prefab is wired: its plain objects that data gave are wired too.
 		static bool described;
 
-		/// <summary>Wires a component of a prefab that data describes (PrefabData).</summary>
-		internal static void WireDescribed(Component c)
+		/// <summary>Wires a component of a prefab that data describes (PrefabData); its named fields are None (they stay empty).</summary>
+		internal static void WireDescribed(Component c, IEnumerable<string> none)
 		{
 			described = true;
+			noneOf = c;
+			noneFields = new HashSet<string>(none);
 			try
 			{
 				Wire(c);
@@ -68,6 +73,8 @@ namespace UnityEngine
 			finally
 			{
 				described = false;
+				noneOf = null;
+				noneFields = null;
 			}
 		}
 
@@ -85,7 +92,7 @@ namespace UnityEngine
 				{
 					Fill(given, parent);
 				}
-				if (f.DeclaringType.Assembly == typeof(Object).Assembly || given != null)
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || given != null || (target == noneOf && noneFields.Contains(f.Name)))
 				{
 					continue;
 				}
