@@ -112,14 +112,18 @@ public static partial class GameStart
 		}
 		if (type == typeof(GameObject))
 		{
-			// A button that passes an object: the object by its name or path (as screen prints it).
-			return GameObject.Find(text);
-			// A button that hands its own object to the handler: the object by its path (see Find).
-			return Find(text);
+			// A button that passes an object: the object by its path as screen prints it (see Find;
+			// name[n] is the n-th of that name), or by its name.
+			return Find(text) ?? GameObject.Find(text);
 		}
 		if (type == typeof(bool))
 		{
 			return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
+		}
+		object sceneObject;
+		if (SceneObjectArgument(text, type, out sceneObject))
+		{
+			return sceneObject;
 		}
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}

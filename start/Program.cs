@@ -1,9 +1,12 @@
 // The program's entry: boots the game, then reads one command a line from standard input for what a
-// person would do on the screen, and runs frames until the game waits again:
+// person would do on the screen, and runs frames until the game waits again (in a battle, which never
+// rests, about two seconds):
 //   tap Type.Method [argument]   call that public handler on the active component of that type
 //   key KeyCode                  press a key (key Escape)
 //   drag FROM TO                 hold the object at path FROM (as screen prints it; name[n] = n-th of
 //                                that name) until its long press, move the finger to TO and lift it
+//   touch X Y                    a quick tap of a finger at that screen point (the in-game pad)
+//   swipe X Y X2 Y2 [N [H]]      a finger put down at a screen point, moved over N frames (10), held H (1), lifted
 //   wait N                       run N frames
 //   screen                       print the text of every active Text / InputField by object path
 //   quit                         end
@@ -30,7 +33,7 @@ public static class Program
 			{
 				case "tap":
 					error = parts.Length < 2 ? "tap: give Type.Method" : GameStart.Tap(parts[1], parts.Length > 2 ? parts[2] : null);
-					EngineLoop.RunUntilIdle();
+					GameStart.Settle();
 					break;
 				case "drag":
 					string[] ends = parts.Length > 2 ? new[] { parts[1], parts[2] } : null;
@@ -45,7 +48,24 @@ public static class Program
 						break;
 					}
 					Input.PressKey(key);
-					EngineLoop.RunUntilIdle();
+					GameStart.Settle();
+					break;
+				case "touch":
+				case "swipe":
+					float[] at = parts.Length > 1 ? Array.ConvertAll(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..], s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)) : new float[0];
+					if (parts[0] == "touch" && at.Length == 2)
+					{
+						GameStart.Touch(new Vector2(at[0], at[1]));
+					}
+					else if (parts[0] == "swipe" && at.Length >= 4)
+					{
+						GameStart.Swipe(new Vector2(at[0], at[1]), new Vector2(at[2], at[3]), at.Length > 4 ? (int)at[4] : 10, at.Length > 5 ? (int)at[5] : 1);
+					}
+					else
+					{
+						error = parts[0] + ": give x y" + (parts[0] == "swipe" ? " x2 y2 [frames [held frames]]" : "");
+						break;
+					}
 					break;
 				case "wait":
 					int frames;
