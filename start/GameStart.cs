@@ -56,6 +56,9 @@ public static partial class GameStart
 	/// Taps a button: calls the public handler Type.Method on the active component of that type, or
 	/// on the one of the object at a path (path/Type.Method, the path as screen prints it; name[n] is the
 	/// n-th active child of that name).
+	/// on the one of the object at a path (path/Type.Method, the path as screen prints it). While a
+	/// tutorial leaves only one button (CommonButton.OnlyButton), a tap reaches only that button: the
+	/// handler is one on it or above it, and the button is pressed after it.
 	/// </summary>
 	public static string Tap(string target, string argument)
 	{
@@ -68,12 +71,16 @@ public static partial class GameStart
 		int slash = typeName.LastIndexOf('/');
 		GameObject owner = slash < 0 ? null : Find(typeName.Substring(0, slash));
 		typeName = typeName.Substring(slash + 1);
-		Component component = (slash < 0 ? UnityEngine.Object.FindObjectsOfType(typeof(Component)) : owner != null ? owner.GetComponents<Component>() : new Component[0])
-			.Cast<Component>()
+		CommonButton only = CommonButton.OnlyButton;
+		IEnumerable<Component> candidates = slash >= 0 ? (owner != null ? owner.GetComponents<Component>() : new Component[0])
+			: only != null ? only.GetComponentsInParent<Component>()
+			: UnityEngine.Object.FindObjectsOfType(typeof(Component)).Cast<Component>();
+		Component component = candidates
+			.Where(c => only == null || only.transform == c.transform || only.transform.IsChildOf(c.transform))
 			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
 		{
-			return "tap: no active " + typeName;
+			return only == null ? "tap: no active " + typeName : "tap: only " + only.name + " can be tapped";
 		}
 		MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1))
@@ -87,6 +94,10 @@ public static partial class GameStart
 		if (result is System.Collections.IEnumerator routine && component is MonoBehaviour mb)
 		{
 			mb.StartCoroutine(routine);
+		}
+		if (only != null && CommonButton.OnlyButton == only)
+		{
+			only.Button.onClick.Invoke();
 		}
 		return null;
 	}

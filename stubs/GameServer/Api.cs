@@ -203,7 +203,7 @@ namespace GameServerStandIn
 		/// </summary>
 		Rental[] Rentals()
 		{
-			var rentals = state.Users.Where(u => u != user && u.Leader != null)
+			var rentals = state.Users.Where(u => u != user && u.Leader != null && !u.precreated)
 				.OrderByDescending(u => user.Friends.Contains(u.uid))
 				.Take(RentalCount)
 				.Select(u => new Rental { uid = u.uid, name = u.name, rank = u.rank, unit = u.Leader, friend = user.Friends.Contains(u.uid) })
