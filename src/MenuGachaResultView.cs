@@ -645,6 +645,7 @@ public class MenuGachaResultView : MainSubMenuBase {
 		// here.
 		UnitList = new List<UnitData>();
 		var unitList = MainMenu.UnitList;
+		IsSingle = unitList.Count == 1;
 		// Highest rarity first: a 5, a 3 and a 4 are shown in the order 5, 4, 3. This also sorts
 		// MainMenu.UnitList itself.
 		unitList.Sort((a, b) =>

@@ -55,8 +55,7 @@ public static partial class GameStart
 	/// <summary>
 	/// Taps a button: calls the public handler Type.Method on the active component of that type, or
 	/// on the one of the object at a path (path/Type.Method, the path as screen prints it; name[n] is the
-	/// n-th active child of that name).
-	/// on the one of the object at a path (path/Type.Method, the path as screen prints it). While a
+	/// n-th active child of that name). While a
 	/// tutorial leaves only one button (CommonButton.OnlyButton), a tap reaches only that button: the
 	/// handler is one on it or above it, and the button is pressed after it.
 	/// </summary>

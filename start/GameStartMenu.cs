@@ -6,8 +6,6 @@ using UnityEngine;
 
 public static partial class GameStart
 {
-	static readonly System.Reflection.FieldInfo UnitIconButton = typeof(CommonMenuBase).GetField("Button", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
 	static partial void RegisterMenuScenes()
 	{
 		// menucore: the main menu's screens and icons
@@ -35,9 +33,6 @@ public static partial class GameStart
 		EngineLoop.RegisterPrefab("GachaResultView", typeof(MenuGachaResultView));
 		EngineLoop.RegisterPrefab("ProfilePopup", typeof(MenuProfilePopup));
 
-		// The unit icon is its own button, with its long press on it (the party edit's tutorial drags it).
-		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuUnitIcon", go => UnitIconButton.SetValue(go.GetComponent<CommonMenuUnit>(), go.GetComponent<CommonButton>()),
-			typeof(UnityEngine.UI.Button), typeof(CommonButton), typeof(CommonMenuUnit), typeof(OnTouchLongPress));
 		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuWeaponIcon", typeof(CommonMenuWeapon));
 		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuArmorIcon", typeof(CommonMenuArmor));
 		EngineLoop.RegisterPrefab("MenuIconManager.CommonMenuAccessoryIcon", typeof(CommonMenuAccessory));

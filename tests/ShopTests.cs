@@ -244,8 +244,9 @@ public class ShopTests : GameTest
 		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
 		Tap("MenuGachaDetailView.OnTapGachaFree");
 		Assert.Equal(units + 1, user.Units.Count);
+		// One unit drawn is shown alone, with no list of icons.
 		Tap("MenuGachaResultView.OnTapSkip");
-		Run(Active<MenuGachaResultView>().GetComponentInChildren<CommonMenuUnit>().OnTapIcon);
+		Assert.Null(Active<MenuGachaResultView>().GetComponentInChildren<CommonMenuUnit>());
 		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
 
 		Tap("MainMenuFooter.OnTapGacha");

@@ -500,6 +500,14 @@ namespace UnityEngine
 				return;
 			}
 			destroying = true;
+			if (trans.parent == null || !trans.parent.gameObject.destroying)
+			{
+				// As the engine does, the whole hierarchy is disabled before any of it is destroyed.
+				foreach (Transform t in trans.GetComponentsInChildren<Transform>(true))
+				{
+					t.gameObject.Deactivated();
+				}
+			}
 			foreach (Transform child in trans.children.ToList())
 			{
 				child.gameObject.DestroyNow();
