@@ -9,14 +9,6 @@ public class AdditionalEffectDB : ScriptableObject {
 	public List<Data> dataList = new List<Data>();
 
 	[System.Serializable]
-	public class Data {
-		public int AdditionalId;
-		public string AdditionalLabel;
-		public string HitEffect;
-		public Vector3 HitEffectOffset;
-		public string HitSound;
-		public string AdditionalEffect;
-		public Vector3 AdditionalEffectOffset;
-		public string AdditionalSound;
+	public class Data : CustomDataFormat.AdditionalEffectDB {
 	}
 }

@@ -9,8 +9,6 @@ public class AudioAssetBundleMaster : ScriptableObject {
 	public List<Data> dataList = new List<Data>();
 
 	[System.Serializable]
-	public class Data {
-		public string DataName;
-		public int GroupID;
+	public class Data : CustomDataFormat.AudioAssetBundleMaster {
 	}
 }

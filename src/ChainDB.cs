@@ -9,8 +9,6 @@ public class ChainDB : ScriptableObject {
 	public List<Data> dataList = new List<Data>();
 
 	[System.Serializable]
-	public class Data {
-		public int Combo;
-		public float Gain;
+	public class Data : CustomDataFormat.ChainDB {
 	}
 }

@@ -9,14 +9,6 @@ public class EnemyBulletMaster : ScriptableObject {
 	public List<Data> dataList = new List<Data>();
 
 	[System.Serializable]
-	public class Data {
-		public AttackController.BulletType BulletType;
-		public Vector3 LocalPos;
-		public float AttackDelay;
-		public float SkillDirection;
-		public float VHSpeedRate;
-		public float gravity;
-		public float Following;
-		public float Randomizer;
+	public class Data : CustomDataFormat.EnemyBulletMaster {
 	}
 }

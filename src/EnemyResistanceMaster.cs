@@ -9,17 +9,6 @@ public class EnemyResistanceMaster : ScriptableObject {
 	public List<Data> dataList = new List<Data>();
 
 	[System.Serializable]
-	public class Data {
-		public float ResistSlow;
-		public float ResistStop;
-		public float ResistSwoon;
-		public float ResistPoison;
-		public float ResistCantAttack;
-		public float ResistCantDeffence;
-		public float ResistCantPtChange;
-		public float ResistMajicDeath;
-		public float ResistBlind;
-		public float ResistParametersDown;
-		public float MinimamDamageMagni;
+	public class Data : CustomDataFormat.EnemyResistanceMaster {
 	}
 }
