@@ -321,4 +321,47 @@ public class MainMenuTests : ServerTest
 		Assert.DoesNotContain(spare, Player.Units);
 		Assert.Contains("UnitSubMenu/EventAbility/D2/SkillName: ファイア", GameStart.Screen());
 	}
+
+	[Fact]
+	public void AbilityScreenShowsTheLeadersActionAndSupportAbilitiesAndTheTappedOnesDetail()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapAsterisk");
+		const string icon = "MainMenu/_MenuParent/UnitAbilityTop(Clone)/AbilityIconView/AbilityParent/MenuIconManager.CommonMenuAbilityIcon(Clone)";
+		const string detail = "UnitAbilityTop(Clone)/AbilityDetail/Detail/";
+
+		// The action ability: its MP cost and recast; the support ability: its text only.
+		Tap(icon + "[0]/CommonMenuAbility.OnTapIcon");
+		string screen = GameStart.Screen();
+		Assert.Contains(detail + "Name: スラッシュ", screen);
+		Assert.Contains(detail + "ActiveInfo/CostMP: 10", screen);
+		Tap(icon + "[1]/CommonMenuAbility.OnTapIcon");
+		screen = GameStart.Screen();
+		Assert.Contains(detail + "Name: HPアップ", screen);
+		Assert.Contains(detail + "Explanation: 最大HPが5%上がる。", screen);
+		Assert.DoesNotContain(detail + "ActiveInfo", screen);
+	}
+
+	[Fact]
+	public void SoulPopupShowsTheAccountsSoulsByColourAndLevel()
+	{
+		LoginToHome();
+		Player.Souls[1] = 7;
+		Player.Souls[4] = 3;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuHeader.OnTapItem");
+
+		// Each colour lists its souls by level (red 1, 3; blue 2, 4), with the count the server has.
+		const string list = "MenuPopupManager/SoulPopup/Dialog/Scroll/";
+		string[] souls = GameStart.Screen().Split('\n').Where(l => l.StartsWith(list)).Select(l => l.Substring(list.Length)).ToArray();
+		Assert.Equal(new[] { "Red/MenuIconManager.CommonSoulIcon(Clone)/MustNum: 7", "Red/MenuIconManager.CommonSoulIcon(Clone)/MustNum: 0",
+			"Blue/MenuIconManager.CommonSoulIcon(Clone)/MustNum: 0", "Blue/MenuIconManager.CommonSoulIcon(Clone)/MustNum: 3" }, souls);
+
+		Tap("MenuSoulPopup.OnTapGenericDialogCloseButton");
+		Assert.DoesNotContain(list, GameStart.Screen());
+	}
 }
