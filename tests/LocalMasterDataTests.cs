@@ -56,7 +56,7 @@ public class LocalMasterDataTests : GameTest
 				Assert.NotNull(LocalMasterDataManager.GetMap(int.Parse(mapId)));
 			}
 		}
-		Assert.Equal(2, LocalMasterDataManager.Areas.Items.Length);
+		Assert.Equal(3, LocalMasterDataManager.Areas.Items.Length);
 		Assert.Contains(LocalMasterDataManager.MasterQuests.Items, q => q.quest_bosses.Length > 0);
 		foreach (sugorokusItemSugoroku_square square in LocalMasterDataManager.GetSugorokus(1).sugoroku_squares.Where(s => s.square_kind == "FACILITY"))
 		{

@@ -151,7 +151,7 @@ public class ServerClientTests : GameTest
 		master.LoginBonuses.Add(new LoginBonuses { login_bonus_id = 1, reward = new LoginBonuses.LoginBonusReward { kind = "PARAMETER", item_id = 2, count = 500 } });
 		var reward = new InsideMissionListReturn.InsideMission.MissionReward { kind = "SOUL", item_id = 4, count = 2 };
 		master.Missions.Add(new MasterData.MissionRow { type = "normal", mission = new InsideMissionListReturn.InsideMission { mission_id = 9, mission_param = 1, reward = reward } });
-		master.Maps.Add(new MasterData.MapRow { id = 7, sec = 3600, quest_ids = new[] { 201 } });
+		master.Maps.Add(new MasterData.MapRow { id = 7, sec = 3600, quest_ids = new[] { 201 }, gil = 100 });
 		master.Sugorokus.AddRange(new[] { 5, 6 });
 		user.OpenAreas.Add(1);
 		user.gem = 200;
@@ -231,7 +231,7 @@ public class ServerClientTests : GameTest
 		Assert.Empty(user.Maps);
 		Assert.Equal(header.gem - Api.ContinueGem, Call<QuestContinueReturn>(cb => HttpLitJsonRequest.SendQuestContinueRequest(1, cb)).header.gem);
 		Assert.NotNull(Call<QuestStartReturn>(cb => HttpLitJsonRequest.QuestStart(QuestStartPhaseType.PhaseStart, created.room_key, 0, cb)));
-		user.Maps.Add(new MapQuest { user_map_id = 77, close_ts = ulong.MaxValue });
+		user.Maps.Add(new MapQuest { user_map_id = 77, id = 7, close_ts = ulong.MaxValue });
 		Assert.Empty(Call<MapSellReturn>(cb => HttpLitJsonRequest.QuestMapSell(new[] { 77 }, cb)).maps);
 		Assert.Equal(state.PhotonPort, Call<QuestPhotonReture>(cb => HttpLitJsonRequest.GetPhoton(cb)).photon.port);
 		Assert.Equal(friend.uid, Call<CoopRequestsReturn>(cb => HttpLitJsonRequest.GetQuestCoopRequest(cb)).requests.Single().uid);
@@ -253,7 +253,7 @@ public class ServerClientTests : GameTest
 		Assert.Equal(weapons[0].user_weapon_id, Call<UnitinfoReturn>(cb => HttpLitJsonRequest.UnitInfo(second.user_unit_id, cb)).unit.weapon.user_weapon_id);
 		EQPowerupWeaponReturn weaponUp = Call<EQPowerupWeaponReturn>(cb => HttpLitJsonRequest.WeaponPowerUP(weapons[0].user_weapon_id, new[] { weapons[1].user_weapon_id, weapons[2].user_weapon_id }, cb));
 		Assert.Equal(2 * Api.MaterialExp, weaponUp.equipments.Single().exp);
-		Assert.Equal(1500 + Api.MapSellGil - 2 * Api.PowerUpGil, weaponUp.header.gil);
+		Assert.Equal(1500 + 100 - 2 * Api.PowerUpGil, weaponUp.header.gil);
 		Assert.Equal(Api.MaterialExp, Call<EQPowerupArmorReturn>(cb => HttpLitJsonRequest.ArmorPowerUP(armors[0].user_armor_id, new[] { armors[1].user_armor_id }, cb)).exp);
 
 		// Gacha, items and sugoroku

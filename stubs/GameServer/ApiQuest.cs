@@ -111,14 +111,17 @@ namespace GameServerStandIn
 			return new MapSellReturn { header = Header(), gil = gil, maps = user.Maps.ToArray() };
 		}
 
+		/// <summary>Each map sells for its master price (a map the master lacks, for nothing).</summary>
 		int SellMaps(MapQuest[] maps)
 		{
+			int gil = 0;
 			foreach (MapQuest map in maps)
 			{
 				user.Maps.Remove(map);
+				gil += Master.Maps.Where(m => m.id == map.id).Sum(m => m.gil);
 			}
-			user.gil += maps.Length * MapSellGil;
-			return maps.Length * MapSellGil;
+			user.gil += gil;
+			return gil;
 		}
 
 		static readonly Dictionary<string, int> CoopTypes = new Dictionary<string, int> { { "solo", 1 }, { "open", 2 }, { "friend", 3 } };

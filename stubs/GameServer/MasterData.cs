@@ -54,6 +54,7 @@ namespace GameServerStandIn
 			public int id;
 			public int sec;
 			public int[] quest_ids;
+			public int gil;
 		}
 
 		public readonly List<AreaRow> Areas = new List<AreaRow>();
@@ -90,6 +91,7 @@ namespace GameServerStandIn
 				}
 			}
 			master.AddAreas();
+			master.AddMaps();
 			if (master.Local.SugorokusLM != null)
 			{
 				master.Sugorokus.AddRange(master.Local.SugorokusLM.Items.Select(s => s.sugoroku_id));
@@ -140,7 +142,7 @@ namespace GameServerStandIn
 			foreach (mapsMap map in Local.MapLM.Items)
 			{
 				int[] quests = Local.QuestsLM.Items.Where(q => (q.map_ids ?? new string[0]).Contains(map.id.ToString())).Select(q => q.id).ToArray();
-				Maps.Add(new MapRow { id = map.id, sec = MapSec, quest_ids = quests });
+				Maps.Add(new MapRow { id = map.id, sec = MapSec, quest_ids = quests, gil = map.gil });
 			}
 		}
 

@@ -1,8 +1,8 @@
 // Stand-in for the game's server: its own tables, which the local master files don't describe
-// (gachas, dice prices, missions, payment products, the operator's presents). Each is a list of
-// MasterData read from data/Server/<list name>.json (LitJson) when that file exists. A gacha that
-// names no units draws from every unit of the local master; the shop's supplements are the local
-// master's, at its price and rate.
+// (gachas, dice prices, missions, payment products, the operator's presents, the event areas). Each
+// is a list of MasterData read from data/Server/<list name>.json (LitJson) when that file exists. A
+// gacha that names no units draws from every unit of the local master; the shop's supplements are
+// the local master's, at its price and rate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,6 +33,8 @@ namespace GameServerStandIn
 
 		public readonly List<PaymentListReturn.PaymentProduct> Products = new List<PaymentListReturn.PaymentProduct>();
 		public readonly List<PresentRow> Presents = new List<PresentRow>();
+		/// <summary>The areas that are events (campaigns) rather than the world's.</summary>
+		public readonly List<int> EventAreas = new List<int>();
 
 		void LoadServerTables(string dataDir)
 		{
@@ -49,6 +51,10 @@ namespace GameServerStandIn
 				{
 					list.Add(row);
 				}
+			}
+			foreach (AreaRow area in Areas)
+			{
+				area.is_event = EventAreas.Contains(area.area_id);
 			}
 			int[] units = Local.UnitsLM != null ? Local.UnitsLM.Items.Select(u => u.id).ToArray() : new int[0];
 			foreach (GachaRow gacha in Gachas.Where(g => g.unit_ids == null))
