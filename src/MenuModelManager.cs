@@ -152,6 +152,8 @@ public static class MenuModelManager
 
 	private static IEnumerator LoadCR(Party[] _parties, Action _callBack)
 	{
+		// モデルの読み込みは次のフレームから（呼んだ画面は読み込み中の状態を一度通る）
+		yield return null;
 		// シーンが替わっていたら作り直す
 		if (Root == null)
 		{
