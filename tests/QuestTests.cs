@@ -1,6 +1,7 @@
 // The quest menus as a player taps them: a quest chosen on the quest map, its partner and party,
-// the sortie, the battle to its clear and the result back to the home screen; and the rules they rest
-// on: when a quest opens and may be sortied, the quest ready's party choice, the result's sums.
+// the sortie, the battle to its clear and the result back to the home screen; a campaign quest, a
+// map's quest and a map sold; and the rules they rest on: when a quest opens and may be sortied,
+// the quest ready's party choice, the result's sums.
 using System;
 using System.Linq;
 using FFOAPI;
@@ -146,6 +147,77 @@ public class QuestTests : ServerTest
 
 		Tap("QuestReadyManager.OnTapGotoQuest");
 		Assert.Equal(1, MainMenu.PartyNumber);
+	}
+
+	/// <summary>A map of the master (its quests) in the account, lasting an hour.</summary>
+	MapQuest GiveMap(UserState _account, int _mapId)
+	{
+		MapQuest map = new MapQuest
+		{
+			user_map_id = state.NextId(),
+			id = _mapId,
+			quest_ids = state.Master.Maps.Single(m => m.id == _mapId).quest_ids,
+			close_ts = state.UnixNow + 3600,
+			is_playable = true,
+		};
+		_account.Maps.Add(map);
+		return map;
+	}
+
+	[Fact]
+	public void ACampaignQuestOfTheEventListIsChosenToItsQuestReady()
+	{
+		GotoMainMenu();
+		// The home's event banner opens the list of the events on now.
+		MainMenu.AccessBanner("EVENTLIST", null);
+		EngineLoop.RunUntilIdle();
+		Tap("MenuCampaignQuestItem.OnTapQuest");
+		Assert.True(OnScreen("QuestName", "星祭りの小鬼"));
+		Assert.True(OnScreen("Page", "1/1"));
+
+		Tap("MenuCampaignQuestDetail.OnTapSingle");
+		Tap("PartnersScrollItem.OnTapReadyQuestButton");
+		Assert.Equal(301, MainMenu.QuestData.Quest.id);
+		Assert.True(OnScreen("PartyTitle", "Party 1"));
+	}
+
+	[Fact]
+	public void AMapQuestIsStartedFromItsMapWhichIsUsedUp()
+	{
+		UserState account = GotoMainMenu();
+		GiveMap(account, 1);
+		Tap("MainMenuHeader.OnTapMapQuest");
+		Assert.True(OnScreen("Name", "古びた地図"));
+
+		// The map's quest (the plain's boss) goes alone, with a partner, to its sortie.
+		Tap("MenuMapQuestItem.OnTapQuest");
+		Assert.True(OnScreen("QuestName", "平原の主"));
+		Tap("MenuMapQuestDetail.OnTapSingle");
+		Tap("PartnersScrollItem.OnTapReadyQuestButton");
+		Tap("QuestReadyManager.OnTapGotoQuest");
+		// The server made the room of the map's quest and took the map at its start.
+		Assert.Equal(102, state.Rooms[account.CurrentRoomKey]);
+		Assert.Empty(account.Maps);
+	}
+
+	[Fact]
+	public void AMapIsSoldForItsPriceAtTheServer()
+	{
+		UserState account = GotoMainMenu();
+		// The cave's map (200 gil) is listed first, the plain's (100) after it.
+		GiveMap(account, 2);
+		MapQuest kept = GiveMap(account, 1);
+		int gil = account.gil;
+		Tap("MainMenuHeader.OnTapMapQuest");
+		Assert.True(OnScreen("Have", "2/50"));
+
+		Tap("MenuMapQuestItem.OnTapSale");
+		Assert.True(OnScreen("NextGil", (gil + 200).ToString()));
+		Tap("MenuMapQuestSellPopup.OnTapYes");
+		Assert.Equal(gil + 200, account.gil);
+		Assert.Equal(new[] { kept }, account.Maps);
+		Assert.True(OnScreen("Have", "1/50"));
+		Assert.True(OnScreen("GilText", account.gil.ToString()));
 	}
 
 	[Fact]
