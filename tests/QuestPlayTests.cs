@@ -1,7 +1,7 @@
 // The battle as a player plays it: a quest started as the quest-ready screen starts it (create,
-// start, FFO.GotoQuest), fought in auto battle to its result and back to the main menu; a defeat with
-// the continue refused, to the game over; and the rules the battle rests on (the enemies' hate, the
-// continue's cost).
+// start, FFO.GotoQuest), fought in auto battle to its result and back to the main menu; a boss fought
+// by hand, its part broken, to the clear; a defeat with the continue refused, to the game over; and the
+// rules the battle rests on (a boss's anger by its AI's rule, the enemies' hate, the continue's cost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +9,7 @@ using FFOAPI;
 using GameServerStandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class QuestPlayTests : ServerTest
@@ -90,6 +91,83 @@ public class QuestPlayTests : ServerTest
 			EngineLoop.RunUntilIdle();
 		}
 		Assert.Equal(FFO.MainMenuScene, SceneManager.GetActiveScene().name);
+	}
+
+	/// <summary>The first wave falls at once; runs until the boss is in the field.</summary>
+	static ActorEnemy CallTheBoss()
+	{
+		foreach (ActorEnemy enemy in ActorManager.Enemies.Values.ToList())
+		{
+			enemy.DirectHPControl(-enemy.CurrentHitPoint);
+		}
+		RunUntil(() => ActorManager.CurrentBossEnemy != null, 10);
+		return ActorManager.CurrentBossEnemy;
+	}
+
+	/// <summary>The player, at full HP and facing the enemy from its front, attacks once (a quick touch).</summary>
+	static void Hit(ActorPlayer _player, ActorEnemy _enemy)
+	{
+		_player.CurrentHitPoint = _player.MaxHitPoint;
+		_player.Trans.position = _enemy.Trans.position + _enemy.Trans.forward * 3f;
+		_player.Trans.LookAt(_enemy.Trans.position);
+		GameStart.Touch(new Vector2(540, 960));
+		EngineLoop.RunFrames(20);
+	}
+
+	[Fact]
+	public void ABossesPartBreaksUnderHitsAndItsDefeatClearsTheQuest()
+	{
+		// Quest 202: three slimes, then the ice dragon, its head in front (a part that comes back).
+		EnterQuest(202);
+		ActorEnemy boss = CallTheBoss();
+		Slider gauge = GameObject.Find("InGameHUD/_BossStatusObj/_HPSlider").GetComponent<Slider>();
+		Assert.Contains("_BossStatusObj/_BossName: アイスドラゴン", GameStart.Screen());
+		Assert.Equal(1f, gauge.value);
+
+		// The leader, kept in front of it, attacks until the head breaks: the boss staggers, the head is
+		// whole again, the gauge has come down with the boss's hit points.
+		ActorPlayer player = ActorManager.MyPlayerController.CurrentActivePlayer;
+		player.PlayerStatus.ActorStates.Str = 400f;
+		ActorEnemyBodyController.EnemyBodyParts head = boss.BodyController.EnemyBodyPartsList[0];
+		for (int i = 0; i < 20 && !head.IsBreak; i++)
+		{
+			Hit(player, boss);
+		}
+		Assert.True(head.IsBreak);
+		Assert.Equal(AIController.ActState.Break, boss.aIController.actState);
+		Assert.Equal(head.EnemyParts.MaxHp, head.EnemyParts.CurrentHitPoint);
+		Assert.True(gauge.value < 1f);
+		Assert.Equal(boss.CurrentHitPoint / boss.DynaParam.MaxHitPoint, gauge.value);
+
+		// Its defeat ends the quest: the clear, with the broken head's reward.
+		for (int i = 0; i < 40 && SceneManager.GetActiveScene().name != ActorManager.ResultSceneName; i++)
+		{
+			Hit(player, boss);
+		}
+		Assert.Contains(202, Account.ClearedQuests);
+		Assert.NotEmpty(ResultMenu.QuestResultReturn.parts.accessories);
+	}
+
+	[Fact]
+	public void ABossesAIGrowsAngryByItsRuleBelowHalfItsHitPoints()
+	{
+		// The behemoth's AI (AI_Behemoth): from battle to anger when its hit points fall below half.
+		EnterQuest(102);
+		ActorEnemy boss = CallTheBoss();
+		AIController ai = boss.aIController;
+		RunUntil(() => ai.Phase == ControllerBase.AIPhase.WorkOneCard, 5);
+		boss.DirectHPControl(-boss.DynaParam.MaxHitPoint * 0.4f);
+		EngineLoop.RunFrames(90);
+		Assert.Equal(AIController.ActState.Battle, ai.actState);
+		Assert.Equal(1f, boss.DynaParam.AlterSTRState);
+
+		// At its next card it appeals instead, angry and half again as strong, then plays its cards again.
+		boss.DirectHPControl(-boss.DynaParam.MaxHitPoint * 0.2f);
+		RunUntil(() => ai.actState == AIController.ActState.Anger, 5);
+		Assert.Equal(AIController.AIStates.WaitAppeal, ai.AIState);
+		Assert.Equal(1.5f, boss.DynaParam.AlterSTRState);
+		RunUntil(() => ai.Phase == ControllerBase.AIPhase.WorkOneCard, 10);
+		Assert.Equal(AIController.ActState.Anger, ai.actState);
 	}
 
 	/// <summary>The whole party falls at once.</summary>
