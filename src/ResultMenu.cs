@@ -325,6 +325,7 @@ public class ResultMenu : MonoBehaviour
         CallBackView( SelectView, delegate( ResultBaseView view )
         {
             view.gameObject.SetActive(_show);
+            view.IsAnimeEnd = _show;
         });
     }
 

@@ -94,7 +94,6 @@ public class QuestTests : ServerTest
 
 		// The result: the rank's rest of experience counts down to what the clear leaves.
 		QuestResultReturn result = ResultMenu.QuestResultReturn;
-		Tap("ResultMenu.OnTapNext");
 		Assert.True(OnScreen("RestExp", (100 - result.header.exp).ToString()));
 		for (int i = 0; i < 10 && Scene == ActorManager.ResultSceneName; i++)
 		{
@@ -171,8 +170,7 @@ public class QuestTests : ServerTest
 		EngineLoop.LoadSceneNow(ActorManager.ResultSceneName);
 		EngineLoop.RunUntilIdle();
 
-		// A tap finishes the counting: the bonuses, the new rank, the exp to rank 3 (300).
-		Tap("ResultMenu.OnTapNext");
+		// The counting ends: the bonuses, the new rank, the exp to rank 3 (300).
 		Assert.True(OnScreen("Gil", "150"));
 		Assert.True(OnScreen("Mana", "80"));
 		Assert.True(OnScreen("Rank", "Rank 2"));
@@ -181,8 +179,7 @@ public class QuestTests : ServerTest
 		Assert.True(OnScreen("Next", "2"));
 		Tap("ResultRankUpPopup.OnTapGenericDialogOKButton");
 
-		// The next page with content: the items (a tap shows them all at once).
-		Tap("ResultMenu.OnTapNext");
+		// The next page with content: the items.
 		Tap("ResultMenu.OnTapNext");
 		Assert.True(OnScreen("Count", "x3"));
 	}

@@ -43,6 +43,7 @@ namespace UnityEngine
 		static string pendingScene;
 		static bool pendingAdditive;
 		static AsyncOperation pendingSceneOp;
+		static int pendingFrames;
 		static long activity;
 
 		/// <summary>Called once a frame after the fixed update: the physics stand-in steps here.</summary>
@@ -153,9 +154,11 @@ namespace UnityEngine
 
 		// ---- Scenes ----
 
-		internal static AsyncOperation RequestScene(string name, bool additive = false)
+		internal static AsyncOperation RequestScene(string name, bool additive = false, bool async = false)
 		{
 			pendingScene = name;
+			// An async load takes a frame more: the scene being left runs one more frame, as in Unity.
+			pendingFrames = async ? 1 : 0;
 			pendingAdditive = additive;
 			pendingSceneOp = new AsyncOperation();
 			Activity();
@@ -232,7 +235,7 @@ namespace UnityEngine
 		{
 			Time.Advance(FrameStep);
 
-			if (pendingScene != null)
+			if (pendingScene != null && pendingFrames-- <= 0)
 			{
 				string name = pendingScene;
 				AsyncOperation op = pendingSceneOp;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes come from the table that the
-// start registers with EngineLoop.RegisterScene; a load takes effect at the start of the next frame
-// (an additive one keeps the scenes already there).
+// start registers with EngineLoop.RegisterScene; a load takes effect at the start of the next frame,
+// an async one a frame later (an additive one keeps the scenes already there).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -54,12 +54,12 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			return EngineLoop.RequestScene(sceneName);
+			return EngineLoop.RequestScene(sceneName, false, true);
 		}
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
-			return EngineLoop.RequestScene(sceneName, mode == LoadSceneMode.Additive);
+			return EngineLoop.RequestScene(sceneName, mode == LoadSceneMode.Additive, true);
 		}
 
 		internal static void SetActive(string name)
