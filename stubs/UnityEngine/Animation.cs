@@ -166,9 +166,9 @@ namespace UnityEngine
 			}
 			if (state == null)
 			{
+				// The default state, which a set condition leaves in the same update.
 				Enter(requested ?? runtimeAnimatorController.states[0]);
 				requested = null;
-				return;
 			}
 			RuntimeAnimatorController.State next = requested;
 			requested = null;
