@@ -19,6 +19,10 @@ public abstract class GameTest : IDisposable
 		UserFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", UserFolder);
 		Environment.SetEnvironmentVariable("GAME_LOG", "0");
+		// A new start: the flags an earlier test's quest or tutorial left up in the process's statics are down.
+		GlobalDialog.NowDisplayingGenericDialog = false;
+		TutorialSequence.IsTutorial = false;
+		IngameTutorialManager.IsTutorial = false;
 	}
 
 	/// <summary>Runs the game server stand-in (master data from data/) in this process on a free loopback port, for this test.</summary>

@@ -29,9 +29,6 @@ public class PlayerBattleTests : ServerTest
 		{
 			units = new[] { 1001, 1002, 1003 }.Select(id => new Unit { id = id, user_unit_id = id, weapon = new Weapon { id = LocalMasterDataManager.GetUnit(id).default_weapon_id, labels = new string[0] } }).ToArray(),
 		};
-		// A dialog or tutorial flag an earlier test's quest left up (the process's statics) would hold the pad or the skills.
-		GlobalDialog.NowDisplayingGenericDialog = false;
-		IngameTutorialManager.IsTutorial = false;
 		FFO.GotoQuest("Quest_Plain_01", "Map_Plain", 0, start, party, null, false);
 		for (int i = 0; i < 600 && (SceneManager.GetActiveScene().name != "Quest_Plain_01" || !(ActorManager.IsInitialized && InGameHUD.IsInitialized && InGameHUD.Enabled)); i++)
 		{

@@ -317,6 +317,11 @@ namespace UnityEngine
 				// A plain [Serializable] class is copied by value, as Unity does.
 				return CloneFields(value, map);
 			}
+			if (type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.Assembly != typeof(Object).Assembly)
+			{
+				// A script's struct: its references to the original's objects point at the clone's.
+				CopyFields(value, value, map);
+			}
 			return value;
 		}
 
