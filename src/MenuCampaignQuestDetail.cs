@@ -171,7 +171,7 @@ public class MenuCampaignQuestDetail : MainSubMenuBase
 	/// </summary>
 	public void OnTapSingle()
 	{
-		if (SetQuestData())
+		if (MenuQuestSelect.SetQuestData(SelectQuest, QuestDetail))
 		{
 			MainMenu.AccessPartnersSelect();
 		}
@@ -182,23 +182,10 @@ public class MenuCampaignQuestDetail : MainSubMenuBase
 	/// </summary>
 	public void OnTapCoop()
 	{
-		if (SetQuestData())
+		if (MenuQuestSelect.SetQuestData(SelectQuest, QuestDetail))
 		{
 			MainMenu.AccessCoopQuestReady();
 		}
-	}
-
-	bool SetQuestData()
-	{
-		Quest quest = SelectQuest;
-		if (quest == null || QuestDetail.IsRock)
-		{
-			return false;
-		}
-		MainMenu.QuestData.Quest = quest;
-		MainMenu.QuestData.UserMapId = 0;
-		UserData.QuestData.QuestId = quest.id;
-		return true;
 	}
 
 	#endregion

@@ -283,7 +283,7 @@ public class MenuQuestSelect : MainSubMenuBase
 	/// </summary>
 	public void OnTapSingle()
 	{
-		if (SetQuestData())
+		if (SetQuestData(SelectQuest, QuestDetail))
 		{
 			MainMenu.AccessPartnersSelect();
 		}
@@ -294,22 +294,24 @@ public class MenuQuestSelect : MainSubMenuBase
 	/// </summary>
 	public void OnTapCoop()
 	{
-		if (SetQuestData())
+		if (SetQuestData(SelectQuest, QuestDetail))
 		{
 			MainMenu.AccessCoopQuestReady();
 		}
 	}
 
-	bool SetQuestData()
+	/// <summary>
+	/// 出撃するクエストを決める（なし・ロック中なら false）。キャンペーンのクエスト詳細も使う
+	/// </summary>
+	public static bool SetQuestData(Quest _quest, QuestDetail _detail)
 	{
-		Quest quest = SelectQuest;
-		if (quest == null || QuestDetail.IsRock)
+		if (_quest == null || _detail.IsRock)
 		{
 			return false;
 		}
-		MainMenu.QuestData.Quest = quest;
+		MainMenu.QuestData.Quest = _quest;
 		MainMenu.QuestData.UserMapId = 0;
-		UserData.QuestData.QuestId = quest.id;
+		UserData.QuestData.QuestId = _quest.id;
 		return true;
 	}
 
