@@ -15,12 +15,6 @@ public class AppStartTests : GameTest
 		state = StartServer();
 	}
 
-	static void Tap(string handler, string argument = null)
-	{
-		Assert.Null(GameStart.Tap(handler, argument));
-		EngineLoop.RunUntilIdle();
-	}
-
 	static bool OnScreen(string name, string text)
 	{
 		return GameStart.Screen().Split('\n').Any(l => l.EndsWith("/" + name + ": " + text));

@@ -33,12 +33,6 @@ public class CoopTests : ServerTest
 		EngineLoop.RunFrames(2);
 	}
 
-	static void Tap(string _target)
-	{
-		Assert.Null(GameStart.Tap(_target, null));
-		EngineLoop.RunUntilIdle();
-	}
-
 	[Fact]
 	public void TwoClientsInOneRoomStartTheQuestTogether()
 	{

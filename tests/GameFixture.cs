@@ -25,6 +25,23 @@ public abstract class GameTest : IDisposable
 		IngameTutorialManager.IsTutorial = false;
 	}
 
+	/// <summary>A tap as the start makes it (it must reach its handler), then frames until the game waits again.</summary>
+	protected static void Tap(string target, string argument = null)
+	{
+		Assert.Null(GameStart.Tap(target, argument));
+		EngineLoop.RunUntilIdle();
+	}
+
+	/// <summary>Runs frames until the condition holds (at most the given game seconds).</summary>
+	protected static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / EngineLoop.FrameStep && !done(); i++)
+		{
+			EngineLoop.RunFrame();
+		}
+		Assert.True(done());
+	}
+
 	/// <summary>Runs the game server stand-in (master data from data/) in this process on a free loopback port, for this test.</summary>
 	protected ServerState StartServer()
 	{

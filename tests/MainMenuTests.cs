@@ -32,12 +32,6 @@ public class MainMenuTests : ServerTest
 		EngineLoop.RunUntilIdle();
 	}
 
-	static void Tap(string target)
-	{
-		Assert.Null(GameStart.Tap(target, null));
-		EngineLoop.RunUntilIdle();
-	}
-
 	[Fact]
 	public void HomeShowsTheHeaderAndLeaderThenAfterADayChangeTheLoginBonusAndTheNews()
 	{

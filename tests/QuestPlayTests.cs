@@ -34,16 +34,6 @@ public class QuestPlayTests : ServerTest
 		RunUntil(() => ActorManager.IsInitialized && ActorManager.Enemies.Count > 0, 10);
 	}
 
-	/// <summary>Runs frames until the condition holds (at most the given game seconds).</summary>
-	static void RunUntil(Func<bool> _done, float _seconds)
-	{
-		for (int i = 0; i < _seconds / EngineLoop.FrameStep && !_done(); i++)
-		{
-			EngineLoop.RunFrame();
-		}
-		Assert.True(_done());
-	}
-
 	UserState Account
 	{
 		get { return state.Users.Last(); }

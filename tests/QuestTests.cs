@@ -16,24 +16,9 @@ public class QuestTests : ServerTest
 	{
 	}
 
-	static void Tap(string _handler, string _argument = null)
-	{
-		Assert.Null(GameStart.Tap(_handler, _argument));
-		EngineLoop.RunUntilIdle();
-	}
-
 	static bool OnScreen(string _name, string _text)
 	{
 		return GameStart.Screen().Split('\n').Any(l => l.EndsWith("/" + _name + ": " + _text));
-	}
-
-	static void RunUntil(Func<bool> _done, float _seconds)
-	{
-		for (int i = 0; i < _seconds / EngineLoop.FrameStep && !_done(); i++)
-		{
-			EngineLoop.RunFrame();
-		}
-		Assert.True(_done());
 	}
 
 	static string Scene

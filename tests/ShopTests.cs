@@ -48,12 +48,6 @@ public class ShopTests : GameTest
 		Assert.True(ActorManager.IsInitialized);
 	}
 
-	static void Tap(string handler, string argument = null)
-	{
-		Assert.Null(GameStart.Tap(handler, argument));
-		EngineLoop.RunUntilIdle();
-	}
-
 	static void Run(Action action)
 	{
 		action();

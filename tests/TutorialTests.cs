@@ -25,20 +25,10 @@ public class TutorialTests : GameTest
 	}
 
 	/// <summary>A tap, then a moment (the tutorial's window takes taps once it has opened).</summary>
-	static void Tap(string target, string argument = null)
+	static new void Tap(string target, string argument = null)
 	{
-		Assert.Null(GameStart.Tap(target, argument));
-		EngineLoop.RunUntilIdle();
+		GameTest.Tap(target, argument);
 		EngineLoop.RunFrames(5);
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds / EngineLoop.FrameStep && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-		}
-		Assert.True(done());
 	}
 
 	/// <summary>The account the tutorial pre-created on the server.</summary>
