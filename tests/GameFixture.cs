@@ -42,6 +42,15 @@ public abstract class GameTest : IDisposable
 		Assert.True(done());
 	}
 
+	/// <summary>Boots and loads the local master data as start-up does.</summary>
+	protected static void LoadMasterData()
+	{
+		GameStart.Boot();
+		new GameObject("LocalMasterDataManager").AddComponent<LocalMasterDataManager>();
+		LocalMasterDataManager.LoadLocalMasterData(() => { });
+		EngineLoop.RunUntilIdle();
+	}
+
 	/// <summary>Runs the game server stand-in (master data from data/) in this process on a free loopback port, for this test.</summary>
 	protected ServerState StartServer()
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 public class LocalMasterDataTests : GameTest
 {
-	static void LoadMasterData()
+	static new void LoadMasterData()
 	{
 		GameStart.Boot();
 		new GameObject("LocalMasterDataManager").AddComponent<LocalMasterDataManager>();

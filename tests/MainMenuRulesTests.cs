@@ -9,14 +9,6 @@ using Xunit;
 
 public class MainMenuRulesTests : GameTest
 {
-	static void LoadMasterData()
-	{
-		GameStart.Boot();
-		new GameObject("LocalMasterDataManager").AddComponent<LocalMasterDataManager>();
-		LocalMasterDataManager.LoadLocalMasterData(() => { });
-		EngineLoop.RunUntilIdle();
-	}
-
 	[Fact]
 	public void LevelIsOnePlusTheStatLevelsAndEachLevelAddsTheGrowth()
 	{

@@ -69,10 +69,7 @@ public class SugorokuTests : ServerTest
 	[Fact]
 	public void AFacilityLevelCostsGilOrGemsAndOpensByRank()
 	{
-		GameStart.Boot();
-		new GameObject("LocalMasterDataManager").AddComponent<LocalMasterDataManager>();
-		LocalMasterDataManager.LoadLocalMasterData(() => { });
-		EngineLoop.RunUntilIdle();
+		LoadMasterData();
 		MainMenu.SugorokuFacility = Call<SugorokuFacilityReturn>(cb => HttpLitJsonRequest.SugorokuFacility(cb));
 		facilitiesFacility dojo = LocalMasterDataManager.GetFacilities(6);
 		facilitiesFacility room = LocalMasterDataManager.GetFacilities((int)FacilityType.FRIENDMAX);

@@ -7,14 +7,6 @@ using Xunit;
 
 public class UnitRulesTests : GameTest
 {
-	static void LoadMasterData()
-	{
-		GameStart.Boot();
-		new GameObject("LocalMasterDataManager").AddComponent<LocalMasterDataManager>();
-		LocalMasterDataManager.LoadLocalMasterData(() => { });
-		EngineLoop.RunUntilIdle();
-	}
-
 	[Fact]
 	public void ParametersAddStatLevelsLimitOverAndTheWeaponOfItsLevel()
 	{
