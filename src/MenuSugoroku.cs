@@ -96,6 +96,8 @@ public class MenuSugoroku : MainSubMenuBase
 		MenuSugorokuConst.SquareMax = sugoroku.sugoroku_squares.Length;
 		MenuSugorokuConst.SquareOneAngle = 360f / MenuSugorokuConst.SquareMax;
 		MenuSugorokuConst.UseDiceItemId = data.header.die_id;
+		// The square the piece stands on (a facility's level-up plays its effect before any throw).
+		MenuSugorokuConst.StoppedSquare = sugoroku.sugoroku_squares[data.sugoroku.stay_position];
 
 		MapView.Init(SugorokuMap, OnMoveEnd);
 		MapView.AddRotateObjectList(MapRotate);
