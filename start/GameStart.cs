@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class GameStart
@@ -57,10 +58,13 @@ public static partial class GameStart
 	/// on the one of the object at a path (path/Type.Method, the path as screen prints it; name[n] is the
 	/// n-th active child of that name). While a
 	/// tutorial leaves only one button (CommonButton.OnlyButton), a tap reaches only that button: the
-	/// handler is one on it or above it, and the button is pressed after it.
+	/// handler is one on it or above it that no other button there is named for (MainMenuFooter.OnTapUnit
+	/// is _UnitButton's), and the button is pressed after it. A pointer handler (Button.OnPointerClick)
+	/// gets a left click; what a handler throws is logged, as the engine logs it, and the game goes on.
 	/// </summary>
 	public static string Tap(string target, string argument)
 	{
+		FingerDown = false;
 		int dot = target.LastIndexOf('.');
 		if (dot < 0)
 		{
@@ -75,7 +79,7 @@ public static partial class GameStart
 			: only != null ? only.GetComponentsInParent<Component>()
 			: UnityEngine.Object.FindObjectsOfType(typeof(Component)).Cast<Component>();
 		Component component = candidates
-			.Where(c => only == null || only.transform == c.transform || only.transform.IsChildOf(c.transform))
+			.Where(c => only == null || (only.transform == c.transform || only.transform.IsChildOf(c.transform)) && !OtherButtonNamed(c, methodName, only))
 			.FirstOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
 		if (component == null)
 		{
@@ -83,13 +87,24 @@ public static partial class GameStart
 		}
 		MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.Where(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1))
-			.FirstOrDefault();
+			.FirstOrDefault() ?? (argument == null ? component.GetType().GetMethod(methodName, new[] { typeof(PointerEventData) }) : null);
 		if (method == null)
 		{
 			return "tap: " + typeName + " has no public " + methodName + (argument == null ? "()" : "(argument)");
 		}
-		object[] args = argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
-		object result = method.Invoke(component, args);
+		object[] args = method.GetParameters().Length == 0 ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+		// A handler XxxDown of a component with XxxUp puts a finger down (TalkView.EventTalkScreenDown).
+		FingerDown = methodName.EndsWith("Down") && component.GetType().GetMethods().Any(m => m.Name == methodName.Substring(0, methodName.Length - 4) + "Up");
+		object result;
+		try
+		{
+			result = method.Invoke(component, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogException(e.InnerException);
+			return null;
+		}
 		if (result is System.Collections.IEnumerator routine && component is MonoBehaviour mb)
 		{
 			mb.StartCoroutine(routine);
@@ -101,8 +116,23 @@ public static partial class GameStart
 		return null;
 	}
 
+	// Whether the last tap put a finger down (SettleTap).
+	static bool FingerDown;
+
+	/// <summary>Whether a button under the handler's component, other than the only one, is named for the handler (_UnitButton for OnTapUnit).</summary>
+	static bool OtherButtonNamed(Component owner, string methodName, CommonButton only)
+	{
+		string name = methodName.Replace("OnTap", "").Replace("OnClick", "");
+		return owner.GetComponentsInChildren<CommonButton>().Any(b => b != only && b.name.Trim('_').Replace("Button", "") == name);
+	}
+
 	static object Convert(string text, Type type)
 	{
+		if (type == typeof(PointerEventData))
+		{
+			// A pointer handler's event: a left click (Button.OnPointerClick raises its onClick).
+			return new PointerEventData(EventSystem.current);
+		}
 		if (type == typeof(string))
 		{
 			return text;

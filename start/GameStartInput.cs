@@ -22,6 +22,21 @@ public static partial class GameStart
 		}
 	}
 
+	/// <summary>
+	/// Runs frames after a tap: a finger put down (a handler XxxDown whose component has XxxUp,
+	/// TalkView.EventTalkScreenDown) stays down one frame, so the next tap lifts it as a quick tap does;
+	/// after any other tap, until the game waits again.
+	/// </summary>
+	public static void SettleTap()
+	{
+		if (FingerDown)
+		{
+			EngineLoop.RunFrame();
+			return;
+		}
+		Settle();
+	}
+
 	/// <summary>Whether a quest's battle is on (its actor manager is up).</summary>
 	public static bool InBattle
 	{

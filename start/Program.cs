@@ -2,7 +2,8 @@
 // person would do on the screen, and runs frames until the game waits again (in a battle, which never
 // rests, about two seconds):
 //   tap Type.Method [argument]   call that public handler on the active component of that type
-//                                (PATH/Type.Method: on the object at that path)
+//                                (PATH/Type.Method: on the object at that path; "" is an empty argument;
+//                                PATH/Button.OnPointerClick clicks that button; XxxDown then XxxUp: a quick tap)
 //   key KeyCode                  press a key (key Escape)
 //   drag FROM TO                 hold the object at path FROM (as screen prints it; name[n] = n-th of
 //                                that name) until its long press, move the finger to TO and lift it
@@ -33,8 +34,9 @@ public static class Program
 			switch (parts[0])
 			{
 				case "tap":
-					error = parts.Length < 2 ? "tap: give Type.Method" : GameStart.Tap(parts[1], parts.Length > 2 ? parts[2] : null);
-					GameStart.Settle();
+					// "" is the empty text (tap InputField.set_text "").
+					error = parts.Length < 2 ? "tap: give Type.Method" : GameStart.Tap(parts[1], parts.Length > 2 ? (parts[2] == "\"\"" ? "" : parts[2]) : null);
+					GameStart.SettleTap();
 					break;
 				case "drag":
 					string[] ends = parts.Length > 2 ? new[] { parts[1], parts[2] } : null;

@@ -20,12 +20,13 @@ public class DramaTests : GameTest
 		EngineLoop.Errors.Clear();
 	}
 
-	/// <summary>A tap on the talk screen: press and release.</summary>
+	/// <summary>A tap on the talk screen as the start makes it: press and release, each followed by its frames.</summary>
 	static void TapTalk()
 	{
 		GameStart.Tap("TalkView.EventTalkScreenDown", null);
+		GameStart.SettleTap();
 		GameStart.Tap("TalkView.EventTalkScreenUp", null);
-		EngineLoop.RunUntilIdle();
+		GameStart.SettleTap();
 	}
 
 	static string[] Lines()

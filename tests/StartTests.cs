@@ -33,4 +33,21 @@ public class StartTests : GameTest
 		EngineLoop.RunFrames(40);
 		Assert.Equal(2, counter[0]);
 	}
+
+	[Fact]
+	public void ATapClicksAButtonWiredInCodeByItsPathAndWhatItsHandlerThrowsIsLoggedNotThrown()
+	{
+		GameStart.Boot();
+		// The facility list's row: its level-up button's listener is added by Init.
+		var node = new GameObject("Node").AddComponent<SugorokuFacilityNode>();
+		int clicks = 0;
+		node.Init("Tea room", 1, "", 1, "", null, null, null, true, () =>
+		{
+			clicks++;
+			throw new System.InvalidOperationException("broken handler");
+		});
+		Assert.Null(GameStart.Tap("Node/LevelUpButton/Button.OnPointerClick", null));
+		Assert.Equal(1, clicks);
+		Assert.Contains(EngineLoop.Errors, e => e.Message == "broken handler");
+	}
 }

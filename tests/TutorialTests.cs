@@ -65,8 +65,9 @@ public class TutorialTests : GameTest
 		Assert.Contains("OutgameTutorialManager/Message/Text: This is the main menu. Tap Quest to see where you can go.", GameStart.Screen());
 		Assert.Equal((int)States.QuestSelect1, Account.tutorial);
 		Assert.Contains(TutorialSequence.QuestId, Account.ClearedQuests);
-		// Only the button the lesson points at takes a tap.
+		// Only the button the lesson points at takes a tap, not another button of the footer that holds it.
 		Assert.Equal("tap: only _QuestButton can be tapped", GameStart.Tap("MenuHome.OnTapNews", null));
+		Assert.Equal("tap: only _QuestButton can be tapped", GameStart.Tap("MainMenuFooter.OnTapUnit", null));
 	}
 
 	[Fact]
