@@ -263,8 +263,8 @@ public class QuestDetail : MonoBehaviour
 
 		public bool SetBoss(FFO_LocalMaster.questsQuestQuest_boss[] _enemyId)
 		{
-			// An empty boss list returns false and leaves the previous boss's texts and icons on
-			// screen.
+			// An empty boss list returns false and leaves the previous boss's texts and icons as
+			// they are, inside BossDrop, which the caller then hides.
 			if (_enemyId.Length <= 0)
 			{
 				Debug.Log("ボスが設定されていません");

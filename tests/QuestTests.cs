@@ -100,8 +100,15 @@ public class QuestTests : ServerTest
 		EngineLoop.RunUntilIdle();
 		Assert.True(OnScreen("QuestName", "平原の主"));
 		Assert.True(OnScreen("Text", "Rank 2 or higher"));
+		Assert.True(OnScreen("Name", "ベヒーモス"));
 		Tap("MenuQuestSelect.OnTapSingle");
 		Assert.Equal(MenuEnums.SUB_MENUID.QUEST_SELECT, MainMenu.GetNowMenuID);
+
+		// The first quest's detail has no boss: the second's is gone.
+		MainMenuCommonManager.QuestMap.PointList.First().OnTapPoint();
+		EngineLoop.RunUntilIdle();
+		Assert.True(OnScreen("QuestName", "平原の魔物"));
+		Assert.False(OnScreen("Name", "ベヒーモス"));
 
 		// At rank 2 it goes.
 		account.rank = 2;
