@@ -1,7 +1,8 @@
 // The battle as a player plays it: a quest started as the quest-ready screen starts it (create,
 // start, FFO.GotoQuest), fought in auto battle to its result and back to the main menu; a boss fought
-// by hand, its part broken, to the clear; a defeat with the continue refused, to the game over; and the
-// rules the battle rests on (a boss's anger by its AI's rule, the enemies' hate, the continue's cost).
+// by hand, its part broken, to the clear; a defeat with the continue refused, to the game over; a defeat
+// with too few gems, through the gem shop back to the continue; and the rules the battle rests on (a
+// boss's anger by its AI's rule, the enemies' hate, the continue's cost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -204,6 +205,26 @@ public class QuestPlayTests : ServerTest
 		RunUntil(() => !ActorManager.MyPlayerController.CurrentActivePlayer.CheckDeath(), 5);
 		Assert.Equal(20, Account.gem);
 		Assert.NotNull(Account.StartedQuest);
+	}
+
+	[Fact]
+	public void ADefeatWithTooFewGemsGoesThroughTheGemShopBackToTheContinue()
+	{
+		EnterQuest(101, null, Api.ContinueGem - 1);
+		FFOPurchaseUtility.NotHaveBirthdayData = true;
+		DefeatTheParty();
+
+		// Yes, continue: too few gems; yes, buy: the age entry first, with its starting numbers.
+		Tap("IngameCommonDialog.OnTapGenericDialogYesButton");
+		Tap("IngameCommonDialog.OnTapGenericDialogYesButton");
+		Assert.Contains("UserAgeEntryDialog/Dialog/Height/YearInput [input]: 2000", GameStart.Screen());
+		Tap("IngameUserAgeEntryDialog.OnTapEntry");
+		Tap("IngameUserAgeEntryConfirmationPopup.OnTapEntry");
+		Assert.Contains("GemShopScrollItem(Clone)/_Name", GameStart.Screen());
+
+		// The shop closed, the continue is offered again.
+		Tap("IngameGemShopDialog.OnTapClose");
+		Assert.Contains("_CommonDialog/MessageText: Your party has fallen", GameStart.Screen());
 	}
 
 	[Fact]
