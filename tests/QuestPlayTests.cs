@@ -2,7 +2,7 @@
 // start, FFO.GotoQuest), fought in auto battle to its result and back to the main menu; a boss fought
 // by hand, its part broken, to the clear; a defeat with the continue refused, to the game over; a defeat
 // with too few gems, through the gem shop back to the continue; and the rules the battle rests on (a
-// boss's anger by its AI's rule, the enemies' hate, the continue's cost).
+// boss's anger by its AI's rule, the enemies' hate, the continue's cost, a boost's pay).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -225,6 +225,26 @@ public class QuestPlayTests : ServerTest
 		// The shop closed, the continue is offered again.
 		Tap("IngameGemShopDialog.OnTapClose");
 		Assert.Contains("_CommonDialog/MessageText: Your party has fallen", GameStart.Screen());
+	}
+
+	[Fact]
+	public void AClearWithAGilBoostInUsePaysItsRateMoreGil()
+	{
+		EnterQuest(101);
+		// The GIL boost (50 percent) in use, as the item list uses it.
+		Account.Supplements[2] = 1;
+		Call<ItemUseSupplementReturn>(cb => HttpLitJsonRequest.ItemUsedSupplement(2, cb));
+		foreach (ActorEnemy enemy in ActorManager.Enemies.Values.ToList())
+		{
+			enemy.DirectHPControl(-enemy.CurrentHitPoint);
+		}
+		RunUntil(() => SceneManager.GetActiveScene().name == ActorManager.ResultSceneName, 30);
+
+		// Three goblins at rank 1: half again the gil, the mana as it is.
+		QuestResultReturn result = ResultMenu.QuestResultReturn;
+		Assert.Equal(Api.EnemyGil * 3 * 3 / 2, result.gil);
+		Assert.Equal(Api.EnemyMana * 3, result.mana);
+		Assert.Equal(result.gil, Account.gil);
 	}
 
 	[Fact]

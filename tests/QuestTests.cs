@@ -66,6 +66,7 @@ public class QuestTests : ServerTest
 		Assert.True(OnScreen("PartyTitle", "Party 1"));
 
 		// The sortie: the quest's prologue first (skipped), then the battle in auto to its clear.
+		int gil = account.gil, mana = account.mana;
 		Tap("QuestReadyManager.OnTapGotoQuest");
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<TalkView>() != null, 10);
 		Tap("TalkView.EventOnSkipButton");
@@ -78,9 +79,12 @@ public class QuestTests : ServerTest
 		EngineLoop.RunUntilIdle();
 		Assert.Contains(101, account.ClearedQuests);
 
-		// The result: the rank's rest of experience counts down to what the clear leaves.
+		// The result: the rank's rest of experience counts down to what the clear leaves, the gil and
+		// mana up to what it paid.
 		QuestResultReturn result = ResultMenu.QuestResultReturn;
 		Assert.True(OnScreen("RestExp", (100 - result.header.exp).ToString()));
+		Assert.True(OnScreen("Gil", (account.gil - gil).ToString()));
+		Assert.True(OnScreen("Mana", (account.mana - mana).ToString()));
 		for (int i = 0; i < 10 && Scene == ActorManager.ResultSceneName; i++)
 		{
 			Tap("ResultMenu.OnTapNext");

@@ -1,8 +1,9 @@
 // Stand-in for the game's server: the battle of a started quest and its end. QuestStart hands out the
 // quest's enemies (a spawn of zako per race of the quest, then its bosses) with the quest's drops spread
 // over them; QuestResult pays what the defeated enemies give (gil, mana and exp by the quest's rank,
-// their drops, the part rewards, the first-clear gems), clears the quest and its missions and raises
-// the rank; QuestGameover and QuestAnnihilation end the quest with nothing paid.
+// raised by the boost item in use, their drops, the part rewards, the first-clear gems), clears the
+// quest and its missions, raises the rank and tells the gil and mana paid; QuestGameover and
+// QuestAnnihilation end the quest with nothing paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,6 +111,7 @@ namespace GameServerStandIn
 			int rank = quest != null ? Math.Max(quest.rank, 1) : 1;
 			var items = new Questitem();
 			int gil = 0, mana = 0, exp = 0;
+			int gilBefore = user.gil, manaBefore = user.mana;
 			foreach (int[] row in args.IntRows("defeats"))
 			{
 				Enemy enemy = started.enemies.FirstOrDefault(e => e.spawn_id == row[0]);
@@ -125,6 +127,15 @@ namespace GameServerStandIn
 				{
 					GrantInto(items, drop.kind, drop.item_id, drop.count);
 				}
+			}
+			// the boost in use adds its rate (percent) to the reward of its type
+			Boost boost = ItemBoost();
+			supplementsSupplement supplement = boost != null && Master.Local.Supplements != null ? Master.Local.Supplements.Items.FirstOrDefault(s => s.id == boost.supplement_id) : null;
+			if (supplement != null)
+			{
+				if (supplement.type == "GIL") gil += gil * supplement.rate / 100;
+				if (supplement.type == "MANA") mana += mana * supplement.rate / 100;
+				if (supplement.type == "EXP") exp += exp * supplement.rate / 100;
 			}
 			// a reward for each broken part, from the quest's part rewards in turn
 			var parts = new Questitem();
@@ -178,6 +189,9 @@ namespace GameServerStandIn
 				}
 			}
 			EndQuest();
+			// all that the clear paid (the result page counts these)
+			ret.bonus_gil = user.gil - gilBefore;
+			ret.bonus_mana = user.mana - manaBefore;
 			ret.header = Header();
 			return ret;
 		}
