@@ -102,6 +102,30 @@ public class MainMenuTests : ServerTest
 	}
 
 	[Fact]
+	public void PartyEditShowsATappedListUnitsDetailAndTheSameTapClosesIt()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var spare = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapPartyEdit");
+		const string list = "MainMenu/_MenuParent/PartyList(Clone)/UnitListManager/Lists/PartyEditUnitList(Clone)";
+		Transform icons = GameObject.Find(list).transform;
+		int n = Enumerable.Range(0, icons.childCount).Single(i => icons.GetChild(i).GetComponent<CommonMenuUnit>().UnitData.user_unit_id == spare.user_unit_id);
+		string icon = list + "/MenuIconManager.CommonMenuUnitIcon(Clone)[" + n + "]/CommonMenuUnit.OnTapIcon";
+		Assert.DoesNotContain("PartyList(Clone)/UnitDetailMenu/", GameStart.Screen());
+
+		// The spare (out of the parties) tapped: its detail; the same tap again closes it.
+		Tap(icon);
+		Assert.Contains("PartyList(Clone)/UnitDetailMenu/UnitName: " + LocalMasterDataManager.GetUnit(spare.id).name, GameStart.Screen());
+		Tap(icon);
+		Assert.DoesNotContain("PartyList(Clone)/UnitDetailMenu/", GameStart.Screen());
+	}
+
+	[Fact]
 	public void TheUnitListSortsByTheChosenKeyAndShowsOnlyTheFilteredJob()
 	{
 		LoginToHome();
