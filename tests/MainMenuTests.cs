@@ -282,6 +282,15 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(1, leader.limitover);
 		Assert.DoesNotContain(copy, Player.Units);
 		Assert.Equal(1, MainMenu.UnitData.limitover);
+
+		// The show counts the statuses up to the new point; its button ends it, back on the menu.
+		var param = UnitParameterCalculation.CalculateUnitALLParameterByInGame(leader);
+		RunUntil(() => GameStart.Screen().Contains("StateWindow/AddHP: +" + (param.HP - UnitParameterCalculation.CalculateUnitALLParameterByInGame(copy).HP)), 5f);
+		Tap("UnitSubMenuButton.EventTouchButton");
+		Assert.Equal(MenuEnums.SUB_MENUID.LIMIT_OVER_UNIT, MainMenu.GetNowMenuID);
+		string screen = GameStart.Screen();
+		Assert.DoesNotContain("StateWindow", screen);
+		Assert.Contains("MainMenuCommonManager/MainMenuFoot/", screen);
 	}
 
 	[Fact]
