@@ -80,7 +80,11 @@ public class MenuSelectAsteriskUnit : MainSubMenuBase
 			Unit after = _r.units.First(_u => _u.user_unit_id == _baseUnit.user_unit_id);
 			MainMenuUtility.UpdatePartyUnit(after);
 			MainMenu.UnitData = after;
-			UnitSubMenu.Ability.MainAbility(_abilityId, after, _usedUnit, () => MainMenu.AccessUnitAbilityTop());
+			UnitSubMenu.Ability.MainAbility(_abilityId, after, _usedUnit, () =>
+			{
+				UnitSubMenu.Ability.InitEnd();
+				MainMenu.AccessUnitAbilityTop();
+			});
 		});
 	}
 }

@@ -16,6 +16,6 @@ public static partial class GameStart
 		EngineLoop.RegisterScene(FirstScene, typeof(CommonSystem), typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.TitleScene, typeof(TitleManager));
 		EngineLoop.RegisterScene(FFO.MainMenuScene, typeof(MainMenu), typeof(MainMenuCommonManager), typeof(MenuScreenIDManager),
-			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuAnimatorManager), typeof(MenuIconManager), typeof(FavoriteManager));
+			typeof(OutgameTutorialManager), typeof(MenuPopupManager), typeof(MenuAnimatorManager), typeof(MenuIconManager), typeof(FavoriteManager), typeof(DataSocket));
 	}
 }

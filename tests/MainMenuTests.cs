@@ -347,6 +347,34 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(5000 - LocalMasterDataManager.GetAbilityById(fire).mana, Player.mana);
 		Assert.DoesNotContain(spare, Player.Units);
 		Assert.Contains("UnitSubMenu/EventAbility/D2/SkillName: ファイア", GameStart.Screen());
+
+		// The show's start is skipped, a touch ends it: back on the leader's abilities, the set one with them.
+		Tap("EventAbility.OnTapSkip");
+		GameStart.Touch(new Vector2(540, 960));
+		EngineLoop.RunUntilIdle();
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_ABILITY_TOP, MainMenu.GetNowMenuID);
+		string screen = GameStart.Screen();
+		Assert.Contains("UnitAbilityTop(Clone)/AbilityIconView/AsteriskParent/MenuIconManager.CommonMenuAsteriskIcon(Clone)/Name: ファイア", screen);
+		Assert.Contains("MainMenuHead/ManaText: " + Player.mana, screen);
+		Assert.Contains("MainMenuCommonManager/MainMenuFoot/", screen);
+		Assert.DoesNotContain("EventAbility/D2", screen);
+	}
+
+	[Fact]
+	public void ASupportAbilitySetShowsOnTheAbilityScreenAndInTheUnitDetail()
+	{
+		LoginToHome();
+		Player.FindUnit(Player.Parties[0][0]).ability_id = 202;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapUnitDetail");
+		Tap("UnitDateilPopup.OnTapRight");
+		Tap("UnitDateilPopup.OnTapRight");
+		Assert.Contains("UnitDetailPopup/Dialog/Abilities/AsteriskParent/MenuIconManager.CommonMenuAsteriskIcon(Clone)/Name: 魔力アップ", GameStart.Screen());
+		Tap("UnitDateilPopup.OnTapGenericDialogCloseButton");
+		Tap("UnitDetailMenu.OnTapAsterisk");
+		Assert.Contains("UnitAbilityTop(Clone)/AbilityIconView/AsteriskParent/MenuIconManager.CommonMenuAsteriskIcon(Clone)/Name: 魔力アップ", GameStart.Screen());
 	}
 
 	[Fact]

@@ -5,7 +5,8 @@
 // lists its states (RuntimeAnimatorController.states, read from the controller's data file) runs them:
 // a bool or trigger parameter named after a state enters it (the parameter is used up), so do the
 // parameter conditions a state lists (its "when", all holding), Play enters one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
-// the first one, and the controller's StateMachineBehaviours hear each state begin and end.
+// the first one (one whose next is itself stays, as a clip with no way out holds its end), its normalizedTime
+// counts its length, and the controller's StateMachineBehaviours hear each state begin and end.
 // AnimationCurve evaluates real Hermite curves.
 using System;
 using System.Collections.Generic;
@@ -179,7 +180,11 @@ namespace UnityEngine
 			if (next == null)
 			{
 				stateTime += Time.deltaTime * speed;
-				if (state.length <= 0f || stateTime < state.length)
+				if (state.length > 0f)
+				{
+					current.time = stateTime / state.length;
+				}
+				if (state.length <= 0f || stateTime < state.length || state.next == state.name)
 				{
 					return;
 				}
