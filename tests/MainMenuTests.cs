@@ -226,11 +226,15 @@ public class MainMenuTests : ServerTest
 
 		// The list holds what may be merged (the spare); choose it, power up and confirm.
 		Tap("MainMenu/_MenuParent/PowerUPEquipment(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		string preview = GameStart.Screen().Split('\n').Single(l => l.Contains("EquipView/NextLevel: "));
 		Tap("MenuPowerUPEquipment.OnTapPowerUP");
 		Tap("PowerUpEquipConfirmationDialog.OnTapGenericDialogYesButton");
 
+		// The server gives what the preview counted: the material's add_exp at its level.
+		var rows = LocalMasterDataManager.GetWeaponParameter(LocalMasterDataManager.GetWeapon(material.id).weapon_archetype_id).parameters;
 		Assert.DoesNotContain(material, Player.Weapons);
-		Assert.True(target.exp > 0);
+		Assert.Equal(rows[0].add_exp, target.exp);
+		Assert.Contains(preview.Replace("NextLevel", "Level"), GameStart.Screen());
 		Assert.True(Player.gil < 5000);
 		Assert.Contains("PowerUPEquipment(Clone)/HaveGillNumeText: " + Player.gil, GameStart.Screen());
 	}

@@ -158,8 +158,15 @@ public class ServerClientTests : GameTest
 		user.gil = 1000;
 		Unit first = AddUnit(1001), second = AddUnit(1002), spare = AddUnit(1004);
 		user.Parties[0] = new[] { first.user_unit_id, second.user_unit_id, 0 };
-		var weapons = Enumerable.Range(0, 3).Select(i => new Weapon { id = 50, user_weapon_id = state.NextId(), user_id = user.uid }).ToList();
-		var armors = Enumerable.Range(0, 2).Select(i => new Armor { id = 60, user_armor_id = state.NextId(), user_id = user.uid }).ToList();
+		// The equipment's master rows (a material gives its level's add_exp: the sword 50, the armour 40).
+		LocalMasterData local = MasterData.Load(Resources.DataDirectory).Local;
+		master.Local = ScriptableObject.CreateInstance<LocalMasterData>();
+		master.Local.WeaponsLM = local.WeaponsLM;
+		master.Local.WeaponParametersLM = local.WeaponParametersLM;
+		master.Local.ArmorsLM = local.ArmorsLM;
+		master.Local.ArmorParametersLM = local.ArmorParametersLM;
+		var weapons = Enumerable.Range(0, 3).Select(i => new Weapon { id = 1, user_weapon_id = state.NextId(), user_id = user.uid }).ToList();
+		var armors = Enumerable.Range(0, 2).Select(i => new Armor { id = 1, user_armor_id = state.NextId(), user_id = user.uid }).ToList();
 		user.Weapons.AddRange(weapons);
 		user.Armors.AddRange(armors);
 		user.MissionProgress[9] = 1;
@@ -252,9 +259,9 @@ public class ServerClientTests : GameTest
 		Assert.Equal(weapons[0].user_weapon_id, Call<EQRelaceReturn>(cb => HttpLitJsonRequest.EquipReplace(second.user_unit_id, body, cb)).unit.weapon.user_weapon_id);
 		Assert.Equal(weapons[0].user_weapon_id, Call<UnitinfoReturn>(cb => HttpLitJsonRequest.UnitInfo(second.user_unit_id, cb)).unit.weapon.user_weapon_id);
 		EQPowerupWeaponReturn weaponUp = Call<EQPowerupWeaponReturn>(cb => HttpLitJsonRequest.WeaponPowerUP(weapons[0].user_weapon_id, new[] { weapons[1].user_weapon_id, weapons[2].user_weapon_id }, cb));
-		Assert.Equal(2 * Api.MaterialExp, weaponUp.equipments.Single().exp);
+		Assert.Equal(2 * 50, weaponUp.equipments.Single().exp);
 		Assert.Equal(1500 + 100 - 2 * Api.PowerUpGil, weaponUp.header.gil);
-		Assert.Equal(Api.MaterialExp, Call<EQPowerupArmorReturn>(cb => HttpLitJsonRequest.ArmorPowerUP(armors[0].user_armor_id, new[] { armors[1].user_armor_id }, cb)).exp);
+		Assert.Equal(40, Call<EQPowerupArmorReturn>(cb => HttpLitJsonRequest.ArmorPowerUP(armors[0].user_armor_id, new[] { armors[1].user_armor_id }, cb)).exp);
 
 		// Gacha, items and sugoroku
 		GachaListReturn gachas = Call<GachaListReturn>(cb => HttpLitJsonRequest.GachaList(cb));

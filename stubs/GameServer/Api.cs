@@ -17,7 +17,6 @@ namespace GameServerStandIn
 		public const int CastGem = 50;
 		public const int ContinueGem = 100;
 		public const int PowerUpGil = 100;
-		public const int MaterialExp = 100;
 		public const int PerPage = 10;
 		public const int RentalCount = 10;
 		public const string GuestName = "Guest";

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using FFOAPI;
+using FFO_LocalMaster;
 using LitJson;
 
 namespace GameServerStandIn
@@ -146,20 +147,41 @@ namespace GameServerStandIn
 			});
 		}
 
-		/// <summary>Merges materials into the equipment: each gives MaterialExp and its own exp, for PowerUpGil.</summary>
-		int PowerUp(int[] materialIds, Func<int, int> expOfUnequipped, Action<int> remove)
+		/// <summary>Merges materials into the equipment: each gives its exp (MaterialExp), for PowerUpGil.</summary>
+		int PowerUp(int[] materialIds, Func<int, int> materialExp, Action<int> remove)
 		{
 			if (materialIds.Length == 0 || materialIds.Distinct().Count() != materialIds.Length)
 			{
 				throw ApiError.Refused("bad materials");
 			}
-			int exp = materialIds.Sum(id => MaterialExp + expOfUnequipped(id));
+			int exp = materialIds.Sum(materialExp);
 			SpendGil(PowerUpGil * materialIds.Length);
 			foreach (int id in materialIds)
 			{
 				remove(id);
 			}
 			return exp;
+		}
+
+		int WeaponExp(Weapon material)
+		{
+			weaponsWeapon weapon = Master.Local.WeaponsLM.Items.First(w => w.id == material.id);
+			var rows = Master.Local.WeaponParametersLM.Items.First(p => p.id == weapon.weapon_archetype_id).parameters;
+			return MaterialExp(rows.Select(r => r.exp).ToArray(), rows.Select(r => r.add_exp).ToArray(), material.exp, weapon.mystery);
+		}
+
+		int ArmorExp(Armor material)
+		{
+			armorsArmor armor = Master.Local.ArmorsLM.Items.First(a => a.id == material.id);
+			var rows = Master.Local.ArmorParametersLM.Items.First(p => p.id == armor.armor_archetype_id).parameters;
+			return MaterialExp(rows.Select(r => r.exp).ToArray(), rows.Select(r => r.add_exp).ToArray(), material.exp, armor.mystery);
+		}
+
+		/// <summary>What a material gives: the add_exp of its level's row (the rows from level 1, each from its exp on), a tenth more for each point of its mystery.</summary>
+		static int MaterialExp(int[] levelExps, int[] addExps, int exp, int mystery)
+		{
+			int level = Math.Max(1, levelExps.Count(e => e <= exp));
+			return (int)(addExps[level - 1] * (mystery * 0.1 + 1));
 		}
 
 		public EQPowerupWeaponReturn WeaponPowerUP()
@@ -171,7 +193,7 @@ namespace GameServerStandIn
 			{
 				throw ApiError.Refused("cannot power up");
 			}
-			int exp = PowerUp(materialIds, id => find(id).exp, id => user.Weapons.Remove(find(id)));
+			int exp = PowerUp(materialIds, id => WeaponExp(find(id)), id => user.Weapons.Remove(find(id)));
 			target.exp += exp;
 			return new EQPowerupWeaponReturn { header = Header(), equipments = user.Weapons.ToArray(), gil = PowerUpGil * materialIds.Length, exp = exp, achievement_notices = new AchievementNotice[0] };
 		}
@@ -185,7 +207,7 @@ namespace GameServerStandIn
 			{
 				throw ApiError.Refused("cannot power up");
 			}
-			int exp = PowerUp(materialIds, id => find(id).exp, id => user.Armors.Remove(find(id)));
+			int exp = PowerUp(materialIds, id => ArmorExp(find(id)), id => user.Armors.Remove(find(id)));
 			target.exp += exp;
 			return new EQPowerupArmorReturn { header = Header(), equipments = user.Armors.ToArray(), gil = PowerUpGil * materialIds.Length, exp = exp, achievement_notices = new AchievementNotice[0] };
 		}
