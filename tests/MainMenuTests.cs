@@ -102,6 +102,30 @@ public class MainMenuTests : ServerTest
 	}
 
 	[Fact]
+	public void PartyEditShowsATappedListUnitsDetailAndTheSameTapClosesIt()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var spare = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(spare);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("MenuUnitMenu.OnTapPartyEdit");
+		const string list = "MainMenu/_MenuParent/PartyList(Clone)/UnitListManager/Lists/PartyEditUnitList(Clone)";
+		Transform icons = GameObject.Find(list).transform;
+		int n = Enumerable.Range(0, icons.childCount).Single(i => icons.GetChild(i).GetComponent<CommonMenuUnit>().UnitData.user_unit_id == spare.user_unit_id);
+		string icon = list + "/MenuIconManager.CommonMenuUnitIcon(Clone)[" + n + "]/CommonMenuUnit.OnTapIcon";
+		Assert.DoesNotContain("PartyList(Clone)/UnitDetailMenu/", GameStart.Screen());
+
+		// The spare (out of the parties) tapped: its detail; the same tap again closes it.
+		Tap(icon);
+		Assert.Contains("PartyList(Clone)/UnitDetailMenu/UnitName: " + LocalMasterDataManager.GetUnit(spare.id).name, GameStart.Screen());
+		Tap(icon);
+		Assert.DoesNotContain("PartyList(Clone)/UnitDetailMenu/", GameStart.Screen());
+	}
+
+	[Fact]
 	public void TheUnitListSortsByTheChosenKeyAndShowsOnlyTheFilteredJob()
 	{
 		LoginToHome();
@@ -202,11 +226,15 @@ public class MainMenuTests : ServerTest
 
 		// The list holds what may be merged (the spare); choose it, power up and confirm.
 		Tap("MainMenu/_MenuParent/PowerUPEquipment(Clone)/ScrollRect/Viewport/Content/MenuIconManager.CommonMenuWeaponIcon(Clone)/CommonMenuWeapon.OnTapIcon");
+		string preview = GameStart.Screen().Split('\n').Single(l => l.Contains("EquipView/NextLevel: "));
 		Tap("MenuPowerUPEquipment.OnTapPowerUP");
 		Tap("PowerUpEquipConfirmationDialog.OnTapGenericDialogYesButton");
 
+		// The server gives what the preview counted: the material's add_exp at its level.
+		var rows = LocalMasterDataManager.GetWeaponParameter(LocalMasterDataManager.GetWeapon(material.id).weapon_archetype_id).parameters;
 		Assert.DoesNotContain(material, Player.Weapons);
-		Assert.True(target.exp > 0);
+		Assert.Equal(rows[0].add_exp, target.exp);
+		Assert.Contains(preview.Replace("NextLevel", "Level"), GameStart.Screen());
 		Assert.True(Player.gil < 5000);
 		Assert.Contains("PowerUPEquipment(Clone)/HaveGillNumeText: " + Player.gil, GameStart.Screen());
 	}
@@ -258,6 +286,15 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(1, leader.limitover);
 		Assert.DoesNotContain(copy, Player.Units);
 		Assert.Equal(1, MainMenu.UnitData.limitover);
+
+		// The show counts the statuses up to the new point; its button ends it, back on the menu.
+		var param = UnitParameterCalculation.CalculateUnitALLParameterByInGame(leader);
+		RunUntil(() => GameStart.Screen().Contains("StateWindow/AddHP: +" + (param.HP - UnitParameterCalculation.CalculateUnitALLParameterByInGame(copy).HP)), 5f);
+		Tap("UnitSubMenuButton.EventTouchButton");
+		Assert.Equal(MenuEnums.SUB_MENUID.LIMIT_OVER_UNIT, MainMenu.GetNowMenuID);
+		string screen = GameStart.Screen();
+		Assert.DoesNotContain("StateWindow", screen);
+		Assert.Contains("MainMenuCommonManager/MainMenuFoot/", screen);
 	}
 
 	[Fact]
@@ -314,6 +351,34 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(5000 - LocalMasterDataManager.GetAbilityById(fire).mana, Player.mana);
 		Assert.DoesNotContain(spare, Player.Units);
 		Assert.Contains("UnitSubMenu/EventAbility/D2/SkillName: ファイア", GameStart.Screen());
+
+		// The show's start is skipped, a touch ends it: back on the leader's abilities, the set one with them.
+		Tap("EventAbility.OnTapSkip");
+		GameStart.Touch(new Vector2(540, 960));
+		EngineLoop.RunUntilIdle();
+		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_ABILITY_TOP, MainMenu.GetNowMenuID);
+		string screen = GameStart.Screen();
+		Assert.Contains("UnitAbilityTop(Clone)/AbilityIconView/AsteriskParent/MenuIconManager.CommonMenuAsteriskIcon(Clone)/Name: ファイア", screen);
+		Assert.Contains("MainMenuHead/ManaText: " + Player.mana, screen);
+		Assert.Contains("MainMenuCommonManager/MainMenuFoot/", screen);
+		Assert.DoesNotContain("EventAbility/D2", screen);
+	}
+
+	[Fact]
+	public void ASupportAbilitySetShowsOnTheAbilityScreenAndInTheUnitDetail()
+	{
+		LoginToHome();
+		Player.FindUnit(Player.Parties[0][0]).ability_id = 202;
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		Tap("UnitDetailMenu.OnTapUnitDetail");
+		Tap("UnitDateilPopup.OnTapRight");
+		Tap("UnitDateilPopup.OnTapRight");
+		Assert.Contains("UnitDetailPopup/Dialog/Abilities/AsteriskParent/MenuIconManager.CommonMenuAsteriskIcon(Clone)/Name: 魔力アップ", GameStart.Screen());
+		Tap("UnitDateilPopup.OnTapGenericDialogCloseButton");
+		Tap("UnitDetailMenu.OnTapAsterisk");
+		Assert.Contains("UnitAbilityTop(Clone)/AbilityIconView/AsteriskParent/MenuIconManager.CommonMenuAsteriskIcon(Clone)/Name: 魔力アップ", GameStart.Screen());
 	}
 
 	[Fact]
