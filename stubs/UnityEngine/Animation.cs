@@ -4,7 +4,8 @@
 // (normalizedTime is 1), so code that waits for an animation goes on. An Animator whose controller
 // lists its states (RuntimeAnimatorController.states, read from the controller's data file) runs them:
 // a bool or trigger parameter named after a state enters it (the parameter is used up), so do the
-// parameter conditions a state lists (its "when", all holding), Play enters one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
+// parameter conditions a state lists (its "when", all holding; a trigger among them, as the controller's
+// triggers name it, is used up by entering), Play enters one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
 // the first one, and the controller's StateMachineBehaviours hear each state begin and end.
 // AnimationCurve evaluates real Hermite curves.
 using System;
@@ -175,6 +176,11 @@ namespace UnityEngine
 			if (next == null)
 			{
 				next = runtimeAnimatorController.states.Find(s => s != state && (GetBool(s.name) || Holds(s.when)));
+				if (next != null && Holds(next.when) && runtimeAnimatorController.triggers != null)
+				{
+					// A transition uses up the triggers of its conditions.
+					next.when.FindAll(runtimeAnimatorController.triggers.Contains).ForEach(t => parameters.Remove(StringToHash(t)));
+				}
 			}
 			if (next == null)
 			{

@@ -155,6 +155,8 @@ namespace UnityEngine
 		}
 
 		public List<State> states;
+		/// <summary>Its trigger parameters: a state entered by its conditions uses up the triggers among them.</summary>
+		public List<string> triggers;
 		/// <summary>The StateMachineBehaviour types on its states, by class name.</summary>
 		public List<string> behaviours;
 	}
