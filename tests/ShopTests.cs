@@ -261,6 +261,45 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void ADrawAgainFromTheResultShowsItsOwnResult()
+	{
+		Login();
+		user.gem = 1150;
+		MenuGachaResultView view = null;
+		Action<string> draw = (_tap) =>
+		{
+			Tap(_tap);
+			Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
+			Tap("MenuGachaResultView.OnTapSkip");
+			view = Active<MenuGachaResultView>();
+		};
+		Action shownAlone = () =>
+		{
+			Assert.True(view.transform.Find("Status").gameObject.activeSelf);
+			Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
+		};
+		Tap("MainMenuFooter.OnTapGacha");
+		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
+		draw("MenuGachaDetailView.OnTapGachaSingle");
+
+		// Each draw again from the result shows its own units: one with its status, ten in the list.
+		draw("MenuGachaResultView.OnTapReTrySingle");
+		shownAlone();
+		for (int i = 0; i < 2; i++)
+		{
+			draw("MenuGachaResultView.OnTapReTrySequential");
+			var shown = view.GetComponentsInChildren<CommonMenuUnit>().Select(c => c.UnitData.user_unit_id).ToList();
+			Assert.All(user.Units.Skip(user.Units.Count - 10), u => Assert.Contains(u.user_unit_id, shown));
+		}
+
+		// So does a draw from a new result screen.
+		Tap("MainMenuFooter.OnTapGacha");
+		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
+		draw("MenuGachaDetailView.OnTapGachaSingle");
+		shownAlone();
+	}
+
+	[Fact]
 	public void TheTitlesOptionsKeepTheVolumesAcrossStarts()
 	{
 		GameStart.Boot();

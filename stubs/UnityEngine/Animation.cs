@@ -6,7 +6,8 @@
 // a bool or trigger parameter named after a state enters it (the parameter is used up), so do the
 // parameter conditions a state lists (its "when", all holding; a trigger among them, as the controller's
 // triggers name it, is used up by entering), Play enters one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
-// the first one, and the controller's StateMachineBehaviours hear each state begin and end.
+// the first one, and the controller's StateMachineBehaviours hear each state begin and end. Disabled, an
+// Animator goes back to its default state and parameters.
 // AnimationCurve evaluates real Hermite curves.
 using System;
 using System.Collections.Generic;
@@ -146,6 +147,12 @@ namespace UnityEngine
 			current = new AnimatorStateInfo { time = 1f };
 			state = null;
 			requested = null;
+		}
+
+		/// <summary>As Unity does when the object is disabled: the default state again, the parameters at their defaults.</summary>
+		void OnDisable()
+		{
+			Rebind();
 		}
 
 		// ---- The controller's states ----
