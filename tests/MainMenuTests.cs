@@ -74,9 +74,16 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(400, Player.mana);
 		Assert.Equal(3, Player.Souls[1]);
 		string screen = GameStart.Screen();
-		Assert.Contains("ResultDialog/NextStatus: 920", screen);
+		Assert.Contains("ResultDialog/Dialog/NextStatus: 920", screen);
 		Assert.Contains("MainMenuHead/ManaText: 400", screen);
 		Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("PowerUpUnitManager"));
+		// Closed, the dialogs' texts are off the screen and the row shows its plain value again.
+		Tap("PowerUpUnitResultDialog.OnTapGenericDialogOKButton");
+		screen = GameStart.Screen();
+		Assert.Contains("HpStatus/Status: 920", screen);
+		Assert.DoesNotContain("SoulView/", screen);
+		Assert.DoesNotContain("ResultDialog/", screen);
+		Assert.DoesNotContain("StatusForSelect/", screen);
 	}
 
 	[Fact]
