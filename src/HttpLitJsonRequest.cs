@@ -138,6 +138,12 @@ public static partial class HttpLitJsonRequest
 		return Request( "Informations", Params( "location", _location, "page", _page ), _callback, _errorCallback );
 	}
 
+	// お知らせ詳細 (the server marks it read)
+	public static Coroutine InformationDetail( int _infoId, Action<UtilityInformationDetailReturn> _callback )
+	{
+		return Request( "InformationDetail", Params( "info_id", _infoId ), _callback );
+	}
+
 	public static Coroutine RequestBannerData( string _location, Action<InformationsReturn> _callback )
 	{
 		return Request( "RequestBannerData", Params( "location", _location ), _callback );

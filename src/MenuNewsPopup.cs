@@ -28,6 +28,9 @@ public class MenuNewsPopup : PopUpBase
 	[SerializeField]
 	private Text NewsList;
 
+	// 一覧に出しているお知らせ（行の順）
+	private List<UtilityInformationsReturn.Information> ShowNewsList;
+
 	private bool isInitialized;
 
 	private IEnumerator Start()
@@ -117,13 +120,30 @@ public class MenuNewsPopup : PopUpBase
 
 	private IEnumerator ShowOneCR(int _newsId, Action _closeCallBack)
 	{
-		List<UtilityInformationsReturn.Information> newsList = new List<UtilityInformationsReturn.Information>();
-		LoadingAnimetion.Start();
-		yield return GetInfomation(NEWS_TYPE.HOME_NEWS, newsList);
-		LoadingAnimetion.End();
-		Title.text = TextManager.GetOutGameTextByLabel("txt_t_News");
-		SetList(newsList.FindAll(_info => _info.info_id == _newsId));
+		yield return SetDetailCR(_newsId);
 		DispGenericDialog_Close(true, ShowStyle.Scale, _closeCallBack);
+	}
+
+	/// <summary>
+	/// 一覧の _index 行目をタップ：そのお知らせの詳細を出す
+	/// </summary>
+	public void OnTapNews(int _index)
+	{
+		StartCoroutine(SetDetailCR(ShowNewsList[_index].info_id));
+	}
+
+	/// <summary>
+	/// お知らせ詳細（タイトルと本文）をサーバーから読んで出す：読んだお知らせはサーバーで既読になる
+	/// </summary>
+	private IEnumerator SetDetailCR(int _newsId)
+	{
+		LoadingAnimetion.Start();
+		yield return HttpLitJsonRequest.InformationDetail(_newsId, (_ret) =>
+		{
+			Title.text = _ret.information_detail.info_title;
+			NewsList.text = string.Join("\n", Array.ConvertAll(_ret.information_detail.info_bodies, _body => _body.body));
+		});
+		LoadingAnimetion.End();
 	}
 
 	/// <summary>
@@ -131,6 +151,7 @@ public class MenuNewsPopup : PopUpBase
 	/// </summary>
 	private void SetList(List<UtilityInformationsReturn.Information> _newsList)
 	{
+		ShowNewsList = _newsList;
 		if (_newsList.Count == 0)
 		{
 			NewsList.text = TextManager.GetOutGameTextByLabel("txt_w_NoNews");

@@ -48,7 +48,18 @@ public class MainMenuTests : ServerTest
 		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
 		Assert.Contains("NewsPopup/Dialog/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
 
+		// The important news tapped in the list shows its detail and is read: one unread fewer, and no
+		// important news popup at the next home visit; the header's title of the menu is hidden there.
+		Tap("MenuNewsPopup.OnTapNews", "0");
+		Assert.Contains("NewsPopup/Dialog/NewsList: Log in each day", GameStart.Screen());
 		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Assert.Contains(1, Player.ReadInformations);
+		Assert.Contains("Home(Clone)/NewsUnreadBack/Count: 2", GameStart.Screen());
+		Tap("MainMenuFooter.OnTapMenu");
+		Assert.Contains("MainMenuHead/Title/MenuName: メニュー", GameStart.Screen());
+		Tap("MainMenuFooter.OnTapHome");
+		Assert.DoesNotContain("NewsPopup", GameStart.Screen());
+		Assert.DoesNotContain("MenuName", GameStart.Screen());
 		Tap("MainMenuFooter.OnTapUnit");
 		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_MENU, MainMenu.GetNowMenuID);
 		Assert.Contains("UnitMenu(Clone)/PartyTitle: Party 1", GameStart.Screen());

@@ -170,7 +170,7 @@ public class ServerClientTests : GameTest
 		user.Friends.Add(friend.uid);
 		friend.Friends.Add(user.uid);
 		friend.SentCoopRequests[user.uid] = new UserState.CoopRequest { type = 1, send_ts = 10 };
-		state.Informations.Add(new UtilityInformationsReturn.Information { info_id = 1, category_id = 1, info_title = "news" });
+		state.Informations.Add(new UtilityInformationDetailReturn.InformationDetail { info_id = 1, category_id = 1, info_title = "news" });
 		state.Banners["home"] = new System.Collections.Generic.List<Banner> { new Banner { filename = "b.png", command = "GACHA", variable = "1" } };
 
 		// Environment and takeover (no session needed)

@@ -147,7 +147,7 @@ namespace GameServerStandIn
 		public UtilityInformationsReturn Informations()
 		{
 			int page = args.Int("page");
-			var open = state.Informations.Where(i => i.start_at <= state.UnixNow && (i.close_at == 0 || state.UnixNow < i.close_at)).ToList();
+			var open = OpenInformations().ToList();
 			var rows = Page(open, page).Select(i => new UtilityInformationsReturn.Information
 			{
 				info_id = i.info_id,
@@ -159,6 +159,23 @@ namespace GameServerStandIn
 				is_read = user.ReadInformations.Contains(i.info_id),
 			});
 			return new UtilityInformationsReturn { page = page, per_page = PerPage, total_count = open.Count, informations = rows.ToArray() };
+		}
+
+		/// <summary>An open news item with its bodies; asked for, it is read by this user.</summary>
+		public UtilityInformationDetailReturn InformationDetail()
+		{
+			var info = OpenInformations().FirstOrDefault(i => i.info_id == args.Int("info_id"));
+			if (info == null)
+			{
+				throw ApiError.Refused("no such news");
+			}
+			user.ReadInformations.Add(info.info_id);
+			return new UtilityInformationDetailReturn { information_detail = info };
+		}
+
+		System.Collections.Generic.IEnumerable<UtilityInformationDetailReturn.InformationDetail> OpenInformations()
+		{
+			return state.Informations.Where(i => i.start_at <= state.UnixNow && (i.close_at == 0 || state.UnixNow < i.close_at));
 		}
 
 		public InformationsReturn RequestBannerData()

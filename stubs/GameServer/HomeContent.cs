@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the operator's content of the home screen, read from
-// data/Server/home.json: the news (informations), the banners of each page and the login bonus
-// rewards (the local master's login_bonuses holds only their ids).
+// data/Server/home.json: the news (informations, with their bodies), the banners of each page and
+// the login bonus rewards (the local master's login_bonuses holds only their ids).
 using System.Collections.Generic;
 using System.IO;
 using FFOAPI;
@@ -10,7 +10,7 @@ namespace GameServerStandIn
 {
 	public class HomeContent
 	{
-		public List<UtilityInformationsReturn.Information> informations = new List<UtilityInformationsReturn.Information>();
+		public List<UtilityInformationDetailReturn.InformationDetail> informations = new List<UtilityInformationDetailReturn.InformationDetail>();
 		public Dictionary<string, List<Banner>> banners = new Dictionary<string, List<Banner>>();
 		public List<LoginBonuses> login_bonuses = new List<LoginBonuses>();
 

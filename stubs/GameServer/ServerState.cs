@@ -27,7 +27,7 @@ namespace GameServerStandIn
 		public readonly HashSet<string> Tokens = new HashSet<string>();
 		public readonly Dictionary<string, string> NativeSessions = new Dictionary<string, string>();
 		public readonly Dictionary<string, int> Rooms = new Dictionary<string, int>();
-		public readonly List<UtilityInformationsReturn.Information> Informations = new List<UtilityInformationsReturn.Information>();
+		public readonly List<UtilityInformationDetailReturn.InformationDetail> Informations = new List<UtilityInformationDetailReturn.InformationDetail>();
 		public readonly Dictionary<string, List<Banner>> Banners = new Dictionary<string, List<Banner>>();
 		readonly Dictionary<string, UserState> sessions = new Dictionary<string, UserState>();
 		readonly Random random = new Random();
