@@ -1,8 +1,8 @@
 // The start's drag: a finger held on one object until its long press, then moved to another and
 // lifted there (the party edit's unit icons are moved so). Objects are named by their path as
 // `screen` prints it; `name[n]` picks the n-th active child of that name. The UI is a canvas
-// 1600 units high centred on the screen (the game's 900 x 1600 layout), so an object's world
-// position gives the screen point the finger is at.
+// 1600 units high centred on the screen (the game's 900 x 1600 layout), so an object's position on
+// the canvas (its root) gives the screen point the finger is at.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -62,11 +62,11 @@ public static partial class GameStart
 		Input.AddTouch(new Touch { fingerId = 0, position = position, phase = phase, tapCount = 1 });
 	}
 
-	/// <summary>The screen point over an object: its world position on the centred canvas.</summary>
+	/// <summary>The screen point over an object: its position on the centred canvas (its root).</summary>
 	static Vector2 ScreenPoint(GameObject go)
 	{
 		float scale = UnityEngine.Screen.height / CanvasHeight;
-		Vector3 p = go.transform.position;
+		Vector3 p = go.transform.root.InverseTransformPoint(go.transform.position);
 		return new Vector2(p.x * scale + UnityEngine.Screen.width * 0.5f, p.y * scale + UnityEngine.Screen.height * 0.5f);
 	}
 

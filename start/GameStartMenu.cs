@@ -1,7 +1,8 @@
 // The scene table's main-menu part: the screens MainMenu loads by prefab name (mainMenuPrefabInfos)
 // whose host class is in src, and the icon prefabs MenuIconManager links and the menus instantiate.
-// The main menu's scene roots are data (data/Resources/Scenes: MainMenuCommonManager, MenuIconManager,
-// MenuPopupManager, MenuScreenIDManager); screens with more than wiring gives, data/Resources/MainMenuUI.
+// The main menu's scene roots are data (data/Resources/Scenes: MainMenu, MainMenuCommonManager,
+// MenuIconManager, MenuPopupManager, MenuScreenIDManager); screens with more than wiring gives,
+// data/Resources/MainMenuUI.
 using UnityEngine;
 
 public static partial class GameStart

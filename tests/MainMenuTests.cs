@@ -66,6 +66,26 @@ public class MainMenuTests : ServerTest
 	}
 
 	[Fact]
+	public void TheHomesBannersTurnByTheArrowsAndEveryTenSeconds()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		// Only the banner in the middle is active.
+		Func<string> shown = () => UnityEngine.Object.FindObjectsOfType<BannerObject>().Single().name;
+
+		string before = shown();
+		Tap("MenuHome.OnTapRight");
+		Assert.NotEqual(before, shown());
+		before = shown();
+		RunUntil(() => shown() != before, 10.5f);
+		float turned = Time.time;
+		before = shown();
+		RunUntil(() => shown() != before, 10.5f);
+		Assert.InRange(Time.time - turned, 9.5f, 10.5f);
+	}
+
+	[Fact]
 	public void PowerUpSpendsManaAndSoulsAtTheServerAndRaisesTheStat()
 	{
 		LoginToHome();

@@ -1,10 +1,10 @@
 // Stand-in for the Unity engine's prefab and scene files: a prefab that data describes, read from
 // data/Resources/<path>.json, as {"components": {"TypeName": {fields}}, "children": {"name": {...}},
-// "position": [x, y, z], "active": false, "layer": "Player"}. Fields are read as DataReader reads an
-// asset; a string "#path" names an object of the same prefab ("#" its root, "#Model/Armor" a
-// descendant), other strings an asset by its Resources path, null a reference the file leaves
-// None. The components' other empty fields are then wired as a scene would. A scene root whose
-// data is at Scenes/<root component type>.json is built from it (EngineLoop).
+// "position": [x, y, z], "scale": [x, y, z], "active": false, "layer": "Player"}. Fields are read as
+// DataReader reads an asset; a string "#path" names an object of the same prefab ("#" its root,
+// "#Model/Armor" a descendant), other strings an asset by its Resources path, null a reference the
+// file leaves None. The components' other empty fields are then wired as a scene would. A scene root
+// whose data is at Scenes/<root component type>.json is built from it (EngineLoop).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -92,6 +92,10 @@ namespace UnityEngine
 			if (e.TryGetProperty("position", out value))
 			{
 				go.transform.localPosition = new Vector3(value[0].GetSingle(), value[1].GetSingle(), value[2].GetSingle());
+			}
+			if (e.TryGetProperty("scale", out value))
+			{
+				go.transform.localScale = new Vector3(value[0].GetSingle(), value[1].GetSingle(), value[2].GetSingle());
 			}
 			if (e.TryGetProperty("layer", out value))
 			{

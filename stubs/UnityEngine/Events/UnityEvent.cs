@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's events (UnityEngine.Events): UnityEvent keeps the listeners that
 // scripts add at run time and calls them on Invoke. Runtime listeners are not serialized, so a clone
 // made by Instantiate starts with none, as in Unity; the persistent calls a scene or prefab file
-// sets (an object and a method name, sent as a message) are.
+// sets (an object and a method name, sent as a message with the event's argument) are.
 using System;
 using System.Collections.Generic;
 
@@ -27,7 +27,7 @@ namespace UnityEngine.Events
 
 		public abstract void RemoveAllListeners();
 
-		protected void InvokePersistent()
+		protected void InvokePersistent(object arg = null)
 		{
 			if (m_PersistentCalls == null)
 			{
@@ -37,7 +37,7 @@ namespace UnityEngine.Events
 			{
 				if (call.m_Target != null)
 				{
-					call.m_Target.SendMessage(call.m_MethodName);
+					call.m_Target.SendMessage(call.m_MethodName, arg);
 				}
 			}
 		}
@@ -105,6 +105,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
+			InvokePersistent(arg0);
 			foreach (UnityAction<T0> call in Calls.ToArray())
 			{
 				call(arg0);

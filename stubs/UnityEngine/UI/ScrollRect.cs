@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI.ScrollRect): holds its content, settings,
-// velocity and scroll position, and raises onValueChanged when the position changes. Nothing is
-// dragged, so nothing moves by itself.
+// velocity and scroll position, and raises onValueChanged when the position changes or, as Unity's
+// does, when a script has moved the content. Nothing is dragged, so nothing moves by itself.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -28,6 +28,7 @@ namespace UnityEngine.UI
 		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 		[SerializeField] Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 		Vector2 m_Velocity;
+		Vector2 m_PrevPosition;
 
 		public RectTransform content
 		{
@@ -84,6 +85,16 @@ namespace UnityEngine.UI
 		{
 			get { return m_NormalizedPosition.y; }
 			set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
+		}
+
+		void LateUpdate()
+		{
+			if (m_Content == null || m_Content.anchoredPosition == m_PrevPosition)
+			{
+				return;
+			}
+			m_PrevPosition = m_Content.anchoredPosition;
+			m_OnValueChanged.Invoke(m_NormalizedPosition);
 		}
 
 		public void StopMovement()
