@@ -136,12 +136,11 @@ public class MenuProfilePopup : MainSubMenuBase
                 return;
             }
 
+            NameChangeedCompletion.Show(MainMenu.Header.name, Input.text);
             MainMenuCommonManager.AceessHeader(_r.header);
             PlayerName = newName;
             ChangeName(newName);
 
-            // MainMenu.Header.name is read after AceessHeader has applied the new header.
-            NameChangeedCompletion.Show(MainMenu.Header.name, Input.text);
             LoadingAnimetion.End();
         });
 

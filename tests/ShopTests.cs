@@ -194,7 +194,9 @@ public class ShopTests : GameTest
 		Tap("MenuProfilePopup.ChangeName", "Renamed");
 		Tap("MenuProfilePopup.OnTapChangeName");
 		Assert.Equal("Renamed", user.name);
-		Assert.Contains(PopUpBase.ShowPopupList, p => p is NameChangeCompletion);
+		// The completion names the header's name before the change (empty since the login) and the new one.
+		Assert.False(OnScreen("OldName: Renamed"));
+		Assert.True(OnScreen("NameChangeCompletion/Dialog/NewName: Renamed\n"));
 
 		Tap("MenuProfilePopup.OnTapUpdatePassword");
 		Tap("RoomIdConfirmationPopup.OnTapGenericDialogYesButton");
