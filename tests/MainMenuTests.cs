@@ -48,10 +48,41 @@ public class MainMenuTests : ServerTest
 		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
 		Assert.Contains("NewsPopup/Dialog/NewsList: [new] 2017/07/14 [Important] Welcome!", GameStart.Screen());
 
+		// The important news tapped in the list shows its detail and is read: one unread fewer, and no
+		// important news popup at the next home visit; the header's title of the menu is hidden there.
+		Tap("MenuNewsPopup.OnTapNews", "0");
+		Assert.Contains("NewsPopup/Dialog/NewsList: Log in each day", GameStart.Screen());
 		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Assert.Contains(1, Player.ReadInformations);
+		Assert.Contains("Home(Clone)/NewsUnreadBack/Count: 2", GameStart.Screen());
+		Tap("MainMenuFooter.OnTapMenu");
+		Assert.Contains("MainMenuHead/Title/MenuName: メニュー", GameStart.Screen());
+		Tap("MainMenuFooter.OnTapHome");
+		Assert.DoesNotContain("NewsPopup", GameStart.Screen());
+		Assert.DoesNotContain("MenuName", GameStart.Screen());
 		Tap("MainMenuFooter.OnTapUnit");
 		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_MENU, MainMenu.GetNowMenuID);
 		Assert.Contains("UnitMenu(Clone)/PartyTitle: Party 1", GameStart.Screen());
+	}
+
+	[Fact]
+	public void TheHomesBannersTurnByTheArrowsAndEveryTenSeconds()
+	{
+		LoginToHome();
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		// Only the banner in the middle is active.
+		Func<string> shown = () => UnityEngine.Object.FindObjectsOfType<BannerObject>().Single().name;
+
+		string before = shown();
+		Tap("MenuHome.OnTapRight");
+		Assert.NotEqual(before, shown());
+		before = shown();
+		RunUntil(() => shown() != before, 10.5f);
+		float turned = Time.time;
+		before = shown();
+		RunUntil(() => shown() != before, 10.5f);
+		Assert.InRange(Time.time - turned, 9.5f, 10.5f);
 	}
 
 	[Fact]
@@ -74,9 +105,16 @@ public class MainMenuTests : ServerTest
 		Assert.Equal(400, Player.mana);
 		Assert.Equal(3, Player.Souls[1]);
 		string screen = GameStart.Screen();
-		Assert.Contains("ResultDialog/NextStatus: 920", screen);
+		Assert.Contains("ResultDialog/Dialog/NextStatus: 920", screen);
 		Assert.Contains("MainMenuHead/ManaText: 400", screen);
 		Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("PowerUpUnitManager"));
+		// Closed, the dialogs' texts are off the screen and the row shows its plain value again.
+		Tap("PowerUpUnitResultDialog.OnTapGenericDialogOKButton");
+		screen = GameStart.Screen();
+		Assert.Contains("HpStatus/Status: 920", screen);
+		Assert.DoesNotContain("SoulView/", screen);
+		Assert.DoesNotContain("ResultDialog/", screen);
+		Assert.DoesNotContain("StatusForSelect/", screen);
 	}
 
 	[Fact]
