@@ -1,8 +1,9 @@
-// Co-op: two clients in one room start a quest together (the test's own client, on PhotonNetwork,
-// makes and hosts the room; the game finds it, joins and starts with it), and the rules of the room's
-// name, pass phrase and key.
+// Co-op: two clients in one room, through the Photon server stand-in on a loopback port, start a quest
+// together (the test's own client, on PhotonNetwork, makes and hosts the room; the game finds it,
+// joins and starts with it), and the rules of the room's name, pass phrase and key.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ExitGames.Client.Photon;
 using FFOAPI;
 using GameServerStandIn;
@@ -11,8 +12,19 @@ using Xunit;
 
 public class CoopTests : ServerTest
 {
+	readonly PhotonServer photon = new PhotonServer();
+
 	public CoopTests() : base(MasterData.Load(Resources.DataDirectory))
 	{
+		// The co-op server that the game server hands out, as its program runs it.
+		state.PhotonPort = FreePort();
+		photon.Start(state.PhotonPort);
+	}
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		photon.Stop();
 	}
 
 	/// <summary>The test's own client: the host's view of the co-op client's RPCs (view 1).</summary>
@@ -51,6 +63,8 @@ public class CoopTests : ServerTest
 			hostView = obj.AddComponent<PhotonView>();
 			hostView.viewID = 1;
 			obj.AddComponent<Host>();
+			PhotonNetwork.PhotonServerSettings.ServerAddress = state.PhotonHost;
+			PhotonNetwork.PhotonServerSettings.ServerPort = state.PhotonPort;
 			PhotonNetwork.ConnectUsingSettings(FFOPhotonClient.ClientVersion);
 		});
 		AsHost(() => PhotonNetwork.JoinLobby(new TypedLobby("SamRis" + FFOPhotonClient.ClientVersion, LobbyType.Default)));
@@ -69,6 +83,12 @@ public class CoopTests : ServerTest
 		Assert.Equal(MenuEnums.SUB_MENUID.COOP_ROOM, MainMenu.GetNowMenuID);
 		Tap("MenuCoopRoomView.OnTapReady");
 		Assert.Equal(FFOPhotonClient.CoopAppStates.RoomComplete, FFOPhotonClient.MyCoopAppState);
+
+		// The host's room has the game's player, ready, as its properties came through the server.
+		PhotonPlayer[] players = null;
+		AsHost(() => players = PhotonNetwork.playerList);
+		Assert.Equal(2, players.Length);
+		Assert.Equal(FFOPhotonClient.CoopAppStates.RoomComplete, FFOPhotonClient.GetCoopAppState(players.Single(p => !p.isLocal)));
 
 		// The host orders the start: the game starts the room's quest at the server and goes to it.
 		AsHost(() => hostView.RPC("___00GotoQuestOrderRPC", PhotonTargets.Others));

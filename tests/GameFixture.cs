@@ -51,13 +51,20 @@ public abstract class GameTest : IDisposable
 		EngineLoop.RunUntilIdle();
 	}
 
-	/// <summary>Runs the game server stand-in (master data from data/) in this process on a free loopback port, for this test.</summary>
-	protected ServerState StartServer()
+	/// <summary>A loopback port that no one listens on.</summary>
+	protected static int FreePort()
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
+		return port;
+	}
+
+	/// <summary>Runs the game server stand-in (master data from data/) in this process on a free loopback port, for this test.</summary>
+	protected ServerState StartServer()
+	{
+		int port = FreePort();
 		var state = new ServerState(MasterData.Load(Resources.DataDirectory));
 		server = new GameServer(state);
 		server.Start(port);
@@ -96,10 +103,7 @@ public abstract class ServerTest : GameTest
 	{
 		state = new GameServerStandIn.ServerState(master);
 		server = new GameServerStandIn.GameServer(state);
-		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		server.Start(port);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
 		user = state.CreateUser(Guid.NewGuid().ToString(), "Tester");

@@ -1,8 +1,9 @@
 // Stand-in for Photon PUN classic (PhotonNetwork): the static API, acting on the current client.
-// The server is in the process (PhotonServer); several clients may live in it and see one another.
-// UseClient(id) makes a client current: the PhotonNetwork calls that follow act on it, and the
-// objects made while it is current are its own (its callbacks and RPCs reach only them). Client 0 is
-// current at the start and after EngineLoop.Reset. Callbacks arrive on the engine's next frame.
+// Each client talks to the Photon server (PhotonServer) at PhotonServerSettings' address; several
+// clients may live in one process. UseClient(id) makes a client current: the PhotonNetwork calls that
+// follow act on it, and the objects made while it is current are its own (its callbacks and RPCs
+// reach only them). Client 0 is current at the start and after EngineLoop.Reset. Callbacks arrive on
+// the engine's next frame.
 using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -23,12 +24,12 @@ public static class PhotonNetwork
 	/// <summary>Makes client id current (a new id is a new, unconnected client).</summary>
 	public static void UseClient(int id)
 	{
-		GameObject.currentClient = PhotonServer.Client(id).id;
+		GameObject.currentClient = PhotonClient.Get(id).id;
 	}
 
 	static PhotonClient Current
 	{
-		get { return PhotonServer.Current; }
+		get { return PhotonClient.Current; }
 	}
 
 	public static bool connected
@@ -44,7 +45,7 @@ public static class PhotonNetwork
 	public static bool offlineMode
 	{
 		get { return Current.offline; }
-		set { PhotonServer.SetOffline(Current, value); }
+		set { Current.SetOffline(value); }
 	}
 
 	public static TypedLobby lobby
@@ -84,24 +85,24 @@ public static class PhotonNetwork
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
-		return PhotonServer.Connect(Current, gameVersion);
+		return Current.Connect(gameVersion);
 	}
 
 	public static void Disconnect()
 	{
-		PhotonServer.Disconnect(Current);
+		Current.Disconnect();
 	}
 
 	/// <summary>Starts this client anew: no connection, no room.</summary>
 	public static void ReInitialize()
 	{
-		PhotonServer.Disconnect(Current);
+		Current.Disconnect();
 		Current.ClearInbox();
 	}
 
 	public static bool JoinLobby(TypedLobby typedLobby)
 	{
-		return PhotonServer.JoinLobby(Current, typedLobby);
+		return Current.JoinLobby(typedLobby);
 	}
 
 	public static RoomInfo[] GetRoomList()
@@ -111,42 +112,42 @@ public static class PhotonNetwork
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
-		return PhotonServer.CreateRoom(Current, roomName, roomOptions, typedLobby);
+		return Current.CreateRoom(roomName, roomOptions, typedLobby);
 	}
 
 	public static bool JoinRoom(string roomName)
 	{
-		return PhotonServer.JoinRoom(Current, roomName);
+		return Current.JoinRoom(roomName);
 	}
 
 	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
 	{
-		return PhotonServer.JoinRandomRoom(Current, expectedCustomRoomProperties, expectedMaxPlayers);
+		return Current.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers);
 	}
 
 	public static bool LeaveRoom()
 	{
-		return PhotonServer.LeaveRoom(Current);
+		return Current.LeaveRoom();
 	}
 
 	public static void SetPlayerCustomProperties(Hashtable customProperties)
 	{
-		PhotonServer.SetPlayerProperties(Current, customProperties);
+		Current.SetPlayerProperties(customProperties);
 	}
 
 	public static bool CloseConnection(PhotonPlayer kickPlayer)
 	{
-		return PhotonServer.CloseConnection(Current, kickPlayer);
+		return Current.CloseConnection(kickPlayer);
 	}
 
 	public static void RemoveRPCs(PhotonPlayer targetPlayer)
 	{
-		PhotonServer.RemoveRpcs(Current, targetPlayer);
+		Current.RemoveRpcs(targetPlayer);
 	}
 
 	public static int AllocateViewID()
 	{
-		return PhotonServer.AllocateViewID(Current);
+		return Current.AllocateViewID();
 	}
 
 	public static void UnAllocateViewID(int viewID)

@@ -1,236 +1,270 @@
-// Stand-in for the Photon server that PUN classic talks to, kept in the process: rooms, their
-// players, properties and buffered RPCs, and the lobby's room lists. Several clients may live in one
-// process (PhotonNetwork.UseClient); what the server sends a client reaches it on the engine's next
-// frame, as over a network, and the client passes it to its own objects (PUN's callbacks, sent to
-// every MonoBehaviour by message) and to its own PhotonViews (RPCs, serialization).
+// Stand-in for the Photon server that PUN classic connects to: it serves on a loopback port (the game
+// server stand-in's program runs one at the address it hands out; a test may run one on a free port)
+// and keeps the rooms, their players' properties and buffered RPCs, and the lobbies' room lists.
+// What a client sends (PhotonClient, over PhotonWire) it passes on to the others in its room. Each
+// operation is answered, after all that it made the server send, by "ack".
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using ExitGames.Client.Photon;
-using UnityEngine;
 
-/// <summary>A room on the server.</summary>
-internal class ServerRoom
+public class PhotonServer
 {
-	public string name;
-	public string version;
-	public TypedLobby lobby;
-	public int maxPlayers;
-	public bool open = true;
-	public bool visible = true;
-	public Hashtable props = new Hashtable();
-	public string[] lobbyProps = new string[0];
-	public readonly List<PhotonClient> members = new List<PhotonClient>();
-	public readonly List<BufferedRpc> buffer = new List<BufferedRpc>();
-	public int nextActor = 1;
-	public int masterId;
-}
-
-internal class BufferedRpc
-{
-	public int actor;
-	public int viewID;
-	public string method;
-	public object[] args;
-	public double time;
-}
-
-/// <summary>One client's connection and what it knows of the server.</summary>
-internal class PhotonClient
-{
-	public readonly int id;
-	public readonly PhotonPlayer player = new PhotonPlayer(true, -1);
-	public readonly SortedDictionary<int, PhotonPlayer> players = new SortedDictionary<int, PhotonPlayer>();
-	public string state = "Disconnected";
-	public bool offline;
-	public string version;
-	public TypedLobby lobby = new TypedLobby();
-	public bool inLobby;
-	public RoomInfo[] roomList = new RoomInfo[0];
-	public Room room;
-	public int masterId;
-	public int lastViewSubId;
-	public readonly HashSet<int> allocatedViewIds = new HashSet<int>();
-
-	// The server's side: the room it has put this client in, under which actor number.
-	public ServerRoom serverRoom;
-	public int serverActor;
-
-	List<Action> inbox = new List<Action>();
-
-	public PhotonClient(int id)
+	/// <summary>One client's connection and what the server keeps of it.</summary>
+	class Peer
 	{
-		this.id = id;
+		public Stream stream;
+		public string version;
+		public string lobby;
+		public bool inLobby;
+		public Hashtable props = new Hashtable();
+		public ServerRoom room;
+		public int actor;
 	}
 
-	public bool Connected
+	class ServerRoom
 	{
-		get { return offline || state == "Connected"; }
+		public string name;
+		public string version;
+		public string lobby;
+		public int maxPlayers;
+		public bool open = true;
+		public bool visible = true;
+		public Hashtable props;
+		public string[] lobbyProps;
+		public readonly List<Peer> members = new List<Peer>();
+		public readonly List<object[]> buffer = new List<object[]>();
+		public int nextActor = 1;
+		public int masterId;
 	}
 
-	public bool IsMasterClient
+	TcpListener listener;
+	readonly List<Peer> peers = new List<Peer>();
+	readonly List<ServerRoom> rooms = new List<ServerRoom>();
+
+	public void Start(int port)
 	{
-		get { return offline || (room != null && masterId == player.ID); }
+		listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		new Thread(Accept) { IsBackground = true }.Start();
 	}
 
-	public PhotonPlayer Find(int actorId)
+	public void Stop()
 	{
-		PhotonPlayer p;
-		if (players.TryGetValue(actorId, out p))
+		listener.Stop();
+		lock (rooms)
 		{
-			return p;
-		}
-		return offline && actorId == player.ID ? player : null;
-	}
-
-	/// <summary>Something the server sends: it arrives on the next frame.</summary>
-	public void Post(Action message)
-	{
-		inbox.Add(message);
-	}
-
-	/// <summary>A message about a room: dropped if the client has left that room by the time it arrives.</summary>
-	public void PostInRoom(ServerRoom r, Action message)
-	{
-		Post(() =>
-		{
-			if (serverRoom == r && room != null)
+			foreach (Peer p in peers)
 			{
-				message();
+				p.stream.Close();
 			}
-		});
+		}
 	}
 
-	public void Send(string callback, object arg = null)
+	void Accept()
 	{
-		Post(() => Callback(callback, arg));
+		while (true)
+		{
+			TcpClient tcp;
+			try
+			{
+				tcp = listener.AcceptTcpClient();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			tcp.NoDelay = true;
+			var peer = new Peer { stream = tcp.GetStream() };
+			new Thread(() => Serve(peer)) { IsBackground = true }.Start();
+		}
 	}
 
-	public void ClearInbox()
+	/// <summary>Handles a client's operations one by one until it goes; then it leaves its room.</summary>
+	void Serve(Peer p)
 	{
-		inbox.Clear();
+		lock (rooms)
+		{
+			peers.Add(p);
+		}
+		try
+		{
+			while (true)
+			{
+				object[] op = PhotonWire.Receive(p.stream);
+				lock (rooms)
+				{
+					Handle(p, op);
+					Send(p, "ack");
+				}
+			}
+		}
+		catch (IOException)
+		{
+		}
+		catch (ObjectDisposedException)
+		{
+		}
+		lock (rooms)
+		{
+			Leave(p);
+			peers.Remove(p);
+		}
+		p.stream.Close();
 	}
 
-	public void Deliver()
+	static void Send(Peer p, params object[] message)
 	{
-		if (inbox.Count == 0)
+		try
+		{
+			PhotonWire.Send(p.stream, message);
+		}
+		catch (IOException)
+		{
+		}
+		catch (ObjectDisposedException)
+		{
+		}
+	}
+
+	void Handle(Peer p, object[] op)
+	{
+		ServerRoom room = p.room;
+		string name = (string)op[0];
+		if (room == null && new[] { "kick", "roomProps", "flags", "rpc", "unbuffer", "serialize" }.Contains(name))
 		{
 			return;
 		}
-		List<Action> arrived = inbox;
-		inbox = new List<Action>();
-		PhotonServer.As(this, () =>
+		switch (name)
 		{
-			foreach (Action message in arrived)
-			{
-				message();
-			}
-		});
-	}
-
-	/// <summary>A PUN callback: sent by message to every active object of this client.</summary>
-	public void Callback(string callback, object arg = null)
-	{
-		foreach (GameObject go in GameObject.sceneObjects.ToList())
-		{
-			if (go.client == id && go.activeInHierarchy)
-			{
-				go.SendMessage(callback, arg, SendMessageOptions.DontRequireReceiver);
-			}
+			case "connect":
+				p.version = (string)op[1];
+				p.props = (Hashtable)op[2];
+				Send(p, "connected");
+				break;
+			case "lobby":
+				p.lobby = (string)op[1];
+				p.inLobby = true;
+				Send(p, "lobby", RoomList(p));
+				break;
+			case "create":
+				if (rooms.Any(r => r.name == (string)op[1] && r.version == p.version))
+				{
+					Send(p, "failed", "OnPhotonCreateRoomFailed", (short)32766, "A game with the specified id already exist.");
+					break;
+				}
+				room = new ServerRoom
+				{
+					name = (string)op[1], version = p.version, maxPlayers = (byte)op[2], visible = (bool)op[3],
+					props = (Hashtable)op[4], lobbyProps = (string[])op[5], lobby = (string)op[6]
+				};
+				rooms.Add(room);
+				Enter(p, room, true);
+				break;
+			case "join":
+				room = rooms.FirstOrDefault(r => r.name == (string)op[1] && r.version == p.version);
+				if (room == null)
+				{
+					Send(p, "failed", "OnPhotonJoinRoomFailed", (short)32758, "Game does not exist");
+				}
+				else if (!room.open)
+				{
+					Send(p, "failed", "OnPhotonJoinRoomFailed", (short)32764, "Game closed");
+				}
+				else if (room.maxPlayers > 0 && room.members.Count >= room.maxPlayers)
+				{
+					Send(p, "failed", "OnPhotonJoinRoomFailed", (short)32765, "Game full");
+				}
+				else
+				{
+					Enter(p, room, false);
+				}
+				break;
+			case "random":
+				// The oldest room that is open, visible, not full and has every expected property.
+				var expected = (Hashtable)op[1];
+				byte maxPlayers = (byte)op[2];
+				room = rooms.FirstOrDefault(r => r.version == p.version && r.lobby == p.lobby && r.open && r.visible
+					&& (r.maxPlayers == 0 || r.members.Count < r.maxPlayers) && (maxPlayers == 0 || r.maxPlayers == maxPlayers)
+					&& (expected == null || expected.All(e => Equals(r.props[e.Key], e.Value))));
+				if (room == null)
+				{
+					Send(p, "failed", "OnPhotonRandomJoinFailed", (short)32760, "No match found");
+				}
+				else
+				{
+					Enter(p, room, false);
+				}
+				break;
+			case "leave":
+				Leave(p);
+				break;
+			case "kick":
+				Peer kicked = room.members.FirstOrDefault(o => o.actor == (int)op[1] && o != p);
+				if (kicked != null)
+				{
+					Send(kicked, "kicked");
+				}
+				break;
+			case "playerProps":
+				Merge(p.props, (Hashtable)op[1]);
+				foreach (Peer o in room == null ? new List<Peer>() : room.members)
+				{
+					Send(o, "playerProps", p.actor, op[1]);
+				}
+				break;
+			case "roomProps":
+				Merge(room.props, (Hashtable)op[1]);
+				foreach (Peer o in room.members)
+				{
+					Send(o, "roomProps", p.actor, op[1]);
+				}
+				if (((Hashtable)op[1]).Keys.Any(k => room.lobbyProps.Contains(k)))
+				{
+					ListChanged(room);
+				}
+				break;
+			case "flags":
+				room.open = (bool)op[1];
+				room.visible = (bool)op[2];
+				foreach (Peer o in room.members.Where(o => o != p))
+				{
+					Send(o, "flags", room.open, room.visible);
+				}
+				ListChanged(room);
+				break;
+			case "rpc":
+				// viewID, method, arguments, time; to: 0 the others, -1 all, else that actor; buffered or not.
+				object[] rpc = { "rpc", op[1], op[2], op[3], op[4] };
+				int to = (int)op[5];
+				if ((bool)op[6])
+				{
+					room.buffer.Add(new object[] { p.actor, rpc });
+				}
+				foreach (Peer o in room.members.Where(o => to == 0 ? o != p : to == -1 || o.actor == to))
+				{
+					Send(o, rpc);
+				}
+				break;
+			case "unbuffer":
+				room.buffer.RemoveAll(b => (int)b[0] == (int)op[1]);
+				break;
+			case "serialize":
+				foreach (Peer o in room.members.Where(o => o != p))
+				{
+					Send(o, "serialize", op[1], op[2]);
+				}
+				break;
 		}
-	}
-}
-
-internal static class PhotonServer
-{
-	static readonly Dictionary<int, PhotonClient> clients = new Dictionary<int, PhotonClient>();
-	static readonly List<ServerRoom> rooms = new List<ServerRoom>();
-	static float serializeWait;
-
-	static PhotonServer()
-	{
-		EngineLoop.FixedStep += Tick;
-		EngineLoop.Resetting += Reset;
-	}
-
-	public static PhotonClient Client(int id)
-	{
-		PhotonClient c;
-		if (!clients.TryGetValue(id, out c))
-		{
-			c = new PhotonClient(id);
-			clients[id] = c;
-		}
-		return c;
-	}
-
-	public static PhotonClient Current
-	{
-		get { return Client(GameObject.currentClient); }
-	}
-
-	/// <summary>Runs an action as that client: objects it makes and PhotonNetwork calls are that client's.</summary>
-	public static void As(PhotonClient c, Action action)
-	{
-		int before = GameObject.currentClient;
-		GameObject.currentClient = c.id;
-		try
-		{
-			action();
-		}
-		finally
-		{
-			GameObject.currentClient = before;
-		}
-	}
-
-	static void Reset()
-	{
-		clients.Clear();
-		rooms.Clear();
-		PhotonView.views.Clear();
-		GameObject.currentClient = 0;
-		serializeWait = 0f;
-	}
-
-	static void Tick()
-	{
-		foreach (PhotonClient c in clients.Values.ToList())
-		{
-			c.Deliver();
-		}
-		serializeWait -= Time.unscaledDeltaTime;
-		if (serializeWait <= 0f)
-		{
-			serializeWait = 1f / Math.Max(1, PhotonNetwork.sendRateOnSerialize);
-			foreach (PhotonClient c in clients.Values.ToList())
-			{
-				Serialize(c);
-			}
-		}
-	}
-
-	internal static object Copy(object value)
-	{
-		if (value is Hashtable h)
-		{
-			var copy = new Hashtable();
-			foreach (var pair in h)
-			{
-				copy[pair.Key] = Copy(pair.Value);
-			}
-			return copy;
-		}
-		if (value is Array a)
-		{
-			return a.Clone();
-		}
-		return value;
 	}
 
 	static void Merge(Hashtable into, Hashtable changes)
 	{
-		foreach (var pair in changes.ToList())
+		foreach (var pair in changes)
 		{
 			if (pair.Value == null)
 			{
@@ -238,628 +272,81 @@ internal static class PhotonServer
 			}
 			else
 			{
-				into[pair.Key] = Copy(pair.Value);
+				into[pair.Key] = pair.Value;
 			}
 		}
 	}
 
-	// ---- Connection and lobby ----
-
-	public static bool Connect(PhotonClient c, string version)
+	/// <summary>The visible rooms of the peer's lobby, with only their lobby properties.</summary>
+	object[] RoomList(Peer p)
 	{
-		if (c.offline || c.state != "Disconnected")
+		return rooms.Where(r => r.version == p.version && r.lobby == p.lobby && r.visible).Select(r =>
 		{
-			Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + c.state);
-			return false;
-		}
-		c.state = "Connecting";
-		c.version = version;
-		c.Post(() =>
-		{
-			c.state = "Connected";
-			c.Callback("OnConnectedToPhoton");
-			ToMaster(c);
-		});
-		return true;
-	}
-
-	/// <summary>On the master server (after connecting or leaving a room): into the lobby, or told so.</summary>
-	static void ToMaster(PhotonClient c)
-	{
-		if (PhotonNetwork.autoJoinLobby)
-		{
-			EnterLobby(c);
-		}
-		else
-		{
-			c.Callback("OnConnectedToMaster");
-		}
-	}
-
-	static void EnterLobby(PhotonClient c)
-	{
-		c.inLobby = true;
-		c.roomList = RoomList(c);
-		c.Callback("OnJoinedLobby");
-		c.Callback("OnReceivedRoomListUpdate");
-	}
-
-	public static void Disconnect(PhotonClient c)
-	{
-		if (!c.offline && c.state == "Disconnected")
-		{
-			return;
-		}
-		LeaveServerRoom(c);
-		c.ClearInbox();
-		c.offline = false;
-		c.state = "Disconnected";
-		c.inLobby = false;
-		c.room = null;
-		c.players.Clear();
-		c.player.actorId = -1;
-		c.Send("OnDisconnectedFromPhoton");
-	}
-
-	public static void SetOffline(PhotonClient c, bool value)
-	{
-		if (value == c.offline)
-		{
-			return;
-		}
-		if (value && c.Connected)
-		{
-			Debug.LogError("Can't start OFFLINE mode while connected!");
-			return;
-		}
-		c.offline = value;
-		c.room = null;
-		c.players.Clear();
-		c.player.actorId = value ? 1 : -1;
-		if (value)
-		{
-			c.Send("OnConnectedToMaster");
-		}
-	}
-
-	public static bool JoinLobby(PhotonClient c, TypedLobby lobby)
-	{
-		if (c.offline || !c.Connected || c.serverRoom != null)
-		{
-			return false;
-		}
-		c.lobby = lobby ?? new TypedLobby();
-		c.Post(() => EnterLobby(c));
-		return true;
-	}
-
-	/// <summary>The visible rooms of the client's lobby, with only their lobby properties.</summary>
-	static RoomInfo[] RoomList(PhotonClient c)
-	{
-		var list = new List<RoomInfo>();
-		foreach (ServerRoom r in rooms)
-		{
-			if (r.version != c.version || !r.lobby.Same(c.lobby) || !r.visible)
-			{
-				continue;
-			}
-			var info = new RoomInfo { roomName = r.name, maxPlayersField = r.maxPlayers, playerCountField = r.members.Count, openField = r.open };
+			var props = new Hashtable();
 			foreach (string key in r.lobbyProps.Where(k => r.props.ContainsKey(k)))
 			{
-				info.props[key] = Copy(r.props[key]);
+				props[key] = r.props[key];
 			}
-			list.Add(info);
-		}
-		return list.ToArray();
+			return (object)new object[] { r.name, r.maxPlayers, r.members.Count, r.open, props };
+		}).ToArray();
 	}
 
-	/// <summary>A room changed: every client in its lobby gets the new list.</summary>
-	static void ListChanged(ServerRoom r)
+	/// <summary>A room changed: every peer in its lobby gets the new list.</summary>
+	void ListChanged(ServerRoom r)
 	{
-		foreach (PhotonClient c in clients.Values)
+		foreach (Peer p in peers.Where(p => p.inLobby && p.version == r.version && p.lobby == r.lobby))
 		{
-			if (c.inLobby && c.version == r.version && c.lobby.Same(r.lobby))
-			{
-				RoomInfo[] list = RoomList(c);
-				c.Post(() =>
-				{
-					c.roomList = list;
-					c.Callback("OnReceivedRoomListUpdate");
-				});
-			}
+			Send(p, "roomList", RoomList(p));
 		}
 	}
 
-	// ---- Rooms ----
-
-	static bool CanMatch(PhotonClient c, string operation)
-	{
-		if (!c.Connected || c.serverRoom != null || c.room != null)
-		{
-			Debug.LogError(operation + " failed. Client is not connected to the master server or is already in a room.");
-			return false;
-		}
-		return true;
-	}
-
-	/// <summary>Offline mode: a room of this client alone, made at once.</summary>
-	static bool OfflineRoom(PhotonClient c, string name, bool created)
-	{
-		c.Post(() =>
-		{
-			c.room = new Room { client = c, roomName = name };
-			c.players.Clear();
-			c.players[c.player.ID] = c.player;
-			if (created)
-			{
-				c.Callback("OnCreatedRoom");
-			}
-			c.Callback("OnJoinedRoom");
-		});
-		return true;
-	}
-
-	public static bool CreateRoom(PhotonClient c, string name, RoomOptions options, TypedLobby lobby)
-	{
-		options = options ?? new RoomOptions();
-		if (c.offline)
-		{
-			return c.room == null && OfflineRoom(c, name, true);
-		}
-		if (!CanMatch(c, "CreateRoom"))
-		{
-			return false;
-		}
-		if (rooms.Any(r => r.name == name && r.version == c.version))
-		{
-			c.Send("OnPhotonCreateRoomFailed", new object[] { (short)32766, "A game with the specified id already exist." });
-			return true;
-		}
-		var room = new ServerRoom
-		{
-			name = name,
-			version = c.version,
-			lobby = lobby ?? c.lobby,
-			maxPlayers = options.maxPlayers,
-			visible = options.isVisible,
-			props = (Hashtable)Copy(options.customRoomProperties ?? new Hashtable()),
-			lobbyProps = options.customRoomPropertiesForLobby ?? new string[0]
-		};
-		rooms.Add(room);
-		Enter(c, room, true);
-		return true;
-	}
-
-	public static bool JoinRoom(PhotonClient c, string name)
-	{
-		if (c.offline)
-		{
-			return c.room == null && OfflineRoom(c, name, false);
-		}
-		if (!CanMatch(c, "JoinRoom"))
-		{
-			return false;
-		}
-		ServerRoom room = rooms.FirstOrDefault(r => r.name == name && r.version == c.version);
-		if (room == null)
-		{
-			c.Send("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
-		}
-		else if (!room.open)
-		{
-			c.Send("OnPhotonJoinRoomFailed", new object[] { (short)32764, "Game closed" });
-		}
-		else if (room.maxPlayers > 0 && room.members.Count >= room.maxPlayers)
-		{
-			c.Send("OnPhotonJoinRoomFailed", new object[] { (short)32765, "Game full" });
-		}
-		else
-		{
-			Enter(c, room, false);
-		}
-		return true;
-	}
-
-	public static bool JoinRandomRoom(PhotonClient c, Hashtable expected, byte maxPlayers)
-	{
-		if (c.offline)
-		{
-			return c.room == null && OfflineRoom(c, "offline room", false);
-		}
-		if (!CanMatch(c, "JoinRandomRoom"))
-		{
-			return false;
-		}
-		// The oldest room that is open, visible, not full and has every expected property.
-		ServerRoom room = rooms.FirstOrDefault(r => r.version == c.version && r.lobby.Same(c.lobby) && r.open && r.visible
-			&& (r.maxPlayers == 0 || r.members.Count < r.maxPlayers) && (maxPlayers == 0 || r.maxPlayers == maxPlayers)
-			&& (expected == null || expected.All(e => Equals(r.props[e.Key], e.Value))));
-		if (room == null)
-		{
-			c.Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
-		}
-		else
-		{
-			Enter(c, room, false);
-		}
-		return true;
-	}
-
-	/// <summary>The server puts the client in the room; the client and the others in it hear of it.</summary>
-	static void Enter(PhotonClient c, ServerRoom room, bool created)
+	/// <summary>The peer enters the room: it gets the room, its players and buffered RPCs; the others hear of it.</summary>
+	void Enter(Peer p, ServerRoom room, bool created)
 	{
 		int actor = room.nextActor++;
 		if (room.members.Count == 0)
 		{
 			room.masterId = actor;
 		}
-		var others = room.members.Select(o => new KeyValuePair<int, Hashtable>(o.serverActor, (Hashtable)Copy(o.player.props))).ToList();
-		var roomProps = (Hashtable)Copy(room.props);
-		var buffered = room.buffer.ToList();
-		int master = room.masterId;
-		Hashtable myProps = (Hashtable)Copy(c.player.props);
-		foreach (PhotonClient o in room.members)
+		foreach (Peer o in room.members)
 		{
-			o.PostInRoom(room, () =>
-			{
-				var p = new PhotonPlayer(false, actor) { props = (Hashtable)Copy(myProps) };
-				o.players[actor] = p;
-				o.Callback("OnPhotonPlayerConnected", p);
-			});
+			Send(o, "playerJoined", actor, p.props);
 		}
-		room.members.Add(c);
-		c.serverRoom = room;
-		c.serverActor = actor;
-		c.inLobby = false;
-		c.Post(() =>
+		object[] others = room.members.SelectMany(o => new object[] { o.actor, o.props }).ToArray();
+		room.members.Add(p);
+		p.room = room;
+		p.actor = actor;
+		p.inLobby = false;
+		Send(p, "joined", created, room.name, room.maxPlayers, room.open, room.visible, room.props, room.masterId, actor, others);
+		foreach (object[] buffered in room.buffer)
 		{
-			if (c.serverRoom != room)
-			{
-				return;
-			}
-			c.room = new Room { client = c, roomName = room.name, maxPlayersField = room.maxPlayers, openField = room.open, visibleField = room.visible, props = roomProps };
-			c.masterId = master;
-			c.player.actorId = actor;
-			c.players.Clear();
-			c.players[actor] = c.player;
-			foreach (var other in others)
-			{
-				c.players[other.Key] = new PhotonPlayer(false, other.Key) { props = other.Value };
-			}
-			if (created)
-			{
-				c.Callback("OnCreatedRoom");
-			}
-			c.Callback("OnJoinedRoom");
-			foreach (BufferedRpc rpc in buffered)
-			{
-				ReceiveRpc(c, rpc.viewID, rpc.method, (object[])Copy(rpc.args), rpc.time);
-			}
-		});
+			Send(p, (object[])buffered[1]);
+		}
 		ListChanged(room);
 	}
 
-	public static bool LeaveRoom(PhotonClient c)
+	/// <summary>The peer leaves its room; the others hear of it (and of a new master).</summary>
+	void Leave(Peer p)
 	{
-		if (c.offline)
-		{
-			if (c.room == null)
-			{
-				return false;
-			}
-			c.room = null;
-			c.players.Clear();
-			c.Send("OnLeftRoom");
-			return true;
-		}
-		if (c.serverRoom == null)
-		{
-			Debug.LogWarning("PhotonNetwork.LeaveRoom() called, while not in a room.");
-			return false;
-		}
-		LeaveServerRoom(c);
-		c.room = null;
-		c.players.Clear();
-		c.player.actorId = -1;
-		c.Post(() =>
-		{
-			c.Callback("OnLeftRoom");
-			ToMaster(c);
-		});
-		return true;
-	}
-
-	/// <summary>The server takes the client out of its room; the others hear of it, a new master first.</summary>
-	static void LeaveServerRoom(PhotonClient c)
-	{
-		ServerRoom room = c.serverRoom;
+		ServerRoom room = p.room;
 		if (room == null)
 		{
 			return;
 		}
-		int actor = c.serverActor;
-		room.members.Remove(c);
-		c.serverRoom = null;
+		room.members.Remove(p);
+		p.room = null;
 		if (room.members.Count == 0)
 		{
 			rooms.Remove(room);
 		}
-		else if (room.masterId == actor)
+		else if (room.masterId == p.actor)
 		{
-			room.masterId = room.members.Min(o => o.serverActor);
+			room.masterId = room.members.Min(o => o.actor);
 		}
-		int master = room.masterId;
-		foreach (PhotonClient o in room.members)
+		foreach (Peer o in room.members)
 		{
-			o.PostInRoom(room, () =>
-			{
-				PhotonPlayer left = o.Find(actor);
-				if (o.masterId != master)
-				{
-					o.masterId = master;
-					o.Callback("OnMasterClientSwitched", o.Find(master));
-				}
-				o.players.Remove(actor);
-				if (left != null)
-				{
-					o.Callback("OnPhotonPlayerDisconnected", left);
-				}
-			});
+			Send(o, "playerLeft", p.actor, room.masterId);
 		}
 		ListChanged(room);
-	}
-
-	public static bool CloseConnection(PhotonClient c, PhotonPlayer target)
-	{
-		if (!c.IsMasterClient || target == null)
-		{
-			Debug.LogError("CloseConnection: Only the masterclient can kick another player.");
-			return false;
-		}
-		PhotonClient kicked = c.serverRoom == null ? null : c.serverRoom.members.FirstOrDefault(o => o.serverActor == target.ID && o != c);
-		if (kicked != null)
-		{
-			ServerRoom room = c.serverRoom;
-			kicked.PostInRoom(room, () => LeaveRoom(kicked));
-		}
-		return kicked != null;
-	}
-
-	// ---- Properties ----
-
-	public static void SetPlayerProperties(PhotonClient c, Hashtable changes)
-	{
-		if (changes == null)
-		{
-			return;
-		}
-		var changed = (Hashtable)Copy(changes);
-		Merge(c.player.props, changed);
-		ServerRoom room = c.serverRoom;
-		if (room == null)
-		{
-			c.Send("OnPhotonPlayerPropertiesChanged", new object[] { c.player, changed });
-			return;
-		}
-		int actor = c.serverActor;
-		foreach (PhotonClient o in room.members)
-		{
-			o.PostInRoom(room, () =>
-			{
-				PhotonPlayer p = o.Find(actor);
-				if (p == null)
-				{
-					return;
-				}
-				if (o != c)
-				{
-					Merge(p.props, changed);
-				}
-				o.Callback("OnPhotonPlayerPropertiesChanged", new object[] { p, Copy(changed) });
-			});
-		}
-	}
-
-	public static void SetRoomProperties(PhotonClient c, Hashtable changes)
-	{
-		if (changes == null || c.room == null)
-		{
-			return;
-		}
-		var changed = (Hashtable)Copy(changes);
-		Merge(c.room.props, changed);
-		ServerRoom room = c.serverRoom;
-		if (room == null)
-		{
-			c.Send("OnPhotonCustomRoomPropertiesChanged", changed);
-			return;
-		}
-		Merge(room.props, changed);
-		foreach (PhotonClient o in room.members)
-		{
-			o.PostInRoom(room, () =>
-			{
-				if (o != c)
-				{
-					Merge(o.room.props, changed);
-				}
-				o.Callback("OnPhotonCustomRoomPropertiesChanged", Copy(changed));
-			});
-		}
-		if (changed.Keys.Any(k => room.lobbyProps.Contains(k)))
-		{
-			ListChanged(room);
-		}
-	}
-
-	public static void SetRoomFlags(PhotonClient c, bool open, bool visible)
-	{
-		ServerRoom room = c.serverRoom;
-		if (room == null)
-		{
-			return;
-		}
-		room.open = open;
-		room.visible = visible;
-		foreach (PhotonClient o in room.members.Where(o => o != c))
-		{
-			o.PostInRoom(room, () =>
-			{
-				o.room.openField = open;
-				o.room.visibleField = visible;
-			});
-		}
-		ListChanged(room);
-	}
-
-	// ---- RPCs ----
-
-	public static void Rpc(PhotonView view, string method, PhotonTargets target, PhotonPlayer player, object[] args)
-	{
-		PhotonClient c = view.Client;
-		if (!c.Connected)
-		{
-			Debug.LogError("Cannot send messages when not connected. Either connect to Photon OR use offline mode!");
-			return;
-		}
-		if (view.viewID < 1)
-		{
-			Debug.LogError("Illegal view ID:" + view.viewID + " method: " + method + " GO:" + view.gameObject.name);
-		}
-		if (c.room == null)
-		{
-			Debug.LogWarning("RPCs can only be sent in rooms. Call of \"" + method + "\" gets executed locally only, if at all.");
-		}
-		double time = Time.unscaledTime;
-		if (player != null)
-		{
-			if (player.ID == c.player.ID)
-			{
-				As(c, () => view.ExecuteRpc(method, args, new PhotonMessageInfo(time)));
-			}
-			else
-			{
-				SendRpc(c, view.viewID, method, args, time, o => o.serverActor == player.ID, false);
-			}
-			return;
-		}
-		switch (target)
-		{
-			case PhotonTargets.Others:
-				SendRpc(c, view.viewID, method, args, time, o => o != c, false);
-				break;
-			case PhotonTargets.OthersBuffered:
-				SendRpc(c, view.viewID, method, args, time, o => o != c, true);
-				break;
-			case PhotonTargets.AllBuffered:
-				SendRpc(c, view.viewID, method, args, time, o => o != c, true);
-				As(c, () => view.ExecuteRpc(method, args, new PhotonMessageInfo(time)));
-				break;
-			case PhotonTargets.AllViaServer:
-				if (c.offline)
-				{
-					As(c, () => view.ExecuteRpc(method, args, new PhotonMessageInfo(time)));
-				}
-				SendRpc(c, view.viewID, method, args, time, o => true, false);
-				break;
-		}
-	}
-
-	static void SendRpc(PhotonClient c, int viewID, string method, object[] args, double time, Func<PhotonClient, bool> to, bool buffer)
-	{
-		ServerRoom room = c.serverRoom;
-		if (room == null)
-		{
-			return;
-		}
-		args = (object[])Copy(args);
-		if (buffer)
-		{
-			room.buffer.Add(new BufferedRpc { actor = c.serverActor, viewID = viewID, method = method, args = args, time = time });
-		}
-		foreach (PhotonClient o in room.members.Where(to))
-		{
-			o.PostInRoom(room, () => ReceiveRpc(o, viewID, method, (object[])Copy(args), time));
-		}
-	}
-
-	static void ReceiveRpc(PhotonClient c, int viewID, string method, object[] args, double time)
-	{
-		List<PhotonView> found = PhotonView.views.Where(v => v != null && v.gameObject.client == c.id && v.viewID == viewID).ToList();
-		if (found.Count == 0)
-		{
-			Debug.LogWarning("Received RPC \"" + method + "\" for viewID " + viewID + " but this PhotonView does not exist!");
-		}
-		foreach (PhotonView v in found)
-		{
-			v.ExecuteRpc(method, args, new PhotonMessageInfo(time));
-		}
-	}
-
-	public static void RemoveRpcs(PhotonClient c, PhotonPlayer player)
-	{
-		if (!player.isLocal && !c.IsMasterClient)
-		{
-			Debug.LogError("Error; Only the MasterClient can call RemoveRPCs for other players.");
-			return;
-		}
-		c.serverRoom?.buffer.RemoveAll(b => b.actor == player.ID);
-	}
-
-	// ---- Views ----
-
-	public static int AllocateViewID(PhotonClient c)
-	{
-		int offset = c.player.ID * PhotonNetwork.MAX_VIEW_IDS;
-		for (int i = 1; i < PhotonNetwork.MAX_VIEW_IDS; i++)
-		{
-			int sub = (c.lastViewSubId + i) % PhotonNetwork.MAX_VIEW_IDS;
-			int id = sub + offset;
-			if (sub == 0 || c.allocatedViewIds.Contains(id) || PhotonView.views.Any(v => v != null && v.gameObject.client == c.id && v.viewID == id))
-			{
-				continue;
-			}
-			c.lastViewSubId = sub;
-			c.allocatedViewIds.Add(id);
-			return id;
-		}
-		throw new Exception("AllocateViewID() failed. User " + c.player.ID + " is out of subIds, as all viewIDs are used.");
-	}
-
-	/// <summary>Every few frames (sendRateOnSerialize a second) the views a client owns send what their observed components write.</summary>
-	static void Serialize(PhotonClient c)
-	{
-		ServerRoom room = c.serverRoom;
-		if (room == null || c.room == null)
-		{
-			return;
-		}
-		foreach (PhotonView v in PhotonView.views.ToList())
-		{
-			if (v == null || v.gameObject.client != c.id || v.viewID < 1 || v.synchronization == ViewSynchronization.Off
-				|| !v.gameObject.activeInHierarchy || !v.isMine)
-			{
-				continue;
-			}
-			var stream = new PhotonStream(true, new List<object>());
-			double time = Time.unscaledTime;
-			As(c, () => v.Serialize(stream, new PhotonMessageInfo(time)));
-			if (stream.data.Count == 0 || (v.lastSent != null && v.lastSent.SequenceEqual(stream.data)))
-			{
-				continue;
-			}
-			v.lastSent = stream.data;
-			int viewID = v.viewID;
-			foreach (PhotonClient o in room.members.Where(o => o != c))
-			{
-				o.PostInRoom(room, () =>
-				{
-					foreach (PhotonView w in PhotonView.views.Where(w => w != null && w.gameObject.client == o.id && w.viewID == viewID).ToList())
-					{
-						w.Serialize(new PhotonStream(false, stream.data), new PhotonMessageInfo(time));
-					}
-				});
-			}
-		}
 	}
 }

@@ -41,7 +41,7 @@ public class PhotonView : MonoBehaviour
 	/// <summary>The client this view belongs to: the one that made its GameObject.</summary>
 	internal PhotonClient Client
 	{
-		get { return PhotonServer.Client(gameObject.client); }
+		get { return PhotonClient.Get(gameObject.client); }
 	}
 
 	public bool isMine
@@ -61,12 +61,12 @@ public class PhotonView : MonoBehaviour
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		PhotonServer.Rpc(this, methodName, target, null, parameters ?? new object[0]);
+		PhotonClient.Rpc(this, methodName, target, null, parameters ?? new object[0]);
 	}
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
-		PhotonServer.Rpc(this, methodName, PhotonTargets.Others, targetPlayer, parameters ?? new object[0]);
+		PhotonClient.Rpc(this, methodName, PhotonTargets.Others, targetPlayer, parameters ?? new object[0]);
 	}
 
 	void Awake()

@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN classic: rooms, players and the options and kinds that go with them, as a
-// client sees them. What a client changes goes to the process's server (PhotonServer), which passes
-// it on to the other clients in the room.
+// client sees them. What a client changes goes to the Photon server (PhotonServer), which passes it
+// on to the other clients in the room.
 using System;
 using ExitGames.Client.Photon;
 
@@ -51,7 +51,7 @@ public class Room : RoomInfo
 		set
 		{
 			openField = value;
-			PhotonServer.SetRoomFlags(client, value, visibleField);
+			client.SetRoomFlags(value, visibleField);
 		}
 	}
 
@@ -61,13 +61,13 @@ public class Room : RoomInfo
 		set
 		{
 			visibleField = value;
-			PhotonServer.SetRoomFlags(client, openField, value);
+			client.SetRoomFlags(openField, value);
 		}
 	}
 
 	public void SetCustomProperties(Hashtable propertiesToSet, Hashtable expectedValues = null, bool webForward = false)
 	{
-		PhotonServer.SetRoomProperties(client, propertiesToSet);
+		client.SetRoomProperties(propertiesToSet);
 	}
 }
 
@@ -122,9 +122,10 @@ public class TypedLobby
 		Type = type;
 	}
 
-	internal bool Same(TypedLobby other)
+	/// <summary>The lobby as the server tells lobbies apart.</summary>
+	internal string Key
 	{
-		return other != null && other.Name == Name && other.Type == Type;
+		get { return Name + "/" + Type; }
 	}
 }
 
@@ -153,7 +154,8 @@ public enum DisconnectCause
 	DisconnectByServer = 1041,
 	InvalidAuthentication = 32767,
 	MaxCcuReached = 32757,
-	AuthenticationTicketExpired = 32753
+	AuthenticationTicketExpired = 32753,
+	ExceptionOnConnect = 1023
 }
 
 public enum ViewSynchronization
@@ -198,7 +200,7 @@ public struct ConnectionStateValue
 	}
 }
 
-/// <summary>PhotonServerSettings: where the client would connect (the rooms here live in the process).</summary>
+/// <summary>PhotonServerSettings: where the client connects (the game sets it from the game server's answer).</summary>
 public class ServerSettings
 {
 	public string ServerAddress = "";
