@@ -23,8 +23,8 @@ public static class ActorSkillManager
 		get { return _Skills; }
 	}
 
-	// 生成ID
-	static int NextViewID = 1;
+	// 生成ID: clear of the scene's views and of those PhotonNetwork allocates (player x MAX_VIEW_IDS + n)
+	static int NextViewID = PhotonNetwork.MAX_VIEW_IDS * PhotonNetwork.MAX_VIEW_IDS;
 
 	/// <summary>
 	/// 新しい生成ID
