@@ -35,6 +35,7 @@ public class MenuPopupManager : MonoBehaviour
 	[SerializeField] private GoToQuestConfirmationPopup CoopGoQuestPopup;
 	[SerializeField] private SendCoopRequestDialog CoopFriendInvitationPopup;
 	[SerializeField] private MenuCoopRoomSearchPopup CoopRoomSearchPopup;
+	private MenuCoopRoomSearchPopup coopRoomSearch;
 
 	private void Awake()
 	{
@@ -308,9 +309,18 @@ public class MenuPopupManager : MonoBehaviour
 
 	//===協力
 
+	/// <summary>
+	/// 部屋の検索は入室すると自分を破棄するので、置いてあるもの(非アクティブ)の写しを出す（なくなったら次の写し）
+	/// </summary>
 	public static void ShowCoopRoomSearchPopup(string _coopRoomId)
 	{
-		_instance.CoopRoomSearchPopup.Show(_coopRoomId);
+		if (_instance.coopRoomSearch == null)
+		{
+			_instance.coopRoomSearch = Instantiate(_instance.CoopRoomSearchPopup, _instance.CoopRoomSearchPopup.transform.parent);
+			_instance.coopRoomSearch.name = _instance.CoopRoomSearchPopup.name;
+			_instance.coopRoomSearch.gameObject.SetActive(true);
+		}
+		_instance.coopRoomSearch.Show(_coopRoomId);
 	}
 
 	/// <summary>
