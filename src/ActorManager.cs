@@ -98,18 +98,25 @@ public class ActorManager : MonoBehaviour
 		}
 
 		//プレイヤー
-		MyPlayerController = CreatePlayerController();
-		MyPlayerController.SpawnPlayers(_StartPosition, startRot, null, FFO.QuestParty);
-		while (!MyPlayerController.PlayersSpawnEnd)
+		if (FFOPhotonClient.IsOnlinePlaying)
 		{
-			yield return null;
+			yield return StartCoroutine(SpawnCoopPlayersCR(startRot));
+		}
+		else
+		{
+			MyPlayerController = CreatePlayerController(PhotonNetwork.AllocateViewID());
+			MyPlayerController.SpawnPlayers(_StartPosition, startRot, null, FFO.QuestParty);
+			while (!MyPlayerController.PlayersSpawnEnd)
+			{
+				yield return null;
+			}
 		}
 
 		//お供(助っ人)
 		Rental rental = FFO.QuestRental;
 		if (rental != null && rental.unit != null)
 		{
-			PlayerController ally = CreatePlayerController();
+			PlayerController ally = CreatePlayerController(PhotonNetwork.AllocateViewID());
 			ally.SpawnAlly(rental.name, _StartPosition, startRot, null, rental.unit);
 			while (!ally.AllySpawnEnd)
 			{
@@ -167,14 +174,54 @@ public class ActorManager : MonoBehaviour
 		}
 	}
 
-	PlayerController CreatePlayerController()
+	PlayerController CreatePlayerController(int _viewID)
 	{
 		GameObject obj = FFO.Instantiate<GameObject>(Resources.Load<GameObject>(PlayerControllerPrefab));
 		obj.name = "PlayerController";
 		PlayerController ctrl = obj.GetComponent<PlayerController>();
-		ctrl.PView.viewID = PhotonNetwork.AllocateViewID();
+		ctrl.PView.viewID = _viewID;
 		PlayerControllers.Add(ctrl);
 		return ctrl;
+	}
+
+	/// <summary>
+	/// 協力プレイ:ルームの各メンバーのコントローラー(そのメンバーのViewIDの0番、AllocateViewIDが出さない番号).
+	/// 全員がシーンとコントローラーを用意してから(IngameCharactersLoading)自分のパーティを出して他のメンバーに送り、
+	/// 他のメンバーのパーティは送られてきたものから作る.
+	/// </summary>
+	IEnumerator SpawnCoopPlayersCR(Quaternion _startRot)
+	{
+		foreach (PhotonPlayer player in PhotonNetwork.playerList)
+		{
+			PlayerController ctrl = CreatePlayerController(player.ID * PhotonNetwork.MAX_VIEW_IDS);
+			if (player.isLocal)
+			{
+				MyPlayerController = ctrl;
+			}
+		}
+		FFOPhotonClient.UpdateCoopAppState(FFOPhotonClient.CoopAppStates.IngameCharactersLoading);
+		while (System.Array.Exists(PhotonNetwork.playerList, _p => FFOPhotonClient.GetCoopAppState(_p) != FFOPhotonClient.CoopAppStates.IngameCharactersLoading
+			&& FFOPhotonClient.GetCoopAppState(_p) != FFOPhotonClient.CoopAppStates.Ingame))
+		{
+			yield return null;
+		}
+
+		MyPlayerController.SpawnPlayers(_StartPosition, _startRot, null, FFO.QuestParty);
+		while (!MyPlayerController.PlayersSpawnEnd)
+		{
+			yield return null;
+		}
+		foreach (PlayerController ctrl in PlayerControllers.ToArray())
+		{
+			// 送られてくるまで待つ(途中で抜けたメンバーは出さない)
+			while (ctrl != MyPlayerController && !ctrl.HasSpawnDelayCache && FFOPhotonClient.IsOnlinePlaying
+				&& System.Array.Exists(PhotonNetwork.playerList, _p => _p.ID * PhotonNetwork.MAX_VIEW_IDS == ctrl.PView.viewID))
+			{
+				yield return null;
+			}
+			yield return StartCoroutine(ctrl.SpawnRemotePlayerDelay());
+		}
+		FFOPhotonClient.UpdateCoopAppState(FFOPhotonClient.CoopAppStates.Ingame);
 	}
 
 	#region プレイヤー

@@ -24,6 +24,9 @@ public class EnemySpawn : MonoBehaviour
 	const float SpawnRadius = 2.0f;			// 1か所に出る敵の散らばり
 
 	static List<EnemySpawn> spawnList = new List<EnemySpawn>();
+	// 協力プレイの敵のView(シーンのViewの後ろから)
+	const int FirstSceneViewID = 100;
+	static int enemyCount;
 
 	/// <summary>
 	/// ボス登場演出のスキップ(BossCutSceneCancelerが立てる).
@@ -54,6 +57,7 @@ public class EnemySpawn : MonoBehaviour
 	public static void Clear()
 	{
 		spawnList.Clear();
+		enemyCount = 0;
 		IsBossCutSceneSkipped = false;
 	}
 
@@ -304,7 +308,8 @@ public class EnemySpawn : MonoBehaviour
 		enemy.AppealTime = pack.AppealTime;
 		enemy.NmAgent.speed = pack.NomalSpeed;
 
-		enemy.ViewID = PhotonNetwork.AllocateViewID();
+		// 協力プレイでは全員が同じ順に同じ敵を出す:同じ敵は全員で同じシーンのView(持ち主0、マスターが動かす)
+		enemy.ViewID = FFOPhotonClient.IsOnlinePlaying ? FirstSceneViewID + enemyCount++ : PhotonNetwork.AllocateViewID();
 		enemy.EnemyPhotonView.viewID = enemy.ViewID;
 
 		if (enemy.UnitBase == ActorManager.UnitBase.EnemyMain)

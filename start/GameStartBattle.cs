@@ -65,6 +65,10 @@ public static partial class GameStart
 			}
 			Unlink(enemy.attackController.topHatePlayer);
 			enemy.attackController.topHatePlayer = null;
+			// Its view sends where it is to the other co-op members (the master client's enemy to theirs).
+			PhotonView view = go.GetComponent<PhotonView>();
+			view.synchronization = ViewSynchronization.UnreliableOnChange;
+			view.ObservedComponents.Add(enemy);
 
 			GameObject weapon = Child(go, "Weapon", new Vector3(0f, 1f, _radius + 0.6f));
 			weapon.layer = LayerMask.NameToLayer("EnemyAttack");
