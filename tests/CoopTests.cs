@@ -76,11 +76,24 @@ public class CoopTests : ServerTest
 			customRoomPropertiesForLobby = new[] { "q", "c", "r", "h_name", "h_rank", "h_id", "h_u_id", "h_u_lv", "req" },
 		}, null));
 
-		// The game finds it in the room search, joins and is ready.
+		// The game finds it in the room search and joins; the room shows its quest's detail.
 		Tap("MainMenuHeader.OnTapCoop");
 		Assert.Contains("RoomNone/Scroll/Content/CoopRoomSearchScrollItem(Clone)/UserName: Tester", GameStart.Screen());
 		Tap("CoopRoomSearchScrollItem.OnTapJoin");
 		Assert.Equal(MenuEnums.SUB_MENUID.COOP_ROOM, MainMenu.GetNowMenuID);
+		Tap("MenuCoopRoomView.OnTapShowQuestDetail");
+		Assert.Contains("CoopQuestDetailPopup/Dialog/QuestDetail/Detail/Text: 平原に現れた小鬼を退治する。", GameStart.Screen());
+		Tap("MenuCoopQuestDetailPopup.OnTapGenericDialogCloseButton");
+
+		// It leaves, and joins again by the pass phrase from a new room search.
+		Tap("MenuCoopRoomView.OnTapGuestCancel");
+		Tap("MenuCoopRoomDialog.OnTapGenericDialogOKButton");
+		Tap("MainMenuHeader.OnTapCoop");
+		Tap("MenuCoopRoomSearchPopup.OnTapPassInput");
+		Tap("MenuPopupManager/CoopRoomSearchPopup/PasswardInput/Dialog/InputField/InputField.set_text", key[2]);
+		Tap("MenuCoopJoinPasswardInputPopup.OnTapGenericDialogYesButton");
+		Assert.Equal(MenuEnums.SUB_MENUID.COOP_ROOM, MainMenu.GetNowMenuID);
+		// Ready.
 		Tap("MenuCoopRoomView.OnTapReady");
 		Assert.Equal(FFOPhotonClient.CoopAppStates.RoomComplete, FFOPhotonClient.MyCoopAppState);
 
