@@ -585,6 +585,8 @@ public class MenuGachaResultView : MainSubMenuBase {
 
 		if (_view.Action == "SCENE_HOME")
 		{
+			// The Home button is shown for this step only; otherwise the result goes back to the gacha.
+			HomeButton.gameObject.SetActive(true);
 			OutgameTutorialManager.SetOnlyButton(HomeButton, () =>
 			{
 				OutgameTutorialManager.NextView(false);

@@ -244,6 +244,9 @@ public class ShopTests : GameTest
 		Tap("MenuGachaResultView.OnTapSkip");
 		Assert.Null(Active<MenuGachaResultView>().GetComponentInChildren<CommonMenuUnit>());
 		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
+		// Back goes to the gacha drawn, not the home (the Home button is the tutorial's).
+		Tap("MenuGachaResultView.OnTapReturnScene");
+		Assert.NotNull(Active<MenuGachaDetailView>());
 
 		Tap("MainMenuFooter.OnTapGacha");
 		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
