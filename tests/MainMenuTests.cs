@@ -32,6 +32,19 @@ public class MainMenuTests : ServerTest
 		EngineLoop.RunUntilIdle();
 	}
 
+	/// <summary>A new account with a copy of its leader out of the parties, past the login's popups to the unit menu.</summary>
+	FFOAPI.Unit LoginToTheUnitMenuWithACopyOfTheLeader()
+	{
+		LoginToHome();
+		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
+		var copy = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
+		Player.Units.Add(copy);
+		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
+		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
+		Tap("MainMenuFooter.OnTapUnit");
+		return copy;
+	}
+
 	[Fact]
 	public void HomeShowsTheHeaderAndLeaderThenAfterADayChangeTheLoginBonusAndTheNews()
 	{
@@ -142,13 +155,7 @@ public class MainMenuTests : ServerTest
 	[Fact]
 	public void PartyEditShowsATappedListUnitsDetailAndTheSameTapClosesIt()
 	{
-		LoginToHome();
-		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
-		var spare = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
-		Player.Units.Add(spare);
-		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
-		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
-		Tap("MainMenuFooter.OnTapUnit");
+		FFOAPI.Unit spare = LoginToTheUnitMenuWithACopyOfTheLeader();
 		Tap("MenuUnitMenu.OnTapPartyEdit");
 		const string list = "MainMenu/_MenuParent/PartyList(Clone)/UnitListManager/Lists/PartyEditUnitList(Clone)";
 		Transform icons = GameObject.Find(list).transform;
@@ -303,13 +310,8 @@ public class MainMenuTests : ServerTest
 	[Fact]
 	public void LimitOverUsesACopyOfTheUnitForAPoint()
 	{
-		LoginToHome();
+		FFOAPI.Unit copy = LoginToTheUnitMenuWithACopyOfTheLeader();
 		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
-		var copy = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
-		Player.Units.Add(copy);
-		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
-		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
-		Tap("MainMenuFooter.OnTapUnit");
 		Tap("UnitDetailMenu.OnTapLimitBreak");
 		Assert.Equal(MenuEnums.SUB_MENUID.LIMIT_OVER_UNIT, MainMenu.GetNowMenuID);
 
@@ -338,13 +340,7 @@ public class MainMenuTests : ServerTest
 	[Fact]
 	public void UnitReleaseLetsAUnitOutOfPartyGoForMana()
 	{
-		LoginToHome();
-		FFOAPI.Unit leader = Player.FindUnit(Player.Parties[0][0]);
-		var spare = new FFOAPI.Unit { id = leader.id, user_id = Player.uid, user_unit_id = state.NextId(), accessories = new FFOAPI.Accessoryset() };
-		Player.Units.Add(spare);
-		Tap("MenuLoginBonusPopup.OnTapGenericDialogOKButton");
-		Tap("MenuNewsPopup.OnTapGenericDialogCloseButton");
-		Tap("MainMenuFooter.OnTapUnit");
+		FFOAPI.Unit spare = LoginToTheUnitMenuWithACopyOfTheLeader();
 		Tap("MenuUnitMenu.OnTapUnitRelease");
 		Tap("MenuTutorialView.OnTapNext");
 		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_RELEASE, MainMenu.GetNowMenuID);
