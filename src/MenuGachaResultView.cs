@@ -309,8 +309,26 @@ public class MenuGachaResultView : MainSubMenuBase {
 		GachaResultAnime.UnitDestroy();
 	}
 
+	/// <summary>
+	/// The show begins once the characters are built: the crystal waits for the gem's drag
+	/// (MenuGachaDragDrop), then GetUnit follows the animator.
+	/// </summary>
 	void GachaViewModeStart()
 	{
+		// The moon and the show take the best rarity drawn (the list is sorted highest first):
+		// 0 up to 3, 1 for 4, 2 for 5 and above.
+		var grade = Mathf.Clamp(LocalMasterDataManager.GetUnit(UnitList[0].Unit.id).rarity - 3, 0, 2);
+		AnimeGachaMoonColor = grade;
+		AnimeGachaEnemySize = grade;
+		AnimeGacha1Ren = IsSingle;
+		AnimeGachaRankNew = true;
+		AnimeGachaResult = false;
+		AnimeGachaStart = true;
+		ShowUnitCount = 0;
+		StartView.SetActive(true);
+		GachaStartLoop = MenuSoundManager.Play(MenuSoundManager.SoundType.GachaCrystalPool);
+		GachaResultAnime.Create(MainMenu.UnitList.ToArray());
+		SelectViewMode = ViewMode.GetUnit;
 	}
 
 	void GachaViewModeGetUnit()
@@ -442,7 +460,10 @@ public class MenuGachaResultView : MainSubMenuBase {
 			AnimeGachaRankShow = false;
 			StatusView.SetActive(false);
 			SkipButton.SetActive(false);
-			SelectUnit.SetShow(false);
+			if (SelectUnit != null)
+			{
+				SelectUnit.SetShow(false);
+			}
 			AnimeGachaResultMode = true;
 
 			// Tutorial
@@ -478,6 +499,12 @@ public class MenuGachaResultView : MainSubMenuBase {
 
 	void GachaViewModeReset()
 	{
+		// A draw again: the show begins anew once the animator is back at its idle and the new
+		// characters are built.
+		if (GachaAnimator.GetCurrentAnimatorStateInfo(0).fullPathHash == GACHA_START && UnitList.Count == MainMenu.UnitList.Count)
+		{
+			SelectViewMode = ViewMode.Start;
+		}
 	}
 
 	/// <summary>
@@ -1014,7 +1041,7 @@ public class MenuGachaResultView : MainSubMenuBase {
 		}
 		else
 		{
-			// The animator is reset and the mode parked in Reset, where nothing runs each frame.
+			// The animator is reset; the Reset mode begins the show again once it is idle.
 			AnimeGachaReset = true;
 			AnimeGachaStart = false;
 			SelectViewMode = ViewMode.Reset;

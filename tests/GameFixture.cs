@@ -42,6 +42,13 @@ public abstract class GameTest : IDisposable
 		Assert.True(done());
 	}
 
+	/// <summary>Drags the gacha's gem up to its goal as a player does, until the draw show offers its skip.</summary>
+	protected static void DragTheGachaGem()
+	{
+		GameStart.Swipe(new Vector2(540, 576), new Vector2(540, 1344), 10);
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<MenuGachaResultView>().transform.Find("SkipButton").gameObject.activeSelf, 1);
+	}
+
 	/// <summary>Boots and loads the local master data as start-up does.</summary>
 	protected static void LoadMasterData()
 	{

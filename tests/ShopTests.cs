@@ -241,6 +241,7 @@ public class ShopTests : GameTest
 		Tap("MenuGachaDetailView.OnTapGachaFree");
 		Assert.Equal(units + 1, user.Units.Count);
 		// One unit drawn is shown alone, with no list of icons.
+		DragTheGachaGem();
 		Tap("MenuGachaResultView.OnTapSkip");
 		Assert.Null(Active<MenuGachaResultView>().GetComponentInChildren<CommonMenuUnit>());
 		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
@@ -259,10 +260,56 @@ public class ShopTests : GameTest
 		CommonMenuUnit[] icons = Active<MenuGachaResultView>().GetComponentsInChildren<CommonMenuUnit>(true);
 		Assert.Equal(10, icons.Length);
 		Assert.All(icons, i => Assert.Contains(i.UnitData.user_unit_id, user.Units.Select(u => u.user_unit_id)));
+		// A skip at the crystal, before any unit is shown, goes straight to the list.
+		DragTheGachaGem();
 		Tap("MenuGachaResultView.OnTapSkip");
+		Assert.True(Active<MenuGachaResultView>().transform.Find("Result").gameObject.activeSelf);
+		Assert.Empty(EngineLoop.Errors);
 		Run(icons[3].OnTapIcon);
 		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(icons[3].UnitData.id).name));
 		Assert.True(OnScreen("GachaResultView(Clone)/UserGemText: 100"));
+	}
+
+	[Fact]
+	public void TheDrawShowWaitsForTheGemDraggedToItsGoalThenShowsEachUnitInTurn()
+	{
+		Login();
+		user.gem = 1000;
+		Tap("MainMenuFooter.OnTapGacha");
+		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
+		Action<string> show = (_draw) =>
+		{
+			Tap(_draw);
+			Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
+			var view = Active<MenuGachaResultView>();
+			Func<string, bool> shows = (_path) => view.transform.Find(_path).gameObject.activeSelf;
+			var drawn = user.Units.Skip(user.Units.Count - 10).ToList();
+			// The crystal waits: a finger that misses the gem starts nothing.
+			GameStart.Swipe(new Vector2(540, 1000), new Vector2(540, 1344), 10);
+			EngineLoop.RunFrames(90);
+			Assert.False(shows("SkipButton"));
+			// The gem dragged up to its goal: the skip shows, then each unit in turn, highest rarity first, then the list.
+			DragTheGachaGem();
+			Transform models = MenuAnimatorManager.GachaAnimator.GetComponent<MenuGachaResultAnime>().UnitPosition;
+			GameObject model = null;
+			var names = new System.Collections.Generic.List<string>();
+			RunUntil(() =>
+			{
+				Transform shown = models.Cast<Transform>().FirstOrDefault(t => t.gameObject.activeSelf);
+				if (shown != null && shown.gameObject != model)
+				{
+					model = shown.gameObject;
+					names.Add(view.transform.Find("Name").GetComponent<Text>().text);
+				}
+				return shows("Result");
+			}, 60);
+			Assert.Equal(drawn.Select(u => LocalMasterDataManager.GetUnit(u.id)).OrderByDescending(u => u.rarity).Select(u => u.name), names);
+			var icons = view.GetComponentsInChildren<CommonMenuUnit>().Select(c => c.UnitData.user_unit_id).ToList();
+			Assert.All(drawn, u => Assert.Contains(u.user_unit_id, icons));
+		};
+		show("MenuGachaDetailView.OnTapGachaSequential");
+		// A draw again from the result runs the show again.
+		show("MenuGachaResultView.OnTapReTrySequential");
 	}
 
 	[Fact]
@@ -275,6 +322,7 @@ public class ShopTests : GameTest
 		{
 			Tap(_tap);
 			Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
+			DragTheGachaGem();
 			Tap("MenuGachaResultView.OnTapSkip");
 			view = Active<MenuGachaResultView>();
 		};

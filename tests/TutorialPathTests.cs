@@ -103,8 +103,10 @@ public class TutorialPathTests : GameTest
 		Tap("MenuGachaDetailView.OnTapGachaSingle");
 		Tap("MenuGachaConfirmationPopup.OnTapGenericDialogYesButton");
 		Assert.Equal(units + 1, Account.Units.Count);
-		Tap("MenuGachaResultView.OnTapSkip");
-		Assert.Equal("OutgameTutorialManager/Message/Text: A new ally joined you! Tap Home.", Message);
+		// The show runs through: the unit, then the tutorial's step.
+		DragTheGachaGem();
+		RunUntil(() => Message == "OutgameTutorialManager/Message/Text: A new ally joined you! Tap Home.", 20);
+		EngineLoop.RunUntilIdle();
 		Tap("MenuGachaResultView.OnTapHome");
 
 		// The name makes the account; the tutorial ends at the home screen.

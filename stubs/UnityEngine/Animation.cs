@@ -7,11 +7,18 @@
 // parameter conditions a state lists (its "when", all holding; a trigger among them, as the controller's
 // triggers name it, is used up by entering), Play enters one too, a state ends after its length (scaled by speed; 0 loops) and goes on to its next state or
 // the first one (one whose next is itself stays, as a clip with no way out holds its end), its normalizedTime
-// counts its length, and the controller's StateMachineBehaviours hear each state begin and end. Disabled, an
+// counts its length, and the controller's StateMachineBehaviours hear each state begin and end. A state named
+// again in the list is another way into it (its own conditions); one that names the states it comes "from" is
+// entered only from them, once one with a length has run it. Entering a state shows the objects below the animator
+// that it "shows" and hides those that only other states show, and sends its "events" ("Method" or
+// "Method argument", as a clip's animation events) to the scripts of the animator's object. Disabled, an
 // Animator goes back to its default state and parameters.
 // AnimationCurve evaluates real Hermite curves.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -183,7 +190,8 @@ namespace UnityEngine
 			requested = null;
 			if (next == null)
 			{
-				next = runtimeAnimatorController.states.Find(s => s != state && (GetBool(s.name) || Holds(s.when)));
+				next = runtimeAnimatorController.states.Find(s => s.name != state.name && (GetBool(s.name) || Holds(s.when))
+					&& (s.from == null || s.from.Count == 0 || s.from.Contains(state.name) && (state.length <= 0f || stateTime >= state.length)));
 				if (next != null && Holds(next.when) && runtimeAnimatorController.triggers != null)
 				{
 					// A transition uses up the triggers of its conditions.
@@ -205,7 +213,7 @@ namespace UnityEngine
 			}
 			parameters.Remove(StringToHash(next.name));
 			Exit();
-			Enter(next);
+			Enter(FindState(next.name));
 		}
 
 		/// <summary>A state's conditions: "p" a bool that is set, "!p" one that isn't, "p=3" an int of that value.</summary>
@@ -233,9 +241,32 @@ namespace UnityEngine
 			state = s;
 			stateTime = 0f;
 			current = new AnimatorStateInfo { fullHash = StringToHash(BaseLayer + "." + s.name), shortHash = StringToHash(s.name), time = 0f };
+			foreach (string path in runtimeAnimatorController.states.Where(o => o.shows != null).SelectMany(o => o.shows).Distinct())
+			{
+				Transform shown = transform.Find(path);
+				if (shown != null)
+				{
+					shown.gameObject.SetActive(s.shows != null && s.shows.Contains(path));
+				}
+			}
+			foreach (string e in s.events ?? new List<string>())
+			{
+				SendEvent(e.Split(' '));
+			}
 			foreach (StateMachineBehaviour b in Behaviours())
 			{
 				b.OnStateEnter(this, current, 0);
+			}
+		}
+
+		/// <summary>An animation event: the method, with its argument read as the receiver's parameter type.</summary>
+		void SendEvent(string[] e)
+		{
+			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+			{
+				MethodInfo m = Array.Find(mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), mi => mi.Name == e[0] && mi.GetParameters().Length == 1);
+				Type p = e.Length < 2 || m == null ? null : m.GetParameters()[0].ParameterType;
+				EngineLoop.CallMessage(mb, e[0], p == null ? null : p.IsEnum ? Enum.Parse(p, e[1]) : Convert.ChangeType(e[1], p, CultureInfo.InvariantCulture));
 			}
 		}
 

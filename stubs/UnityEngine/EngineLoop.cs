@@ -257,6 +257,7 @@ namespace UnityEngine
 			}
 			FixedStep?.Invoke();
 			ResumeCoroutines(Phase.Fixed);
+			Input.SendMouseEvents();
 
 			foreach (Behaviour b in LiveBehaviours())
 			{

@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.Input): no device is read. The start and the tests press
 // keys and touch the screen through PressKey / Touch; a press is down for one frame and up the next.
+// As Unity does each frame before Update, the first finger (or the left button) sends OnMouseDown to the
+// scripts of the 2D collider under it that a camera sees, OnMouseDrag to them while it stays down and
+// OnMouseUp when it lifts.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -53,6 +56,8 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> releaseNext = new HashSet<KeyCode>();
 		static readonly List<Touch> touchList = new List<Touch>();
+		static GameObject mouseTarget;
+		static bool mouseWasDown;
 
 		static Input()
 		{
@@ -85,6 +90,54 @@ namespace UnityEngine
 			}
 			releaseNext.Clear();
 			touchList.Clear();
+		}
+
+		/// <summary>The mouse events of this frame (EngineLoop, before Update).</summary>
+		internal static void SendMouseEvents()
+		{
+			bool down = touchList.Count > 0 ? touchList[0].phase != TouchPhase.Ended && touchList[0].phase != TouchPhase.Canceled : GetMouseButton(0);
+			if (down && !mouseWasDown)
+			{
+				mouseTarget = ColliderAt(mousePosition);
+				Send("OnMouseDown");
+			}
+			else
+			{
+				Send(down ? "OnMouseDrag" : mouseWasDown ? "OnMouseUp" : null);
+			}
+			mouseWasDown = down;
+		}
+
+		static void Send(string message)
+		{
+			if (message != null && mouseTarget)
+			{
+				mouseTarget.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		/// <summary>The object of the nearest live 2D collider on a camera's ray through the screen point.</summary>
+		static GameObject ColliderAt(Vector3 point)
+		{
+			float nearest = Mathf.Infinity;
+			GameObject hit = null;
+			foreach (Camera camera in Object.FindObjectsOfType<Camera>())
+			{
+				Ray ray = camera.ScreenPointToRay(point);
+				foreach (CircleCollider2D c in Object.FindObjectsOfType<CircleCollider2D>())
+				{
+					// Where the ray crosses the collider's plane.
+					Vector3 center = c.transform.position;
+					float t = ray.direction.z != 0f ? (center.z - ray.origin.z) / ray.direction.z : -1f;
+					Vector3 s = c.transform.lossyScale;
+					if (t >= 0f && t < nearest && Vector3.Distance(ray.origin + ray.direction * t, center) <= c.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)))
+					{
+						nearest = t;
+						hit = c.gameObject;
+					}
+				}
+			}
+			return hit;
 		}
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }

@@ -3,7 +3,8 @@
 // calls OnTriggerEnter / OnTriggerStay / OnTriggerExit, by reflection, between overlapping enabled
 // colliders of which one is a trigger, and OnCollisionEnter / OnCollisionStay / OnCollisionExit
 // (with a Collision) between overlapping solid colliders of which one has a non-kinematic rigidbody;
-// Raycast tests the same spheres. Rigidbodies hold their values.
+// Raycast tests the same spheres. Rigidbodies hold their values. 2D colliders are circles that only the
+// mouse events look for.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -139,6 +140,12 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
+	}
+
+	/// <summary>A circle in its object's XY plane: the mouse events find it under a finger (Input.SendMouseEvents).</summary>
+	public class CircleCollider2D : Collider2D
+	{
+		public float radius = 0.5f;
 	}
 
 	public class Rigidbody : Component

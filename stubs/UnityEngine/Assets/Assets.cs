@@ -152,6 +152,12 @@ namespace UnityEngine
 			public string next;
 			/// <summary>Parameter conditions that enter the state when all hold (Animator.Holds).</summary>
 			public List<string> when;
+			/// <summary>The states it is entered from by its conditions (none: any).</summary>
+			public List<string> from;
+			/// <summary>Objects below the animator, by path, that are active in this state.</summary>
+			public List<string> shows;
+			/// <summary>Animation events sent when it begins: "Method" or "Method argument".</summary>
+			public List<string> events;
 		}
 
 		public List<State> states;
