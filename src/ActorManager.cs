@@ -561,7 +561,6 @@ public class ActorManager : MonoBehaviour
 		{
 			yield break;
 		}
-		MainMenu.Header = result.header;
 		ResultMenu.QuestResultReturn = result;
 		ResultMenu.IsCoop = FFO.IsCoopPlay;
 		if (TutorialSequence.IsTutorial)

@@ -218,8 +218,13 @@ public class QuestPlayTests : ServerTest
 		Tap("IngameCommonDialog.OnTapGenericDialogYesButton");
 		Tap("IngameCommonDialog.OnTapGenericDialogYesButton");
 		Assert.Contains("UserAgeEntryDialog/Dialog/Height/YearInput [input]: 2000", GameStart.Screen());
+		Environment.SetEnvironmentVariable("GAME_LOG", "1");
 		Tap("IngameUserAgeEntryDialog.OnTapEntry");
+		System.Console.WriteLine("SCREEN1 " + GameStart.Screen());
 		Tap("IngameUserAgeEntryConfirmationPopup.OnTapEntry");
+		System.Console.WriteLine("SCREEN2 " + GameStart.Screen());
+		EngineLoop.RunFrames(60);
+		System.Console.WriteLine("SCREEN3 " + GameStart.Screen());
 		Assert.Contains("GemShopScrollItem(Clone)/_Name", GameStart.Screen());
 
 		// The shop closed, the continue is offered again.
@@ -245,6 +250,24 @@ public class QuestPlayTests : ServerTest
 		Assert.Equal(Api.EnemyGil * 3 * 3 / 2, result.gil);
 		Assert.Equal(Api.EnemyMana * 3, result.mana);
 		Assert.Equal(result.gil, Account.gil);
+	}
+
+	[Fact]
+	public void AClearThatRaisesTheRankShowsTheRankUpPopupWithTheOldAndNewRank()
+	{
+		EnterQuest(101);
+		// One short of rank 2 (100 exp): the clear's exp raises the rank.
+		Account.exp = 99;
+		foreach (ActorEnemy enemy in ActorManager.Enemies.Values.ToList())
+		{
+			enemy.DirectHPControl(-enemy.CurrentHitPoint);
+		}
+		RunUntil(() => SceneManager.GetActiveScene().name == ActorManager.ResultSceneName, 30);
+		EngineLoop.RunUntilIdle();
+
+		string screen = GameStart.Screen();
+		Assert.Contains("RankUpPopup/Dialog/Prev: 1", screen);
+		Assert.Contains("RankUpPopup/Dialog/Next: 2", screen);
 	}
 
 	[Fact]
