@@ -108,6 +108,7 @@ public class MenuQuestSelect : MainSubMenuBase
 			_r => Array.Exists(_r.quests, _q => _q.is_playable));
 
 		AreaName.text = LocalMasterDataManager.GetAreas(_areaId).name;
+		MainMenuCommonManager.SetHeaderMenuName = AreaName.text;
 
 		QuestMap.Clear();
 		yield return QuestMap.LoadBackImage(_areaId);
