@@ -229,7 +229,7 @@ public class QuestPlayTests : ServerTest
 
 		// The shop closed, the continue is offered again.
 		Tap("IngameGemShopDialog.OnTapClose");
-		Assert.Contains("_CommonDialog/MessageText: Your party has fallen", GameStart.Screen());
+		Assert.Contains("CommonDialog/Dialog/MessageText: Your party has fallen", GameStart.Screen());
 	}
 
 	[Fact]
