@@ -92,7 +92,16 @@ public static partial class GameStart
 		{
 			return "tap: " + typeName + " has no public " + methodName + (argument == null ? "()" : "(argument)");
 		}
-		object[] args = method.GetParameters().Length == 0 ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+		object[] args;
+		try
+		{
+			args = method.GetParameters().Length == 0 ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+		}
+		catch (FormatException)
+		{
+			// A text where the handler takes a number: refused, as a wrong name is.
+			return "tap: " + methodName + " takes a " + method.GetParameters()[0].ParameterType.Name + ", not \"" + argument + "\"";
+		}
 		// A handler XxxDown of a component with XxxUp puts a finger down (TalkView.EventTalkScreenDown).
 		FingerDown = methodName.EndsWith("Down") && component.GetType().GetMethods().Any(m => m.Name == methodName.Substring(0, methodName.Length - 4) + "Up");
 		object result;
