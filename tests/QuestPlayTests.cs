@@ -218,13 +218,8 @@ public class QuestPlayTests : ServerTest
 		Tap("IngameCommonDialog.OnTapGenericDialogYesButton");
 		Tap("IngameCommonDialog.OnTapGenericDialogYesButton");
 		Assert.Contains("UserAgeEntryDialog/Dialog/Height/YearInput [input]: 2000", GameStart.Screen());
-		Environment.SetEnvironmentVariable("GAME_LOG", "1");
 		Tap("IngameUserAgeEntryDialog.OnTapEntry");
-		System.Console.WriteLine("SCREEN1 " + GameStart.Screen());
 		Tap("IngameUserAgeEntryConfirmationPopup.OnTapEntry");
-		System.Console.WriteLine("SCREEN2 " + GameStart.Screen());
-		EngineLoop.RunFrames(60);
-		System.Console.WriteLine("SCREEN3 " + GameStart.Screen());
 		Assert.Contains("GemShopScrollItem(Clone)/_Name", GameStart.Screen());
 
 		// The shop closed, the continue is offered again.
