@@ -121,10 +121,11 @@ namespace UnityEngine
 		{
 			float nearest = Mathf.Infinity;
 			GameObject hit = null;
+			CircleCollider2D[] colliders = Object.FindObjectsOfType<CircleCollider2D>();
 			foreach (Camera camera in Object.FindObjectsOfType<Camera>())
 			{
 				Ray ray = camera.ScreenPointToRay(point);
-				foreach (CircleCollider2D c in Object.FindObjectsOfType<CircleCollider2D>())
+				foreach (CircleCollider2D c in colliders)
 				{
 					// Where the ray crosses the collider's plane.
 					Vector3 center = c.transform.position;
