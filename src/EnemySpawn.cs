@@ -22,6 +22,9 @@ public class EnemySpawn : MonoBehaviour
 	const string EnemyFolder = "Enemies/";
 	const float SpawnInterval = 8.0f;		// 出現地点どうしの間隔
 	const float SpawnRadius = 2.0f;			// 1か所に出る敵の散らばり
+	// 怒りアピールのスキル(AIController.WaitAppealが名前で出す)
+	const string AppealSkillName = "Skill_Enemy_BossApeal";
+	const int AppealSkillID = 9002;
 
 	static List<EnemySpawn> spawnList = new List<EnemySpawn>();
 	// 協力プレイの敵のView(シーンのViewの後ろから)
@@ -288,6 +291,10 @@ public class EnemySpawn : MonoBehaviour
 		ActorEnemy enemy = obj.GetComponent<ActorEnemy>();
 		enemy.MasterDataPack = Resources.Load<EnemyMasterDataPack>(EnemyFolder + _row.SetDataPack);
 		enemy.aIController.AIMasterData = Resources.Load<AIMasterData>(EnemyFolder + _row.SetAI);
+		if (enemy.aIController.AIMasterData.WithAnger && ActorSkillManager.GetSkillIDByName(AppealSkillName) < 0)
+		{
+			AssetBundleManager.LoadSkillModel(AppealSkillName, (_g) => { ActorSkillManager.SetUsedSkill(AppealSkillID, _g); });
+		}
 		enemy.EnemyAnimator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(EnemyFolder + _row.SetAnimator);
 
 		EnemyDataPack.Data pack = enemy.MasterDataPack.DataPack;

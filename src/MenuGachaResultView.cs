@@ -670,8 +670,6 @@ public class MenuGachaResultView : MainSubMenuBase {
 
 	IEnumerator CreateCharaCR()
 	{
-		// The old list is replaced, not cleared, so objects from an earlier draw are not destroyed
-		// here.
 		UnitList = new List<UnitData>();
 		var unitList = MainMenu.UnitList;
 		IsSingle = unitList.Count == 1;
@@ -1075,7 +1073,9 @@ public class MenuGachaResultView : MainSubMenuBase {
 			{
 				MainMenu.UnitList.Add(unit);
 			}
-			// The earlier characters are not destroyed before the new ones are built.
+			// The earlier draw's characters and icons go before the new ones are built.
+			CharaDestroy();
+			SelectUnit = null;
 			CreateChara();
 			SetGachaConsumes();
 		}

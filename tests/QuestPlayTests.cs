@@ -50,21 +50,24 @@ public class QuestPlayTests : ServerTest
 
 		var bossStates = new HashSet<AIController.ActState>();
 		string bossScreen = null;
+		bool appealed = false;
 		RunUntil(() =>
 		{
 			if (ActorManager.CurrentBossEnemy != null)
 			{
 				bossStates.Add(ActorManager.CurrentBossEnemy.aIController.actState);
 				bossScreen = bossScreen ?? GameStart.Screen();
+				appealed |= ActorSkillManager.Skills.Values.Any(s => s != null && s.name == "Skill_Enemy_BossApeal");
 			}
 			return SceneManager.GetActiveScene().name == ActorManager.ResultSceneName;
 		}, 120);
 
 		// The boss's name showed over its gauge; it broke at its head and grew angry below half its
-		// hit points.
+		// hit points, with its appeal's skill.
 		Assert.Contains("BossStatusObj/_BossName: ベヒーモス", bossScreen);
 		Assert.Contains(AIController.ActState.Break, bossStates);
 		Assert.Contains(AIController.ActState.Anger, bossStates);
+		Assert.True(appealed);
 		// The result pays for the four enemies at rank 2, their drops and the broken head.
 		QuestResultReturn result = ResultMenu.QuestResultReturn;
 		Assert.Equal(Api.EnemyGil * 2 * 3 + Api.EnemyGil * 2 * Api.BossRate, result.gil);

@@ -244,7 +244,7 @@ public class ShopTests : GameTest
 		DragTheGachaGem();
 		Tap("MenuGachaResultView.OnTapSkip");
 		Assert.Null(Active<MenuGachaResultView>().GetComponentInChildren<CommonMenuUnit>());
-		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
+		Assert.True(OnScreen("GachaResultView(Clone)/Status/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
 		// Back goes to the gacha drawn, not the home (the Home button is the tutorial's).
 		Tap("MenuGachaResultView.OnTapReturnScene");
 		Assert.NotNull(Active<MenuGachaDetailView>());
@@ -266,7 +266,7 @@ public class ShopTests : GameTest
 		Assert.True(Active<MenuGachaResultView>().transform.Find("Result").gameObject.activeSelf);
 		Assert.Empty(EngineLoop.Errors);
 		Run(icons[3].OnTapIcon);
-		Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(icons[3].UnitData.id).name));
+		Assert.True(OnScreen("GachaResultView(Clone)/Status/Name: " + LocalMasterDataManager.GetUnit(icons[3].UnitData.id).name));
 		Assert.True(OnScreen("GachaResultView(Clone)/UserGemText: 100"));
 	}
 
@@ -299,7 +299,7 @@ public class ShopTests : GameTest
 				if (shown != null && shown.gameObject != model)
 				{
 					model = shown.gameObject;
-					names.Add(view.transform.Find("Name").GetComponent<Text>().text);
+					names.Add(view.transform.Find("Status/Name").GetComponent<Text>().text);
 				}
 				return shows("Result");
 			}, 60);
@@ -316,7 +316,7 @@ public class ShopTests : GameTest
 	public void ADrawAgainFromTheResultShowsItsOwnResult()
 	{
 		Login();
-		user.gem = 1150;
+		user.gem = 1200;
 		MenuGachaResultView view = null;
 		Action<string> draw = (_tap) =>
 		{
@@ -329,7 +329,7 @@ public class ShopTests : GameTest
 		Action shownAlone = () =>
 		{
 			Assert.True(view.transform.Find("Status").gameObject.activeSelf);
-			Assert.True(OnScreen("GachaResultView(Clone)/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
+			Assert.True(OnScreen("GachaResultView(Clone)/Status/Name: " + LocalMasterDataManager.GetUnit(user.Units.Last().id).name));
 		};
 		Tap("MainMenuFooter.OnTapGacha");
 		Run(() => Active<MenuGachaScrollItem>(i => i.Gacha.id == 1).OnTapGacha());
@@ -343,7 +343,13 @@ public class ShopTests : GameTest
 			draw("MenuGachaResultView.OnTapReTrySequential");
 			var shown = view.GetComponentsInChildren<CommonMenuUnit>().Select(c => c.UnitData.user_unit_id).ToList();
 			Assert.All(user.Units.Skip(user.Units.Count - 10), u => Assert.Contains(u.user_unit_id, shown));
+			// The earlier draw's icons are gone: one a slot, and no unit's status over the list.
+			Assert.All(Enumerable.Range(0, 10), n => Assert.Single(view.transform.Find("Result/Units/Unit" + n).GetComponentsInChildren<CommonMenuUnit>()));
+			Assert.False(view.transform.Find("Status").gameObject.activeSelf);
 		}
+		draw("MenuGachaResultView.OnTapReTrySingle");
+		shownAlone();
+		Assert.Empty(EngineLoop.Errors);
 
 		// So does a draw from a new result screen.
 		Tap("MainMenuFooter.OnTapGacha");
