@@ -260,8 +260,12 @@ public class Skill_ManyBullet : SkillBase
 	/// </summary>
 	public override void UpdateSkill (SkillStateBase _state) {
 		Transform tra 										= _state.SkillState.actSkill.Trans;
-		// The skill object keeps following the enemy's position each frame.
-		tra.localPosition									= _state.SkillState.UsedCharActor.GetActorEnemy.Trans.position;
+		// The skill object keeps following the caster's position each frame.
+		if (_state.SkillState.UsedCharActor.GetActorEnemy != null) {
+			tra.localPosition								= _state.SkillState.UsedCharActor.GetActorEnemy.Trans.position;
+		} else if (_state.SkillState.UsedCharActor.GetActorPlayer != null) {
+			tra.localPosition								= _state.SkillState.UsedCharActor.GetActorPlayer.Trans.position;
+		}
 	}
 
 
