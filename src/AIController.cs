@@ -1443,7 +1443,7 @@ public partial class AIController : ControllerBase
 
 		// 加速度の計算　gaはゲインを求める
 		float ga = 2 * ((moveController.Flyheight - startY) / (limitTime * limitTime));
-		float fv = moveController.Flyheight / limitTime + ga * limitTime / 2.0f;
+		float fv = (moveController.Flyheight - startY) / limitTime + ga * limitTime / 2.0f;
 
 		moveController.SetFlyRigidbody(); // 一時的にリジットボディをON
 
