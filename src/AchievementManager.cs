@@ -205,6 +205,11 @@ public class AchievementManager : MonoBehaviour
 		}
 
 
+		while (_next)
+		{
+			yield return null;
+		}
+
 		if (_achievementMissionIds.Count > 0)
 		{
 			// 送る
