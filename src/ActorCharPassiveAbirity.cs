@@ -710,15 +710,6 @@ public class ActorCharPassiveAbirity
 				break;
 			}
 		}
-		//----------------------
-		// サウンドをセット
-		//----------------------
-		if (!string.IsNullOrEmpty(_seName))
-		{
-			// The loop sound starts before the stacking checks below, which can still return
-			// without storing addData.
-			addData.LoopSeStopObj = AudioController.Play(_seName, 1.0f, 0.0f, 0.0f);
-		}
 		
 		//----------------------
 		// アビリティ積み上げ処理
@@ -754,6 +745,14 @@ public class ActorCharPassiveAbirity
 			{
 				return;
 			}
+		}
+		//----------------------
+		// サウンドをセット
+		//----------------------
+		if (!string.IsNullOrEmpty(_seName))
+		{
+			// The loop sound starts only after the stacking checks, once addData is stored.
+			addData.LoopSeStopObj = AudioController.Play(_seName, 1.0f, 0.0f, 0.0f);
 		}
 		//----------------------
 		// リストに登録
@@ -1024,7 +1023,7 @@ public class ActorCharPassiveAbirity
 		}
 		
 		// 時間が決められていない場合
-		if (_data.AbirityEndTime <= 0)
+		if ((_data.AbirityEndTime <= 0) && !_delFlag)
 		{
 			return ret;
 		}
