@@ -2141,7 +2141,7 @@ public class ActorEnemy : ActorEnemyBase
 		}
 		else if (_condition == ConditionState.SLOW)
 		{
-			if (_ratio <= 0)
+			if (_on && _ratio <= 0)
 			{
 				SetAnimStop(true);
 			}
