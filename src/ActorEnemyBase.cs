@@ -327,10 +327,9 @@ public class ActorEnemyBase : Photon.MonoBehaviour, IActor {
 	public ActorDamageReaction EnemyDamageReaction {
 		get
 		{
-			// The guard checks _EnemyStatus rather than _EnemyDamageReaction. A fresh reaction
-			// with 100 HP and float.MaxValue as the second limit is built on every access while
-			// EnemyStatus has never been read, and is never built once it has.
-			if (_EnemyStatus == null) {
+			// A reaction with 100 HP and float.MaxValue as the second limit is built on first
+			// access and kept after that.
+			if (_EnemyDamageReaction == null) {
 				_EnemyDamageReaction = new ActorDamageReaction();
 				_EnemyDamageReaction.SetReactionHp(100.0f, float.MaxValue);
 			}
