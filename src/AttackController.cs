@@ -89,6 +89,7 @@ public class AttackController : ControllerBase
 			{
 				if (iEnm != null ) StopCoroutine( iEnm );
 			}
+			FireBulletList.Clear();
 		}
 		if (startShakeCamera != null) StopCoroutine( startShakeCamera );
 		// Cancelling the collider-off coroutine midway would leave the colliders disabled, so they
@@ -134,6 +135,7 @@ public class AttackController : ControllerBase
 	{
 		actorEnemy.targetPlayer = topHatePlayer;
 		TargetPrePos = actorEnemy.targetPlayer.Trans.position;
+		StartTargetTime = AttackCountTime;
 
 		moveController.SpeedUpdate();
 
@@ -438,8 +440,8 @@ public class AttackController : ControllerBase
 		actorEnemy.Bullet.BulletType = BulletType.PARABO;
 		// 再度移動速度を使って予測射程の算出
 		Vector3 tmpEstimation = Vector3.zero;
-		// Bullet was just replaced with a new BulletParam, so following here holds that object's
-		// starting value and not _data.Following, which is only copied in at the end.
+		// following is copied from _data.Following before the lead is computed.
+		actorEnemy.Bullet.following = _data.Following;
 		if ( actorEnemy.Bullet.following != 0 )
 		{
 			// The lead is target velocity times the flight time, where flight time is the distance
@@ -617,9 +619,12 @@ public class AttackController : ControllerBase
 			// - 1) plus its own delay; with a base of 0.2 and an own delay of 0.1, shot 3 fires
 			// after 0.5 seconds.
 			float startTime = balletData.BulletsList[0].AttackDelay * ( count - 1 ) + tmpBulletData.AttackDelay;
-			// These Fire coroutines are not kept in any list, so StopAllCR does not cancel bullets
+			// These Fire coroutines are kept in FireBulletList, so StopAllCR cancels bullets
 			// already scheduled.
-			StartCoroutine( Fire( _slashParam, actorEnemy, offcetPos, tmpBulletData.SkillDirection, startTime, _IsFixStartPos) );
+			IEnumerator fireCR = Fire( _slashParam, actorEnemy, offcetPos, tmpBulletData.SkillDirection, startTime, _IsFixStartPos);
+			if ( FireBulletList == null ) FireBulletList = new List<IEnumerator>();
+			FireBulletList.Add( fireCR );
+			StartCoroutine( fireCR );
 		}
 		yield break;
 	}
