@@ -352,6 +352,7 @@ public class CharacterBuilder : MonoBehaviour
         // キャラデータ更新に伴って、破棄する。
         if(ArmorTopTrans != null)
         {
+            ArmorTopTrans.SetParent(null);
             Destroy(ArmorTopTrans.gameObject);
         }
 
@@ -368,6 +369,10 @@ public class CharacterBuilder : MonoBehaviour
         // worldPositionStays is false so the model keeps its prefab-local placement relative to
         // the character root.
         ArmorTopTrans.SetParent(Trans, false);
+        if (GetComponent<Animator>() != null)
+        {
+            RebindAnim();
+        }
 
         // モデル取得。次とれる。 モデルて。名称がおかしいと思います。
         // さいこのオブジェクトの所に、 Modelって言うオブジェクトがあります。
@@ -381,6 +386,7 @@ public class CharacterBuilder : MonoBehaviour
         // This assumes a child named "Armor" under "Model". If it is absent, FindChild returns
         // null and GetComponent throws before initialization finishes.
         MainRenderer = modelParent.FindChild("Armor").GetComponent<SkinnedMeshRenderer>();
+        FaceMaterialIndex = -1;
 
         //-- 影つける。
         GameObject blobPre = Resources.Load<GameObject>("Prefabs/InGame/BlobShadow");        //-- 影を持ってくる。
@@ -545,8 +551,8 @@ public class CharacterBuilder : MonoBehaviour
 
     bool GetFaceMaterial()
     {
-        // The face index is cached after the first success. A failed search is not cached, so it
-        // runs again on each blink attempt.
+        // The face index is cached after the first success and reset on each model load. A failed
+        // search is not cached, so it runs again on each blink attempt.
         if (FaceMaterialIndex != -1)
         {
             return true;
