@@ -91,9 +91,9 @@ public class CommonMenuUnit : CommonMenuBase
 	{
 		get
 		{
-			// The getter returns whether the not-mastered marker is visible, which is the opposite
-			// of the setter's argument. Setting true therefore makes this read false.
-			return NotMasterAbilityIcon.activeSelf;
+			// The getter returns whether the not-mastered marker is hidden, which matches the
+			// setter's argument.
+			return !NotMasterAbilityIcon.activeSelf;
 		}
 		set
 		{
@@ -310,6 +310,10 @@ public class CommonMenuUnit : CommonMenuBase
 	public override int GetSubSort()
 	{
 		// The sub-sort key is the job id. It needs UnitData and its master entry to be non-null.
+		if (UnitData == null)
+		{
+			return 0;
+		}
 		FFO_LocalMaster.unitsUnit unit = LocalMasterDataManager.GetUnit(UnitData.id);
 		return unit.job_id;
 	}
@@ -448,6 +452,10 @@ public class CommonMenuUnit : CommonMenuBase
 
 	public override bool IsFilter(MenuSortPopup.FilterType _filterType, MenuSortPopup.FilterName _filterName)
 	{
+		if (UnitData == null)
+		{
+			return false;
+		}
 		FFO_LocalMaster.unitsUnit unit = LocalMasterDataManager.GetUnit(UnitData.id);
 		switch (_filterName)
 		{
