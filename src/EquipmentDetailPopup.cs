@@ -94,6 +94,7 @@ public class EquipmentDetailPopup : PopUpBase
 		}
 	}
 	Vector2 MysteriousViewRectOffsetDefault;
+	bool hasDefaultSize = false;
 	[SerializeField]
 	private UnityEngine.UI.Text UnitLevel;
 	//編成中表示キャラアイコン表示
@@ -129,12 +130,21 @@ public class EquipmentDetailPopup : PopUpBase
 	{
 		isInitialized = false;
 
-		// The layout's starting size is saved so SetMystery can shrink the panel back before
-		// resizing it for the next item.
-		MysteriousViewRectOffsetDefault = ViewRectTransform.sizeDelta;
+		// The layout's starting size is saved (unless the first SetMystery already did) so
+		// SetMystery can shrink the panel back before resizing it for the next item.
+		SaveDefaultSize();
 
 		isInitialized = true;
 		yield break;
+	}
+
+	private void SaveDefaultSize()
+	{
+		if (!hasDefaultSize)
+		{
+			MysteriousViewRectOffsetDefault = ViewRectTransform.sizeDelta;
+			hasDefaultSize = true;
+		}
 	}
 
 	void Update()
@@ -419,6 +429,7 @@ public class EquipmentDetailPopup : PopUpBase
 			MysteriousInfoDialog[i].SetActive(false);
 		}
 
+		SaveDefaultSize();
 		ViewRectTransform.sizeDelta = MysteriousViewRectOffsetDefault;
 
 		if (_label == null)
