@@ -493,7 +493,7 @@ public class FFOPhotonClient : Photon.MonoBehaviour
         // 切断を確認してから再接続
         DisconnectNow();
 
-        if (PhotonNetwork.connected)
+        while (PhotonNetwork.connected)
             yield return null;
 
 
