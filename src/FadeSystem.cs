@@ -15,6 +15,8 @@ public class FadeSystem : MonoBehaviour
 {
     [SerializeField] private Image _FadeImage;
 
+    private int _forceCount;
+
     private Image FadeImage
     {
         get
@@ -56,6 +58,7 @@ public class FadeSystem : MonoBehaviour
 
     private IEnumerator FadeCR(float _startAlpha, float _targetAlpha, float _time, Color _fadeColor, Action _callBack)
     {
+        var _id = _forceCount;
         IsFading = true;
         FadeImage.enabled = true;
         // Set the colour before the first step so the image never shows its previous colour for a
@@ -68,7 +71,12 @@ public class FadeSystem : MonoBehaviour
         var _target = _fadeColor;
         _target.a = _targetAlpha;
 
-        yield return CoroutineManager.StartCR(NORVIRIX.Fade.FloatFade((_f) => FadeImage.color = NORVIRIX.Fade.Lerp(_start, _target, _f, Easing.QuadOut), _time, true));
+        yield return CoroutineManager.StartCR(NORVIRIX.Fade.FloatFade((_f) => { if (_id == _forceCount) FadeImage.color = NORVIRIX.Fade.Lerp(_start, _target, _f, Easing.QuadOut); }, _time, true));
+
+        if (_id != _forceCount)
+        {
+            yield break;
+        }
 
         // Only a fade that ends near fully transparent disables the image, so a finished fade-out
         // keeps covering the screen.
@@ -90,9 +98,10 @@ public class FadeSystem : MonoBehaviour
 
     public void ForceFadeNow(bool _isFadeIn)
     {
-        // StopAllCoroutines only stops coroutines started on this component; fades started through
-        // CoroutineManager are not stopped by this call.
+        // StopAllCoroutines does not reach fades started through CoroutineManager; bumping
+        // _forceCount makes them stop writing the colour and end without their callback.
         StopAllCoroutines();
+        _forceCount++;
 
         if (_isFadeIn)
         {
