@@ -222,9 +222,8 @@ public class HUDCoopBossInfo : MonoBehaviour
 
     public void Activate(int _bossID)
     {
-        // The assignment inside the call sets loadEnemy from the previous BossID. The line after
-        // recomputes it from the new ID.
-        GObj.SetActive(loadEnemy = (BossID == -1));
+        // Enables the marker so Update runs; loadEnemy is set below from the new ID.
+        GObj.SetActive(true);
         BossID = _bossID;
 
         TargetTrans = null;
