@@ -15,6 +15,11 @@ public class HUDDirectionIndicator : MonoBehaviour
     /// </summary>
     private bool IsFade;
 
+    /// <summary>
+    /// Number of the most recently started fade.
+    /// </summary>
+    private int fadeSerial;
+
     GameObject __GObj;
     private GameObject GObj
     {
@@ -88,6 +93,7 @@ public class HUDDirectionIndicator : MonoBehaviour
         float start = 0.0f;
         float end = 0.0f;
         float current = 0.0f;
+        int serial = ++fadeSerial;
 
         IsFade = true;
 
@@ -109,11 +115,14 @@ public class HUDDirectionIndicator : MonoBehaviour
             Fade.FloatFade(
                 (float _f) =>
                 {
+                    if (serial != fadeSerial) return;
                     current = Fade.Lerp(start, end, _f, Easing.Linear);
                     DirectionCanvasGroup.alpha = current;
                 },
                 0.15f,
                 true));
+
+        if (serial != fadeSerial) yield break;
 
         if (!_isActive)
         {
