@@ -322,8 +322,9 @@ public class HUDGuardBreakGauge : MonoBehaviour {
     /// ガード崩しモーションが終了
     /// </summary>
     public static void GuardBreakMotionEnd() {
-        // Set before the update so an effect still in its hold time can end on the next Update.
-        GuardBreakEndFlag = true;
+        // Set only while an effect runs, so that effect can end on the next Update; a motion end
+        // with no effect running cannot cut the next one short.
+        GuardBreakEndFlag = GuardBreakEffectFlag;
 
         // With no popup, a value of 1.0 hides the bars and returns before the fill changes; the
         // two fills are then reset here directly.
@@ -406,6 +407,7 @@ public class HUDGuardBreakGauge : MonoBehaviour {
         }
         //カラー設定
         GuardBreakGaugeImageList[(int)ImageIndex.EFFECT_BUTTON].color = col;
+        GuardBreakGaugeImageList[(int)ImageIndex.EFFECT_BUTTON].rectTransform.localScale = new Vector3( nowScale, nowScale, 1.0f );
 
         //終了処理
         if(nowScale >= GuardBreakEffectMaxScale) {
