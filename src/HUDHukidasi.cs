@@ -190,9 +190,11 @@ public class HUDHukidasi : MonoBehaviour {
             Trans.localPosition += addPos;
         }
         else {
-            // Losing the target starts the hide animation every frame while the object stays
+            // Losing the target starts the hide animation once while the object stays
             // active.
-            Deactivate();
+            if( DeactivateAnime.enabled == false ) {
+                Deactivate();
+            }
         }
     }
 
