@@ -62,14 +62,13 @@ public class HUDLoadingAnimetion : MonoBehaviour {
                 System.Action callBack = TimeOutCallBack;
                 //終了させる
                 End();
-                //コールバック関数の実行
-                callBack?.Invoke();
                 //オートクローズを無効に
                 AutoCloseTimer = 0;
-                // These clear again in case the callback called Show with a new timeout, which
-                // cancels that timeout.
+                // These clear before the callback, so a new timeout set by Show in the callback is kept.
                 TimeOutCallBack = null;
                 AutoClose = false;
+                //コールバック関数の実行
+                callBack?.Invoke();
             }
         }
     }
@@ -87,6 +86,7 @@ public class HUDLoadingAnimetion : MonoBehaviour {
 
         // Show fades in over 0.2 s. The method name FadeOut is the one that makes the icon
         // visible.
+        StopAllCoroutines();
         StartCoroutine(FadeOut(time, Group));
     }
 
@@ -113,6 +113,7 @@ public class HUDLoadingAnimetion : MonoBehaviour {
         //表示時間(秒)
         float time = 0.2f;
 
+        StopAllCoroutines();
         StartCoroutine( FadeOut( time ,Group) );
     }
 
@@ -134,8 +135,8 @@ public class HUDLoadingAnimetion : MonoBehaviour {
         //表示時間(秒)
         float time = 0.2f;
 
-        // Fade-in and fade-out coroutines are not stopped, so calling Show and End close together
-        // can leave both changing alpha.
+        // Any running fade is stopped first, so only one fade changes alpha at a time.
+        StopAllCoroutines();
         StartCoroutine( FadeIn( time ,Group) );
     }
 
