@@ -305,7 +305,7 @@ public class HUDLog : Photon.MonoBehaviour
 
 		//リスト中のログ表示命令がコルーチンで実行されていない場合は、ログを表示するコルーチンを開始する
 		if ( preCount == 0 && EntryLogDataList.Count == 1 )
-			StartCoroutine( LogManagementCR() );
+			NORVIRIX.CoroutineManager.StartCR( LogManagementCR() );
 	}
 
 	public void LogEntryByAttributeAttack( int _fromViewId , UserType _Element  ) {
