@@ -166,7 +166,8 @@ public class HUDSimpleGauge : MonoBehaviour
 		Numerator = numerator;
 
 		// 初期値設定
-		MaxValue = _Bar.rectTransform.rect.width;
+		if( MaxValue <= 0.0f )
+			MaxValue = _Bar.rectTransform.rect.width;
 		CurrentValue = MaxValue;
 		TargetValue = (Numerator / Denominator) * MaxValue;
 		DeltaTime = 0.0f;
