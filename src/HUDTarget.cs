@@ -108,7 +108,10 @@ public class HUDTarget : MonoBehaviour {
 				}
 				else
 				{
-					CurrentTargetObj.SetActive( false );
+					if( CurrentTargetObj != null )
+					{
+						CurrentTargetObj.SetActive( false );
+					}
 					CurrentTargetObj = null;
 				}
 			}
