@@ -49,7 +49,7 @@ public class InGameHUDSkillNamePrint : MonoBehaviour
 			SkillPopup[i].PopState = PopupState.END;
 			// The resting position is captured once here; GetMoveStateDirKindPos offsets from it
 			// on every SkillNamePrint.
-			SkillPopup[i].PopPosSave = SkillPopup[i].BackFrame.transform.position;
+			SkillPopup[i].PopPosSave = SkillPopup[i].Obj.transform.localPosition;
 		}
 
 		isInitialized = true;
