@@ -156,8 +156,9 @@ public class InGameQuestIntro : MonoBehaviour
 		_instance.AnimObj.SetActive (true);
 		_instance.isUpdate = true;
 		InGameHUD.ScreenModes currentScreenMode = InGameHUD.CurrentScreenMode;
+		float hideTime = Time.time + 5.0f;
 
-		while(_instance!=null) {
+		while(_instance!=null && Time.time < hideTime) {
 			if(_instance.EndObj.activeSelf) {
 				yield break;
 			}
@@ -174,7 +175,7 @@ public class InGameQuestIntro : MonoBehaviour
 			yield break;			
 		}
 
-		yield return new WaitForSeconds (5.0f);
+		yield return new WaitForSeconds (Mathf.Max (0f, hideTime - Time.time));
 		_instance.QuestInfoAnim.SetBool ("hidden", true);
 	}
 }
