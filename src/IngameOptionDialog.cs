@@ -331,7 +331,7 @@ public class IngameOptionDialog : MonoBehaviour {
 			ScreenLockButtons[0].interactable = false;
 			ScreenLockButtons[1].interactable = false;
 			OptionButtons[0].interactable = false;
-			OptionButtons[0].interactable = false;
+			OptionButtons[1].interactable = false;
 		}
 
 
