@@ -140,8 +140,12 @@ public class IngameUserAgeEntryDialog : MonoBehaviour
 	/// </summary>
 	public void EndEditYear(string _number)
 	{
-		// Non-numeric or empty text throws here, before any clamping.
-		int num = int.Parse(_number);
+		// Non-numeric or empty text falls back to the stored year before clamping.
+		int num;
+		if (!int.TryParse(_number, out num))
+		{
+			num = YearNumber;
+		}
 		num = Mathf.Max(1900, num);
 		num = Mathf.Min(2099, num);
 		YearNumber = num;
@@ -154,7 +158,11 @@ public class IngameUserAgeEntryDialog : MonoBehaviour
 	/// </summary>
 	public void EndEditMonth(string _number)
 	{
-		int num = int.Parse(_number);
+		int num;
+		if (!int.TryParse(_number, out num))
+		{
+			num = MonthNumber;
+		}
 		num = Mathf.Max(1, num);
 		num = Mathf.Min(12, num);
 		MonthNumber = num;
