@@ -73,7 +73,7 @@ public class LocalMasterDataManager : MonoBehaviour
 	/// <summary>
 	/// LocalMaster is assigned only after the load yields, so the getters below must not be used
 	/// before the callback runs. If the loader never invokes its delegate, data stays null and
-	/// every getter throws. isInitialized is not set here.
+	/// every getter throws. isInitialized is set here once the load completes.
 	/// </summary>
 	private static IEnumerator LoadLocalMasterDataCR( Action _callBack )
 	{
@@ -84,6 +84,7 @@ public class LocalMasterDataManager : MonoBehaviour
 		});
 		
 		LocalMaster = data;
+		isInitialized = true;
 		
 		if( _callBack != null )
 		{
