@@ -611,6 +611,7 @@ public class MainMenu : MonoBehaviour {
 			                             {
 				if( _ret == null)
 				{
+					LoadingAnimetion.End();
 					AccessCampaignQuestList();
 				}
 				else if(_ret.quest_archetypes != null && _ret.quest_archetypes.Length == 0)
@@ -2174,16 +2175,16 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Destroys the object held in _instance, then clears every static menu selection so stale data
+	/// Destroys this object if it is the one held in _instance, then clears every static menu selection so stale data
 	/// does not reach the next visit.
 	/// </summary>
 	void OnDestroy()
 	{
-		if(_instance != null)
+		if(_instance == this)
 		{
 			Destroy( _instance.gameObject );
+			_instance = null;
 		}
-		_instance = null;
 		
         OnDestroyMaiMenuData();
     }
