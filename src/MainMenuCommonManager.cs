@@ -94,13 +94,13 @@ public class MainMenuCommonManager : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        // Destroys the whole GameObject that holds this manager, then clears the static reference
-        // so later AceessHeader calls take the out-of-menu path.
-        if (_instance != null)
+        // Only the registered manager destroys its GameObject and clears the static reference, so
+        // later AceessHeader calls take the out-of-menu path; an older one leaves both alone.
+        if (_instance == this)
         {
             Destroy(_instance.gameObject);
+            _instance = null;
         }
-        _instance = null;
     }
 
     //===固有メソッド
