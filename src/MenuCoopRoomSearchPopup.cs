@@ -56,13 +56,13 @@ public class MenuCoopRoomSearchPopup : PopUpBase
 			int maxRank = MainMenu.Header.rank + MaxRank;
 			int minRank = MainMenu.Header.rank - MinRank;
 			
-			// Comparison returns a - b, so rooms whose host rank is outside the window sort ahead
-			// of those inside it. With rank 30, MaxRank 5 and MinRank 10 the window is 20..35.
+			// Comparison returns b - a, so rooms whose host rank is inside the window sort ahead
+			// of those outside it. With rank 30, MaxRank 5 and MinRank 10 the window is 20..35.
 			RoomList.Sort(delegate(RoomDataInfo _a, RoomDataInfo _b) {
 				int a = ((minRank <= _a.FFORoom.HostPlayerRank && _a.FFORoom.HostPlayerRank <= maxRank) ? 1 : 0);
 				int b = ((minRank <= _b.FFORoom.HostPlayerRank && _b.FFORoom.HostPlayerRank <= maxRank) ? 1 : 0);
 
-				return a - b;
+				return b - a;
 			});
 			
 			int count = 0;
