@@ -123,14 +123,13 @@ public class MenuIconManager : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		// _instance may be another object than this one. In that case the currently registered
-		// instance is destroyed as well, and the static reference is cleared either way.
-		if (_instance != null)
+		// Only the currently registered instance destroys its object and clears the static
+		// reference. An older, unregistered instance leaves both untouched.
+		if (_instance == this)
 		{
 			Destroy(_instance.gameObject);
+			_instance = null;
 		}
-		
-		_instance = null;
 	}
 	/// <summary>
 	/// ギルアイコン
