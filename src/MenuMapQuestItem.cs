@@ -71,7 +71,7 @@ public class MenuMapQuestItem : MonoBehaviour {
     public void Init(MapQuest _map)
     {
         var map_data = LocalMasterDataManager.GetMap(_map.id);
-        Name.text = map_data.name;
+        Name.text = map_data != null ? map_data.name : string.Empty;
         // The server-synced path takes milliseconds, hence close_ts times 1000; the other path
         // takes close_ts as it is.
         var timeSpan = ServerSyncTimeUtil.UseServerSyncTime ? ServerSyncTimeUtil.PreviousTimeForDataTime(_map.close_ts * 1000) : MainMenuUtility.PreviousTimeForDataTime(_map.close_ts);
@@ -97,8 +97,7 @@ public class MenuMapQuestItem : MonoBehaviour {
         }
         //--------
         Quest = _map;
-        // Icon loading skips a missing map entry, though the name line above already reads
-        // map_data.
+        // Icon loading skips a missing map entry, as the name line above does.
         if (map_data != null)
         {
             AssetBundleManager.LoadMapQuestIcon(map_data.image_name, (_ret) =>
