@@ -127,9 +127,9 @@ public class MenuMapQuestList : MainSubMenuBase
     {
         MainMenu.QuestMapList.Clear();
 
-        // _ret.Length is read here before the null check below, so this line needs a non-null
-        // array.
-        TextManager.InsertValueOutLabel(HaveText, "txt_p_ValuePerValue", _ret.Length, MaxMap);
+        // _ret.Length is read here before the null check below, so a null array counts as
+        // zero.
+        TextManager.InsertValueOutLabel(HaveText, "txt_p_ValuePerValue", _ret != null ? _ret.Length : 0, MaxMap);
 
         //--------
 
