@@ -47,13 +47,13 @@ public class MenuScreenIDManager : MonoBehaviour {
     }
     void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             // Destroys the GameObject held in the static field, then clears the field so static
             // lookups stop reaching a destroyed object.
             Destroy(_instance.gameObject);
+            _instance = null;
         }
-        _instance = null;
     }
 
     /// <summary>
