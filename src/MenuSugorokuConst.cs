@@ -42,7 +42,8 @@ public class MenuSugorokuConst : MonoBehaviour
     }
     /// <summary>
     /// Only the first instance to run Awake is kept; every static accessor reads through it, so
-    /// touching them before Awake or after OnDestroy throws NullReferenceException.
+    /// touching them before Awake or after the kept instance's OnDestroy throws
+    /// NullReferenceException. A duplicate's OnDestroy leaves it set.
     /// </summary>
     private static MenuSugorokuConst _instance;
     [SerializeField] private int _CrystalConsumption;
@@ -503,6 +504,7 @@ public class MenuSugorokuConst : MonoBehaviour
 
     private void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+            _instance = null;
     }
 }
