@@ -60,7 +60,7 @@ public class MenuWorldMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills only the first slot, and only if that slot is free; when the first slot is busy,
+	/// Fills the first free slot; when every slot is busy,
 	/// nothing is set.
 	/// </summary>
 	public void SetEffect(FFOAPI.Boost _boost)
@@ -69,7 +69,7 @@ public class MenuWorldMenu : MonoBehaviour
 		{
 			if( lo_Effect.IsEffect == true )
 			{
-				return;
+				continue;
 			}
 
 			lo_Effect.SetEffectContent(_boost);
@@ -82,7 +82,7 @@ public class MenuWorldMenu : MonoBehaviour
 
 	/// <summary>
 	/// Advances each active boost timer by unscaled time so pausing the game does not stop the
-	/// countdown. Stops at the first inactive slot, so later slots are not counted down.
+	/// countdown. Free slots are skipped, so a later boost still counts down after an earlier one ends.
 	/// </summary>
 	public void LestTimeCalculation() {
 
@@ -90,7 +90,7 @@ public class MenuWorldMenu : MonoBehaviour
 		{
 			if (lo_Effect.IsEffect == false)
 			{
-				return;
+				continue;
 			}
 
 			float lo_LimitTime = lo_Effect.LimitTime;
