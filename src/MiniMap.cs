@@ -295,10 +295,10 @@ public class MiniMap : MonoBehaviour {
 		if(ForceUpdate || ((tmpGazePointZ != FFOCamera.GazePoint.z || tmpGazePointX != FFOCamera.GazePoint.x))){
 			tmpGazePointZ = FFOCamera.GazePoint.z;
 			tmpGazePointX = FFOCamera.GazePoint.x;
-			// World z maps to screen y. The root moves opposite to the gaze point so the gaze
-			// point stays at the map centre.
-			miniMapOffsetY = -tmpGazePointZ * CurrentScreenScale;
-			miniMapOffsetX = -tmpGazePointX * CurrentScreenScale;
+			// World z maps to screen y. The root moves opposite to the gaze point's offset from
+			// centerPos so the gaze point stays at the map centre.
+			miniMapOffsetY = -(tmpGazePointZ - centerPos.z) * CurrentScreenScale;
+			miniMapOffsetX = -(tmpGazePointX - centerPos.x) * CurrentScreenScale;
 			MapRoot.localPosition = new Vector2(miniMapOffsetX, miniMapOffsetY);
 		}
 		// UV window size is the visible world span divided by the texture's world extent. Example:
