@@ -306,12 +306,15 @@ public class MoveController : ControllerBase
 
             jumpMaxHeight = SetMoveParam.MAXHeight - jumpStartHeight;
 
-            // If MAXHeight is below the current height, the apex is clamped to zero and the error
-            // is logged.
-            if (jumpMaxHeight < 0)
+            // If MAXHeight is at or below the current height, the apex is clamped to zero, the
+            // height is held until the move ends and the error is logged.
+            if (jumpMaxHeight <= 0)
             {
                 Debug.LogError("ジャンプのMAX高度がスタート高度より低いです");
                 jumpMaxHeight = 0;
+                jumpFv = 0;
+                jumpGa = 0;
+                return;
             }
      
             jumpLimitTime =  SetMoveParam.HoldTime*AlterTimeRate;
@@ -333,8 +336,8 @@ public class MoveController : ControllerBase
         else
         {
             jumpMaxHeight = SetMoveParam.MAXHeight + maxheight;
-            jumpFv = (jumpMaxHeight / jumpLimitTime) + ((jumpGa * jumpLimitTime ) / 2);
             jumpGa = 2 * (jumpMaxHeight - jumpStartY) / (jumpLimitTime * jumpLimitTime);
+            jumpFv = ((jumpMaxHeight - jumpStartY) / jumpLimitTime) + ((jumpGa * jumpLimitTime ) / 2);
         }
     }
     
@@ -526,6 +529,7 @@ public class MoveController : ControllerBase
                         }
 						moveModeStep = MoveModeStep.MOVE_END;
                         CheckForwardAttackOnCoarse();
+                        return;
                     }
                 }
 
@@ -545,8 +549,8 @@ public class MoveController : ControllerBase
             }
         }
 
-        // These checks are not exclusive: several can fire in the same step, and the force is
-        // still applied afterwards.
+        // The first check that ends the move returns, so the move ends once and no force is
+        // applied after it.
         if (forwardMode == ForwardMode.FORWARD_ATTACK || forwardMode == ForwardMode.MOVE_VEC)
         {
             if (SetMoveParam.HoldTime != 0)
@@ -555,6 +559,7 @@ public class MoveController : ControllerBase
                 {//時間を超えたら終了
                     if (OutputAILog) Debug.LogWarning("★★★ 時間で終了:" + pastMoveTime);
                     CheckForwardAttackOnCoarse();
+                    return;
                 }
             }
 
@@ -565,6 +570,7 @@ public class MoveController : ControllerBase
                 {
                     if (OutputAILog) Debug.LogWarning("★★★ 距離で終了:");
                     CheckForwardAttackOnCoarse();
+                    return;
                 }
             }
 
@@ -574,6 +580,7 @@ public class MoveController : ControllerBase
             {
                 if (OutputAILog) Debug.LogWarning("★★★ 壁に当たりそうな距離なので終了:");
                 CheckForwardAttackOnCoarse();
+                return;
             }
 
             if (forwardMode == ForwardMode.FORWARD_ATTACK)
@@ -1691,8 +1698,10 @@ public class MoveController : ControllerBase
             actorEnemy.NavmeshAgentEnabled = true;
         }
 
-		// With neither a target actor nor a move point, the action is cancelled instead of moving.
-		if ((actorEnemy.CurTargetActor == null && aIController.MovePointTarget == Vector3.zero)) {
+		// With neither a target actor nor a move point, or with no target actor for a non-escape
+		// move, the action is cancelled instead of moving.
+		if ((actorEnemy.CurTargetActor == null && aIController.MovePointTarget == Vector3.zero) ||
+		    (actorEnemy.CurTargetActor == null && escapeMode != EscapeMode.WISE)) {
 			moveModeStep=MoveModeStep.MOVE_END;
 			StopMoveing ();
 
@@ -2154,7 +2163,12 @@ public class MoveController : ControllerBase
             StopNVMeshTurnForce();
         }
 
+        var endForwardMode = forwardMode;
         EndNoNavimesh();
+        if (moveModeStep == MoveModeStep.MOVE_END && (comboMove == ComboMove.COMBO_First || comboMove == ComboMove.COMBO_NEXT))
+        {
+            forwardMode = endForwardMode;
+        }
 
 
         if(OutputAILog) Debug.LogWarning("移動終了しました。　現在のステート:" + aIController.AIState);
