@@ -193,7 +193,7 @@ public class OutgameTutorialManager : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		RemoveInstance();
+		if(_instance == this)	RemoveInstance();
 	}
 
 
