@@ -142,13 +142,19 @@ public class PartyItemUnitView : MonoBehaviour {
 	public void SetUnit( FFOAPI.Unit _unit, int _number, System.Action<FFOAPI.Unit,int> _tapSelfCallBack = null )
 	{
 		// An empty slot still keeps its number and tap callback so tapping it can fill it; Name
-		// and JobIcon keep whatever they showed before.
+		// and JobIcon are hidden.
 		if (_unit == null) {
 			this.UnitData = _unit;
 			this.PartyUnitNumber = _number;
 			TapSelfCallback = _tapSelfCallBack;
 			this.LevelParent.SetActive ( false );
 			this.RarityIcon.gameObject.SetActive (false);
+			if (Name != null) {
+				Name.gameObject.SetActive (false);
+			}
+			if (JobIcon != null) {
+				JobIcon.gameObject.SetActive (false);
+			}
 			return;
 		}
 
@@ -189,6 +195,12 @@ public class PartyItemUnitView : MonoBehaviour {
 			this.UnitData = _unit;
 			this.LevelParent.SetActive ( false );
 			this.RarityIcon.gameObject.SetActive (false);
+			if (Name != null) {
+				Name.gameObject.SetActive (false);
+			}
+			if (JobIcon != null) {
+				JobIcon.gameObject.SetActive (false);
+			}
 			return;
 		}
 
@@ -201,6 +213,16 @@ public class PartyItemUnitView : MonoBehaviour {
 		this.RarityIcon.SetIcon (unit.rarity, RarityIcon.RariytPositioning.Center, 28.0f);
 		this.LevelParent.SetActive ( true );
 		this.RarityIcon.gameObject.SetActive(true);
+
+		if (Name != null) {
+			Name.text = unit.name;
+			Name.gameObject.SetActive (true);
+		}
+
+		if (JobIcon != null) {
+			JobIcon.sprite = MenuIconManager.GetJobIcon (unit.job_id);
+			JobIcon.gameObject.SetActive (true);
+		}
 	}
 
 	public void SetRemoveUnitCallBack( System.Action<FFOAPI.Unit,bool,int> _removeUnitCallBack )
@@ -317,12 +339,12 @@ public class PartyItemUnitView : MonoBehaviour {
 			}
 			if (Input.GetMouseButtonUp(0)) // タッチを離した時の処理
 			{
-				// Measured from the last held position, because EndTouchPos is only updated after
-				// this and on a press released in the same frame stays at its old value.
+				// Measured from the release position, so a press released right after it began
+				// does not reuse an earlier gesture's end point.
+				EndTouchPos = Input.mousePosition;
 				this.FlickLength_Y = EndTouchPos.y - StartTouchPos.y; // タッチの開始地と指を離す場所の間を計算
 				this.FlickLength_X = EndTouchPos.x - StartTouchPos.x;
 				isTouch = false;
-				EndTouchPos = Input.mousePosition;
 				FlickCheck ();
 			}
 		}

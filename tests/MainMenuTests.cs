@@ -145,6 +145,10 @@ public class MainMenuTests : ServerTest
 		const string party = "MainMenu/_MenuParent/PartyList(Clone)/ItemParent/PartyListScrollItem(Clone)/";
 		Assert.Null(GameStart.Drag(party + "Icon1/MenuIconManager.CommonMenuUnitIcon(Clone)", party + "Unit0"));
 		EngineLoop.RunUntilIdle();
+		// Each slot names its new member.
+		string screen = GameStart.Screen();
+		Assert.Contains(party + "Unit0/Name: ミラ", screen);
+		Assert.Contains(party + "Unit1/Name: アレス", screen);
 		Tap("MenuPartyList.OnTapOK");
 
 		Assert.Equal(new[] { before[1], before[0], before[2] }, Player.Parties[0]);
