@@ -180,9 +180,9 @@ public class PartyListScrollItem : MonoBehaviour
 	{
 		int count = 0;
 		foreach(int item in _OriginalUserUnitIdList){
-			// Each slot is redrawn from the edited id before that id is reset to the saved one.
-			Units[count].SetUnit(PartyEditUnitListManager.GetUnitDataList.Find((FFOAPI.Unit _r)=>{ return _r.user_unit_id == _EditUserUnitIdList[count]; }));
+			// Each edited id is reset to the saved one before the slot is redrawn from it.
 			_EditUserUnitIdList[count] = item;
+			Units[count].SetUnit(PartyEditUnitListManager.GetUnitDataList.Find((FFOAPI.Unit _r)=>{ return _r.user_unit_id == _EditUserUnitIdList[count]; }));
 			count ++;
 		}
 		_IsChange = false;
@@ -431,6 +431,7 @@ public class PartyListScrollItem : MonoBehaviour
 				
 				foreach(var item in _units)
 				{
+					if(item == null){continue;}
 					var target = IconPos[count];
 					
 					CommonMenuUnit  icon = null;
