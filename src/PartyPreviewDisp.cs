@@ -158,7 +158,8 @@ public class PartyPreviewDisp : MonoBehaviour
 
     void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+            _instance = null;
 
         // Static callbacks would otherwise keep references to destroyed menu objects across scene
         // loads.
@@ -193,6 +194,7 @@ public class PartyPreviewDisp : MonoBehaviour
         RenderSettings.ambientLight = Color.white;
 
         GObj.SetActive(true);
+        PreviewLightsParent.SetActive(true);
 
         // The camera is kept off while models are reparented and reset, and turned on again at the
         // end.
@@ -249,6 +251,13 @@ public class PartyPreviewDisp : MonoBehaviour
         IsPreview = false;
         PreviewCamera.enabled = false;
         PreviewLightsParent.SetActive(false);
+        if (_instance.IsScroll)
+        {
+            _instance.RootAnim.SetBool(ture_left, false);
+            _instance.RootAnim.SetBool(ture_right, false);
+            _instance.IsScroll = false;
+            EndCallBack();
+        }
         GObj.SetActive(false);
 
         // 親オブジェクトにまだ子供がいるならば
@@ -383,6 +392,7 @@ public class PartyPreviewDisp : MonoBehaviour
         // The lock lasts a fixed 0.15 s rather than waiting for the animator state to end.
         yield return new WaitForSeconds(0.15f);
 
+        _anime.SetBool(_id, false);
         EndCallBack();
 
         IsScroll = false;

@@ -73,6 +73,8 @@ public class MainMenuTests : ServerTest
 		Tap("MainMenuFooter.OnTapHome");
 		Assert.DoesNotContain("NewsPopup", GameStart.Screen());
 		Assert.DoesNotContain("MenuName", GameStart.Screen());
+		// The party shown again at home is lit again.
+		Assert.True(PartyPreviewDisp.PreviewLightsParent.activeSelf);
 		Tap("MainMenuFooter.OnTapUnit");
 		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_MENU, MainMenu.GetNowMenuID);
 		Assert.Contains("UnitMenu(Clone)/PartyTitle: Party 1", GameStart.Screen());
