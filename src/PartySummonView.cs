@@ -48,6 +48,8 @@ public class PartySummonView : MonoBehaviour {
 			SummonName.text = "イフリート";
 			if (Level != null) {
 				Level.text = _summon.lv.ToString ();
+				Level.gameObject.SetActive (true);
+				LevelTextObj.SetActive (true);
 			}
 
 		} else {
