@@ -570,6 +570,7 @@ public class PlayerController: Photon.MonoBehaviour {
 		if (_afterPlayerID == beforePlayerID) { return; }
 		var beforePlayer = this.Players[beforePlayerID];
 		var afterPlayer = this.Players[_afterPlayerID];
+		afterPlayer.CurrentHitPoint = (_afterPlayerHP);
 		if (_arive && afterPlayer.IsAlive == false) { return; }
 
 		if (_arive)
@@ -2223,6 +2224,7 @@ public class PlayerController: Photon.MonoBehaviour {
 		});
 		
 		if (contRet == null) {
+			IsDialogOpen = false;
 			yield break;
 		}
 		
