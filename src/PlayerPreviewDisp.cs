@@ -164,7 +164,8 @@ public class PlayerPreviewDisp : MonoBehaviour
     private void OnDestroy()
     {
         // Static references are cleared so a reloaded scene does not reach destroyed objects.
-        _instance = null;
+        if (_instance == this)
+            _instance = null;
         PreviewCharacterObj = null;
         PreviewCharacterTrans = null;
         ZoomEndCallBack = null;
@@ -245,6 +246,10 @@ public class PlayerPreviewDisp : MonoBehaviour
     /// プレビューしているキャラクターのゲームオブジェクトのTransform
     /// </summary>
     private static Transform PreviewCharacterTrans;
+    /// <summary>
+    /// 最新のプレビュー要求の番号
+    /// </summary>
+    private static int PreviewRequestId;
 
     public static FFOAPI.Unit GetUnitData
     {
@@ -297,7 +302,13 @@ public class PlayerPreviewDisp : MonoBehaviour
         RemoveIfExistCharacter();
 
         var characterData = LocalMasterDataManager.GetUnit(_unit.id);
+        int requestId = ++PreviewRequestId;
         CharacterBuilder.BuildCharacter(characterData, CharacterBuilder.CharacterBuildModes.Outgame, (_b) => {
+            if (requestId != PreviewRequestId)
+            {
+                Destroy(_b.GObj);
+                return;
+            }
             PreviewCharacterObj = _b.GObj;
             // Spring bones are turned off while the model is reparented and placed, so the
             // position jump does not throw hair or cloth around.
@@ -308,6 +319,14 @@ public class PlayerPreviewDisp : MonoBehaviour
             }
             PreviewCharacterTrans = PreviewCharacterObj.transform;
             _b.LoadWeapon(LocalMasterDataManager.GetWeaponModelID(_unit), () => {
+                if (requestId != PreviewRequestId)
+                {
+                    if (_b.GObj != null)
+                    {
+                        Destroy(_b.GObj);
+                    }
+                    return;
+                }
 
                 // Runs after the weapon loads, so anything that was added under the root in the
                 // meantime is destroyed before the new model is attached.
