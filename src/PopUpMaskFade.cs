@@ -30,11 +30,11 @@ public class PopUpMaskFade : MonoBehaviour {
 
 	void OnDestroy ()
 	{
-		if( _instance != null ){
+		if( _instance == this ){
 			//後処理
 			GameObject.Destroy (_instance.gameObject);
+			_instance = null;
 		}
-		_instance = null;
 	}
 
 	//便利関数
