@@ -444,7 +444,7 @@ public class QuestReadyManager : MonoBehaviour
         }
 
         // In coop, the partner panel stays hidden and the password switch starts on only for map
-        // quests. Both branches use the coop collider and button layout.
+        // quests. Each branch applies its own collider and button layout.
         if ( _coop )
         {
             TouchCollider.center = COOP_COLLIDER_CENTER;
@@ -475,10 +475,10 @@ public class QuestReadyManager : MonoBehaviour
         }
         else
         {
-            TouchCollider.center = COOP_COLLIDER_CENTER;
-            TouchCollider.size = COOP_COLLIDER_SIZE;
+            TouchCollider.center = SINGLE_COLLIDER_CENTER;
+            TouchCollider.size = SINGLE_COLLIDER_SIZE;
             Partner.IsActive = false;
-            ScrollRightButtonTrans.anchoredPosition = COOP_RIGHT_BUTTON_POS;
+            ScrollRightButtonTrans.anchoredPosition = SINGLE_RIGHT_BUTTON_POS;
             SingleBoostItemObj.gameObject.SetActive( true );
             CoopBoostItemObj.gameObject.SetActive( false );
             // Solo mode also loads through LoadCoop, but the partner panel is filled only once the
@@ -1027,9 +1027,10 @@ public class QuestReadyManager : MonoBehaviour
             var _info = FFOPhotonClient.FFORoomInfo.MakeRoomInfoFromAPI( _r.room_key );
 
             // A room key that cannot be turned into room info shows an error dialog. The loading
-            // animation started above is not ended on this path.
+            // animation started above is ended on this path.
             if ( _info == null )
             {
+                LoadingAnimetion.End();
                 GlobalDialog.DispGenericDialog_OK( TextManager.GetOutGameTextByLabel( "wrd_t_FeildRoomCreateDialog" ), TextManager.GetOutGameTextByLabel( "txt_w_FaildRoomCreate" ), false, null );
                 return;
             }
