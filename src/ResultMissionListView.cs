@@ -135,9 +135,12 @@ public class ResultMissionListView : ResultBaseView
                     if (data.ShowTime <= 0.0f)
                     {
                         data.Mission.IsNewClear = true;
-                        // MissionNo indexes NewClearIcons directly, so there must be at least as
-                        // many icons as list rows.
-                        NewClearIcons[data.MissionNo].SetActive(true);
+                        // MissionNo indexes NewClearIcons directly; rows beyond the icon count
+                        // get no icon.
+                        if (data.MissionNo < NewClearIcons.Length)
+                        {
+                            NewClearIcons[data.MissionNo].SetActive(true);
+                        }
 
                         // The complete sound plays only when the last pending row is revealed,
                         // which is when IsSkip turns false.
@@ -166,7 +169,10 @@ public class ResultMissionListView : ResultBaseView
             if (data.ClearFlg == true)
             {
                 data.Mission.IsNewClear = true;
-                NewClearIcons[data.MissionNo].SetActive(true);
+                if (data.MissionNo < NewClearIcons.Length)
+                {
+                    NewClearIcons[data.MissionNo].SetActive(true);
+                }
             }
         }
         CompleteClearMission.IsClear = IsComplete;
