@@ -359,14 +359,14 @@ public abstract class SkillBase : ScriptableObject
     public float SearchAvailableColPosition(Vector3 _origin, Vector3 _targetVector)
     {
         float posMagni = 1f;
+        // _targetVector is the move from _origin, as in SearchAvailableNavMeshPosition.
+        _targetVector += _origin;
         _targetVector.y = _origin.y;
         RaycastHit _raycastHit;
         Vector3 distVec = _targetVector - _origin;
         distVec.Normalize();
-        // Adding the origin makes this the length of _targetVector itself, so _targetVector acts
-        // as a displacement here. This differs from the enemy variant, which measures the distance
-        // between the two points.
-        float _distance = Vector3.Distance(_targetVector + _origin, _origin);
+        // The cast length is the distance between the two points, as in the enemy variant.
+        float _distance = Vector3.Distance(_targetVector, _origin);
         int _mask = LayerMask.GetMask("AttackWall");
         if (Physics.Raycast(_origin, distVec, out _raycastHit, _distance, _mask))
         {
