@@ -38,6 +38,7 @@ public class SkillDefine : ScriptableObject {
 
 	[SerializeField]
 	private UserType _SkillType;					//!< スキルの算出式タイプ @see UserType	
+	private UserType? _BaseSkillType;				//!< 初期化前の算出式タイプ
 	/// <summary>
 	/// Pool skills read their values from the per-use SkillState instead of this asset, so
 	/// differing enemy skills can share one definition.
@@ -52,14 +53,15 @@ public class SkillDefine : ScriptableObject {
 		return _SkillType;
 	}
 	/// <summary>
-	/// Also writes the asset field even for pool skills, so later calls to GetSkillType() without a
-	/// skill see the last value set.
+	/// Writes the asset field only for non-pool skills; pool skills keep the value in their own
+	/// SkillState.
 	/// </summary>
 	public void SetSkillType(ActorSkill _skill, UserType _UserType) {
 		if (_skill.IsPoolSkill) {
 			_skill.PlaySkillState.SkillStateData.SkillState.SkillType = _UserType;
+		} else {
+			_SkillType = _UserType;
 		}
-		_SkillType = _UserType;
 	}
 
 	[SerializeField]
@@ -361,6 +363,7 @@ public class SkillDefine : ScriptableObject {
 
 	[SerializeField]
 	private bool _BlowFlag;							//!< 吹き飛ぶフラグ
+	private bool? _BaseBlowFlag;					//!< 初期化前の吹き飛ぶフラグ
 	public bool GetBlowFlag(ActorSkill _skill) {
 		if (_skill.IsPoolSkill) {
 			return _skill.PlaySkillState.SkillStateData.SkillState.BlowFlag;
@@ -450,6 +453,11 @@ public class SkillDefine : ScriptableObject {
 		// ここから 残留思念 用に同じ処理を行うAwake で作っていたものを行う。
 		lSkillState.TargetChar = _act.TargetChar;
 
+		// The shared asset's own type comes back before each use, so REFERENCE is resolved per user.
+		if (_BaseSkillType == null) {
+			_BaseSkillType = _SkillType;
+		}
+		_SkillType = _BaseSkillType.Value;
 		lSkillState.SkillStateData = PlayerSkillData.GenerateStateInstance (lSkillState);
 		// Read before the REFERENCE check because it also decides the blow flag below.
 		UserType FactorType = _act.UseChar.GetPassiveAbiritySave().PassiveAbirityTypeAttack();
@@ -510,11 +518,15 @@ public class SkillDefine : ScriptableObject {
 		}
 
 		//属性がメレーの場合、吹っ飛びがありの設定をする
+		if (_BaseBlowFlag == null) {
+			_BaseBlowFlag = _BlowFlag;
+		}
+		SetBlowFlag(_BaseBlowFlag.Value);
 		if ((int)FactorType == (int)UserType.MELEE || (int)FactorType == (int)UserType.SYNCHRO_MELEE) {
 			//回復以外の場合
 			if (bHeal) {
-				// Sets the flag on the shared asset, so it stays on for later uses of this
-				// definition by any user.
+				// Sets the flag on the shared asset for this use; the next InitSkill restores the
+				// original value first.
 				SetBlowFlag(true);
 			}
 		}
@@ -871,12 +883,6 @@ public class SkillDefine : ScriptableObject {
 
 	void HitSkillToEnemyParts(SkillState _state, ActorEnemyParts _enemyParts, IActor _iactor, float _power, Action _PthomAction = null) {
 		if( _enemyParts == null ){ return; }
-
-		// パーツに当たるとMP回復をする
-		ActorPlayer lPlayer = _state.UsedCharActor.GetTrans().GetComponent<ActorPlayer> ();
-		if (lPlayer != null) {
-			lPlayer.OnMagicControl(MP_HEAL_POINT, false,false, true);
-		}
 
 		PlaySeSkill(_state, EnemHitSe, EnemHitSeDelay, EnemHitSeEndTime);
 

@@ -123,6 +123,11 @@ public class QuestPlayTests : ServerTest
 		ActorPlayer player = ActorManager.MyPlayerController.CurrentActivePlayer;
 		player.PlayerStatus.ActorStates.Str = 400f;
 		ActorEnemyBodyController.EnemyBodyParts head = boss.BodyController.EnemyBodyPartsList[0];
+		// A hit on the head gives the leader its MP once.
+		player.CurrentMagicPoint = 0f;
+		Hit(player, boss);
+		Assert.True(head.EnemyParts.CurrentHitPoint < head.EnemyParts.MaxHp);
+		Assert.Equal(0.05f, player.CurrentMagicPoint, 3);
 		for (int i = 0; i < 20 && !head.IsBreak; i++)
 		{
 			Hit(player, boss);
