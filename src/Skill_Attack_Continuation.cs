@@ -359,7 +359,7 @@ public class Skill_Attack_Continuation : SkillBase
 				else
 				{
 					
-					if(ColTiming < colTimingCount)
+					if(ColTiming / animSpd < colTimingCount)
 					{
 						_state.SkillState.UsedCharActor.StartWeaponCol(State.MySphereCollider,ColSaving);
 						colTimingCount = 0;
@@ -598,8 +598,9 @@ public class Skill_Attack_Continuation : SkillBase
 	}
 	
 	/// <summary>
-	/// Plays each listed effect after its timing; ParentNumber 0 uses the skill's world position,
-	/// others a zero origin. Null list does nothing.
+	/// Plays each listed effect after its timing: on a player at its Offset (local to the player),
+	/// otherwise at a world position (ParentNumber 0 from the skill's position, others from a zero
+	/// origin). Null list does nothing.
 	/// </summary>
 	public void EffectStart(SkillStateBase _state,SkillEffectState[] _eff)
 	{
@@ -626,7 +627,7 @@ public class Skill_Attack_Continuation : SkillBase
 		    pos += addVec;
 		    
 		    var actPlayer = _state.SkillState.actSkill.UseChar.GetTrans().GetComponent<ActorPlayer>();
-		    EffectDelay(_state,_eff[i].Offset,Quaternion.Euler(Vector3.zero),_eff[i].Name,_eff[i].Timing,animSpd,actPlayer);
+		    EffectDelay(_state,actPlayer != null ? _eff[i].Offset : pos,Quaternion.Euler(Vector3.zero),_eff[i].Name,_eff[i].Timing,animSpd,actPlayer);
 		}
 	}
 	
@@ -825,7 +826,7 @@ public class Skill_Attack_Continuation : SkillBase
 		
 		// Local position is used as the start but world position is written; the two match only
 		// when the fighter has no parent offset.
-		Vector3 targetPos = actPlayer.Trans.localPosition;
+		Vector3 targetPos = _state.SkillState.actSkill.UseChar.GetTrans().localPosition;
 		
 		// NavMeshに当たり判定を確認しながら移動する
 		Vector3 InitPosition = targetPos;
@@ -834,7 +835,7 @@ public class Skill_Attack_Continuation : SkillBase
 
 		
 		Vector3 setTarget = target;
-		if(_moveState.Directivity && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
+		if(_moveState.Directivity && actPlayer != null && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
 		{
 			setTarget = actPlayer.TargetEnemy.Trans.position;
 		}
@@ -860,7 +861,7 @@ public class Skill_Attack_Continuation : SkillBase
 			
 			if(_moveState.Directivity)
 			{
-				if(actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
+				if(actPlayer != null && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
 				{
 					setTarget = actPlayer.TargetEnemy.Trans.position;
 				}
