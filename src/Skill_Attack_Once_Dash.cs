@@ -262,9 +262,10 @@ public class Skill_Attack_Once_Dash : SkillBase
                 //コライダー
                 ColSize = _state.SkillStateData.SkillDBData.General1 / 1000f;
                 //移動状態
-                if (MoveState == null)
+                if (MoveState == null || MoveState.Length == 0)
                 {
-                    MoveState = new SkillMovementState[0];
+                    MoveState = new SkillMovementState[1];
+                    MoveState[0] = new SkillMovementState();
                     MoveState[0].Name = string.Empty;
                     MoveState[0].Timing = 0f;
                     MoveState[0].Vec = new Vector3(0f, 0f, 1f);
@@ -338,14 +339,14 @@ public class Skill_Attack_Once_Dash : SkillBase
         FaceVector.Normalize();
         Vector3 target = FaceVector;
         ActorPlayer actPlayer = _state.SkillState.actSkill.UseChar as ActorPlayer;
-        Vector3 targetPos = actPlayer.Trans.localPosition;
+        Vector3 targetPos = actPlayer != null ? actPlayer.Trans.localPosition : _state.SkillState.actSkill.UseChar.GetTrans().localPosition;
         Vector3 IdealDodgeTargetPosition = FaceVector * _moveState.Dist;
         Vector3 setTarget = target;
         // Fraction of the ideal dash that stays on walkable ground. Progress t is clamped to it
         // below, so the character stops at that point instead of leaving the navmesh.
         float DodgeTargetMultiply = SearchAvailableNavMeshPosition(targetPos, IdealDodgeTargetPosition);
         
-        if (_moveState.Directivity && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
+        if (_moveState.Directivity && actPlayer != null && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
         {
             setTarget = actPlayer.TargetEnemy.Trans.position;
         }        
@@ -362,7 +363,7 @@ public class Skill_Attack_Once_Dash : SkillBase
             float t = moveTime / (_moveState.Time / _state.SkillState.UsedCharActor.GetAnimationSpeed());
             if (_moveState.Directivity)
             {
-                if (actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
+                if (actPlayer != null && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
                 {
                     setTarget = actPlayer.TargetEnemy.Trans.position;
                 }
@@ -373,7 +374,7 @@ public class Skill_Attack_Once_Dash : SkillBase
             }
             if (setTarget != target)
             {
-                Vector3 workTarget = setTarget - actPlayer.Trans.position;
+                Vector3 workTarget = setTarget - _state.SkillState.actSkill.UseChar.GetTrans().position;
                 target = Vector3.Slerp(target, workTarget, Time.deltaTime * 2.0f);
                 target.Normalize();
             }
@@ -398,7 +399,7 @@ public class Skill_Attack_Once_Dash : SkillBase
         }
         StopEffect(_state);
 
-        State.MoveEndFlag = true;
+        if (_endFlag) State.MoveEndFlag = true;
         yield break;
     }
 
