@@ -59,7 +59,7 @@ public class Skill_Attack_Provocation : SkillBase
 			SetParameter(State.SkillState);
 		}
 		// MySphereCollider stays null when the skill object has no SphereCollider, and
-		// StartSkillCR later sets its radius without checking for null.
+		// StartSkillCR later sets its radius only when it is present.
 		SphereCollider		mySphereCollider = _state.actSkill.Trans.GetComponent<SphereCollider>();
 		
 		if (mySphereCollider != null)
@@ -110,7 +110,8 @@ public class Skill_Attack_Provocation : SkillBase
 		
 		SkillActiveEffect( _state, _state.SkillState.actSkill.PlaySkillDef.UsedMp );
 		
-		State.MySphereCollider.radius = HitSize;
+		if ( State.MySphereCollider != null )
+			State.MySphereCollider.radius = HitSize;
 
 		_state.SkillState.UsedCharActor.SkillActive( true, false );	
 		// 当たり判定のオフ
