@@ -152,6 +152,13 @@ public class Skill_Convert : SkillBase
 		// 魔法使用MP処理.
 		if (!UsedPrice(_state, _state.SkillState.actSkill.PlaySkillDef.UsedMp))
 		{
+			//カスタム武器使用の場合の非表示を解除.
+			if (WeponEraseFlag && (weaponCol != null))
+			{
+				weaponCol.gameObject.SetActive(true);
+			}
+			//エフェクト解除.
+			StopEffect(_state);
 			// スキル経過終了.
 			_state.SkillState.UsedCharActor.EndSkill();
 			// スキル発動解除.
