@@ -90,7 +90,7 @@ public class Skill_Dodge : SkillBase
         state.IsAvoiding = true;
 
         // Players dodge along their own dodge vector; others use their rotation applied to
-        // Vector3.one, flattened and normalized below.
+        // Vector3.forward, flattened and normalized below.
         Vector3 dodgeFowardVec;
         if (state.SkillState.actSkill.UseChar.GetActorPlayer)
         {
@@ -98,7 +98,7 @@ public class Skill_Dodge : SkillBase
         }
         else
         {
-            dodgeFowardVec = state.SkillState.actSkill.UseChar.GetTrans().rotation * Vector3.one;
+            dodgeFowardVec = state.SkillState.actSkill.UseChar.GetTrans().rotation * Vector3.forward;
         }
         dodgeFowardVec.y = 0;
         dodgeFowardVec.Normalize();
@@ -114,7 +114,7 @@ public class Skill_Dodge : SkillBase
         {
             //壁チェック用にちょい上に持ち上げる
             initPosition.y += 1;
-            idealDodgeTargetPosition.y = initPosition.y;
+            idealDodgeTargetPosition.y = 0;
 
 
             // The wall check runs one unit higher so floor contact is not treated as a wall.
@@ -122,7 +122,7 @@ public class Skill_Dodge : SkillBase
 
             //元に戻す
             initPosition.y -= 1;
-            idealDodgeTargetPosition.y = initPosition.y;
+            idealDodgeTargetPosition.y = 0;
 
             // The smaller of the nav mesh and wall fractions is used, so the slide stops at
             // whichever limit is nearer.
