@@ -76,14 +76,18 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 		state.MotionEndFlag = false;
 		state.AttackStartFlag = false;
 		state.ReleaseFlag = false;
+		state.NonMotionCast = NonMotionFlag;
 
 		// The skill collider stays off until the attack starts. UpdateSkill does nothing while it
 		// is disabled.
 		_state.actSkill.Col.enabled = false;
-		// A sphere collider takes priority. The capsule is only used when there is no sphere.
+		// A sphere collider takes priority. With a sphere, the capsule is only used for the laser length.
 		var comS = _state.actSkill.Trans.GetComponent<SphereCollider>();
 		if (comS != null) {
 			state.MySphereCollider = comS;
+			if (BulletType == BulletTypes.LASER) {
+				state.MyCapsuleCollider = _state.actSkill.Trans.GetComponent<CapsuleCollider>();
+			}
 		} else {
 			var comCap = _state.actSkill.Trans.GetComponent<CapsuleCollider>();
 			if (comCap != null) {
@@ -126,7 +130,7 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 				yield break;
 			}
 		} else {
-			NonMotionFlag = true;
+			state.NonMotionCast = true;
 		}
 
 					// Every effect child is hidden during the chant and shown again at the shot.
@@ -153,7 +157,7 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 						state.MyCapsuleCollider.height = CAST_SPEL_CAT_TIME;
 					}
 
-					if (!NonMotionFlag) {
+					if (!state.NonMotionCast) {
 						_state.SkillState.UsedCharActor.SkillActive (true, NormalAttackFlag);
 						yield return null;
 						StartAttackAnim (_state, PlayMotionName);
@@ -210,7 +214,7 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 						// The combo delay is only waited when a follow-up skill exists.
 						yield return new WaitForSeconds (ComboDelay/animSpd);
 					}
-					if (!NonMotionFlag) {
+					if (!state.NonMotionCast) {
 						_state.SkillState.UsedCharActor.AddComboBuffer (AddBuff);
 					}
 					int id = -1;
@@ -220,7 +224,7 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 					// -1 is passed when there is no follow-up skill.
 					_state.SkillState.UsedCharActor.GoNextSkill (id);
 					yield return new WaitForSeconds (EndDelay);
-					if (!NonMotionFlag) {
+					if (!state.NonMotionCast) {
 						_state.SkillState.UsedCharActor.EndSkill ();
 						_state.SkillState.UsedCharActor.SkillActive (false, false);
 					}
@@ -241,7 +245,7 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 		} else if (state.MyCapsuleCollider != null) {
 			state.MyCapsuleCollider.enabled = true;
 		}
-		if (!NonMotionFlag) {
+		if (!state.NonMotionCast) {
 			if (state.SkillState != null && state.SkillState.UsedCharActor != null && state.SkillState.UsedCharActor.GetActorEnemy != null) {
 				Transform tra = state.SkillState.actSkill.Trans;
 				var enemy = state.SkillState.UsedCharActor.GetActorEnemy;
@@ -346,7 +350,7 @@ public class Skill_Enemy_Shot_Penetration : SkillBase
 			return;
 		}
 		state.MotionEndFlag = true;
-		if (!NonMotionFlag) {
+		if (!state.NonMotionCast) {
 			_state.SkillState.UsedCharActor.EndSkill ();
 			_state.SkillState.UsedCharActor.SkillActive (false, false);
 			state.ReleaseFlag = true;
@@ -435,4 +439,5 @@ public class Skill_Enemy_Shot_Penetration_State : SkillStateBase {
 	public CapsuleCollider Capsule{ get; set; }
 	public SphereCollider MySphereCollider {get;set;}
 	public CapsuleCollider MyCapsuleCollider {get;set;}
+	public bool NonMotionCast { get; set; }
 }
