@@ -95,6 +95,7 @@ public class Skill_Shot_Penetration : SkillBase
 		state.MotionEndFlag = false;
 		state.AttackStartFlag = false;
 		state.ReleaseFlag = false;
+		state.NonMotionCast = NonMotionFlag;
 
 		state.IsNormalAttackFlag = NormalAttackFlag;
 
@@ -167,9 +168,8 @@ public class Skill_Shot_Penetration : SkillBase
 
 		if(State.SkillState.actSkill.IsCreateChild)
 		{
-			// A child skill never plays the cast motion, and the flag stays set on this component
-			// for later casts too.
-			NonMotionFlag = true;
+			// A child skill never plays the cast motion; only this cast is marked.
+			State.NonMotionCast = true;
 		}
 
 		int childLength = State.DictChildObj.Count;
@@ -195,7 +195,7 @@ public class Skill_Shot_Penetration : SkillBase
 		EffectStart(_state, EffectState);
 
 //				モーションを再生させるか、させないか
-		if(!NonMotionFlag)
+		if(!State.NonMotionCast)
 		{
 			//　スキル起動中フラグ
 			_state.SkillState.UsedCharActor.SkillActive(true , NormalAttackFlag);
@@ -258,6 +258,11 @@ public class Skill_Shot_Penetration : SkillBase
 			// skills never pay.
 			if(!UsedPrice(_state , _state.SkillState.actSkill.PlaySkillDef.UsedMp))
 			{
+				if(WeponEraseFlag && weaponCol!=null)
+				{
+					weaponCol.gameObject.SetActive(true);
+				}
+
 				//　スキル起動中フラグ
 				_state.SkillState.UsedCharActor.EndSkill();
 				
@@ -305,7 +310,7 @@ public class Skill_Shot_Penetration : SkillBase
 		
 
 		//動きが入っているなら
-		if(!NonMotionFlag)
+		if(!State.NonMotionCast)
 		{
 			//　スキル終了時にコンボを停止させるバフ付与 (コンボ終了バフ)
 			_state.SkillState.UsedCharActor.AddComboBuffer ( AddBuff );
@@ -330,7 +335,7 @@ public class Skill_Shot_Penetration : SkillBase
 		}
 		
 		//　コンボ終了時にコンボバフ解除チェック
-		if (_state.SkillState.UsedCharActor.GetGoComboBuff ( AddBuff ) && !NonMotionFlag)
+		if (_state.SkillState.UsedCharActor.GetGoComboBuff ( AddBuff ) && !State.NonMotionCast)
 		{
 			//　コンボ終了時にコンボ停止バフ解除
 			_state.SkillState.UsedCharActor.ReleaseComboBuffer ( AddBuff );
@@ -343,7 +348,7 @@ public class Skill_Shot_Penetration : SkillBase
 			EndMotionSystem(_state);
 		}
 		
-		if(!NonMotionFlag)
+		if(!State.NonMotionCast)
 		{
 			//　スキル起動中フラグ
 			_state.SkillState.UsedCharActor.EndSkill();
@@ -371,7 +376,7 @@ public class Skill_Shot_Penetration : SkillBase
 		}
 
 		//動きが入っているなら
-		if(!NonMotionFlag)
+		if(!State.NonMotionCast)
 		{
 			if(State.SkillState != null && State.SkillState.UsedCharActor != null  && State.SkillState.UsedCharActor.GetActorPlayer != null )
 			{
@@ -518,7 +523,7 @@ public class Skill_Shot_Penetration : SkillBase
 		
 		State.MotionEndFlag = true;
 		
-		if(!NonMotionFlag)
+		if(!State.NonMotionCast)
 		{
 			_state.SkillState.UsedCharActor.EndSkill();
 			

@@ -20,4 +20,5 @@ public class Skill_Shot_Penetration_State : SkillStateBase
     
     public SphereCollider MySphereCollider { get; set; }
     public CapsuleCollider MyCapsuleCollider { get; set; }
+    public bool NonMotionCast { get; set; }
 }
