@@ -154,8 +154,8 @@ public class Skill_Shot_Point_Move : SkillBase
 
         SkillAttackStart(_state);
 
-        // This waits a single frame only, not until the movement has finished.
-        if(!State.MoveEndFlag)
+        // Waits until the movement has finished.
+        while(!State.MoveEndFlag)
         {
             yield return null;
         }
@@ -351,7 +351,7 @@ public class Skill_Shot_Point_Move : SkillBase
         case SkillGeneralType.STANDARD_ATTACK:
             // DB values are stored in thousandths; General1 of 3000 gives a HitSize of 3.0.
             HitSize = _state.SkillStateData.SkillDBData.General1 / 1000f;
-            if(MoveState == null)
+            if(MoveState == null || MoveState.Length == 0)
             {
                 MoveState = new SkillMovementState[1];
                 MoveState[0].Name           = string.Empty;
@@ -420,7 +420,7 @@ public class Skill_Shot_Point_Move : SkillBase
         Vector3 target                  =   FaceVector;
 
         ActorPlayer actPlayer           =   _state.SkillState.actSkill.UseChar as ActorPlayer;
-        Vector3     targetPos           =   actPlayer.Trans.position;
+        Vector3     targetPos           =   _state.SkillState.actSkill.UseChar.GetTrans().position;
         Vector3     IdealDodgeTargetPosition       =   FaceVector * _moveState.Dist;
 
         // Fraction of the ideal dash distance that stays on the NavMesh; the user stops there
@@ -430,7 +430,7 @@ public class Skill_Shot_Point_Move : SkillBase
         Vector3 setTarget = target;
         if(_moveState.Directivity)
         {
-            if(actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget )
+            if(actPlayer != null && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget )
             {
                 setTarget = actPlayer.TargetEnemy.Trans.position;
             }
@@ -448,7 +448,7 @@ public class Skill_Shot_Point_Move : SkillBase
             //誘導性能処理
             if(_moveState.Directivity)
             {
-                if(actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
+                if(actPlayer != null && actPlayer.TargetEnemy != null && actPlayer.MoveState == ActorPlayer.MoveStates.EnemyTarget)
                 {
                     setTarget = actPlayer.TargetEnemy.Trans.position;
                 }
@@ -461,7 +461,7 @@ public class Skill_Shot_Point_Move : SkillBase
             // straight dash below moves the user.
             if(setTarget != target)
             {
-                Vector3 workTarget = setTarget - actPlayer.Trans.position;
+                Vector3 workTarget = setTarget - _state.SkillState.actSkill.UseChar.GetTrans().position;
                 target =  Vector3.Slerp ( target , workTarget, Time.deltaTime * 2.0f);
                 target.Normalize();
             }
@@ -485,8 +485,8 @@ public class Skill_Shot_Point_Move : SkillBase
 
         }
 
-        // Set by every movement entry that finishes, not only the last-ending one.
-        State.MoveEndFlag = true;
+        // Set only by the entry that ends last (picked in MoveSet).
+        if(_endFlag) State.MoveEndFlag = true;
 
         yield break;
     }
