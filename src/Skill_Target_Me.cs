@@ -124,8 +124,8 @@ public class Skill_Target_Me : SkillBase
         _state.SkillState.UsedCharActor.AnimationPlay(PlayMotionName, false, true);
         _state.SkillState.UsedCharActor.SkillActive(true,false);
 
-        // The weapon object is hidden only after the motion starts, and it is shown again both at
-        // normal end and in ReleaseSkillAliment.
+        // The weapon object is hidden only after the motion starts, and it is shown again at normal
+        // end, when the cost cannot be paid, and in ReleaseSkillAliment.
         if (WeponEraseFlag && weaponCol != null)
         {
             weaponCol.gameObject.SetActive(false);
@@ -179,6 +179,11 @@ public class Skill_Target_Me : SkillBase
         // skill is torn down before any buff, combo or passive is applied.
         if (!UsedPrice(_state, _state.SkillState.actSkill.PlaySkillDef.UsedMp))
         {
+            if (WeponEraseFlag && weaponCol != null)
+            {
+                weaponCol.gameObject.SetActive(true);
+            }
+            StopEffect(_state);
             _state.SkillState.UsedCharActor.EndSkill();
             _state.SkillState.UsedCharActor.SkillActive(false, false);
             _state.SkillState.UsedCharActor.ReleaseSkillID(_state.SkillState.actSkill.ViewID);
