@@ -158,8 +158,8 @@ public class SoulIcon : MonoBehaviour
     public void SetMustnum(int _mustNum)
     {
         // The text always changes to the new value, but colour and IsPowerUpOk depend on the
-        // current HaveCount. If SetHaveNum is called later, neither the colour nor the flag is
-        // worked out again.
+        // current HaveCount. If SetHaveNum is called later, it works out the colour and the flag
+        // again.
         MustNum.text = _mustNum.ToString();
 
         // Needing exactly what is held counts as enough: must 3 and have 3 stays white, must 4 and
@@ -193,6 +193,9 @@ public class SoulIcon : MonoBehaviour
         // comparisons.
         HaveNum.text = MainMenuUtility.HaveCountLimit(_haveNum);
         HaveCount = _haveNum;
+        _IsPowerUpOk = MustCount <= HaveCount;
+        MustNum.color = _IsPowerUpOk ? Color.white : Color.red;
+        HaveNum.color = _IsPowerUpOk ? Color.white : Color.red;
     }
 
     /// <summary>
