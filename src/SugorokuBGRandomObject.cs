@@ -35,7 +35,7 @@ public class SugorokuBGRandomObject : MonoBehaviour
         get{ return _MaxMoveArea; }
     }
 
-    private int Seed;
+    private static int Seed;
     private bool _IsTerminate;
     public bool IsTerminate
     {
