@@ -75,6 +75,7 @@ public class SugorokuEventGetItemTableView : PopUpBase
 		}
 		FFO_LocalMaster.sugorokusItemSugoroku_squareSugoroku_square_item squareItem = MenuSugorokuConst.StoppedSquare.sugoroku_square_items[i];
 		string kindName = string.Empty;
+		RewardName = string.Empty;
 		switch (squareItem.kind)
 		{
 		case "PARAMETER":
@@ -137,8 +138,8 @@ public class SugorokuEventGetItemTableView : PopUpBase
 	}
 
 	/// <summary>
-	/// Kinds 1, 2 and 3 map to gem, gil and orb. Any other kind sets no sprite and keeps the
-	/// previous RewardName.
+	/// Kinds 1, 2 and 3 map to gem, gil and orb. Any other kind sets no sprite and leaves
+	/// RewardName empty, as Show cleared it.
 	/// </summary>
 	public void SetIconParameter(int _itemKind)
 	{
@@ -261,6 +262,7 @@ public class SugorokuEventGetItemTableView : PopUpBase
 			}
 			commonMenuBase.ShowRarity = true;
 			commonMenuBase.ShowSortResult = false;
+			GetItemImage.gameObject.SetActive(value: true);
 		}
 	}
 
