@@ -453,9 +453,9 @@ public class SugorokuMiniMapScroll : UIBehaviour {
 
             var miniMapPositionX = ScrollRectTransform.anchoredPosition.x + miniMapTransform.localPosition.x;
 
-            // Takes the first tile in list order whose x falls in this window as the current
-            // square.
-            if(miniMapPositionX >= -360 && miniMapPositionX < 1080) {
+            // Takes the tile on the centre slot (CriteriaPositionx, half a tile either side) as the
+            // current square.
+            if(miniMapPositionX >= CriteriaPositionx - ItemScale / 2 && miniMapPositionX < CriteriaPositionx + ItemScale / 2) {
                 currentSquare = miniMapObject.SquareNumber;
                 break;
             }
@@ -492,8 +492,8 @@ public class SugorokuMiniMapScroll : UIBehaviour {
         // Long jumps are capped at 3 seconds by lowering the per-frame speed.
         if(TimeMax >= 3.0f) {
             TimeMax = 3.0f;
-            // This speed has no sign, so a capped jump to the right moves left instead.
-            var newSpeed = Mathf.Abs(MoveSize) * Time.deltaTime / TimeMax;
+            // This speed keeps the sign of MoveSize, so a capped jump still moves toward its target.
+            var newSpeed = MoveSize * Time.deltaTime / TimeMax;
             TimeDelta = Time.deltaTime;
             MoveSpeed = newSpeed;
         }
