@@ -292,6 +292,7 @@ public class SummonBeastAnimation : MonoBehaviour
         // StopCoroutine with a new enumerator does not stop the running one, so re-enabling can
         // leave an earlier check loop alive.
         StopCoroutine(CheckedAnim());
+        deltaTime = 0;
         IsPlay = true;
         isAwake = false;
         EndFlagObject.SetActive(false);
