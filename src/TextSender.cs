@@ -77,8 +77,12 @@ public class TextSender : MonoBehaviour {
   /// </summary>
   /// <param name="textObject">Text object.</param>
   public void RemoveTextObject(GameObject textObject) {
-	// Objects that are not in TextObjectList return null here, so the transform access throws.
+	// Objects that are not in TextObjectList return null here, so they are destroyed instead.
 	GameObject temp = TextObjectList.Find((_r) => _r.transform == textObject.transform);
+	if (temp == null) {
+	  Destroy(textObject);
+	  return;
+	}
 	temp.transform.parent = ParentTextObject.transform;
   }
 
@@ -646,8 +650,8 @@ public class TextSender : MonoBehaviour {
 
 	DispText.enabled = true;	//仮テキストを消す
 
-	// Each created character object is handed back to the pool by reparenting, and the send list
-	// is emptied.
+	// Each created character object is handed back to the pool by reparenting (one from outside
+	// the pool is destroyed), and the send list is emptied.
 	SendTextsList.RemoveAll(elm => {
 	  RemoveTextObject(elm);
 	  return true;
