@@ -343,9 +343,11 @@ public class TitleManager : MonoBehaviour
       LoadingAnimetion.End();
 
       // A null result returns before IsTakeOver is cleared, so the next tap retries the takeover.
-      // The start button is not re-enabled on this path.
+      // The start button is re-enabled on this path.
       if (ret == null)
       {
+         GameStartButton.IsActive = true;
+         GameStartButton.IsSound = true;
          yield break;
       }
 
