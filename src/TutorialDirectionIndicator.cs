@@ -9,6 +9,7 @@ public class TutorialDirectionIndicator : MonoBehaviour
 	[SerializeField]
 	private CanvasGroup DirectionCanvasGroup;	// 方向表示
 	private bool IsFade;
+	private int FadeId;
 	private GameObject GObj
 	{
 		get
@@ -128,6 +129,7 @@ public class TutorialDirectionIndicator : MonoBehaviour
 		float start = 0f;
 		float end = 0f;
 		float current = 0f;
+		int id = ++FadeId;
 		IsFade = true;
 
 		if(_isActive)
@@ -144,9 +146,11 @@ public class TutorialDirectionIndicator : MonoBehaviour
 			end = 0f;
 		}
 		yield return NORVIRIX.CoroutineManager.StartCR(Fade.FloatFade((_f)=>{
+			if(id != FadeId) return;
 			current = Fade.Lerp(start, end, _f, Easing.Linear);
 			DirectionCanvasGroup.alpha = current;
 		},0.15f, true));
+		if(id != FadeId) yield break;
 		if(!_isActive)
 		{
 			GObj.SetActive(false);
