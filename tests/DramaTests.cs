@@ -37,6 +37,21 @@ public class DramaTests : GameTest
 	[Fact]
 	public void TagsSplitFromTheTextAndNestInTheirStacks()
 	{
+		// The values read alike where numbers are written with a decimal comma.
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			TagsSplitFromTheText();
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	static void TagsSplitFromTheText()
+	{
 		var text = new TagText("Go <size=40>now<color=#FF8000>!</color></size><wait=0.5> <b>Run</b>");
 		Assert.Equal("Go now! Run", text.PlainText);
 		Assert.Equal(new[] { TagKinds.Size, TagKinds.Color, TagKinds.Color, TagKinds.Size, TagKinds.Wait, TagKinds.NONE, TagKinds.NONE },
@@ -47,7 +62,7 @@ public class DramaTests : GameTest
 
 		// The innermost open tag wins; its end tag gives back the outer one.
 		var tags = new TagManager();
-		foreach (TagText.TagInfo info in new TagText("<size=30><i><size=40><shake><jump><interval=0.1>").TagInfos)
+		foreach (TagText.TagInfo info in new TagText("<size=30><i><size=40><shake><jump><interval=0.1><wait=0.5>").TagInfos)
 		{
 			tags.SetTagData(info);
 		}
@@ -56,6 +71,7 @@ public class DramaTests : GameTest
 		Assert.Equal(FontStyle.Italic, comp.style);
 		Assert.Equal(SpeakParam.eTextAnime.JUMP, tags.SendType.Peek());
 		Assert.Equal(0.1f, tags.Interval.Peek());
+		Assert.Equal(0.5f, tags.Wait.Peek());
 		foreach (TagText.TagInfo info in new TagText("</jump></size>").TagInfos)
 		{
 			tags.SetTagData(info);

@@ -165,8 +165,8 @@ namespace drama
 			// value. "<wait=1.5>" gives "1.5".
 			tag = tag.Substring("<wait=".Length);
 			tag = tag.Substring(0, tag.Length-1);
-			// This parses using the current culture. On failure it logs and returns 0.
-			if( !float.TryParse(tag, out sec ) )
+			// This parses using the invariant culture. On failure it logs and returns 0.
+			if( !float.TryParse(tag, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sec ) )
 			{
 				Debug.LogError("!!!ERR WaitTag Unexpected Data ["+tag+"]");
 			}
@@ -182,8 +182,8 @@ namespace drama
 			float sec = 0.0f;
 			tag = tag.Substring("<interval=".Length);
 			tag = tag.Substring(0, tag.Length-1);
-			// On a bad value this logs and returns 0 seconds.
-			if( !float.TryParse(tag, out sec ) )
+			// This parses using the invariant culture. On a bad value this logs and returns 0 seconds.
+			if( !float.TryParse(tag, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sec ) )
 			{
 				Debug.LogError("!!!ERR WaitTag Unexpected Data ["+tag+"]");
 			}
@@ -240,7 +240,7 @@ namespace drama
 			{
 				byte.TryParse(tag.Substring(6,2),System.Globalization.NumberStyles.AllowHexSpecifier, null,out a);
 			}
-			return new Color(r,g,b,a);
+			return new Color32(r,g,b,a);
 		}
 
 		/// <summary>
