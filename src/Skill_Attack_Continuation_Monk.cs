@@ -151,14 +151,15 @@ public class Skill_Attack_Continuation_Monk : SkillBase
         float moveTime = 0.0f;
         int currentFrame = Time.frameCount;
         // Starting at float.MaxValue makes the first pass fire a hit at once; later hits fire each
-        // time more than ColTiming seconds have built up, so hits repeat through the dash.
+        // time more than ColTiming seconds (divided by the animation speed, as the dash is) have
+        // built up, so hits repeat through the dash.
         float ColTimingCount = float.MaxValue;
         // The loop time and the lerp fraction both divide by GetAnimationSpeed, so the dash keeps
         // pace with the animation; e.g. MoveTime 0.2 at speed 2 gives a 0.1 second dash.
         while (moveTime < MoveTime / _state.SkillState.UsedCharActor.GetAnimationSpeed())
         {
             float MoveMultiply = moveTime / (MoveTime / _state.SkillState.UsedCharActor.GetAnimationSpeed());
-            if (ColTiming < ColTimingCount)
+            if (ColTiming / _state.SkillState.UsedCharActor.GetAnimationSpeed() < ColTimingCount)
             {
                 _state.SkillState.UsedCharActor.StartWeaponCol(State.MySphereCollider, ColSaving, 0);
                 ColTimingCount = 0;
