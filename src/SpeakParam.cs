@@ -166,14 +166,14 @@ public class SpeakParam
 					float time = .2f;
 					// The .2 default is lost: TryParse writes 0 on failure, so a bad number
 					// becomes 0.
-					float.TryParse(Command, out time);
+					float.TryParse(Command, NumberStyles.Float, CultureInfo.InvariantCulture, out time);
 					this.TextAnimeSpeed_ = time;
 				}
 				break;
 			case "INTERVAL":
 				{
 					float time = .2f;
-					float.TryParse(Command, out time);
+					float.TryParse(Command, NumberStyles.Float, CultureInfo.InvariantCulture, out time);
 					this.TextSendInterval_ = time;
 				}
 				break;
