@@ -80,12 +80,12 @@ public class MenuAnimatorManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if(_instance != null)
+		if(_instance == this)
 		{
-			// Destroys whichever object _instance points at, which may be a newer instance than
-			// the one being destroyed.
+			// Only the current instance destroys its object and clears the static reference; an
+			// older one leaves a newer instance alone.
 			Destroy(_instance.gameObject);
+			_instance = null;
 		}
-		_instance = null;
 	}
 }
