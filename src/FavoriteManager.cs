@@ -45,8 +45,9 @@ public class FavoriteManager : MonoBehaviour {
 		isInitialized = false;
 	}
 	void OnDestroy() {
-		// Any static call after this point throws, because _instance is null.
-		_instance = null;
+		// Any static call after the current instance is destroyed throws, because _instance is null.
+		if (_instance == this)
+			_instance = null;
 	}
 	IEnumerator Start() {
 		isInitialized = false;
