@@ -366,11 +366,11 @@ public class MenuSortPopup : PopUpBase
 
 	void OnDestroy()
 	{
-		if (null != _instance)
+		if (_instance == this)
 		{
 			UnityEngine.Object.Destroy(_instance.gameObject);
+			_instance = null;
 		}
-		_instance = null;
 	}
 
 	public void Show(SortType _type , UserData.SortSaveData.SortInfo _sortData , CommonButton _button , System.Action _sortCallback)
