@@ -24,6 +24,9 @@ public class QuestPlayTests : ServerTest
 	{
 		GameStart.Boot();
 		Call<LoginReturn>(cb => HttpLitJsonRequest.Login(Guid.NewGuid().ToString(), cb));
+		// The gem shop's products, as the main menu reads them after the login.
+		FFOPurchaseUtility.Initialize();
+		EngineLoop.RunUntilIdle();
 		Account.gem = _gem;
 		Party party = Call<PartyListReturn>(cb => HttpLitJsonRequest.PartyList(cb)).parties[0];
 		QuestCreateReturn room = Call<QuestCreateReturn>(cb => HttpLitJsonRequest.QuestCreate(_questId, "solo", cb));
