@@ -73,6 +73,8 @@ public class MainMenuTests : ServerTest
 		Tap("MainMenuFooter.OnTapHome");
 		Assert.DoesNotContain("NewsPopup", GameStart.Screen());
 		Assert.DoesNotContain("MenuName", GameStart.Screen());
+		// The party shown again at home is lit again.
+		Assert.True(PartyPreviewDisp.PreviewLightsParent.activeSelf);
 		Tap("MainMenuFooter.OnTapUnit");
 		Assert.Equal(MenuEnums.SUB_MENUID.UNIT_MENU, MainMenu.GetNowMenuID);
 		Assert.Contains("UnitMenu(Clone)/PartyTitle: Party 1", GameStart.Screen());
@@ -145,6 +147,10 @@ public class MainMenuTests : ServerTest
 		const string party = "MainMenu/_MenuParent/PartyList(Clone)/ItemParent/PartyListScrollItem(Clone)/";
 		Assert.Null(GameStart.Drag(party + "Icon1/MenuIconManager.CommonMenuUnitIcon(Clone)", party + "Unit0"));
 		EngineLoop.RunUntilIdle();
+		// Each slot names its new member.
+		string screen = GameStart.Screen();
+		Assert.Contains(party + "Unit0/Name: ミラ", screen);
+		Assert.Contains(party + "Unit1/Name: アレス", screen);
 		Tap("MenuPartyList.OnTapOK");
 
 		Assert.Equal(new[] { before[1], before[0], before[2] }, Player.Parties[0]);

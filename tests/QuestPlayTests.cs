@@ -24,6 +24,9 @@ public class QuestPlayTests : ServerTest
 	{
 		GameStart.Boot();
 		Call<LoginReturn>(cb => HttpLitJsonRequest.Login(Guid.NewGuid().ToString(), cb));
+		// The gem shop's products, as the main menu reads them after the login.
+		FFOPurchaseUtility.Initialize();
+		EngineLoop.RunUntilIdle();
 		Account.gem = _gem;
 		Party party = Call<PartyListReturn>(cb => HttpLitJsonRequest.PartyList(cb)).parties[0];
 		QuestCreateReturn room = Call<QuestCreateReturn>(cb => HttpLitJsonRequest.QuestCreate(_questId, "solo", cb));
@@ -123,6 +126,11 @@ public class QuestPlayTests : ServerTest
 		ActorPlayer player = ActorManager.MyPlayerController.CurrentActivePlayer;
 		player.PlayerStatus.ActorStates.Str = 400f;
 		ActorEnemyBodyController.EnemyBodyParts head = boss.BodyController.EnemyBodyPartsList[0];
+		// A hit on the head gives the leader its MP once.
+		player.CurrentMagicPoint = 0f;
+		Hit(player, boss);
+		Assert.True(head.EnemyParts.CurrentHitPoint < head.EnemyParts.MaxHp);
+		Assert.Equal(0.05f, player.CurrentMagicPoint, 3);
 		for (int i = 0; i < 20 && !head.IsBreak; i++)
 		{
 			Hit(player, boss);
