@@ -47,7 +47,7 @@ public class MenuCoopRoomModelView : MonoBehaviour {
             Rect rect = cam.rect;
             // Ratio of the current aspect to 9:16. For example, a 1080x1920 screen gives 1 and the
             // viewport is unchanged; a wider screen gives more than 1.
-            float scaleHeight = ((float)Screen.width / (float)Screen.height) / ((float)9 / (float)16); // (横基準)現在のアスペクト比 / 本来のアスペクト比
+            float scaleHeight = ((float)Screen.width / (float)Screen.height) / (9f / 16f); // (横基準)現在のアスペクト比 / 本来のアスペクト比
             rect.width *= 1.0f / scaleHeight;
             // Shrinks the viewport around the screen centre. For example, with x 0, width 1 and a
             // ratio of 2, the result is x 0.25 and width 0.5.
