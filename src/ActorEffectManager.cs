@@ -171,11 +171,11 @@ public class ActorEffectManager : Photon.MonoBehaviour
             _Effects.Clear();
             _Effects = null;
         }
-        if (_instance != null)
+        if (_instance == this)
         {
             Destroy(_instance.gameObject);
+            _instance = null;
         }
-        _instance = null;
         // EffectPrefabDict is set to null here, so any spawn or lookup after this point throws
         // until ReloadEffects or a new assignment runs.
         EffectPrefabDict = null;

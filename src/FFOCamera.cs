@@ -780,14 +780,13 @@ public class FFOCamera : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// This destroys the game object of whatever instance is current, then clears the static
-		// reference so the static getters fail rather than pointing at a destroyed object.
-		if (_instance != null)
+		// The current instance destroys its game object, then clears the static reference so the
+		// static getters fail rather than pointing at a destroyed object; an older one leaves both.
+		if (_instance == this)
 		{
 			Destroy(_instance.gameObject);
+			_instance = null;
 		}
-
-		_instance = null;
 
 	}
 

@@ -431,11 +431,11 @@ public class FFOVirtualPad : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (_instance != null)
+        if (_instance == this)
         {
             Destroy(_instance.gameObject);
+            _instance = null;
         }
-        _instance = null;
 
         TappedEtcPlayerWhenTapStart = null;
         TappedEnemyWhenTapStart = null;

@@ -168,13 +168,13 @@ public class HUDComboCount : MonoBehaviour
     void OnDestroy()
     {
 
-        if (_instance != null)
+        if (_instance == this)
         {
             // Destroys the object that holds the singleton, so destroying this component also
             // removes its GameObject.
             Destroy(_instance.gameObject);
+            _instance = null;
         }
-        _instance = null;
     }
 
 

@@ -86,11 +86,11 @@ public class HUDCoopMember : MonoBehaviour
     void OnDestroy()
     {
 
-        if (_instance != null)
+        if (_instance == this)
         {
             Destroy(_instance.gameObject);
+            _instance = null;
         }
-        _instance = null;
     }
 
     /// <summary>

@@ -175,10 +175,10 @@ public class HUDRadioChat : Photon.MonoBehaviour {
 	/// and PView statics are left as they were.
 	/// </summary>
 	void OnDestroy () {
-		if ( _instance != null ) {
+		if ( _instance == this ) {
 			Destroy(_instance.gameObject);
+			_instance = null;
 		}
-		_instance = null;
 	}
 
 	/// <summary>

@@ -36,11 +36,11 @@ public class IngameDialogSystem : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		// Destroying this also destroys the object held in _instance and clears the static.
-		if(_instance!=null) {
+		// Destroying the current instance also destroys its object and clears the static.
+		if(_instance==this) {
 			Destroy(_instance.gameObject);
+			_instance = null;
 		}
-		_instance = null;
 	}
 
 }

@@ -139,8 +139,10 @@ public class MaintenancePopup : MonoBehaviour
     void OnDestroy()
     {
         // インスタンスを破棄
-        if (_instance != null)
+        if (_instance == this)
+        {
             Destroy(_instance.gameObject);
-        _instance = null;
+            _instance = null;
+        }
     }
 }

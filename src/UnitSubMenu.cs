@@ -115,10 +115,10 @@ public class UnitSubMenu : MonoBehaviour {
   }
 
   private void OnDestroy() {
-    if ( _instance != null ) {
+    if ( _instance == this ) {
       Destroy( _instance.gameObject );
+      _instance = null;
     }
-    _instance = null;
   }
 
   public static void EndUnitSubMenu() {
