@@ -191,38 +191,8 @@ public class PartyItemUnitView : MonoBehaviour {
 	/// <param name="_unit">Unit.</param>
 	public void SetUnit( FFOAPI.Unit _unit )
 	{
-		if (_unit == null) {
-			this.UnitData = _unit;
-			this.LevelParent.SetActive ( false );
-			this.RarityIcon.gameObject.SetActive (false);
-			if (Name != null) {
-				Name.gameObject.SetActive (false);
-			}
-			if (JobIcon != null) {
-				JobIcon.gameObject.SetActive (false);
-			}
-			return;
-		}
-
-		var unit = LocalMasterDataManager.GetUnit (_unit.id);
-
-		this.Level.text = MainMenuUtility.GetUnitLevel (_unit).ToString ();
-
-		this.UnitData = _unit;
-
-		this.RarityIcon.SetIcon (unit.rarity, RarityIcon.RariytPositioning.Center, 28.0f);
-		this.LevelParent.SetActive ( true );
-		this.RarityIcon.gameObject.SetActive(true);
-
-		if (Name != null) {
-			Name.text = unit.name;
-			Name.gameObject.SetActive (true);
-		}
-
-		if (JobIcon != null) {
-			JobIcon.sprite = MenuIconManager.GetJobIcon (unit.job_id);
-			JobIcon.gameObject.SetActive (true);
-		}
+		// The slot keeps its number and tap callback.
+		SetUnit (_unit, this.PartyUnitNumber, this.TapSelfCallback);
 	}
 
 	public void SetRemoveUnitCallBack( System.Action<FFOAPI.Unit,bool,int> _removeUnitCallBack )
