@@ -205,17 +205,6 @@ public class GlobalDialog : MonoBehaviour {
 		// ゲーム再生
 		if (_stopTime) Time.timeScale = 1;
 
-		// 結果に応じたコールバック実行
-		if (GenericDialogResult == 1 && _YesCallback != null) {
-			// Here the callbacks run before the HUD and the dialog event flag are restored, so any
-			// change they make to those two is overwritten below. The OK and Close variants
-			// restore first and call back last.
-			_YesCallback();
-		}
-		else if (GenericDialogResult == 0 && _NoCallBack != null) {
-			_NoCallBack();
-		}
-
 		// インゲーム下でのボタンを制御
 		InGameHUD.Interactable = true;
 
@@ -223,6 +212,16 @@ public class GlobalDialog : MonoBehaviour {
 		EventSystemUtil.UIEventEnabled_GlobalDialog = false;
 
 		NowDisplayingGenericDialog = false;
+
+		// 結果に応じたコールバック実行
+		if (GenericDialogResult == 1 && _YesCallback != null) {
+			// The callbacks run last, as in the OK and Close variants, so a dialog they open keeps
+			// the HUD locked and the displaying flag set.
+			_YesCallback();
+		}
+		else if (GenericDialogResult == 0 && _NoCallBack != null) {
+			_NoCallBack();
+		}
 
 		yield break;
 	}
@@ -287,6 +286,8 @@ public class GlobalDialog : MonoBehaviour {
 		// 操作不許可
 		EventSystemUtil.UIEventEnabled_GlobalDialog = false;
 
+		NowDisplayingGenericDialog = false;
+
 		// 結果に応じたコールバック実行
 		if (GenericDialogResult == 1 && _callback != null) {
 			// A result of 1 comes from either OK or Escape. After SuspendDialog (-2) the callback
@@ -294,7 +295,6 @@ public class GlobalDialog : MonoBehaviour {
 			_callback();
 		}
 
-		NowDisplayingGenericDialog = false;
 		yield break;
 	}
 

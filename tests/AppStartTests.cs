@@ -1,6 +1,8 @@
 // The start and the title (app part): from the start to the home screen with a stored account, and the
-// rules the title rests on: the option volumes' defaults, the account takeover, the environment switch.
+// rules the title rests on: the option volumes' defaults, the account takeover, the cache clear, the
+// environment switch.
 using System;
+using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
@@ -71,6 +73,25 @@ public class AppStartTests : GameTest
 		Assert.False(UserData.TakeOverData.IsTakeOver);
 		Assert.Equal(1, UserData.QuestData.AreaId);
 		Assert.NotEqual(0UL, old.LastLogin);
+	}
+
+	[Fact]
+	public void TheCacheClearEmptiesTheCacheOnYesAndItsAnswerHoldsTheTitleBehindIt()
+	{
+		GameStart.Boot();
+		string bundle = Path.Combine(Application.persistentDataPath, "Cache", "bundles", "menu.unity3d");
+		Directory.CreateDirectory(Path.GetDirectoryName(bundle));
+		File.WriteAllText(bundle, "data");
+
+		Tap("TitleManager.OnTapCacheClear");
+		Tap("GlobalDialog.OnTapGenericDialogYesButton");
+		Assert.False(File.Exists(bundle));
+		Assert.True(OnScreen("MessageText", "キャッシュのクリアに成功しました。"));
+
+		// The back key closes the answer; the title behind it does not ask to quit.
+		Input.PressKey(KeyCode.Escape);
+		GameStart.Settle();
+		Assert.DoesNotContain("MessageText", GameStart.Screen());
 	}
 
 	[Fact]
