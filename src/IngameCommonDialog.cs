@@ -411,6 +411,11 @@ public class IngameCommonDialog : MonoBehaviour
 
         InGameHUD.Interactable = true;
 
+        // IsOpen and the displaying flag are cleared before the callbacks run, so a dialog that a
+        // callback opens keeps them set.
+        this.IsOpen = false;
+        GlobalDialog.NowDisplayingGenericDialog = false;
+
 		//結果に応じてコールバック
 		if (this.GenericDialogResult == (int)CloseType.Yes && _YesCallBack != null)
 		{
@@ -428,11 +433,6 @@ public class IngameCommonDialog : MonoBehaviour
         {
             _CloseCallBack();
         }
-
-        // IsOpen is cleared after the callbacks run, so a callback that opens another dialog sees
-        // IsOpen still true until this point.
-        this.IsOpen = false;
-        GlobalDialog.NowDisplayingGenericDialog = false;
 
 		yield break;
 	}
