@@ -430,7 +430,6 @@ public class InGameHUD : MonoBehaviour
     IEnumerator Start()
     {
         isInitialized = false;
-        ReplaceHUDObjects(CurrentScreenMode);
 
         PlayerAvoidFlag = false;
         PlayerDamageMagni = 1f;
@@ -465,6 +464,7 @@ public class InGameHUD : MonoBehaviour
         SkillButtonPushInit();
 
         isInitialized = true;
+        ReplaceHUDObjects(CurrentScreenMode);
         // The HUD (pad, skill buttons, dialogs) and the camera following the player come up once
         // the party is there.
         Enabled = true;

@@ -49,6 +49,8 @@ public class QuestPlayTests : ServerTest
 		// Quest 102: three goblins, then the behemoth, whose head is a part that breaks.
 		EnterQuest(102);
 		Assert.Equal(new[] { "Goblin", "Goblin", "Goblin" }, ActorManager.Enemies.Values.Select(e => e.name));
+		// The HUD's canvas is laid out for the portrait screen it starts in.
+		Assert.Equal(new Vector2(900, 1600), InGameHUD.CvsScaler.referenceResolution);
 		Assert.Null(GameStart.Tap("InGameHUD.OnClickAutoBattleButton", null));
 
 		var bossStates = new HashSet<AIController.ActState>();
