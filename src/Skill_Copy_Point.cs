@@ -33,7 +33,7 @@ public class Skill_Copy_Point : SkillBase
 	[SerializeField] List<CopyPassive> _CopyState;
 	public List<CopyPassive> CopyState { get {  if(_CopyState == null)_CopyState = new List<CopyPassive>(); return _CopyState; } set { if (_CopyState == null) _CopyState = new List<CopyPassive>();  _CopyState = value; } }
 
-	List<AddPassiveAbirityState> WorkAddPassive;
+	List<AddPassiveAbirityState> WorkAddPassive = new List<AddPassiveAbirityState>();
 	[HideInInspector]
 	List<CopyPassiveData> _CopyDataState;
 	public List<CopyPassiveData> CopyDataState { get { if (_CopyDataState == null) _CopyDataState = new List<CopyPassiveData>(); return _CopyDataState; } set { if (_CopyDataState == null) _CopyDataState = new List<CopyPassiveData>(); _CopyDataState = value; } }
@@ -467,8 +467,8 @@ public class Skill_Copy_Point : SkillBase
 			// HIT時の処理.
 			State.SkillState.actSkill.PlaySkillDef.HitDamage(State.SkillState, _other, null, false);
 			pController.Players[nPlayerIndex].OnDamaged(State.SkillState);
-			// WorkAddPassive is only built when CopyState is non-empty. Hits with an empty
-			// CopyState depend on a list left by an earlier cast.
+			// WorkAddPassive is only rebuilt when CopyState is non-empty. With an empty CopyState
+			// it stays empty, and a hit adds no copied ability.
 			for (int add= 0; add< WorkAddPassive.Count; add++)
 			{
 				State.SkillState.actSkill.PlaySkillDef.PlayerSkillData.PassiveEffectCustom(State.SkillState.SkillStateData, WorkAddPassive[add], pController.Players[nPlayerIndex],
