@@ -119,11 +119,7 @@ public class SugorokuUpgradeCompletedView : PopUpBase
 
 		FacilityId = _facilityData.facility_id;
 
-		// Only ENHANCE facilities keep the close callback. For other types, the callback from an
-		// earlier Show stays, or it stays null.
-		if (_facilityData.facility_type == "ENHANCE") {
-			CallBack = _callBack;
-		}
+		CallBack = _callBack;
 
 		return;
 	}
