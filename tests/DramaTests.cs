@@ -78,6 +78,9 @@ public class DramaTests : GameTest
 		}
 		Assert.Equal(30, tags.CreateTextCompData().size);
 		Assert.Equal(SpeakParam.eTextAnime.SHAKE, tags.SendType.Peek());
+		// A speed tag is an interval by another name.
+		tags.SetTagData(new TagText("<speed=0.2>").TagInfos.Single());
+		Assert.Equal(0.2f, tags.Interval.Peek());
 
 		// A speech line's settings: colour, letter motion and interval.
 		var order = new DramaScript.Order { ID = 100, Parameter1 = "Mira", Parameter2 = "2", Parameter3 = "right", Parameter4 = "center", Parameter5 = "1", Parameter6 = "Hi", Parameter7 = "color=#FF8000, anime=curtain, interval=0.05" };

@@ -180,7 +180,8 @@ namespace drama
 		private float AnalyzeIntervalTag(string tag)
 		{
 			float sec = 0.0f;
-			tag = tag.Substring("<interval=".Length);
+			// The value starts after the '=', so "<speed=0.05>" and "<interval=0.05>" both give "0.05".
+			tag = tag.Substring(tag.IndexOf('=')+1);
 			tag = tag.Substring(0, tag.Length-1);
 			// This parses using the invariant culture. On a bad value this logs and returns 0 seconds.
 			if( !float.TryParse(tag, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sec ) )

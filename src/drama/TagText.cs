@@ -116,8 +116,7 @@ namespace drama
 			case "WAIT":		info.TagKind = TagKinds.Wait;			break;
 			case "COLOR":		info.TagKind = TagKinds.Color;			break;
 			case "SPAWN":		info.TagKind = TagKinds.Spawn;			break;
-			// SPEED and INTERVAL share one kind. The value is still read using the "<interval="
-			// prefix length.
+			// SPEED and INTERVAL share one kind.
 			case "SPEED":
 			case "INTERVAL":	info.TagKind = TagKinds.Interval;		break;
 			case "SIZE":		info.TagKind = TagKinds.Size;			break;
