@@ -799,9 +799,13 @@ public class MenuGachaResultView : MainSubMenuBase {
 		}
 		NoAttackIcon.SetActive(tribes.Count <= 0);
 		count = 0;
-		// Nothing here stops tribes from having more entries than AttackIcon.
 		foreach (var tribe in tribes)
 		{
+			// Tribes past the icon count are dropped, as with the equipment above.
+			if (AttackIcon.Length <= count)
+			{
+				break;
+			}
 			AttackIcon[count].gameObject.SetActive(true);
 			AttackIcon[count].sprite = MenuIconManager.GetEnemyIcon(tribe);
 			count++;

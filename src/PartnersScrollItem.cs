@@ -210,10 +210,13 @@ public class PartnersScrollItem : MonoBehaviour , IMenuSortEntryBase
 		NoAttackIcon.gameObject.SetActive(AttackList.Count <= 0);
 
 		int cnt = 0;
-		// AttackIconList needs at least as many slots as there are attack types, otherwise
-		// indexing throws.
+		// Attack types past the icon count are dropped.
 		foreach (int tribeID in AttackList)
 		{
+			if (AttackIconList.Length <= cnt)
+			{
+				break;
+			}
 			AttackIconList[cnt].gameObject.SetActive(true);
 			AttackIconList[cnt].sprite = MenuIconManager.GetEnemyIcon(tribeID);
 			++cnt;

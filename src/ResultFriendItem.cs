@@ -138,10 +138,13 @@ public class ResultFriendItem : MonoBehaviour
             icon.gameObject.SetActive(false);
         }
         int index = 0;
-        // Icons fill slots from the first one; more advantages than AttackIcons slots throws
-        // IndexOutOfRangeException.
+        // Icons fill slots from the first one; advantages past the AttackIcons slots are dropped.
         foreach (var icon in attackIcons)
         {
+            if (AttackIcons.Length <= index)
+            {
+                break;
+            }
             AttackIcons[index].sprite = MenuIconManager.GetEnemyIcon(icon);
             AttackIcons[index].gameObject.SetActive(true);
             index++;
